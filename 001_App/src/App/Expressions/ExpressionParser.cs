@@ -1,0 +1,613 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace App.Expressions
+{
+    /// <summary>
+    /// Turns script text into an operator tree stored on an ExpressionEvaluator, using a token
+    /// pass, a shunting-yard pass to postfix trees, then two tree rewrites. One shared instance
+    /// holds per-call scratch state, so calls must not overlap or nest.
+    /// </summary>
+    public class ExpressionParser : Tokenizer
+    {
+        private static ExpressionParser instance;
+        private ExpressionEvaluator evaluator;
+        private Dictionary<string, int> identifierIds = new Dictionary<string, int>();
+        private List<ExpressionNode> tokens = new List<ExpressionNode>();
+        private Stack<ExpressionNode> operatorStack = new Stack<ExpressionNode>();
+        private Stack<ExpressionNode> valueStack = new Stack<ExpressionNode>();
+
+        public static ExpressionParser GetInstance()
+        {
+            if (instance == null)
+            {
+                instance = new ExpressionParser();
+            }
+            return instance;
+        }
+
+        /// <summary>
+        /// Order matters: BuildLists rewrites comma chains before ExtractFunctions lifts function
+        /// bodies, so lifted bodies already hold the rewritten lists. The scratch collections are
+        /// cleared in the finally block, but evaluator is left set if a step throws; the next Parse
+        /// call replaces it.
+        /// </summary>
+        public void Parse(string text, ExpressionEvaluator target)
+        {
+            evaluator = target;
+            tokens.Clear();
+            identifierIds.Clear();
+            operatorStack.Clear();
+            valueStack.Clear();
+            try
+            {
+                Tokenize(text);
+                ToPostfix(text);
+                BuildLists(evaluator.Body);
+                // Cleared here rather than at the start, so an earlier result's function bodies
+                // remain until tokenizing and tree building have succeeded.
+                evaluator.functionBodies.Clear();
+                ExtractFunctions(evaluator.Body);
+            }
+            finally
+            {
+                tokens.Clear();
+                identifierIds.Clear();
+                operatorStack.Clear();
+                valueStack.Clear();
+            }
+            evaluator = null;
+        }
+
+        /// <summary>
+        /// Gives each distinct name a stable index into evaluator.identifiers, so repeated names
+        /// share one id within a single parse.
+        /// </summary>
+        private int GetIdentifierId(string name)
+        {
+            int id;
+            if (!identifierIds.TryGetValue(name, out id))
+            {
+                id = evaluator.identifiers.Count;
+                identifierIds[name] = id;
+                evaluator.identifiers.Add(name);
+            }
+            return id;
+        }
+
+        /// <summary>
+        /// Id 0 is reserved by the placeholder added first, so real identifiers start at 1. A
+        /// separator (op 10) is inserted before a value whenever the previous token is a value or
+        /// ')', so juxtaposed items such as "a b" parse as "a ; b".
+        /// </summary>
+        private void Tokenize(string text)
+        {
+            evaluator.identifiers.Clear();
+            evaluator.identifiers.Add("");
+            int length = text.Length;
+            int startIndex = 0;
+            while (true)
+            {
+                ExpressionNode item = (tokens.Count <= 0) ? null : tokens[tokens.Count - 1];
+                int index = startIndex;
+                // index holds the position before whitespace, so error messages and node positions
+                // point at the whitespace-preceded start, not the token itself.
+                Tokenizer.SkipWhitespace(text, ref startIndex);
+                if (startIndex >= length)
+                {
+                    return;
+                }
+                char ch = text[startIndex];
+                if (Tokenizer.IsIdentStart(ch))
+                {
+                    var name = Tokenizer.ReadIdentifier(text, ref startIndex);
+                    // A value following another value or a ')' gets an implicit separator in front
+                    // of it.
+                    if ((item != null) && ((item.Kind != LType.Op) || (item.Data == 9)))
+                    {
+                        tokens.Add(ExpressionNode.Create(LType.Op, 10, index));
+                    }
+
+                    // '
+                    var quoteIndex = name.IndexOf('\'');
+                    // A quote past the first character splits the name, so "foo'bar" becomes "(
+                    // 'bar = foo )". The quoted suffix keeps its leading quote as its own
+                    // identifier. A name that starts with a quote has quoteIndex 0 and stays
+                    // whole.
+                    if (quoteIndex > 0)
+                    {
+                        var baseName = name.Substring(0, quoteIndex);
+                        var suffix = name.Substring(quoteIndex);
+                        tokens.Add(ExpressionNode.Create(LType.Op, 8, index));
+                        tokens.Add(ExpressionNode.Create(LType.Ident, GetIdentifierId(suffix), index));
+                        tokens.Add(ExpressionNode.Create(LType.Op, 1, index));
+                        tokens.Add(ExpressionNode.Create(LType.Ident, GetIdentifierId(baseName), index));
+                        tokens.Add(ExpressionNode.Create(LType.Op, 9, index));
+                    }
+                    else
+                    {
+                        tokens.Add(ExpressionNode.Create(LType.Ident, this.GetIdentifierId(name), index));
+                    }
+                }
+                else if (Tokenizer.IsDecimalDigit(ch) || ((ch == '.') && ((startIndex + 1) < length) && Tokenizer.IsDecimalDigit(text[startIndex + 1])))
+                {
+                    if ((item != null) && ((item.Kind != LType.Op) || (item.Data == 9)))
+                    {
+                        tokens.Add(ExpressionNode.Create(LType.Op, 10, index));
+                    }
+                    // Numbers are 8.8 fixed point; a trailing 'd' marks a DPI-scaled value, and a
+                    // following quote suffix is wrapped like an identifier suffix.
+                    int number = Tokenizer.ReadNumber(text, ref startIndex);
+                    ExpressionNode numberNode;
+                    if ((startIndex < length) && (text[startIndex] == 'd'))
+                    {
+                        startIndex++;
+                        numberNode = ExpressionNode.Create(LType.DpiNumber, number, index);
+                    }
+                    else
+                    {
+                        numberNode = ExpressionNode.Create(LType.Number, number, index);
+                    }
+                    if ((startIndex < length) && (text[startIndex] == '\''))
+                    {
+                        string suffix = Tokenizer.ReadIdentifier(text, ref startIndex);
+                        this.tokens.Add(ExpressionNode.Create(LType.Op, 8, index));
+                        this.tokens.Add(ExpressionNode.Create(LType.Ident, this.GetIdentifierId(suffix), index));
+                        this.tokens.Add(ExpressionNode.Create(LType.Op, 1, index));
+                        this.tokens.Add(numberNode);
+                        this.tokens.Add(ExpressionNode.Create(LType.Op, 9, index));
+                    }
+                    else
+                    {
+                        this.tokens.Add(numberNode);
+                    }
+                }
+                else if (ch == '.')
+                {
+                    // A member access must be followed by a name that parses as an LField member.
+                    // Otherwise the Enum.Parse error is rethrown with the line and column added.
+                    // Text ending right after the dot leaves a trailing '.' with no field.
+                    this.tokens.Add(ExpressionNode.Create(LType.Op, 0, index));
+                    startIndex++;
+                    Tokenizer.SkipWhitespace(text, ref startIndex);
+                    if (startIndex >= length)
+                    {
+                        return;
+                    }
+                    var fieldName = Tokenizer.ReadIdentifier(text, ref startIndex);
+                    try
+                    {
+                        // Enum.Parse also accepts numeric strings, but ReadIdentifier cannot yield
+                        // a leading digit here, so only names reach it.
+                        LField field = (LField)((short)Enum.Parse(typeof(LField), fieldName));
+                        tokens.Add(ExpressionNode.Create(LType.Field, (int)field, index));
+                    }
+                    catch (Exception exception)
+                    {
+                        throw new Exception(GetPositionPrefix(text, index) + exception.Message);
+                    }
+                }
+                else if ((ch == '-') && (((startIndex + 1) < length) && (text[startIndex + 1] == '-')))
+                {
+                    startIndex += 2;
+                    // "--[[" begins a block comment that ends after the next "]]--", or at end of
+                    // text if there is none. Plain "--" runs to the end of the line.
+                    if (((startIndex + 1) < length) && ((text[startIndex] == '[') && (text[startIndex + 1] == '[')))
+                    {
+                        while (startIndex < length)
+                        {
+                            if (((text[startIndex] == ']') && ((startIndex + 3) < length)) && ((text[startIndex + 1] == ']') && ((text[startIndex + 2] == '-') && (text[startIndex + 3] == '-'))))
+                            {
+                                startIndex += 4;
+                                break;
+                            }
+                            startIndex++;
+                        }
+                    }
+                    else
+                    {
+                        while (((startIndex < length) && (text[startIndex] != '\n')) && (text[startIndex] != '\r'))
+                        {
+                            startIndex++;
+                        }
+                    }
+                }
+                else
+                {
+                    var op = Tokenizer.ReadOperator(text, ref startIndex);
+                    if (op != "")
+                    {
+                        // "?" expands to "( if": the opening paren is closed by a later ';'. "|"
+                        // is the same with a 256 literal (1.0 in fixed point) as the condition, so
+                        // its block always takes the true branch.
+                        if (op == "?")
+                        {
+                            if ((item != null) && ((item.Kind != LType.Op) || (item.Data == 9)))
+                            {
+                                this.tokens.Add(ExpressionNode.Create(LType.Op, 10, index));
+                            }
+                            this.tokens.Add(ExpressionNode.Create(LType.Op, 8, index));
+                            this.tokens.Add(ExpressionNode.Create(LType.Op, 0x1c, index));
+                        }
+                        else if (op == "|")
+                        {
+                            if ((item != null) && ((item.Kind != LType.Op) || (item.Data == 9)))
+                            {
+                                this.tokens.Add(ExpressionNode.Create(LType.Op, 10, index));
+                            }
+                            this.tokens.Add(ExpressionNode.Create(LType.Op, 8, index));
+                            this.tokens.Add(ExpressionNode.Create(LType.Op, 0x1c, index));
+                            this.tokens.Add(ExpressionNode.Create(LType.Number, 0x100, index));
+                        }
+                        else if (op == ";")
+                        {
+                            // A ';' right after ':' (else) supplies a 0 value so the else operator
+                            // has its right operand.
+                            if ((item != null) && (item.Kind == LType.Op) && (item.Data == 0x1d))
+                            {
+                                this.tokens.Add(ExpressionNode.Create(LType.Number, 0, index));
+                            }
+                            this.tokens.Add(ExpressionNode.Create(LType.Op, 9, index));
+                        }
+                        else if (op == ":?")
+                        {
+                            this.tokens.Add(ExpressionNode.Create(LType.Op, 0x1e, index));
+                        }
+                        else if (op == ":")
+                        {
+                            this.tokens.Add(ExpressionNode.Create(LType.Op, 0x1d, index));
+                        }
+                        else if (op == "::")
+                        {
+                            this.tokens.Add(ExpressionNode.Create(LType.Op, 0x16, index));
+                        }
+                        else if (op == @"\")
+                        {
+                            if ((item != null) && ((item.Kind != LType.Op) || (item.Data == 9)))
+                            {
+                                this.tokens.Add(ExpressionNode.Create(LType.Op, 10, index));
+                            }
+                            this.tokens.Add(ExpressionNode.Create(LType.Op, 8, index));
+                            this.tokens.Add(ExpressionNode.Create(LType.Op, 0x1b, index));
+                        }
+                        else if (op == "$")
+                        {
+                            if ((item != null) && ((item.Kind != LType.Op) || (item.Data == 9)))
+                            {
+                                this.tokens.Add(ExpressionNode.Create(LType.Op, 10, index));
+                            }
+                            this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.BySymbol[op].Code, index));
+                        }
+                        else
+                        {
+                            // A '(' after a number or field starts a new statement. After an
+                            // identifier or ')' it is a call, unless a space comes before it.
+                            // startIndex has already passed the '(' here, so startIndex - 2 is the
+                            // character just before it.
+                            if ((op == "(") && (item != null))
+                            {
+                                if ((item.Kind == LType.Number) || (item.Kind == LType.Field))
+                                {
+                                    this.tokens.Add(ExpressionNode.Create(LType.Op, 10, index));
+                                }
+                                else if ((item.Kind != LType.Op) || ((item.Kind == LType.Op) && (item.Data == 9)))
+                                {
+                                    if ((startIndex >= 2) && char.IsWhiteSpace(text[startIndex - 2]))
+                                    {
+                                        this.tokens.Add(ExpressionNode.Create(LType.Op, 10, index));
+                                    }
+                                    else
+                                    {
+                                        this.tokens.Add(ExpressionNode.Create(LType.Op, 11, index));
+                                    }
+                                }
+                            }
+                            else if ((op == ")") && ((item != null) && ((item.Kind == LType.Op) && (item.Data == 8))))
+                            {
+                                this.tokens.Add(ExpressionNode.Create(LType.Number, 0, index));
+                            }
+                            // A '-' after any operator other than ')' is unary negation (op 4). At
+                            // the very start of the text there is no previous token, so '-' stays
+                            // binary subtraction.
+                            if (((op == "-") && (item != null)) && ((item.Kind == LType.Op) && (item.Data != 9)))
+                            {
+                                this.tokens.Add(ExpressionNode.Create(LType.Op, 4, index));
+                            }
+                            else
+                            {
+                                this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.BySymbol[op].Code, index));
+                            }
+                        }
+                    }
+                }
+                // If no branch consumed input, the loop would spin forever, so an unknown
+                // character is reported instead. A lone '&' reaches here because ReadOperator
+                // returns "" for it.
+                if (startIndex == index)
+                {
+                    throw new Exception(this.GetPositionPrefix(text, index) + "Parsing collapse: symbol '" + ch + "'");
+                }
+            }
+        }
+
+        /// <summary>
+        /// Builds a one-based "Line N, char M" prefix from a character offset, treating "\r\n",
+        /// "\r" and "\n" each as one line break. Example: position 3 in "ab\ncd" gives line 2, char
+        /// 1.
+        /// </summary>
+        private string GetPositionPrefix(string text, int position)
+        {
+            int line = 1;
+            int column = 0;
+            for (int i = 0; i < text.Length; i++)
+            {
+                column++;
+                if (i >= position)
+                {
+                    break;
+                }
+                bool newLine = false;
+                if (text[i] == '\r')
+                {
+                    newLine = true;
+                    if (((i + 1) < text.Length) && (text[i + 1] == '\n'))
+                    {
+                        i++;
+                    }
+                }
+                else if ((text[i] == '\r') || (text[i] == '\n'))
+                {
+                    newLine = true;
+                }
+                if (newLine)
+                {
+                    column = 0;
+                    line++;
+                }
+            }
+            return ("Line " + line + ", char " + column + ": ");
+        }
+
+        /// <summary>
+        /// Shunting-yard pass: values go to valueStack, and each applied operator pops its operands
+        /// and pushes a tree node. Exactly one tree must remain at the end, or the text is
+        /// rejected.
+        /// </summary>
+        public void ToPostfix(string text)
+        {
+            int depth = 0;
+            int count = this.tokens.Count;
+            int index = 0;
+            while (index < count)
+            {
+                ExpressionNode item = this.tokens[index];
+                if (item.Kind != LType.Op)
+                {
+                    this.valueStack.Push(item);
+                }
+                else if (item.Kind == LType.Op)
+                {
+                    // At odd paren depth, ',' is recoded as '`' (op 24). BuildLists later turns
+                    // both into '::' chains, keeping the two list kinds apart until that rewrite.
+                    if (((depth % 2) == 1) && (item.Data == 0x17))
+                    {
+                        item.Data = 0x18;
+                    }
+                    var type = OperatorInfo.ById[item.Data];
+                    if (type.Code == 8) // (
+                    {
+                        depth++;
+                        this.operatorStack.Push(item);
+                    }
+                    else if (type.Code == 9) // )
+                    {
+                        depth--;
+                        bool found = false;
+                        while (this.operatorStack.Count > 0)
+                        {
+                            var top = OperatorInfo.ById[this.operatorStack.Peek().Data];
+                            if (top.Code == 8)
+                            {
+                                found = true;
+                                this.operatorStack.Pop();
+                                break;
+                            }
+                            this.ApplyOperator(text);
+                        }
+                        if (!found)
+                        {
+                            throw new Exception(this.GetPositionPrefix(text, item.Position) + "Missing '(' or superfluous ';'");
+                        }
+                    }
+                    else
+                    {
+                        while (this.operatorStack.Count > 0)
+                        {
+                            OperatorInfo top = OperatorInfo.ById[this.operatorStack.Peek().Data];
+                            // Stop popping at '(' or at a lower-precedence top operator. A
+                            // flag-true operator also stops at an equal-precedence top; a
+                            // flag-false one keeps popping at equal precedence. So the flag-true
+                            // operators ('+', '*', '==' and the like) group from the right, and
+                            // '=' and ';' group from the left.
+                            if (
+                                    (top.Code == 8) 
+                                    || 
+                                    (
+                                        ((!type.IsRightAssociative || (type.Precedence > top.Precedence))
+                                            && (type.IsRightAssociative || (type.Precedence >= top.Precedence)))
+                                    )
+                               )
+                            {
+                                break;
+                            }
+                            this.ApplyOperator(text);
+                        }
+                        this.operatorStack.Push(item);
+                    }
+                }
+                index++;
+            }
+            while (operatorStack.Count > 0)
+            {
+                var op = OperatorInfo.ById[this.operatorStack.Peek().Data];
+                if (op.Code == 8)
+                {
+                    throw new Exception(this.GetPositionPrefix(text, this.operatorStack.Peek().Position) + "Missing ')' or ';'");
+                }
+                this.ApplyOperator(text);
+            }
+            if (this.valueStack.Count != 1)
+            {
+                throw new Exception("Unexpected end vals count: " + valueStack.Count);
+            }
+            this.evaluator.Body = this.valueStack.Pop();
+        }
+
+        /// <summary>
+        /// Turns every ',' or '`' chain into a '::' cons list ending in a 0 literal. Example: a,b,c
+        /// becomes (a :: (b :: (c :: 0))). The walk then recurses into the rewritten children,
+        /// including the new tail nodes.
+        /// </summary>
+        private void BuildLists(ExpressionNode node)
+        {
+            if ((node.Kind == LType.Op) && ((node.Data == 0x17) || (node.Data == 0x18)))
+            {
+                int op = node.Data;
+                ExpressionNode current = node;
+                while (true)
+                {
+                    current.Data = 0x16; // ::
+                    if (current.Right == null)
+                    {
+                        break;
+                    }
+                    if ((current.Right.Kind != LType.Op) || (current.Right.Data != op))
+                    {
+                        ExpressionNode item = current.Right;
+                        current.Right = ExpressionNode.Create(LType.Op, 0x16, item.Position);
+                        current.Right.Left = item;
+                        current.Right.Right = ExpressionNode.Create(LType.Number, 0, item.Position);
+                        break;
+                    }
+                    current = current.Right;
+                }
+            }
+            if (node.Left != null)
+            {
+                this.BuildLists(node.Left);
+            }
+            if (node.Right != null)
+            {
+                this.BuildLists(node.Right);
+            }
+        }
+
+        /// <summary>
+        /// Pops one operator and its operands into a node. '(' and ')' take zero operands and hit
+        /// the error branch, which should only happen if brackets are left unbalanced.
+        /// </summary>
+        private void ApplyOperator(string text)
+        {
+            if (operatorStack.Count < 1)
+            {
+                throw new Exception("Missing op on stack");
+            }
+            var op = operatorStack.Pop();
+            var type = OperatorInfo.ById[op.Data];
+            if (valueStack.Count < type.ArgCount)
+            {
+                throw new Exception(GetPositionPrefix(text, op.Position) + "Missing parameters for " + DescribeOperator(type.Symbol));
+            }
+            if (type.ArgCount == 2) // binary
+            {
+                var right = this.valueStack.Pop();
+                var left = this.valueStack.Pop();
+                var node = ExpressionNode.Create(LType.Op, type.Code, op.Position);
+                node.Left = left;
+                node.Right = right;
+                valueStack.Push(node);
+            }
+            else if (type.ArgCount == 1) // unary
+            {
+                var operand = this.valueStack.Pop();
+                var node = ExpressionNode.Create(LType.Op, type.Code, op.Position);
+                node.Left = operand;
+                valueStack.Push(node);
+            }
+            else
+            {
+                throw new Exception(GetPositionPrefix(text, op.Position) + "Unexpected parameters count for " + DescribeOperator(type.Symbol) + ": " + type.ArgCount);
+            }
+        }
+
+        private string DescribeOperator(string symbol)
+        {
+            if (symbol == "#")
+            {
+                return "{fun call}";
+            }
+            if (symbol == ";")
+            {
+                return "{separator}";
+            }
+            return "'" + symbol + "'";
+        }
+
+        /// <summary>
+        /// Replaces each 'fun' node with a Fun reference whose Data indexes
+        /// evaluator.functionBodies, and folds negation of a number literal into the literal. The
+        /// root node itself is never checked, only its children, and a lifted body is not searched
+        /// for nested functions.
+        /// </summary>
+        private void ExtractFunctions(ExpressionNode node)
+        {
+            if (node.Left != null)
+            {
+                var left = node.Left;
+                if (left.Kind == LType.Op)
+                {
+                    if (left.Data == 0x1b)
+                    {
+                        var reference = ExpressionNode.Create(LType.Fun, this.evaluator.functionBodies.Count, node.Position);
+                        node.Left = reference;
+                        this.evaluator.functionBodies.Add(left.Left);
+                    }
+                    else if (left.Data == 4)
+                    {
+                        // Negation of a number literal becomes a negative literal, so no negation
+                        // node is left for constants.
+                        if ((left.Left.Kind == LType.Number) || (left.Left.Kind == LType.DpiNumber))
+                        {
+                            left.Left.Data = -left.Left.Data;
+                            node.Left = left.Left;
+                        }
+                    }
+                }
+                this.ExtractFunctions(left);
+            }
+            if (node.Right != null)
+            {
+                var right = node.Right;
+                if (right.Kind == LType.Op)
+                {
+                    if (right.Data == 0x1b)
+                    {
+                        ExpressionNode reference = ExpressionNode.Create(LType.Fun, this.evaluator.functionBodies.Count, node.Position);
+                        node.Right = reference;
+                        this.evaluator.functionBodies.Add(right.Left);
+                    }
+                    else if (right.Data == 4)
+                    {
+                        if ((right.Left.Kind == LType.Number) || (right.Left.Kind == LType.DpiNumber))
+                        {
+                            right.Left.Data = -right.Left.Data;
+                            node.Right = right.Left;
+                        }
+                    }
+                }
+                this.ExtractFunctions(right);
+            }
+        }
+    }
+}

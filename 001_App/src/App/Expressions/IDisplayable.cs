@@ -1,0 +1,8 @@
+namespace App.Expressions
+{
+	public interface IDisplayable
+	{
+		void Refresh();
+		string GetLabel();
+	}
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class CityMapObject : MonoBehaviour
+{
+    public CityMapObjectType ObjectType;
+    public string LocationType;
+    public string WorkType;
+
+    GameObject innerModel;
+
+    public GameObject GetLinkedObject() { return innerModel; }
+
+    public void SetLinkedObject(GameObject value) { innerModel = value; }
+
+    /// <summary>
+    /// Markers without a collider get a box collider and a kinematic rigidbody, which physics does
+    /// not move.
+    /// </summary>
+    protected void Start()
+    {
+        if (collider == null)
+        {
+            gameObject.AddComponent<BoxCollider>();
+            gameObject.AddComponent<Rigidbody>().isKinematic = true;
+        }
+    }
+}

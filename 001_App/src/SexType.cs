@@ -1,0 +1,9 @@
+/// <summary>
+/// Implicit values follow declaration order.
+/// </summary>
+public enum SexType
+{
+	Male,
+	Female,
+	Other
+}

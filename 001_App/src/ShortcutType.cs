@@ -1,0 +1,8 @@
+/// <summary>
+/// Implicit values follow declaration order.
+/// </summary>
+public enum ShortcutType
+{
+	PrizeFight,
+	Shop
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+namespace App
+{
+	public class EmptyGeometryBase
+	{
+		public EmptyGeometryBase()
+		{
+		}
+	}
+}

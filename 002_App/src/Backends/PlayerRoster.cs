@@ -1,0 +1,46 @@
+//imports
+using System;
+
+
+namespace Backends {
+    //the data object that wraps the list of entries
+    public class PlayerRoster : App.SerializerBase {
+        /// <summary>
+        /// Readonly, so ReadData has to clear and refill this same list rather than replace it.
+        /// </summary>
+        private readonly App.IndexedList<Core.PlayerEntry> entries = new App.IndexedList<Core.PlayerEntry>();
+
+        //auto instantiate for a deserialization Instance
+        internal PlayerRoster() {
+        }
+
+        //initialize a deserialization Instance
+        internal PlayerRoster(byte[] bytes) {
+            LoadBytes(bytes);
+        }
+
+        //method to get the list of entries
+        public new App.IFriendsView<Core.PlayerEntry> GetStream() {
+            return entries;
+        }
+
+        //convert bytes to object
+        protected override void ReadData() {
+            // Clearing first keeps entries from a previous load from building up.
+            entries.Clear();
+            // Each record is a key followed by the three player strings, read here inline instead
+            // of through the Player stream constructor.
+            for (int count = ReadInt32(), n = 0; n < count; n++) {
+                String key = ReadString();
+                String name = ReadString();
+                String detail = ReadString();
+                String extra = ReadString();
+
+                Player player = new Player(name, detail, extra);
+                entries.Add(
+                    new Core.PlayerEntry(key, player)
+                );
+            }
+        }
+    }
+}

@@ -1,0 +1,430 @@
+using UnityEngine;
+
+using App;
+using Core;
+
+/// <summary>
+/// Keeps a camera parented to this rig. cameraHelper holds the unobstructed pose; the camera copies
+/// it each frame except while it is pulled toward an obstacle or easing back from one.
+/// </summary>
+public class CameraFS : MonoBehaviour
+{
+	private const float TransitionDuration1 = 1.0f;
+
+	/// <summary>
+	/// When false, no rays are cast and the camera always follows cameraHelper.
+	/// </summary>
+	public bool MoveCloserIfCollider = true;
+
+	// non-serializable
+
+	private float defaultFieldOfView = 60f;
+
+	/// <summary>
+	/// A blend or transition already running keeps lerping to the field of view captured when it
+	/// started, so it overwrites this value until it ends.
+	/// </summary>
+	public float DefaultFieldOfView
+	{
+		get { return this.defaultFieldOfView; }
+		set
+		{
+			this.defaultFieldOfView = value;
+			if(this.Camera != null)
+			{
+				this.Camera.fieldOfView = this.defaultFieldOfView;
+			}
+		}
+	}
+
+	private Camera Camera;
+	private Transform cameraHelper;
+
+	private Vector3 target;
+
+	private Vector3 cameraTarget0;
+	private Quaternion cameraRotation0;
+	private Quaternion offsetRotation0;
+	private float distance0;
+	private float fieldOfView0;
+
+	private Quaternion cameraRotationDest;
+	private Quaternion helperRotationDest;
+	private float distanceDest;
+	private float fieldOfViewDest;
+
+	private System.Action<CameraFS> blendCallback;
+
+	private Vector3 positionStart;
+	private Vector3 positionDest;
+	private bool colliding = false;
+	private float higherPosition;
+
+	/// <summary>
+	/// Used only as tween identities. Blends and transitions share one key, so SetCameraImmediate
+	/// or a null camera stops either.
+	/// </summary>
+	private readonly EmptyGeometryBase blendTweenKey = new EmptyGeometryBase();
+	private readonly EmptyGeometryBase collisionTweenKey = new EmptyGeometryBase();
+
+	protected void Awake()
+	{
+		this.cameraHelper = GameObjectUtils.CreateChild(this.gameObject, "CameraDummy").transform;
+	}
+
+	public void PositionAndLook(Vector3 position, Vector3 lookAt)
+	{
+		this.transform.position = position;
+		this.transform.rotation = Quaternion.LookRotation(lookAt - position);
+		// Stored in rig-local space; blends and collision rays measure from it.
+		this.target = this.transform.InverseTransformPoint(lookAt);
+	}
+
+	public void BlendToCamera(Camera newCamera, float duration = TransitionDuration1, System.Action<CameraFS> onComplete = null)
+	{
+		// The old camera is released only if this rig still parents it; one already moved
+		// elsewhere is left alone.
+		if(this.Camera != null && this.Camera.transform.parent == this.transform)
+		{
+			this.Camera.transform.parent = null;
+		}
+
+		this.Camera = newCamera;
+
+		if(this.Camera != null)
+		{
+			this.Camera.transform.parent = this.transform;
+			CameraFS.CopyLocalPose(this.cameraHelper, this.Camera.transform);
+
+			this.cameraTarget0 = this.target;
+
+			// Angle and length are blended separately so the helper swings around the target
+			// instead of cutting straight through it.
+			Vector3 localOffset0 = this.cameraHelper.localPosition - this.cameraTarget0;
+			this.cameraRotation0 = this.cameraHelper.localRotation;
+			this.offsetRotation0 = Quaternion.LookRotation(localOffset0);
+			this.distance0 = localOffset0.magnitude;
+
+			this.fieldOfView0 = this.Camera.fieldOfView;
+
+			// At t = 1, target + LookRotation(-target) * (0, 0, |target|) is the rig origin. For
+			// example, target (0, 0, 10) gives an end offset of (0, 0, -10) at distance 10.
+			Vector3 vector3Destcamera = Vector3.zero - this.cameraTarget0;
+			this.helperRotationDest = Quaternion.identity;
+			this.cameraRotationDest = Quaternion.LookRotation(vector3Destcamera);
+			this.distanceDest = vector3Destcamera.magnitude;
+
+			this.fieldOfViewDest = this.defaultFieldOfView;
+
+			this.blendCallback = onComplete;
+
+			Tween.Prepare(this.blendTweenKey, duration, 0f, 1f).SetEase(Tween.EaseOutCubic).OnUpdate(this.UpdateBlend).OnComplete(this.InvokeBlendCallback).ResetOnNextUpdate(true);
+		}
+		else
+		{
+			this.blendCallback = null;
+			Tween.Kill(this.blendTweenKey, false);
+		}
+	}
+
+	/// <summary>
+	/// Cleared before the call, so a callback that starts another blend keeps its new callback.
+	/// </summary>
+	private void InvokeBlendCallback()
+	{
+		var callback = this.blendCallback;
+		this.blendCallback = null;
+		if(callback != null)
+		{
+			callback(this);
+		}
+	}
+
+	private void UpdateBlend(Tween tween)
+	{
+		// Unity reports a destroyed component as null while the tween may still hold this
+		// delegate.
+		if(this == null)
+		{
+			return;
+		}
+
+		// If something else has taken over the camera, stop blending it.
+		if(this.Camera != null && this.Camera.transform.parent != this.transform)
+		{
+			this.Camera = null;
+		}
+
+		if(this.Camera == null)
+		{
+			Tween.Kill(this.blendTweenKey, false);
+			return;
+		}
+		float num = tween.CurrentValue();
+
+		float distance = Mathf.Lerp(this.distance0, this.distanceDest, num);
+
+		this.cameraHelper.localPosition = this.cameraTarget0 + Quaternion.Slerp(this.offsetRotation0, this.cameraRotationDest, num) * new Vector3(0f, 0f, distance);
+
+		this.cameraHelper.localRotation = Quaternion.Slerp(this.cameraRotation0, this.helperRotationDest, num);
+
+		this.Camera.camera.fieldOfView = Mathf.Lerp(this.fieldOfView0, this.fieldOfViewDest, num);
+	}
+
+	public void TransitionToCamera(Camera newCamera, float duration)
+	{
+		if(this.Camera != null && this.Camera.transform.parent == this.transform)
+		{
+			this.Camera.transform.parent = null;
+		}
+
+		this.Camera = newCamera;
+
+		if(this.Camera != null)
+		{
+			this.Camera.transform.parent = this.transform;
+			CopyLocalPose(this.cameraHelper, this.Camera.transform);
+
+			this.positionStart = this.cameraHelper.localPosition;
+			this.cameraRotation0 = this.cameraHelper.localRotation;
+			this.fieldOfView0 = this.Camera.fieldOfView;
+
+			this.positionDest = Vector3.zero;
+			this.helperRotationDest = Quaternion.identity;
+			this.fieldOfViewDest = this.defaultFieldOfView;
+
+			// Linear, straight-line motion with no completion callback, unlike BlendToCamera.
+			Tween.Prepare(this.blendTweenKey, duration, 0f, 1f).OnUpdate(this.UpdateTransition).ResetOnNextUpdate(true);
+		}
+		else
+		{
+			Tween.Kill(this.blendTweenKey, false);
+		}
+	}
+
+	private void UpdateTransition(Tween tween)
+	{
+		if(this.Camera != null && this.Camera.transform.parent != this.transform)
+		{
+			this.Camera = null;
+		}
+		if(this.Camera == null)
+		{
+			Tween.Kill(this.blendTweenKey, false);
+			return;
+		}
+
+		float num = tween.CurrentValue();
+		this.cameraHelper.localPosition = Vector3.Lerp(this.positionStart,this.positionDest,num);
+		this.cameraHelper.localRotation = Quaternion.Lerp(this.cameraRotation0,this.helperRotationDest,num);
+		this.Camera.camera.fieldOfView = Mathf.Lerp(this.fieldOfView0,this.fieldOfViewDest,num);
+	}
+
+	public void SetCameraImmediate(Camera newCamera)
+	{
+		// Killed first so a running blend cannot overwrite the snapped pose on its next update.
+		Tween.Kill(this.blendTweenKey, false);
+		if(this.Camera != null && this.Camera.transform.parent == this.transform)
+		{
+			this.Camera.transform.parent = null;
+		}
+
+		this.Camera = newCamera;
+		if(this.Camera != null)
+		{
+			this.Camera.transform.parent = this.transform;
+			CameraFS.CopyLocalPose(this.cameraHelper, this.Camera.transform);
+			this.cameraHelper.localPosition = this.positionDest;
+			this.cameraHelper.localRotation = this.helperRotationDest;
+			this.Camera.fieldOfView = this.defaultFieldOfView;
+		}
+	}
+
+	protected void Update()
+	{
+		if(this.Camera != null && this.Camera.transform.parent != this.transform)
+		{
+			this.Camera = null;
+		}
+		
+		if(this.Camera != null)
+		{
+			Transform transform = this.Camera.transform;
+
+			bool collider = false;
+
+			if(MoveCloserIfCollider)
+			{
+				Vector3 helperWorld = this.LocalToWorld(this.cameraHelper.localPosition);
+				Vector3 targetWorld = this.LocalToWorld(this.target);
+
+				Vector3 rayDir = targetWorld - helperWorld;
+				
+				Vector3 rayDirNormalized3 = rayDir.normalized;
+				
+				float num = rayDir.magnitude;
+				
+				// The last 1.5 units before the target are never tested. With the helper 10 units
+				// away, the ray starts 1.5 from the target and runs 8.5 toward the helper.
+				float num4 = 1.5f;
+				
+				if(num4 < num)
+				{
+					RaycastHit[] raycastHits = Physics.RaycastAll(new Ray(targetWorld - rayDirNormalized3 * num4, -rayDirNormalized3), num - num4, 1 << GameLayers.A() | 1 << GameLayers.e());
+
+					RaycastHit? nullable1 = FindFarthestObstacle(raycastHits);
+
+					if(nullable1.HasValue)
+					{
+						// One unit past the chosen hit toward the target, so the camera sits in
+						// front of every counted obstacle.
+						transform.localPosition = WorldToLocal(nullable1.Value.point + rayDirNormalized3 * 1f);
+						
+						// The camera lies on the helper-to-target line, so this keeps the view
+						// direction unchanged as it slides.
+						transform.localRotation = Quaternion.LookRotation(this.target - this.cameraHelper.localPosition);
+
+						collider = true;
+					}
+				}
+			}
+
+			if(collider != this.colliding)
+			{
+				this.colliding = collider;
+				
+				if(this.colliding)
+				{
+					Tween.Kill(this.collisionTweenKey, false);
+				}
+				else
+				{
+					Vector3 positionDx = (this.target - this.cameraHelper.localPosition).normalized;
+					// How far in front of the helper the camera stopped. A camera 4 units in front
+					// gives 4, which the release eases to 0 over 0.5 s.
+					this.higherPosition = Vector3.Dot(positionDx, transform.localPosition - this.cameraHelper.localPosition);
+
+					Tween.Prepare(this.collisionTweenKey, 0.5f, 0f, 1f).OnUpdate(this.UpdateCollisionRelease).ResetOnNextUpdate(true);
+				}
+			}
+
+			// The camera follows the helper, and shakes, only when it is neither blocked nor
+			// easing back.
+			if(!collider && !Tween.IsRunning(this.collisionTweenKey))
+			{
+				CameraFS.CopyLocalPose(transform, this.cameraHelper);
+
+				if(shaking)
+				{
+					Vector3 vector3Up = new Vector3(UnityEngine.Random.Range(-shakeAmount, shakeAmount), UnityEngine.Random.Range(-shakeAmount, shakeAmount));
+					Vector3 vector3Up2 = vector3Up - this.shakeOffset;
+					// The offset chases a random point in a ±amount square but moves at most
+					// amount * 20 * deltaTime per frame. With amount 0.2 at 60 fps, that is about
+					// 0.067 units per frame.
+					vector3Up2 = vector3Up2.normalized * Mathf.Min(this.shakeAmount * UnityEngine.Time.deltaTime * 20f, vector3Up2.magnitude);
+					this.shakeOffset += vector3Up2;
+					
+					transform.localPosition += this.shakeOffset;
+				}
+			}
+		}
+	}
+
+	private void UpdateCollisionRelease(Tween tween)
+	{
+		if(this.Camera != null)
+		{
+			Vector3 vector3 = (this.target - this.cameraHelper.localPosition).normalized;
+
+			this.Camera.transform.localPosition = Vector3.Lerp(this.cameraHelper.localPosition + vector3 * this.higherPosition, 
+			                                                   this.cameraHelper.localPosition, tween.CurrentValue());
+		}else{
+			Tween.Kill(this.collisionTweenKey, false);
+		}
+	}
+
+	private RaycastHit? FindFarthestObstacle(RaycastHit[] raycastHits)
+	{
+		if(raycastHits == null)
+		{
+			return null;
+		}
+		RaycastHit? raycastHit1;
+		float num = 0f;
+		raycastHit1 = null;
+		foreach(RaycastHit raycastHit in raycastHits)
+		{
+			// Units never count. Only colliders whose GameObject carries CameraObstacle can block.
+			if(raycastHit.collider.tag == "Unit")
+			{
+				continue;
+			}
+
+			if(raycastHit.collider.gameObject.GetComponent<CameraObstacle>() == null)
+			{
+				continue;
+			}
+
+			// Measured from the helper, so the largest distance is the hit nearest the target.
+			float magnitude = (raycastHit.point - this.LocalToWorld(this.cameraHelper.localPosition)).magnitude;
+			if(raycastHit1 == null || magnitude > num)
+			{
+				num = magnitude;
+				raycastHit1 = raycastHit;
+			}
+		}
+		return raycastHit1;
+	}
+
+	protected void OnDrawGizmos()
+	{
+		Gizmos.DrawSphere(this.cameraHelper.position, 0.1f);
+		Gizmos.DrawLine(this.transform.TransformPoint(this.cameraHelper.localPosition), this.transform.TransformPoint(this.cameraTarget0));
+		
+		if(this.Camera != null)
+		{
+			Gizmos.color = Color.red;
+			Gizmos.DrawLine(this.LocalToWorld(this.cameraHelper.localPosition), this.LocalToWorld(this.Camera.transform.localPosition));
+		}
+	}
+
+	private Vector3 LocalToWorld(Vector3 localCameraPos)
+	{
+		return this.transform.TransformPoint(localCameraPos);
+	}
+
+	private Vector3 WorldToLocal(Vector3 worldCameraPos)
+	{
+		return this.transform.InverseTransformPoint(worldCameraPos);
+	}
+
+	private static void CopyLocalPose(Transform destination, Transform source)
+	{
+		destination.localPosition = source.localPosition;
+		destination.localRotation = source.localRotation;
+	}
+
+	private bool shaking = false;
+	private float shakeAmount;
+	private Vector3 shakeOffset;
+
+	public void Shake(float duration, float amount)
+	{
+		shakeAmount = amount;
+		shaking = true;
+		// The rig itself is the key, so this timer is separate from the blend and collision tweens
+		// and only ends the shake.
+		Tween.Prepare(this, duration, 0f, 1f).OnComplete(this.StopShake);
+	}
+
+	public void ApplyCamera()
+	{	
+		// Re-snaps the current camera to the stored destination pose and default field of view.
+		this.SetCameraImmediate(this.Camera);
+	}
+
+	private void StopShake()
+	{
+		shaking = false;
+	}
+}

@@ -1,0 +1,97 @@
+using a;
+
+using UnityEngine;
+
+namespace GameAssets
+{
+	public class WorldScreenPointer : ViewBase<WorldScreenPointer>
+	{
+		/// <summary>
+		/// 屏幕内的指针
+		/// </summary>
+		private UISprite mSpirit;
+
+		public override void Initialize()
+		{
+			base.name = "WorldScreenPointer";
+			SetDepth(25);
+
+			mSpirit = NGUITools.AddWidget<UISprite>(base.gameObject);
+			mSpirit.name = "WorldScreenPointer_Sprite";
+			mSpirit.type = UIBasicSprite.Type.Simple;
+			mSpirit.pivot = UIWidget.Pivot.Right;
+			mSpirit.atlas = FightUiSprites.FightUiAtlas();
+			mSpirit.spriteName = FightUiSprites.UnitOffscreenArrow();
+			mSpirit.transform.localPosition = Vector3.zero;
+			mSpirit.MakePixelPerfect();
+
+			// Hidden until a target falls outside the screen.
+			NGUITools.SetActive(mSpirit.gameObject, false);
+		}
+		private bool IsPointerVisible()
+		{
+			return mSpirit.gameObject.activeSelf;
+		}
+		private void SetPointerVisible(bool isActive)
+		{
+			// Toggled only on change to avoid repeated activation calls.
+			if (mSpirit.gameObject.activeSelf != isActive)
+			{
+				NGUITools.SetActive(mSpirit.gameObject, isActive);
+			}
+		}
+		public void Hide()
+		{
+			SetPointerVisible(false);
+		}
+		public Color GetColor()
+		{
+			return mSpirit.color;
+		}
+		public void SetColor(Color color)
+		{
+			mSpirit.color = color;
+		}
+		public void PointToWorld(Camera camera, Vector3 targetLocation)
+		{
+			Vector2 screenCenter = new Vector3(Screen.width / 2.0f, Screen.height / 2.0f);
+			Vector3 screenPoint = camera.WorldToScreenPoint(targetLocation);
+			if (screenPoint.z <= 0.0f)
+			{
+				// A target behind the camera has z <= 0. Negating moves any point with positive
+				// coordinates outside the screen rect, so it takes the off-screen path.
+				screenPoint *= -1.0f;
+			}
+
+			Rect borderRect = new Rect(0, 0, Screen.width, Screen.height);
+			Vector2 insertPoint = default(Vector2);
+			if (!borderRect.Contains(screenPoint))
+			{
+				bool flag = ScreenMath.A(borderRect, screenCenter, screenPoint, ref insertPoint);
+				if (flag)
+				{
+					SetPointerVisible(true);
+
+					// Screen-pixel coordinates are used as the local position unchanged.
+					mSpirit.transform.localPosition = insertPoint;
+					
+					// The factor converts radians to degrees for Quaternion.Euler.
+					float angle = ScreenMath.A(
+						new Vector2(1, 0), 
+						(insertPoint - screenCenter).normalized
+					) * 57.29578f;
+
+					mSpirit.transform.localRotation = Quaternion.Euler(0f, 0f, angle);
+				}
+				else
+				{
+					SetPointerVisible(false);
+				}
+			}
+			else
+			{
+				SetPointerVisible(false);
+			}
+		}
+	}
+}

@@ -1,0 +1,376 @@
+using System;
+using System.Collections.Generic;
+using a;
+using A;
+using B;
+using UnityEngine;
+
+namespace MeshGeneration
+{
+	/// <summary>
+	/// Draws a rounded outline around a set of cells, built from corner pieces, as one mesh object.
+	/// </summary>
+	public class AreaBorderDrawer
+	{
+		/// <summary>
+		/// Merges several cell sets into one outline. Groups are held by reference, so a set
+		/// changed after it was added shows up on the next Build.
+		/// </summary>
+		public class BorderBuilder
+		{
+			private AreaBorderDrawer drawer;
+
+			private readonly List<HashSet<GridCell>> cellGroups = new List<HashSet<GridCell>>();
+
+			private readonly HashSet<GridCell> mergedCells = new HashSet<GridCell>();
+
+			public BorderBuilder(Type type)
+			{
+				drawer = new AreaBorderDrawer(type);
+			}
+
+			public BorderBuilder AddCellGroup(HashSet<GridCell> cells)
+			{
+				// Reference containment stops the same set from being added twice. Two different
+				// sets holding the same cells are both kept.
+				if (!cellGroups.Contains(cells))
+				{
+					cellGroups.Add(cells);
+				}
+				return this;
+			}
+
+			public BorderBuilder RemoveCellGroup(HashSet<GridCell> cells)
+			{
+				cellGroups.Remove(cells);
+				return this;
+			}
+
+			public void Build()
+			{
+				mergedCells.Clear();
+				foreach (HashSet<GridCell> group in cellGroups)
+				{
+					foreach (GridCell cell in group)
+					{
+						mergedCells.Add(cell);
+					}
+				}
+				drawer.BuildBorder(mergedCells);
+			}
+
+			/// <summary>
+			/// The builder cannot be used after this call, because drawer is set to null.
+			/// </summary>
+			public void ReleaseBorder()
+			{
+				drawer.ClearBorder();
+				drawer = null;
+			}
+		}
+
+		public enum Type
+		{
+			LeapfrogGrenade,
+			KingOfTheCastle,
+			SupportFireArea,
+			ActivationArea,
+			ShotArea,
+			MoveArea,
+			FireExtinguisher
+		}
+
+		/// <summary>
+		/// Insets the UVs by one texel of a 256-pixel texture, so bilinear sampling does not pick
+		/// up neighbouring atlas regions.
+		/// </summary>
+		private const float UvPadding = 1f / 256f;
+
+		private Material borderMaterial;
+
+		private readonly Type borderType;
+
+		private GameObject borderObject;
+
+		private float borderHeight;
+
+		public AreaBorderDrawer(Type type)
+		{
+			borderType = type;
+			switch (type)
+			{
+			case Type.LeapfrogGrenade:
+				borderMaterial = ResourceLoader.Load<Material>("Materials/borders/LeapfrogGrenade");
+				break;
+			case Type.SupportFireArea:
+				borderMaterial = ResourceLoader.Load<Material>("Materials/borders/SupportFireArea");
+				break;
+			case Type.KingOfTheCastle:
+				borderMaterial = ResourceLoader.Load<Material>("Materials/borders/KingOfTheCastle_BlueRed");
+				break;
+			case Type.ActivationArea:
+				borderMaterial = ResourceLoader.Load<Material>("Materials/borders/ActivationArea");
+				break;
+			case Type.ShotArea:
+				borderMaterial = ResourceLoader.Load<Material>("Materials/borders/ShotArea");
+				break;
+			case Type.MoveArea:
+				borderMaterial = ResourceLoader.Load<Material>("Materials/borders/MoveArea");
+				break;
+			case Type.FireExtinguisher:
+				borderMaterial = ResourceLoader.Load<Material>("Materials/borders/FireExtinguisherArea");
+				break;
+			}
+		}
+
+		public void ClearBorder()
+		{
+			EffectUtility.SafeDestroy(borderObject);
+		}
+
+		public void BuildBorder(HashSet<GridCell> cells)
+		{
+			// An empty or null set removes any existing border instead of leaving a stale one.
+			if (cells == null || cells.Count == 0)
+			{
+				EffectUtility.SafeDestroy(borderObject);
+				return;
+			}
+			List<Vector3> list = new List<Vector3>();
+			List<Vector2> list2 = new List<Vector2>();
+			List<int> list3 = new List<int>();
+			bool flag = true;
+			int num = 0;
+			int num2 = 0;
+			int num3 = 0;
+			int num4 = 0;
+			borderHeight = 0f;
+			bool flag2 = false;
+			// The whole outline sits at the highest top position among the present cells. It stays
+			// at 0 if none are present.
+			foreach (GridCell cell in cells)
+			{
+				CellInfo v = GridUtil.GetCellInfo(cell);
+				if (v.IsPresent && (!flag2 || v.TopPosition > borderHeight))
+				{
+					borderHeight = v.TopPosition;
+					flag2 = true;
+				}
+			}
+			// The bounding box is tracked while in-set cells emit their corners. Outside cells
+			// inside the box are then visited to add concave corners.
+			foreach (GridCell cell2 in cells)
+			{
+				if (flag)
+				{
+					flag = false;
+					num = cell2.X;
+					num2 = cell2.X;
+					num3 = cell2.Y;
+					num4 = cell2.Y;
+				}
+				// Both branches can be skipped for the first cell, because every bound starts
+				// equal to it.
+				if (num > cell2.X)
+				{
+					num = cell2.X;
+				}
+				else if (num2 < cell2.X)
+				{
+					num2 = cell2.X;
+				}
+				if (num3 > cell2.Y)
+				{
+					num3 = cell2.Y;
+				}
+				else if (num4 < cell2.Y)
+				{
+					num4 = cell2.Y;
+				}
+				AddCellQuads(cells, list, list2, list3, cell2, true);
+			}
+			// Only empty cells inside the bounding box are checked. Cells outside the box have no
+			// in-set neighbours on both adjacent sides, so they never produce an inner corner.
+			for (int i = num; i <= num2; i++)
+			{
+				for (int num6 = num3; num6 <= num4; num6++)
+				{
+					GridCell cell3 = new GridCell(i, num6);
+					if (!cells.Contains(cell3))
+					{
+						AddCellQuads(cells, list, list2, list3, cell3, false);
+					}
+				}
+			}
+			CreateMesh(list.ToArray(), list2.ToArray(), list3.ToArray());
+		}
+
+		private void AddCellQuads(HashSet<GridCell> cells, List<Vector3> positions, List<Vector2> uvs, List<int> triangles, GridCell position, bool inSet)
+		{
+			// The naming is mirrored: left is +X and right is -X.
+			bool left = cells.Contains(position + new GridCell(1, 0));
+			bool upLeft = cells.Contains(position + new GridCell(1, 1));
+			bool up = cells.Contains(position + new GridCell(0, 1));
+			bool upRight = cells.Contains(position + new GridCell(-1, 1));
+			bool right = cells.Contains(position + new GridCell(-1, 0));
+			bool downRight = cells.Contains(position + new GridCell(-1, -1));
+			bool down = cells.Contains(position + new GridCell(0, -1));
+			bool downLeft = cells.Contains(position + new GridCell(1, -1));
+			// The same corner routine runs four times. Each call rotates the neighbour order and
+			// the geometry by 90 degrees, so the routine only has to handle one corner.
+			AddCorner(positions, uvs, triangles, position, inSet, left, upLeft, up, upRight, right, downRight, down, downLeft, new RotationMatrix(1, 0, 0, 1));
+			AddCorner(positions, uvs, triangles, position, inSet, up, upRight, right, downRight, down, downLeft, left, upLeft, new RotationMatrix(0, -1, 1, 0));
+			AddCorner(positions, uvs, triangles, position, inSet, right, downRight, down, downLeft, left, upLeft, up, upRight, new RotationMatrix(-1, 0, 0, -1));
+			AddCorner(positions, uvs, triangles, position, inSet, down, downLeft, left, upLeft, up, upRight, right, downRight, new RotationMatrix(0, 1, -1, 0));
+		}
+
+		private void AddCorner(List<Vector3> positions, List<Vector2> uvs, List<int> triangles, GridCell position, bool inSet, bool left, bool upLeft, bool up, bool upRight, bool right, bool downRight, bool down, bool downLeft, RotationMatrix rotation)
+		{
+			Vector2 vector = new Vector2(UvPadding, UvPadding) + new Vector2(0f, 0.53125f);
+			Vector2 vector2 = new Vector2(UvPadding, UvPadding) + new Vector2(0.53125f, 0.53125f);
+			Vector2 vector3 = new Vector2(UvPadding, UvPadding) + new Vector2(0.53125f, 0f);
+			Vector2 vector4 = new Vector2(UvPadding, UvPadding) + new Vector2(0f, 0f);
+			Vector2 vector5 = new Vector2(0f - UvPadding, UvPadding) + new Vector2(15f / 16f, 1f / 2f);
+			Vector2 vector6 = new Vector2(0f - UvPadding, UvPadding) + new Vector2(1f, 1f / 2f);
+			Vector2 vector7 = new Vector2(0f - UvPadding, UvPadding) + new Vector2(1f, 0f);
+			Vector2 vector8 = new Vector2(0f - UvPadding, UvPadding) + new Vector2(15f / 16f, 0f);
+			float num;
+			float num2;
+			float num3;
+			float num4;
+			Vector2 uv;
+			Vector2 uv2;
+			Vector2 uv3;
+			Vector2 uv4;
+			bool flag;
+			// Four cases. An outer convex corner occurs when the cell is in the set and has none
+			// of right, down or diagonal. An inner concave corner occurs when the cell is outside
+			// the set but its two sides are in. The remaining two are straight edge pieces running
+			// along one side. Anything else emits nothing.
+			if ((inSet && !right && !down && !downRight) || (!inSet && right && down))
+			{
+				// The coordinates are in half-cells. For example, -17/16 reaches one sixteenth
+				// past the cell's half-width edge, so adjacent pieces overlap slightly.
+				num = -17f / 16f;
+				num2 = -17f / 16f;
+				num3 = 0f;
+				num4 = 0f;
+				uv = vector2;
+				uv2 = vector3;
+				uv3 = vector4;
+				uv4 = vector;
+				flag = true;
+			}
+			else if (inSet && !right && down && !downRight)
+			{
+				num = -17f / 16f;
+				num2 = -1f;
+				num3 = -15f / 16f;
+				num4 = 0f;
+				uv = vector5;
+				uv2 = vector6;
+				uv3 = vector7;
+				uv4 = vector8;
+				flag = true;
+			}
+			else if (inSet && right && !down && !downRight)
+			{
+				num = -1f;
+				num2 = -17f / 16f;
+				num3 = 0f;
+				num4 = -15f / 16f;
+				uv = vector8;
+				uv2 = vector5;
+				uv3 = vector6;
+				uv4 = vector7;
+				flag = true;
+			}
+			else
+			{
+				flag = false;
+				num = 0f;
+				num2 = 0f;
+				num3 = 0f;
+				num4 = 0f;
+				uv = new Vector2(0f, 0f);
+				uv2 = new Vector2(0f, 0f);
+				uv3 = new Vector2(0f, 0f);
+				uv4 = new Vector2(0f, 0f);
+			}
+			if (flag)
+			{
+				float num5 = GridUtil.CellSize;
+				Vector3 vector9 = GridUtil.ToPosition(position);
+				vector9.y = borderHeight;
+				int count = positions.Count;
+				// The pieces are raised 0.02 above borderHeight to avoid z-fighting with the
+				// ground.
+				positions.Add(vector9 + rotation.Rotate(new Vector3(num5 * num * 0.5f, 0.02f, num5 * num2 * 0.5f)));
+				positions.Add(vector9 + rotation.Rotate(new Vector3(num5 * num3 * 0.5f, 0.02f, num5 * num2 * 0.5f)));
+				positions.Add(vector9 + rotation.Rotate(new Vector3(num5 * num3 * 0.5f, 0.02f, num5 * num4 * 0.5f)));
+				positions.Add(vector9 + rotation.Rotate(new Vector3(num5 * num * 0.5f, 0.02f, num5 * num4 * 0.5f)));
+				uvs.Add(uv);
+				uvs.Add(uv2);
+				uvs.Add(uv3);
+				uvs.Add(uv4);
+				// Winding is (0,2,1),(3,2,0), which is the reverse of the path mesh's order, to
+				// match this geometry's vertex layout.
+				triangles.Add(count);
+				triangles.Add(count + 2);
+				triangles.Add(count + 1);
+				triangles.Add(count + 3);
+				triangles.Add(count + 2);
+				triangles.Add(count);
+			}
+		}
+
+		private void CreateMesh(Vector3[] positions, Vector2[] uvs, int[] triangles)
+		{
+			Mesh meshFilter = new Mesh
+			{
+				vertices = positions,
+				uv = uvs,
+				triangles = triangles,
+				name = "CellsMesh"
+			};
+			Mesh mesh = meshFilter;
+			mesh.Optimize();
+			mesh.RecalculateNormals();
+			mesh.RecalculateBounds();
+			// The old object is replaced on every build, so only one border object exists per
+			// drawer.
+			EffectUtility.SafeDestroy(borderObject);
+			borderObject = new GameObject("RoundBorderDrawer");
+			borderObject.transform.localPosition = Vector3.zero;
+			borderObject.AddComponent<MeshFilter>().sharedMesh = mesh;
+			MeshRenderer meshRenderer = borderObject.AddComponent<MeshRenderer>();
+			meshRenderer.sharedMaterial = borderMaterial;
+			meshRenderer.castShadows = false;
+			meshRenderer.receiveShadows = false;
+		}
+
+		public void SetCastleOwnership(int ourVotes, int enemyVotes)
+		{
+			// This only affects castle borders. It needs a built border, because borderObject is
+			// dereferenced.
+			if (borderType == Type.KingOfTheCastle)
+			{
+				// The colour is picked by who leads the vote. A tie falls back to the two-colour
+				// material.
+				if (ourVotes > enemyVotes)
+				{
+					borderMaterial = ResourceLoader.Load<Material>("Materials/borders/KingOfTheCastle_Blue");
+				}
+				else if (ourVotes < enemyVotes)
+				{
+					borderMaterial = ResourceLoader.Load<Material>("Materials/borders/KingOfTheCastle_Red");
+				}
+				else
+				{
+					borderMaterial = ResourceLoader.Load<Material>("Materials/borders/KingOfTheCastle_BlueRed");
+				}
+				borderObject.GetComponent<MeshRenderer>().sharedMaterial = borderMaterial;
+			}
+		}
+	}
+}

@@ -1,0 +1,194 @@
+using a;
+using A;
+using B;
+using GameAssets;
+using UnityEngine;
+
+namespace MeshGeneration
+{
+	/// <summary>
+	/// Widget whose BoxCollider tracks its size so taps land on the whole area; the collider only
+	/// exists after b() runs, so resizing before that has nothing to update.
+	/// </summary>
+	public class HitAreaWidget : ComponentBase<HitAreaWidget>
+	{
+		public BoxCollider HitBox()
+		{
+			return _collider;
+		}
+
+		public override void b()
+		{
+			base.gameObject.layer = Layers.a();
+			_collider = base.gameObject.AddComponent<BoxCollider>();
+		}
+
+		public override int C()
+		{
+			return base.C();
+		}
+
+		public override void A(int value)
+		{
+			base.A(value);
+			// Width and height both go into the collider on each resize; depth stays 1 so the box
+			// has volume for ray hits.
+			_collider.size = new Vector3((float)C(), (float)base.c(), 1f);
+		}
+
+		public override int c()
+		{
+			return base.c();
+		}
+
+		public override void a(int value)
+		{
+			base.a(value);
+			_collider.size = new Vector3((float)C(), (float)base.c(), 1f);
+		}
+
+		public BoxCollider _collider;
+	}
+
+	/// <summary>
+	/// Dark header strip with a white label; the label is parented to the background so both move
+	/// together.
+	/// </summary>
+	public class CaptionWidget : ComponentBase<CaptionWidget>
+	{
+		public override void b()
+		{
+			_background = NGUITools.AddSprite(base.gameObject, CommonSprites.CommonAtlas(), CommonSprites.WindowHeaderDark());
+			_background.pivot = UIWidget.Pivot.Left;
+			// Shifted left and down so the strip starts a little past the left edge; the extra 20
+			// in width covers that offset.
+			_background.transform.localPosition = new Vector3((float)(-(float)UiScale.A(10)), (float)(-(float)UiScale.A(25)));
+			_background.height = BackgroundHeight;
+			_background.width = ScreenMetrics.a() + UiScale.A(20);
+			_label = WidgetFactory.CreateWrappedLabel(_background.gameObject);
+			_label.pivot = UIWidget.Pivot.Left;
+			Fonts.A(_label, Fonts.B());
+			_label.color = Color.white;
+			_label.overflowMethod = UILabel.Overflow.ResizeFreely;
+			_label.transform.localPosition = Vector3.right * (float)UiScale.A(60);
+		}
+
+		public override void D()
+		{
+			base.D();
+			_background.depth = f();
+			// Label sits one depth above its background so it is never hidden behind it.
+			_label.depth = f() + 1;
+		}
+
+		public void SetText(string text)
+		{
+			_label.text = text;
+			_label.MakePixelPerfect();
+		}
+
+		private UISprite _background;
+
+		private UILabel _label;
+
+		private static readonly int BackgroundHeight = UiScale.A(60);
+	}
+
+	/// <summary>
+	/// Scroll-style bar: a full-width background with a movable fill; the height is fixed and
+	/// height setters are ignored.
+	/// </summary>
+	public class ProgressBar : ComponentBase<ProgressBar>
+	{
+		public override int c()
+		{
+			return UiScale.A(18);
+		}
+
+		public override void a(int value)
+		{
+		}
+
+		public override void b()
+		{
+			_root = NGUITools.AddChild(base.gameObject);
+			_background = NGUITools.AddSprite(_root, CommonSprites.CommonAtlas(), CommonSprites.ScrollBarEmpty());
+			_background.pivot = UIWidget.Pivot.BottomLeft;
+			_background.transform.localPosition = Vector3.zero;
+			// Background is wider than the screen by the side indents, so it keeps overhanging
+			// once the fill is placed.
+			_background.width = Screen.width + RightIndent + LeftIndent;
+			_background.height = c();
+			_fill = NGUITools.AddSprite(_root, CommonSprites.CommonAtlas(), CommonSprites.ScrollBarSlider());
+			_fill.pivot = UIWidget.Pivot.BottomLeft;
+			_fill.transform.localPosition = Vector3.zero;
+			_fill.width = Screen.width;
+			_fill.height = c();
+			// Starts hidden; the first UpdateFill call shows it.
+			NGUITools.SetActive(_root, false);
+		}
+
+		public override void D()
+		{
+			base.D();
+			_background.depth = f();
+			_fill.depth = f() + 1;
+		}
+
+		public override int C()
+		{
+			return _background.width;
+		}
+
+		public override void A(int value)
+		{
+			_background.width = value;
+		}
+
+		/// <summary>
+		/// Position runs 0..1 along the free track; outside that range the fill shrinks for
+		/// overscroll but never below the bar height. Example: width 1000, length 200, position 1.2
+		/// gives 200 - (1.2*800 + 200 - 1000) = 40, which is then raised to the height.
+		/// </summary>
+		public void UpdateFill(float position, float length)
+		{
+			NGUITools.SetActive(_root, true);
+			// Unshrunk length, used for the offset so overscroll does not move the fill's start.
+			float num = length;
+			if (position > 1f)
+			{
+				length = Mathf.Max(length - (position * ((float)_background.width - length) + length - (float)_background.width), (float)c());
+			}
+			if (position < 0f)
+			{
+				length = Mathf.Max(length - -position * ((float)_background.width - length), (float)c());
+			}
+			_fill.width = Mathf.RoundToInt(length);
+			// Clamped so the fill never starts left of zero or later than one bar height from the
+			// right end.
+			_fill.transform.localPosition = Vector3.right * Mathf.Clamp(position * ((float)_background.width - num), 0f, (float)(_background.width - c()));
+		}
+
+		public void Hide()
+		{
+			if (_root.activeSelf)
+			{
+				NGUITools.SetActive(_root, false);
+			}
+		}
+
+		public int BottomIndent = UiScale.A(6);
+
+		public int TopIndent = UiScale.A(7);
+
+		public int LeftIndent = UiScale.A(6);
+
+		public int RightIndent = UiScale.A(5);
+
+		private GameObject _root;
+
+		private UISprite _background;
+
+		private UISprite _fill;
+	}
+}

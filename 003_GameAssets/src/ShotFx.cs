@@ -1,0 +1,283 @@
+using System;
+using a;
+using A;
+using B;
+using UnityEngine;
+using Object = UnityEngine.Object;
+using Random = UnityEngine.Random;
+
+public partial class ShotFx : MonoBehaviour
+{
+	private GameObject source;
+
+	private GameObject target;
+
+	private Material splashMaterial;
+
+	private Material rayMaterial;
+
+	private int shotIndex;
+
+	private Vector3 direction;
+
+	private WeaponAnimationClass weaponAnimation;
+
+	private float splashScale;
+
+	public ShotFx()
+	{
+		this.shotIndex = 0;
+		this.splashScale = 1f;
+	}
+
+	private Vector3 GetMuzzlePosition()
+	{
+		// With no source object, the muzzle is estimated from this object: 0.6 up and 0.4 along
+		// the shot direction.
+		return (this.source != null ? this.source.transform.position : base.gameObject.transform.position + Vector3.up * 0.6f + this.direction * 0.4f);
+	}
+
+	public ShotFx Initialize(GameObject source, GameObject target, WeaponAnimationClass weaponAnimation)
+	{
+		this.source = source;
+		this.target = target;
+		this.weaponAnimation = weaponAnimation;
+		base.gameObject.transform.localPosition = Vector3.zero;
+		// Direction is taken after the local position is zeroed, so it runs from the parent's
+		// origin to the target; target must not be null here.
+		this.direction = (this.target.transform.position - base.transform.position).normalized;
+		// Fresh materials per shot, so tint or texture changes here never reach other effects.
+		this.splashMaterial = new Material(Shader.Find("DorleVik Games/Particles/Alpha Blended"));
+		this.splashMaterial.mainTexture = ResourceLoader.A<Texture>("Textures/ShotFx/Splash");
+		this.rayMaterial = new Material(Shader.Find("DorleVik Games/Unlit/Transparent/Common"));
+		this.rayMaterial.mainTexture = ResourceLoader.A<Texture>("Textures/ShotFx/Rays");
+		// The shot plays in a coroutine; Initialize returns before any ray or splash exists.
+		new CoroutineRunner().A(this.PlayShot(), true, false);
+		return this;
+	}
+
+	private void OnFlyUpdate(Tween tween)
+	{
+		GameObject flyObject = (GameObject)tween.B();
+		// The flying object stays hidden for the first 30% of the tween so it appears clear of the
+		// muzzle.
+		flyObject.SetActive(tween.b() > 0.3f);
+		Vector3 from = (Vector3)tween.A();
+		Vector3 to = (Vector3)tween.a();
+		Vector3 position = Vector3.Lerp(from, to, tween.b());
+		// The null check comes after SetActive above, so a destroyed object still fails on that
+		// earlier line.
+		if (flyObject != null)
+		{
+			flyObject.transform.position = position;
+		}
+	}
+	
+	private void OnFlyComplete(Tween tween)
+	{
+		EffectUtility.C((GameObject)tween.B());
+	}
+
+	/// <summary>
+	/// A 0.25-wide, 1-long quad along local Z; the ray texture holds four frames stacked
+	/// vertically, each a quarter high.
+	/// </summary>
+	private GameObject CreateRay(int index)
+	{
+		float offset;
+		offset = 0f;
+		Vector3[] vertices = new Vector3[] { new Vector3(offset + -0.125f, 0f, 0f), new Vector3(offset + -0.125f, 0f, 1f), new Vector3(offset + 0.125f, 0f, 0f), new Vector3(offset + 0.125f, 0f, 1f) };
+		Vector2 uvSize = new Vector2(1f, 0.25f);
+		// index % 4 picks the frame, so index 5 gives a V offset of 0.25 (frame 1).
+		Vector2 uvOffset = new Vector2(0f, 0.25f) * (float)(index % 4);
+		Vector2[] uvs = new Vector2[] { uvOffset + new Vector2(0f, uvSize.y), uvOffset + new Vector2(uvSize.x, uvSize.y), uvOffset + new Vector2(0f, 0f), uvOffset + new Vector2(uvSize.x, 0f) };
+		int[] triangles = new int[] { 0, 1, 2, 1, 3, 2 };
+		Mesh mesh = new Mesh();
+		mesh.vertices = vertices;
+		mesh.uv = uvs;
+		mesh.triangles = triangles;
+		mesh.RecalculateNormals();
+		GameObject rayObject = new GameObject("Ray");
+		rayObject.transform.parent = base.gameObject.transform;
+		rayObject.transform.localScale = Vector3.one;
+		rayObject.transform.localPosition = Vector3.zero;
+		rayObject.AddComponent<MeshFilter>().mesh = mesh;
+		rayObject.AddComponent<MeshRenderer>().sharedMaterial = this.rayMaterial;
+		return rayObject;
+	}
+
+	/// <summary>
+	/// Builds count petals around Z plus one tip quad; each petal uses 6 vertices and 4 triangles,
+	/// the tip 4 vertices and 2 triangles, hence count*6+4 and count*12+6.
+	/// </summary>
+	private GameObject CreateSplash(int count)
+	{
+		// Random start angle so consecutive splashes do not line up.
+		float startAngle = Random.Range(0f, 3.14159274f * 2f);
+		Vector3[] vertices = new Vector3[count * 6 + 4];
+		Vector2[] uvs = new Vector2[count * 6 + 4];
+		int[] triangles = new int[count * 12 + 6];
+		for (int i = 0; i < count; i++)
+		{
+			float length = Random.Range(0.4f, 0.8f);
+			// Petals split the full circle evenly; with count 4 each spans 90 degrees, its mid
+			// vertex at 45 and pushed out by 1.41.
+			float angleFrom = startAngle + (float)i * 3.14159274f * 2f / (float)count;
+			float angleTo = angleFrom + 3.14159274f * 2f / (float)count;
+			float angleMid = angleFrom + 3.14159274f / (float)count;
+			float depth = length / 2f;
+			vertices[i * 6] = new Vector3(Mathf.Sin(angleFrom), Mathf.Cos(angleFrom), depth) * length;
+			vertices[i * 6 + 1] = new Vector3(Mathf.Sin(angleMid), Mathf.Cos(angleMid), depth) * 1.41f * length;
+			vertices[i * 6 + 2] = new Vector3(0f, 0f, 0f);
+			vertices[i * 6 + 3] = new Vector3(Mathf.Sin(angleTo), Mathf.Cos(angleTo), depth) * length;
+			// Vertices 4 and 5 sit 0.5 behind and ahead of the petal to give it depth from side
+			// views.
+			vertices[i * 6 + 4] = new Vector3(Mathf.Sin(angleFrom), Mathf.Cos(angleFrom), depth - 0.5f) * length;
+			vertices[i * 6 + 5] = new Vector3(Mathf.Sin(angleTo), Mathf.Cos(angleTo), depth + 0.5f) * length;
+			Vector2 cellSize = Vector2.one * 0.5f;
+			// The splash texture is a 2x2 atlas; i cycles through cells (0,0), (0,0.5), (0.5,0),
+			// (0.5,0.5).
+			Vector2 cellOffset = Vector2.up * 0.5f * (float)(i % 2) + Vector2.right * 0.5f * (float)(i / 2 % 2);
+			uvs[i * 6] = cellOffset + new Vector2(0f, cellSize.y);
+			uvs[i * 6 + 1] = cellOffset + new Vector2(cellSize.x, cellSize.y);
+			uvs[i * 6 + 2] = cellOffset + new Vector2(0f, 0f);
+			uvs[i * 6 + 3] = cellOffset + new Vector2(cellSize.x, 0f);
+			uvs[i * 6 + 4] = cellOffset + new Vector2(0f, cellSize.y);
+			uvs[i * 6 + 5] = cellOffset + new Vector2(cellSize.x, 0f);
+			triangles[i * 12] = i * 6;
+			triangles[i * 12 + 1] = i * 6 + 1;
+			triangles[i * 12 + 2] = i * 6 + 2;
+			triangles[i * 12 + 3] = i * 6 + 1;
+			triangles[i * 12 + 4] = i * 6 + 3;
+			triangles[i * 12 + 5] = i * 6 + 2;
+			triangles[i * 12 + 6] = i * 6 + 4;
+			triangles[i * 12 + 7] = i * 6 + 1;
+			triangles[i * 12 + 8] = i * 6 + 2;
+			triangles[i * 12 + 9] = i * 6 + 1;
+			triangles[i * 12 + 10] = i * 6 + 5;
+			triangles[i * 12 + 11] = i * 6 + 2;
+		}
+		float tipLength = Random.Range(0.4f, 0.8f);
+		vertices[count * 6] = new Vector3(0f, -0.5f, 0.8f) * tipLength;
+		vertices[count * 6 + 1] = new Vector3(0f, 0f, 1f) * 1.41f * tipLength;
+		vertices[count * 6 + 2] = new Vector3(0f, 0f, 0f);
+		vertices[count * 6 + 3] = new Vector3(0f, 0.5f, 0.8f) * tipLength;
+		// The tip always uses the upper-right atlas cell.
+		Vector2 tipSize = new Vector3(0.5f, 0.5f);
+		Vector2 tipOffset = new Vector3(0.5f, 0.5f);
+		uvs[count * 6] = tipOffset + new Vector2(0f, tipSize.y);
+		uvs[count * 6 + 1] = tipOffset + new Vector2(tipSize.x, tipSize.y);
+		uvs[count * 6 + 2] = tipOffset + new Vector2(0f, 0f);
+		uvs[count * 6 + 3] = tipOffset + new Vector2(tipSize.x, 0f);
+		triangles[count * 12] = count * 6;
+		triangles[count * 12 + 1] = count * 6 + 1;
+		triangles[count * 12 + 2] = count * 6 + 2;
+		triangles[count * 12 + 3] = count * 6 + 1;
+		triangles[count * 12 + 4] = count * 6 + 3;
+		triangles[count * 12 + 5] = count * 6 + 2;
+		Mesh mesh = new Mesh();
+		mesh.vertices = vertices;
+		mesh.uv = uvs;
+		mesh.triangles = triangles;
+		mesh.RecalculateNormals();
+		GameObject splashObject = new GameObject("Splash");
+		splashObject.transform.parent = base.gameObject.transform;
+		splashObject.transform.localScale = Vector3.one;
+		splashObject.transform.localPosition = Vector3.zero;
+		splashObject.AddComponent<MeshFilter>().mesh = mesh;
+		splashObject.AddComponent<MeshRenderer>().sharedMaterial = this.splashMaterial;
+		return splashObject;
+	}
+
+	/// <summary>
+	/// Fixed two-quad cross along Z using the upper-right cell, without randomness.
+	/// </summary>
+	private GameObject CreateSmallSplash()
+	{
+		Vector3[] vertices = new Vector3[] { new Vector3(0f, -0.5f, 0.5f), new Vector3(0f, 0f, 1f), new Vector3(0f, 0f, 0f), new Vector3(0f, 0.5f, 0.5f), new Vector3(-0.5f, 0f, 0.5f), new Vector3(0.5f, 0f, 0.5f) };
+		Vector2 uvSize = new Vector3(0.5f, 0.5f);
+		Vector2 uvOffset = new Vector3(0.5f, 0.5f);
+		Vector2[] uvs = new Vector2[] { uvOffset + new Vector2(0f, uvSize.y), uvOffset + new Vector2(uvSize.x, uvSize.y), uvOffset + new Vector2(0f, 0f), uvOffset + new Vector2(uvSize.x, 0f), uvOffset + new Vector2(0f, uvSize.y), uvOffset + new Vector2(uvSize.x, 0f) };
+		int[] triangles = new int[] { 0, 1, 2, 1, 3, 2, 4, 1, 2, 1, 5, 2 };
+		Mesh mesh = new Mesh();
+		mesh.vertices = vertices;
+		mesh.uv = uvs;
+		mesh.triangles = triangles;
+		mesh.RecalculateNormals();
+		GameObject splashObject = new GameObject("Splash");
+		splashObject.transform.parent = base.gameObject.transform;
+		splashObject.transform.localScale = Vector3.one;
+		splashObject.transform.localPosition = Vector3.zero;
+		splashObject.AddComponent<MeshFilter>().mesh = mesh;
+		splashObject.AddComponent<MeshRenderer>().sharedMaterial = this.splashMaterial;
+		return splashObject;
+	}
+	
+	private void OnSplashScaleUpdate(Tween tween)
+	{
+		GameObject splashObject = (GameObject)tween.B();
+		if (splashObject == null)
+		{
+			return;
+		}
+		float progress = tween.b();
+		// Maps progress 0..1 to -1..1, so scale follows a parabola: 0.2 at both ends, peaking at
+		// 0.7 at mid-tween, times splashScale.
+		float centered = (progress - 0.5f) * 2f;
+		splashObject.transform.localScale = Vector3.one * this.splashScale * (0.2f + 0.5f * (1f - centered * centered));
+	}
+
+	private void DestroyTweenTarget(Tween tween)
+	{
+		GameObject targetObject = (GameObject)tween.B();
+		if (targetObject == null)
+		{
+			return;
+		}
+		Object.Destroy(targetObject);
+	}
+
+	private void OnMoveUpdate(Tween tween)
+	{
+		GameObject movedObject = (GameObject)tween.B();
+		Vector3 from = (Vector3)tween.A();
+		Vector3 to = (Vector3)tween.a();
+		Vector3 position = Vector3.Lerp(from, to, tween.b());
+		if (movedObject != null)
+		{
+			movedObject.transform.position = position;
+		}
+	}
+
+	private void OnTrailMoveUpdate(Tween tween)
+	{
+		GameObject trailObject = (GameObject)tween.B();
+		Vector3 from = (Vector3)tween.A();
+		Vector3 to = (Vector3)tween.a();
+		Vector3 position = Vector3.Lerp(from, to, tween.b());
+		if (trailObject != null)
+		{
+			trailObject.transform.position = position;
+		}
+	}
+
+	private void OnTrailFadeStart(Tween tween)
+	{
+		GameObject trailObject = (GameObject)tween.B();
+		// Starts a 1-second fade on the trail once its move ends; widths grow while alpha falls to
+		// zero.
+		Tween.A(trailObject, 1f, 0f, 1f).A(new Action<Tween>(this.OnTrailFadeUpdate));
+	}
+
+	private void OnTrailFadeUpdate(Tween tween)
+	{
+		GameObject trailObject = (GameObject)tween.B();
+		if (trailObject != null)
+		{
+			trailObject.GetComponent<TrailRenderer>().startWidth = 0.2f + tween.b() * 0.6f;
+			trailObject.GetComponent<TrailRenderer>().endWidth = 0.3f + tween.b() * 0.5f;
+			// Accessing .material makes a per-renderer copy, so each trail fades on its own.
+			trailObject.GetComponent<TrailRenderer>().material.SetColor("_TintColor", new Color(1f, 1f, 1f, 1f - tween.b()));
+		}
+	}
+}

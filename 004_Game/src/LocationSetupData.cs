@@ -1,0 +1,271 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using A;
+using Game;
+using Tools.Components;
+using UnityEngine;
+
+public class LocationSetupData : Serializable
+{
+  private string id;
+  private string name;
+  private int selectedVariant;
+  private readonly List<LocationSetupItem> sharedItems = new List<LocationSetupItem>();
+  private readonly List<List<LocationSetupItem>> variants = new List<List<LocationSetupItem>>();
+
+  public LocationSetupData()
+  {
+    this.variants.Add(new List<LocationSetupItem>());
+    this.SelectedVariant = 0;
+    this.Name = (string) null;
+    this.Id = Guid.NewGuid().ToString();
+  }
+
+  public LocationSetupData(string name)
+  {
+    this.variants.Add(new List<LocationSetupItem>());
+    this.SelectedVariant = 0;
+    this.Name = name;
+    this.Id = Guid.NewGuid().ToString();
+  }
+
+  /// <summary>
+  /// Any failure in the current format is retried as the legacy format.
+  /// </summary>
+  public static LocationSetupData Load(string id, byte[] data)
+  {
+    try
+    {
+      Reader br = new Reader(data, new Reader.ResolveCallback(TypeResolver.FindType));
+      return br.G<LocationSetupData>("data");
+    }
+    catch (Exception)
+    {
+      Debug.LogWarning((object) ("Can't load setup data " + id + ". Fallback to legacy format"));
+      return LocationSetupData.LoadLegacy(id, data);
+    }
+  }
+
+  public static LocationSetupData Load(string name, string path)
+  {
+    try
+    {
+      byte[] data = FileStorage.B(name);
+      Reader br = new Reader(data, new Reader.ResolveCallback(TypeResolver.FindType));
+      return br.G<LocationSetupData>("data");
+    }
+    catch (Exception)
+    {
+      Debug.LogWarning((object) ("Can't load setup data " + path + ". Fallback to legacy format"));
+      return LocationSetupData.LoadLegacy(name, path);
+    }
+  }
+
+  private static LocationSetupData LoadLegacy(string name, string path)
+  {
+    // The path becomes the setup Id.
+    return LocationSetupData.LoadLegacy(path, FileStorage.B(name));
+  }
+
+  /// <summary>
+  /// Never throws: on a read error it logs and returns a setup holding whatever was read before the
+  /// failure, with at least one variant.
+  /// </summary>
+  private static LocationSetupData LoadLegacy(string id, byte[] data)
+  {
+    LocationSetupData setupData = new LocationSetupData();
+    setupData.Id = id;
+    try
+    {
+      Reader importer = new Reader(data, new Reader.ResolveCallback(TypeResolver.FindType));
+      setupData.Read(id, importer);
+    }
+    catch (Exception ex)
+    {
+      Debug.LogException(ex);
+    }
+    return setupData;
+  }
+
+  public string Id
+  {
+    get
+    {
+      return this.id;
+    }
+    private set
+    {
+      this.id = value;
+    }
+  }
+
+  public string Name
+  {
+    get
+    {
+      return this.name;
+    }
+    set
+    {
+      this.name = value;
+    }
+  }
+
+  public int VariantCount
+  {
+    get
+    {
+      return this.variants.Count;
+    }
+  }
+
+  public int SelectedVariant
+  {
+    get
+    {
+      return this.selectedVariant;
+    }
+    private set
+    {
+      this.selectedVariant = value;
+    }
+  }
+
+  public void Save(string name)
+  {
+    try
+    {
+      Writer writer = new Writer();
+      writer.A("data", (Serializable) this);
+      FileStorage.A(name, ((IDataWriter) writer).B());
+    }
+    catch (Exception ex)
+    {
+      Debug.LogException(ex);
+    }
+  }
+
+  public void RemoveVariant(int index)
+  {
+    // The last remaining variant is never removed, keeping at least one in the list.
+    if (index < 0 || index >= this.variants.Count || this.variants.Count <= 1)
+      return;
+    this.variants.RemoveAt(index);
+    // Keep the same variant selected after the shift: with selection 2 and index 1 removed, the
+    // selection becomes 1; removing the selected variant falls back to 0.
+    if (this.SelectedVariant > index)
+      this.SelectedVariant = this.SelectedVariant - 1;
+    else if (this.SelectedVariant == index)
+      this.SelectedVariant = 0;
+  }
+
+  public void ActivateVariant(int index)
+  {
+    // Out-of-range indices are clamped, so -1 activates variant 0 and 7 with 3 variants activates
+    // variant 2.
+    if (index < 0)
+      index = 0;
+    if (index >= this.variants.Count)
+      index = this.variants.Count - 1;
+    this.SelectedVariant = index;
+    // Parts absent from the scene are skipped, and scene parts with no saved item keep their
+    // current transform.
+    Dictionary<string, LocationSetupPart> dictionary = LocationSetupData.FindPartsByUid();
+    foreach (LocationSetupItem item in this.sharedItems)
+    {
+      if (dictionary.ContainsKey(item.ObjectUid))
+        item.ApplyTo(dictionary[item.ObjectUid]);
+    }
+    // Variant items are applied after shared items, so a part stored in both ends up with the
+    // variant transform.
+    foreach (LocationSetupItem current in this.variants[this.SelectedVariant])
+    {
+      if (dictionary.ContainsKey(current.ObjectUid))
+        current.ApplyTo(dictionary[current.ObjectUid]);
+    }
+  }
+
+  public void CaptureVariant(int index)
+  {
+    // An index past the end overwrites the last variant; only a negative index, after that clamp,
+    // appends a new one.
+    if (index >= this.variants.Count)
+      index = this.variants.Count - 1;
+    if (index < 0)
+    {
+      this.variants.Add(new List<LocationSetupItem>());
+      index = this.variants.Count - 1;
+    }
+    this.SelectedVariant = index;
+    this.variants[index].Clear();
+    // Shared items are recaptured on every call, so capturing any variant also replaces the shared
+    // set used by all variants.
+    this.sharedItems.Clear();
+    foreach (LocationSetupPart setupPart in LocationSetupData.FindParts())
+    {
+      // Parts with NoLightmapsChanges false go to the shared set, the others to the selected
+      // variant only.
+      if (!setupPart.NoLightmapsChanges)
+        this.sharedItems.Add(new LocationSetupItem(setupPart));
+      else
+        this.variants[index].Add(new LocationSetupItem(setupPart));
+    }
+  }
+
+  private static Dictionary<string, LocationSetupPart> FindPartsByUid()
+  {
+    LocationSetupPart[] parts = (LocationSetupPart[]) UnityEngine.Object.FindObjectsOfType(typeof (LocationSetupPart));
+    // ToDictionary throws if two parts in the scene return the same key from A().
+    return ((IEnumerable<LocationSetupPart>) parts).ToDictionary<LocationSetupPart, string>((Func<LocationSetupPart, string>) (x => x.A()));
+  }
+
+  private static IEnumerable<LocationSetupPart> FindParts()
+  {
+    return (IEnumerable<LocationSetupPart>) (LocationSetupPart[]) UnityEngine.Object.FindObjectsOfType(typeof (LocationSetupPart));
+  }
+
+  public void Read(string id, Reader importer)
+  {
+    this.Id = id;
+    this.Name = importer.A("Name", (string) null);
+    this.sharedItems.Clear();
+    this.variants.Clear();
+    int nP = 0;
+    // Shared items are keyed by bare indices "0", "1", ...; reading stops at the first missing
+    // index, so a gap in the keys drops every later item.
+    while (importer.A(string.Concat("", (object) nP)))
+      this.sharedItems.Add(importer.G<LocationSetupItem>(string.Concat("", (object) nP++)));
+    // A variant exists when its first item "s{i}p0" or a "n{i}" key is present, so a variant
+    // stored with neither ends the loop and hides any later variants.
+    for (int index1 = 0; importer.A(string.Concat("s", index1, "p0")) || importer.A(string.Concat("n", index1)); ++index1)
+    {
+      List<LocationSetupItem> locationSetupItemList = new List<LocationSetupItem>();
+      this.variants.Add(locationSetupItemList);
+      int index2 = 0;
+      while (importer.A(string.Concat("s", index1, "p", index2)))
+        locationSetupItemList.Add(importer.G<LocationSetupItem>(string.Concat("s", index1, "p", index2++)));
+    }
+    // Every instance keeps at least one variant; ActivateVariant and CaptureVariant index into the
+    // list and would fail on an empty one.
+    if (this.variants.Count < 1)
+      this.variants.Add(new List<LocationSetupItem>());
+    this.SelectedVariant = 0;
+  }
+
+  public void Write(Writer exporter)
+  {
+    // Name is written only when non-empty, and Read then gives null.
+    if (!string.IsNullOrEmpty(this.Name))
+      exporter.A("Name", this.Name);
+    for (int index = 0; index < this.sharedItems.Count; ++index)
+      exporter.A(string.Concat("", (object) index), (Serializable) this.sharedItems[index]);
+    // Variants with no items write no keys and so are not read back, which can also cut off the
+    // variants after them.
+    for (int index1 = 0; index1 < this.variants.Count; ++index1)
+    {
+      for (int index2 = 0; index2 < this.variants[index1].Count; ++index2)
+        exporter.A(string.Concat("s", index1, "p", index2), (Serializable) this.variants[index1][index2]);
+    }
+  }
+}
