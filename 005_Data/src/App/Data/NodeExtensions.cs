@@ -14,37 +14,37 @@ namespace App.Data {
         private static IEnumerable<DataNode> emptyNodes = new List<DataNode>();
         private static IEnumerable<bool> emptyBools = new List<bool>();
 
-        public static int GetInt (this DataNode node, string key) { return node == null ? 0 : node.IntFields.A (key); }
+        public static int GetInt (this DataNode node, string key) { return node == null ? 0 : node.IntFields[key]; }
         /// <summary>
         /// The OrDefault readers return the fallback both for a null node and for a missing key,
-        /// while the plain readers leave a missing key to A.
+        /// while the plain readers leave a missing key to the indexer's default.
         /// </summary>
         public static int GetIntOrDefault (this DataNode node, string key, int fallback) { int value; return node == null ? fallback : (node.IntFields.TryGetValue (key, out value) ? value : fallback); }
-        public static float GetFloat (this DataNode node, string key) { return node == null ? 0 : node.FloatFields.A (key); }
+        public static float GetFloat (this DataNode node, string key) { return node == null ? 0 : node.FloatFields[key]; }
         public static float GetFloatOrDefault (this DataNode node, string key, float fallback) { float value; return node == null ? fallback : (node.FloatFields.TryGetValue (key, out value) ? value : fallback); }
-        public static string GetString (this DataNode node, string key) { return node == null ? null : node.StringFields.A (key); }
+        public static string GetString (this DataNode node, string key) { return node == null ? null : node.StringFields[key]; }
         public static string GetStringOrDefault (this DataNode node, string key, string fallback) { string value; return node == null ? fallback : (node.StringFields.TryGetValue (key, out value) ? value : fallback); }
-        public static DataNode GetNode (this DataNode node, string key) { return node == null ? null : node.NodeFields.A (key); }
+        public static DataNode GetNode (this DataNode node, string key) { return node == null ? null : node.NodeFields[key]; }
         public static DataNode GetNodeOrDefault (this DataNode node, string key, DataNode fallback) { DataNode value; return node == null ? fallback : (node.NodeFields.TryGetValue (key, out value) ? value : fallback); }
-        public static bool GetBool (this DataNode node, string key) { return node == null ? false : node.BoolFields.A (key); }
+        public static bool GetBool (this DataNode node, string key) { return node == null ? false : node.BoolFields[key]; }
         public static bool GetBoolOrDefault (this DataNode node, string key, bool fallback) { bool value; return node == null ? fallback : (node.BoolFields.TryGetValue (key, out value) ? value : fallback); }
 
         /// <summary>
         /// Reads the x, y and z floats of this node itself, whereas GetVector3 reads them from a
         /// named child.
         /// </summary>
-        public static Vector3 AsVector3 (this DataNode node) { return node == null ? Vector3.zero : new Vector3 (node.FloatFields.A ("x"), node.FloatFields.A ("y"), node.FloatFields.A ("z")); }
+        public static Vector3 AsVector3 (this DataNode node) { return node == null ? Vector3.zero : new Vector3 (node.FloatFields["x"], node.FloatFields["y"], node.FloatFields["z"]); }
         /// <summary>
         /// A missing node or a missing child both give Vector3.zero; axes absent from the child
-        /// read as whatever A returns for a missing key.
+        /// read as whatever the indexer returns for a missing key.
         /// </summary>
-        public static Vector3 GetVector3 (this DataNode node, string key) { var child = node == null ? null : node.NodeFields.A (key); return child == null ? Vector3.zero : new Vector3 (child.FloatFields.A ("x"), child.FloatFields.A ("y"), child.FloatFields.A ("z")); }
+        public static Vector3 GetVector3 (this DataNode node, string key) { var child = node == null ? null : node.NodeFields[key]; return child == null ? Vector3.zero : new Vector3 (child.FloatFields["x"], child.FloatFields["y"], child.FloatFields["z"]); }
         public static IEnumerable<Vector3> EnumeratePoints (this DataNode node) {
             if (node != null) {
                 // Steps three floats per point; the index + 2 < count test drops a trailing one or
                 // two values, so seven floats give two points and ignore the last.
                 for (int index = 0, count = node.FloatLists.Count; index + 2 < count; index += 3) {
-                    yield return new Vector3 (node.FloatLists.A (index), node.FloatLists.A (index + 1), node.FloatLists.A (index + 2));
+                    yield return new Vector3 (node.FloatLists[index], node.FloatLists[index + 1], node.FloatLists[index + 2]);
                 }
             }
         }

@@ -1,0 +1,116 @@
+// The host's side of the engine stand-in (not Unity API): what the Unity player does around the game's code. It
+// holds the build's scene list, loads the first scene, runs frames, and lets the player or a test set the device
+// (platform, screen, language, data folders) and put input in.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.StandIn
+{
+    public static class PlayerLoop
+    {
+        // Adds a scene to the build settings; its content (if any) creates the scene's objects when it loads.
+        public static void AddScene(string name, Action content = null)
+        {
+            World.scenes.Add(name);
+            World.sceneContents[name] = content;
+        }
+
+        public static void LoadFirstScene()
+        {
+            World.LoadScene(World.scenes[0]);
+        }
+
+        public static void RunFrame()
+        {
+            World.RunFrame();
+        }
+
+        // Runs frames until the game quits or the limit is reached; returns the number of frames run.
+        public static int Run(int maxFrames)
+        {
+            int frames = 0;
+            while (!World.quitRequested && frames < maxFrames)
+            {
+                World.RunFrame();
+                frames++;
+            }
+            return frames;
+        }
+
+        public static bool QuitRequested
+        {
+            get { return World.quitRequested; }
+        }
+
+        public static bool IsEditor
+        {
+            get { return Application.editor; }
+            set { Application.editor = value; }
+        }
+
+        public static RuntimePlatform Platform
+        {
+            get { return Application.runtimePlatform; }
+            set { Application.runtimePlatform = value; }
+        }
+
+        public static SystemLanguage SystemLanguage
+        {
+            get { return Application.language; }
+            set { Application.language = value; }
+        }
+
+        public static bool DebugBuild
+        {
+            get { return Debug.isDebugBuild; }
+            set { Debug.isDebugBuild = value; }
+        }
+
+        public static void SetScreen(int width, int height, float dpi)
+        {
+            Screen.screenWidth = width;
+            Screen.screenHeight = height;
+            Screen.screenDpi = dpi;
+        }
+
+        // The folder that holds persistentDataPath, temporaryCachePath and the other data folders.
+        public static string DataFolder
+        {
+            get { return Application.dataFolder; }
+            set { Application.dataFolder = value; PlayerPrefs.Forget(); }
+        }
+
+        public static string ResourcesFolder
+        {
+            get { return Resources.Root; }
+            set { Resources.root = value; }
+        }
+
+        // The project's own layers, as its tag manager names them.
+        public static void AddLayer(string name, int layer)
+        {
+            LayerMask.layers[name] = layer;
+        }
+
+        // An input event for the next OnGUI pass (GUI coordinates: y counts from the top).
+        public static void QueueGuiEvent(EventType type, Vector2 mousePosition, int clickCount = 1)
+        {
+            GUI.pendingEvents.Enqueue(new Event { type = type, mousePosition = mousePosition, clickCount = clickCount });
+        }
+
+        // What the last OnGUI repaint pass drew.
+        public static IList<GuiDrawCall> LastGuiFrame
+        {
+            get { return GUI.lastFrame; }
+        }
+
+        // Back to a fresh player: every object destroyed, no scenes, time at zero, no quit requested.
+        public static void Reset()
+        {
+            World.Reset();
+            GUI.pendingEvents.Clear();
+            GUI.lastFrame = new List<GuiDrawCall>();
+            Application.logCallback = null;
+        }
+    }
+}
