@@ -277,7 +277,7 @@ namespace App
                 form.AddField("userId", SystemInfo.deviceUniqueIdentifier);
                 form.AddField("destination", GameConfig.LogSendTarget());
                 form.AddField("text", DescribeEnvironment());
-                form.AddField("projectId", GetApplicationId() + " " + GetPlatformTag() + " (" + ReleaseInfo.Version() + ")");
+                form.AddField("projectId", GetApplicationId() + " " + GetPlatformTag() + " (" + ReleaseInfo.Version + ")");
                 form.AddField("from", ((!sentByUser ? "":"[Userlog] ") + deviceName + " / " + deviceId));
 
                 // Constructing WWW starts the request. Nothing waits for it or checks the result.
@@ -369,7 +369,7 @@ namespace App
             s += "supportsVibration: " + SystemInfo.supportsVibration + "\n";
             s += "systemMemorySize: " + SystemInfo.systemMemorySize + "\n";
             s += "--------------------------------------------------\n";
-            s += "version: " + ReleaseInfo.Version() + "\n";
+            s += "version: " + ReleaseInfo.Version + "\n";
             s += "--------------------------------------------------\n";
             s += "GLHelper::Version: " + OpenGlInfo.GetGlVersion() + "\n";
             s += "GLHelper::Renderer: " + OpenGlInfo.GetGlRenderer() + "\n";
@@ -445,7 +445,7 @@ namespace App
                 // file while this stream still holds it for writing.
                 logStream = new System.IO.FileStream(logPath, System.IO.FileMode.Create, System.IO.FileAccess.Write, System.IO.FileShare.Read);
                 logWriter = new System.IO.StreamWriter(logStream);
-                logWriter.WriteLine(GetApplicationId() + " / " + GetPlatformTag() + " (" + ReleaseInfo.Version() + ")");
+                logWriter.WriteLine(GetApplicationId() + " / " + GetPlatformTag() + " (" + ReleaseInfo.Version + ")");
                 logWriter.WriteLine("--------------------------------------------------------------------------------");
                 // Registered last, so if anything above throws, the Debug.LogError in the catch is
                 // not routed back into this logger.

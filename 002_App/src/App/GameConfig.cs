@@ -440,7 +440,7 @@ namespace App
 		{
 			// The key is built as the base name plus the target's suffix, so each target reads its
 			// own entry.
-			return GetBool("GoogleAnalitycsEnableAdvertisingId" + target.ResolvedSuffix(), false);
+			return GetBool("GoogleAnalitycsEnableAdvertisingId" + target.ResolvedSuffix, false);
 		}
 
 		public static bool AdsFirstShow()

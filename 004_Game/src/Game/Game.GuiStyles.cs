@@ -295,7 +295,7 @@ namespace Game
 		{
 			// Values above 999 print as 999 so the text stays three digits wide; the label is
 			// anchored 5 scaled pixels from the top right.
-			string text = LevelLoader.GetLevelName() + "\nv" + BuildInfo.C() + "\nDPI: " + DpiAssets.SelectedBucket().no + " FPS: " + ((fps <= 999f) ? fps.ToString("000") : ("999"));
+			string text = LevelLoader.GetLevelName() + "\nv" + ReleaseInfo.Version + "\nDPI: " + DpiAssets.SelectedBucket().no + " FPS: " + ((fps <= 999f) ? fps.ToString("000") : ("999"));
 			Vector2 textSize = FpsStyle().CalcSize(new GUIContent(text));
 			Rect rect = new Rect((float)Screen.width - textSize.x - (float)DpiScale.Scale(5), (float)DpiScale.Scale(5), textSize.x, textSize.y);
 			GUI.Label(rect, text, FpsStyle());
