@@ -1,0 +1,28 @@
+using App.Data;
+
+namespace A
+{
+	/// <summary>
+	/// The game's texts, over the localisation storage: the language in use and the text of a key in
+	/// it. LocalizedStrings derives from it and names each key.
+	/// </summary>
+	public class LevelRegistry
+	{
+		/// <summary>
+		/// Selects the language. With onlyAllowed, a language the storage does not allow gives way to
+		/// the default one; a language the storage does not hold always does.
+		/// </summary>
+		public static void A(string language, bool onlyAllowed)
+		{
+			LocalizationManager.ApplyLanguage(onlyAllowed && !LocalizationManager.IsAllowed(language) ? null : language);
+		}
+
+		/// <summary>
+		/// The text of the key in the current language; a missing text reads as "[key]".
+		/// </summary>
+		public static string b(string key)
+		{
+			return LocalizationManager.Translate(key);
+		}
+	}
+}
