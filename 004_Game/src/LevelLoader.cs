@@ -61,7 +61,7 @@ public class LevelLoader : ImmortalBehaviour
 
     #region properties
 
-    private static LevelLoader Instance { get { return ImmortalBehaviour.A<LevelLoader>(); } }
+    private static LevelLoader Instance { get { return ImmortalBehaviour.GetInstance<LevelLoader>(); } }
 
     public static LightMode GetLightMode() { return lightMode; }
 
@@ -167,7 +167,7 @@ public class LevelLoader : ImmortalBehaviour
     public static void LoadLevel(string levelName, string displayText, LightMode lightMode,
         string locationUid, int sideId)
     {
-        if (FeatureFlags.A())
+        if (App.SignatureVerifier.IsValid())
         {
             LevelLoader.Instance.StartLoading(
                 levelName, displayText, lightMode, locationUid, sideId, null);
@@ -177,7 +177,7 @@ public class LevelLoader : ImmortalBehaviour
     public static void LoadLevel(string levelName, string displayText, LightMode lightMode,
         string locationUid, int sideId, System.Action nextLevelLoaded)
     {
-        if (FeatureFlags.A())
+        if (App.SignatureVerifier.IsValid())
         {
             LevelLoader.Instance.StartLoading(
                 levelName, displayText, lightMode, locationUid, sideId, nextLevelLoaded);
@@ -396,7 +396,7 @@ public class LevelLoader : ImmortalBehaviour
     {
         // Set so CurrentLevelName reports the target during loading.
         levelName = lastloadLevelName;
-        Analytics.A("load_" + lastloadLevelName);
+        Core.AnalyticsService.LogScreen("load_" + lastloadLevelName);
         inProgress = Application.LoadLevelAsync(lastloadLevelName);
     }
 
@@ -419,7 +419,7 @@ public class LevelLoader : ImmortalBehaviour
 
     private void FinishLoading()
     {
-        Analytics.A("loaded_" + GetLevelName());
+        Core.AnalyticsService.LogScreen("loaded_" + GetLevelName());
 
         // Location setup runs only for levels started with a location uid.
         if (!string.IsNullOrEmpty(GetLocationUid()))

@@ -3,7 +3,8 @@ using System.IO;
 using UnityEngine;
 
 using A;
-using a;
+using App;
+using Core;
 using Game;
 
 internal class LoaderScene : MonoBehaviour
@@ -12,16 +13,16 @@ internal class LoaderScene : MonoBehaviour
 
 	private void Awake()
 	{
-		LogReporter.B();
-		Analytics.a();
+		DebugLog.Flush();
+		AnalyticsService.StartSession();
 		SceneManager.B();
 		// The cap is 30 fps unless the config enables its own value.
 		SceneManager.A("loader", true);
-		LevelRegistry.A(GameConfig.B() + string.Empty, false);
+		LevelRegistry.A(GameConfig.DefaultLanguage() + string.Empty, false);
 
-		if (GameConfig.b())
+		if (GameConfig.IsDebugBuildCached())
 		{
-			Application.targetFrameRate = GameConfig.an();
+			Application.targetFrameRate = GameConfig.TargetFps();
 		}
 		else
 		{

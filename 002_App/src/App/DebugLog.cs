@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using App.Data;
 using Backends;
 using Core;
 using UnityEngine;
@@ -261,9 +262,9 @@ namespace App
 
                 if (includeSaveFiles)
                 {
-                    foreach (KeyValuePair<string, SerialDocument> pair in SaveStorage.Documents)
+                    foreach (KeyValuePair<string, DataNode> pair in SaveStorage.Documents)
                     {
-                        byte[] bytes = SerialDocument.Serialize(pair.Value);
+                        byte[] bytes = DataNode.Serialize(pair.Value);
                         // Documents that serialize to null are left out; the others go as base64
                         // text under "savefile[key]".
                         if (bytes == null)

@@ -118,7 +118,7 @@ namespace Core {
 				GamesServiceLocator.IsAvailable();
 				// Any exception from config lookup or the native call is logged and swallowed, so
 				// analytics never stops the game.
-				InitTracker(global::App.GameConfig.GetGoogleAnalyticsTrackerId(PlatformTarget.DefaultInstance().ResolvedSuffix()), global::App.GameConfig.GoogleAnalyticsDispatchPeriod(), Screen.dpi, global::App.GameConfig.IsAdvertisingIdEnabled(PlatformTarget.DefaultInstance()));
+				InitTracker(global::App.GameConfig.GetGoogleAnalyticsTrackerId(PlatformTarget.DefaultInstance.ResolvedSuffix), global::App.GameConfig.GoogleAnalyticsDispatchPeriod(), Screen.dpi, global::App.GameConfig.IsAdvertisingIdEnabled(PlatformTarget.DefaultInstance));
 			} catch (System.Exception exception) {
 				Debug.LogException(exception);
 			}

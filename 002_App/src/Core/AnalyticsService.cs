@@ -20,10 +20,10 @@ namespace Core
         private static readonly Dictionary<string, long> startIntervalTime = new Dictionary<string, long>();
         /// <summary>
         /// Computed on first read and cached for the rest of the process. A later change to
-        /// GameConfig.AllowAnalyticsInEditor is not picked up. Outside the editor this is always
+        /// GameConfig.AllowAnalyticsInEditor() is not picked up. Outside the editor this is always
         /// true.
         /// </summary>
-        public static bool IsEnabled { get { if (analitycsEnabled == null) analitycsEnabled = Application.isEditor == false || GameConfig.AllowAnalyticsInEditor; return analitycsEnabled.Value; } }
+        public static bool IsEnabled { get { if (analitycsEnabled == null) analitycsEnabled = Application.isEditor == false || GameConfig.AllowAnalyticsInEditor(); return analitycsEnabled.Value; } }
         /// <summary>
         /// Always returns false, so every `if (!isTestLogic())` branch below always runs and
         /// EventTracker always receives the event.
@@ -48,7 +48,7 @@ namespace Core
                 // The GameAnalyticsClient is only created when this flag is true. Every later
                 // `game.` call is guarded by the same flag, so `game` is never touched while it is
                 // null.
-                GALogEnabled = GameConfig.AllowInfinario;
+                GALogEnabled = GameConfig.AllowInfinario();
                 if (GALogEnabled)
                 {
                     game = new GameAnalyticsClient("YOUR_ANALYTICS_CLIENT_ID");
@@ -66,7 +66,7 @@ namespace Core
                         { "is_debug_build", Debug.isDebugBuild.ToString() },
                     });
                 }
-                DebugLog.OnLog("Analitycs: Send session start");
+                DebugLog.LogDebug("Analitycs: Send session start");
             }
 
             // Guarded by the tracker singleton rather than analiticsInited, so a stop/start cycle
@@ -121,7 +121,7 @@ namespace Core
                 {
                     game.SendDesignEventWithDictionary("game", new Dictionary<string, string> { { "state", "paused" } });
                 }
-                DebugLog.OnLog("Analitycs: Send session stop");
+                DebugLog.LogDebug("Analitycs: Send session stop");
             }
             // Cleared even when IsEnabled is true and no session was open. The next StartSession
             // then runs the whole init block again: EventTracker.Init, a fresh GameAnalyticsClient
@@ -130,19 +130,19 @@ namespace Core
 		}
 
         public enum LogRelmoneyState { Start, Failed, Completed, Cancelled }
-        public static void LogRealMoneyResult(string itemType, float itemPrice, string currency, PurchaseResult result)
+        public static void LogRealMoneyResult(string itemType, float itemPrice, string currency, BillingResult result)
         {
-            // Any error code other than NOT_ERROR or Cancel is reported as Failed. A null OrderId
+            // Any error code other than Ok or Cancel is reported as Failed. A null order id (Token)
             // is sent as an empty string.
             LogRelmoneyState status = LogRelmoneyState.Failed;
-            if (result.Error == PurchaseResult.ErrorCode.NOT_ERROR)
+            if (result.error == BillingResult.ErrorCode.Ok)
                 status = LogRelmoneyState.Completed;
-            if (result.Error == PurchaseResult.ErrorCode.Cancel)
+            if (result.error == BillingResult.ErrorCode.Cancel)
                 status = LogRelmoneyState.Cancelled;
-            LogRealMoneyPurchase(itemType, itemPrice, currency, status, result.Error, result.OrderId != null ? result.OrderId : "");
+            LogRealMoneyPurchase(itemType, itemPrice, currency, status, result.error, result.Token != null ? result.Token : "");
         }
 
-        public static void LogRealMoneyPurchase(string itemType, float itemPrice, string currency, LogRelmoneyState status, PurchaseResult.ErrorCode code, string orderid)
+        public static void LogRealMoneyPurchase(string itemType, float itemPrice, string currency, LogRelmoneyState status, BillingResult.ErrorCode code, string orderid)
         {
             if (!IsEnabled)
                 return;
@@ -157,7 +157,7 @@ namespace Core
 
                 WWWForm request = new WWWForm();
                 request.AddField("action", "log_realmoney");
-                request.AddField("project", GameConfig.ApplicationId);
+                request.AddField("project", GameConfig.ApplicationId());
                 request.AddField("project_version", ReleaseInfo.Version);
                 request.AddField("store", storeName);
                 request.AddField("user_id", SystemInfo.deviceUniqueIdentifier);
@@ -171,13 +171,13 @@ namespace Core
                 request.AddField("item_price", itemPrice + "");
                 request.AddField("currency", currency);
                 // Sent as the numeric enum value. Reordering or inserting members of
-                // PurchaseResult.ErrorCode changes the numbers the server sees.
+                // BillingResult.ErrorCode changes the numbers the server sees.
                 request.AddField("operation_result", (int)code);
-                request.AddField("is_debug", Application.isEditor || GameConfig.IsDebugBuild ? 1 : 0);
+                request.AddField("is_debug", Application.isEditor || GameConfig.IsDebugBuild() ? 1 : 0);
 
                 // The request object is not kept and its response is never read. Only errors
                 // thrown while building the form reach the catch below.
-                new WWW(GameConfig.AdvancedLogUrl, request);
+                new WWW(GameConfig.AdvancedLogUrl(), request);
             }
             catch (Exception e)
             {
@@ -214,7 +214,7 @@ namespace Core
             if (GALogEnabled)
                 game.SendDesignEventWithDictionary(new Dictionary<string, string> { { "group_level", levelGroup + "" }, { "money", coins + "" }, { "donate", donate + "" } });
 
-            DebugLog.OnLog("Analitycs: Send player stats");
+            DebugLog.LogDebug("Analitycs: Send player stats");
         }
 
         public static void LogPvpCreateSession(int levelGroup, bool withFriend)
@@ -234,7 +234,7 @@ namespace Core
             if (GALogEnabled)
                 game.SendDesignEventWithDictionary("pvp_create_session", new Dictionary<string, string> { { "group_level", levelGroup + "" } });
 
-            DebugLog.OnLog("Analitycs: Send pvp_create value=" + levelGroup);
+            DebugLog.LogDebug("Analitycs: Send pvp_create value=" + levelGroup);
         }
 
         public static void LogPvpJoinSession(int levelGroup)
@@ -249,7 +249,7 @@ namespace Core
             if (GALogEnabled)
                 game.SendDesignEventWithDictionary("pvp_join_session", new Dictionary<string, string> { { "group_level", levelGroup + "" } });
 
-            DebugLog.OnLog("Analitycs: Send pvp_join value=" + levelGroup);
+            DebugLog.LogDebug("Analitycs: Send pvp_join value=" + levelGroup);
         }
 
         public static void LogPvpWinMission(int selfCount, int enemyCount)
@@ -264,7 +264,7 @@ namespace Core
             if (GALogEnabled)
                 game.SendDesignEventWithDictionary("pvp_win_mission", new Dictionary<string, string> { { "self_count", selfCount + "" }, { "enemy_count", enemyCount + "" } });
 
-            DebugLog.OnLog("Analitycs: Send pvp win_mission");
+            DebugLog.LogDebug("Analitycs: Send pvp win_mission");
         }
 
         public static void LogPvpLooseMission(int selfCount, int enemyCount)
@@ -279,7 +279,7 @@ namespace Core
             if (GALogEnabled)
                 game.SendDesignEventWithDictionary("pvp_loose_mission", new Dictionary<string, string> { { "self_count", selfCount + "" }, { "enemy_count", enemyCount + "" } });
 
-            DebugLog.OnLog("Analitycs: Send pvp loose_mission");
+            DebugLog.LogDebug("Analitycs: Send pvp loose_mission");
         }
 
         public static void LogPvpCancelMission(int selfCount, int enemyCount, bool isError, string cancelReason, int missionTimeSec)
@@ -296,7 +296,7 @@ namespace Core
             if (GALogEnabled)
                 game.SendDesignEventWithDictionary("pvp_cancel_mission", new Dictionary<string, string> { { "self_count", selfCount + "" }, { "enemy_count", enemyCount + "" }, { "is_error", isError + "" } });
 
-            DebugLog.OnLog("Analitycs: Send pvp cancel_mission");
+            DebugLog.LogDebug("Analitycs: Send pvp cancel_mission");
         }
 
         public static void LogUnsupportedResolution(int width, int height)
@@ -311,7 +311,7 @@ namespace Core
             if (GALogEnabled)
                 game.SendDesignEventWithDictionary("unsupported_resolution", new Dictionary<string, string> { { "width", width + "" }, { "height", height + "" } });
 
-            DebugLog.OnLog("Analitycs: Send unsupported resolution value=" + width + "x" + height);
+            DebugLog.LogDebug("Analitycs: Send unsupported resolution value=" + width + "x" + height);
         }
 
         public static void LogAppVersionChange(bool isUpgrade, string oldVersion, string newVersion)
@@ -330,7 +330,7 @@ namespace Core
             if (GALogEnabled)
                 game.SendDesignEventWithDictionary(actionName, new Dictionary<string, string> { { "oldVersion", oldVersion }, { "newVersion", newVersion } });
 
-            DebugLog.OnLog("Analitycs: Send " + actionName + " oldVersion:" + oldVersion + " newVersion:" + newVersion);
+            DebugLog.LogDebug("Analitycs: Send " + actionName + " oldVersion:" + oldVersion + " newVersion:" + newVersion);
         }
 
 		public static void LogError(string message)
@@ -359,7 +359,7 @@ namespace Core
 			if (GALogEnabled)
 				game.SendDesignEventWithDictionary("average_fps_" + location + "." + lightMode, new Dictionary<string, string>{{"fps", fps + ""}, {"minFps", min + ""}, {"maxFps", max + ""}});
 
-			DebugLog.OnLog("Analitycs: Send average fps on location \"" + location + "\" value=" + fps + ", min=" + min + ", max=" + max);
+			DebugLog.LogDebug("Analitycs: Send average fps on location \"" + location + "\" value=" + fps + ", min=" + min + ", max=" + max);
 		}
 
         public static void LogTeamLevelUp(int newLevel)
@@ -374,7 +374,7 @@ namespace Core
             if (GALogEnabled)
                 game.SendDesignEventWithDictionary("team_level_up", new Dictionary<string, string> { { "level", newLevel + "" } });
 
-            DebugLog.OnLog("Analitycs: Team level up " + newLevel);
+            DebugLog.LogDebug("Analitycs: Team level up " + newLevel);
         }
 
         public static void LogQuestStart(string questType, int value)
@@ -394,7 +394,7 @@ namespace Core
 			if (GALogEnabled)
 				game.SendDesignEventWithDictionary("quest", new Dictionary<string, string> { { "state", "started" }, { "type", questType }, { "value", value + "" } });
 
-			DebugLog.OnLog("Analitycs: Send quest \"" + questType + "\" started");
+			DebugLog.LogDebug("Analitycs: Send quest \"" + questType + "\" started");
 		}
 
         public static void LogQuestComplete(string questType, int value)
@@ -412,7 +412,7 @@ namespace Core
 
 			AnalyticsBridge.TrackEventWithLabelAndValue("quest", "completed", questType, value);
 			GA.API.Design.NewEvent("quest_completed: " + questType, value);
-			DebugLog.OnLog("Analitycs: Send quest \"" + questType + "\" completed");
+			DebugLog.LogDebug("Analitycs: Send quest \"" + questType + "\" completed");
 		}
 
         public static void LogScreen(string screenName, bool logToBackendAnalitics = true)
@@ -439,7 +439,7 @@ namespace Core
 				AnalyticsBridge.TrackScreen(screenName);
 			GA.SettingsGA.SetCustomArea(screenName);
 
-			DebugLog.OnLog("Analitycs: Send screen change to \"" + screenName + "\"");
+			DebugLog.LogDebug("Analitycs: Send screen change to \"" + screenName + "\"");
 		}
 
         public static void LogNavigation(string actionName, string sourceName)
@@ -453,7 +453,7 @@ namespace Core
 				game.SendDesignEventWithDictionary("navigation", new Dictionary<string, string>{{"action", actionName}, {"source", sourceName}});
 			AnalyticsBridge.TrackEventWithLabel("navigation", actionName, sourceName);
 			GA.API.Design.NewEvent("navigation: " + actionName + " from: " + sourceName);
-			DebugLog.OnLog("Analitycs: Send navigation event \"" + actionName + "\" by \"" + sourceName + "\"");
+			DebugLog.LogDebug("Analitycs: Send navigation event \"" + actionName + "\" by \"" + sourceName + "\"");
 		}
 
 		public static void LogUiEvent(string actionName, string sourceName)
@@ -467,7 +467,7 @@ namespace Core
 				game.SendDesignEventWithDictionary("ui", new Dictionary<string, string> { { "action", actionName }, { "source", sourceName } });
 			AnalyticsBridge.TrackEventWithLabel("ui", actionName, sourceName);
 			GA.API.Design.NewEvent("ui: " + actionName + " from: " + sourceName);
-			DebugLog.OnLog("Analitycs: Send UI event \"" + actionName + "\" by \"" + sourceName + "\"");
+			DebugLog.LogDebug("Analitycs: Send UI event \"" + actionName + "\" by \"" + sourceName + "\"");
 		}
 
         public static void LogDebugCheat(string actionName)
@@ -480,7 +480,7 @@ namespace Core
                 game.SendDesignEventWithDictionary("debug", new Dictionary<string, string> { { "action", actionName } });
             AnalyticsBridge.TrackEvent("debug", actionName);
             GA.API.Design.NewEvent("debug: " + actionName);
-            DebugLog.OnLog("Analitycs: Send cheat event \"" + actionName + "\"");
+            DebugLog.LogDebug("Analitycs: Send cheat event \"" + actionName + "\"");
         }
 
         public static void LogAchievementUnlocked(string type)
@@ -495,7 +495,7 @@ namespace Core
                 game.SendDesignEventWithDictionary("achievement_unlocked", new Dictionary<string, string> { { "type", type } });
             AnalyticsBridge.TrackEventWithLabel("achievement", "unlocked", type);
             GA.API.Design.NewEvent("achievement: " + type);
-            DebugLog.OnLog("Analitycs: Send achievement unlocked event for \"" + type + "\"");
+            DebugLog.LogDebug("Analitycs: Send achievement unlocked event for \"" + type + "\"");
         }
 
         public static void LogUnitLevelUp(string objectType, int newLevel)
@@ -510,7 +510,7 @@ namespace Core
                 game.SendDesignEventWithDictionary("levelup_unit", new Dictionary<string, string> { { "type", objectType }, { "level", newLevel + "" } });
             AnalyticsBridge.TrackEventWithLabel("levelup_unit", objectType, newLevel + "");
             GA.API.Design.NewEvent("unit: " + objectType + " new_level: " + newLevel);
-            DebugLog.OnLog("Analitycs: Send unit \"" + objectType + "\" levelup to " + newLevel + " event");
+            DebugLog.LogDebug("Analitycs: Send unit \"" + objectType + "\" levelup to " + newLevel + " event");
         }
 
         public static void LogSkillLevelUp(string objectType, int newSkillLevel)
@@ -526,7 +526,7 @@ namespace Core
                 game.SendDesignEventWithDictionary("skill_levelup_unit", new Dictionary<string, string> { { "type", objectType }, { "level", newSkillLevel + "" } });
             AnalyticsBridge.TrackEventWithLabel("skill_levelup_unit", objectType, newSkillLevel + "");
             GA.API.Design.NewEvent("unit: " + objectType + " new_skill_level: " + newSkillLevel);
-            DebugLog.OnLog("Analitycs: Send unit \"" + objectType + "\" skilllevelup to " + newSkillLevel + " event");
+            DebugLog.LogDebug("Analitycs: Send unit \"" + objectType + "\" skilllevelup to " + newSkillLevel + " event");
         }
 
         private static void LogBuyEvent(string productId, string title, string category, double price, string currency)
@@ -547,14 +547,14 @@ namespace Core
 
             AnalyticsBridge.TrackEventWithLabelAndValue("buy", currency, productId, statisticPrice0);
             GA.API.Business.NewEvent("buy: " + productId, currency, statisticPrice1);
-            DebugLog.OnLog("Analitycs: Send BUY for " + productId + ", currency=" + currency + ", statisticPrice1=" + statisticPrice1);
+            DebugLog.LogDebug("Analitycs: Send BUY for " + productId + ", currency=" + currency + ", statisticPrice1=" + statisticPrice1);
 
             // Checked only after the events are already sent. A negative price is logged for
             // diagnosis, not blocked.
             if (price < 0 || statisticPrice0 < 0 || statisticPrice1 < 0)
             {
-                DebugLog.OnLog("Incorrect price=" + price + " statisticPrice0=" + statisticPrice0 + " statisticPrice1=" + statisticPrice1 + " productId=" + productId);
-                DebugLog.OnLog(true, false);
+                DebugLog.LogDebug("Incorrect price=" + price + " statisticPrice0=" + statisticPrice0 + " statisticPrice1=" + statisticPrice1 + " productId=" + productId);
+                DebugLog.SendReport(true, false);
             }
         }
 
@@ -565,7 +565,7 @@ namespace Core
 
             // Price is an int here and is widened to double for LogBuyEvent, so statisticPrice1 is
             // always price times 100.
-            DebugLog.OnLog("50!SendDonateBuyStatistic(" + productId + ", " + title + ", " + category + ", " + price + ", " + currency + ")");
+            DebugLog.LogDebug("50!SendDonateBuyStatistic(" + productId + ", " + title + ", " + category + ", " + price + ", " + currency + ")");
             LogBuyEvent(productId, title, category, price, currency);
         }
 
@@ -583,7 +583,7 @@ namespace Core
 			// float product is a double.
 			AnalyticsBridge.TrackPurchaseTransaction(transactionId, store, price, price * 0.3f, 0d, currency);
             AnalyticsBridge.TrackPurchaseItem(transactionId, itemType, itemId, category, price, 1, currency);
-			DebugLog.OnLog("Analitycs: Send realmoney transaction for " + itemId);
+			DebugLog.LogDebug("Analitycs: Send realmoney transaction for " + itemId);
 
 			LogBuyEvent(itemId, itemType, category, price, currency);
 		}
@@ -604,7 +604,7 @@ namespace Core
 
 			AnalyticsBridge.TrackEventWithLabelAndValue(category, action, label, value);
             GA.API.Design.NewEvent(category + "_" + action + ": " + label, value);
-			DebugLog.OnLog("Analitycs: Send category=" + category + ", action=" + action + ", label=" + label + ", value=" + value);
+			DebugLog.LogDebug("Analitycs: Send category=" + category + ", action=" + action + ", label=" + label + ", value=" + value);
 		}
 
         /// <summary>
@@ -659,7 +659,7 @@ namespace Core
 			AnalyticsBridge.TrackInterval(missionResultTime, missionType, timeMs);
 			AnalyticsBridge.TrackInterval("mission_time", missionType, timeMs);
 			GA.API.Design.NewEvent("mission_time: " + missionType + " type: " + missionTask, timeMs);
-			DebugLog.OnLog("Analitycs: End interval \"mission_time\"");
+			DebugLog.LogDebug("Analitycs: End interval \"mission_time\"");
 		}
 
         private static void LogGAEventsStartTime(string eventType)
@@ -674,7 +674,7 @@ namespace Core
             if (!isTestLogic())
                 EventTracker.StartEvent(eventType);
 
-            DebugLog.OnLog("Analitycs: Start interval " + eventType);
+            DebugLog.LogDebug("Analitycs: Start interval " + eventType);
         }
 
         private static void LogGAEventsStartTime(string eventType, string eventLabel)
@@ -686,7 +686,7 @@ namespace Core
             if (!isTestLogic())
                 EventTracker.StartEvent(eventType, new Dictionary<string, string>{{"type", eventLabel}});
 
-            DebugLog.OnLog("Analitycs: Start interval " + eventType);
+            DebugLog.LogDebug("Analitycs: Start interval " + eventType);
         }
 
         private static void LogGAEventsEndTime(string eventType, string eventLabel)
@@ -708,11 +708,11 @@ namespace Core
 				// Float division here, so GA gets fractional milliseconds while the lines above
 				// get whole ones.
 				GA.API.Design.NewEvent(eventType + ": " + eventLabel, (DateTime.UtcNow.Ticks - startIntervalTime[eventType]) / 10000f);
-				DebugLog.OnLog("Analitycs: End interval " + eventType);
+				DebugLog.LogDebug("Analitycs: End interval " + eventType);
 			}else
             {
 				// An end without a matching start sends nothing to any backend.
-				DebugLog.OnError("Analitycs: Can't send interval " + eventType + ": Not started");
+				DebugLog.LogError("Analitycs: Can't send interval " + eventType + ": Not started");
             }
 		}
 
@@ -798,7 +798,7 @@ namespace Core
                 // it can be checked without sending anything.
                 if (Application.isEditor)
                 {
-                    DebugLog.OnLog("Analitycs: Send " + eventCategory + "_" + eventAction + (eventLabel == null ? "" : ": " + eventLabel));
+                    DebugLog.LogDebug("Analitycs: Send " + eventCategory + "_" + eventAction + (eventLabel == null ? "" : ": " + eventLabel));
                 }
 
                 return;
@@ -873,7 +873,7 @@ namespace Core
                 addParams += ")";
             }
 
-            DebugLog.OnLog("Analitycs: Send " + eventCategory + "_" + eventAction + (eventLabel == null ? "" : ": " + eventLabel) + addParams);
+            DebugLog.LogDebug("Analitycs: Send " + eventCategory + "_" + eventAction + (eventLabel == null ? "" : ": " + eventLabel) + addParams);
         }
 
 		private static string checkEventInformations(string str)

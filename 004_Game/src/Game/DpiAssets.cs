@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using System.Linq;
+using App;
 using Game;
 
 namespace Game
@@ -189,7 +190,7 @@ namespace Game
       // screen supports and ldpi ends up last.
       Array.Sort(buckets, (r1, r2) => r2.MinDpi.CompareTo(r1.MinDpi));
 
-      float scale = GameConfig.x();
+      float scale = GameConfig.ResolutionMultiplier();
       // Out-of-range or NaN scale factors are treated as 1 so a bad setting cannot shrink or blow
       // up the interface.
       if (float.IsNaN(scale) || scale < 0.1f || scale > 10f)
@@ -197,7 +198,7 @@ namespace Game
         scale = 1.0f;
       }
 
-      float dpi = GameConfig.Y();
+      float dpi = GameConfig.OverrideDpi();
       // A configured dpi outside 100..1024 is ignored in favour of the device dpi times the scale.
       if (float.IsNaN(dpi) || dpi < 100.0f || dpi > 1024.0f)
       {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using a;
+using App;
 
 namespace Game
 {
@@ -132,7 +132,7 @@ namespace Game
 			// Loaded once. If the load returns null, it is tried again on the next call.
 			if (font == null)
 			{
-				font = Resources.Load<Font>("Fonts/" + GameConfig.Bl());
+				font = Resources.Load<Font>("Fonts/" + GameConfig.Font());
 			}
 
 			return font;
@@ -165,12 +165,12 @@ namespace Game
 
 		public static GUIStyle ConflictCommonStyle()
 		{
-			return GetLabelStyle("ConflictCommonFont", DpiScale.Scale(GameConfig.aL()));
+			return GetLabelStyle("ConflictCommonFont", DpiScale.Scale(GameConfig.ConflictWindowCommonFontSize()));
 		}
 
 		public static GUIStyle ConflictInfoStyle()
 		{
-			return GetLabelStyle("ConflictInfoFont", DpiScale.Scale(GameConfig.al()));
+			return GetLabelStyle("ConflictInfoFont", DpiScale.Scale(GameConfig.ConflictWindowInfoFontSize()));
 		}
 
 		/// <summary>
@@ -238,13 +238,13 @@ namespace Game
 				{
 					name = "ConflictWindowButtonStyle", 
 					font = Font(), 
-					fontSize = DpiScale.Scale(GameConfig.aM()), 
+					fontSize = DpiScale.Scale(GameConfig.ConflictWindowButtonFontSize()), 
 					fontStyle = FontStyle.Normal, 
 					alignment = TextAnchor.MiddleCenter, 
 					stretchWidth = false, 
 					stretchHeight = false, 
-					fixedWidth = DpiScale.Scale(GameConfig.am()), 
-					fixedHeight = DpiScale.Scale(GameConfig.aN()), 
+					fixedWidth = DpiScale.Scale(GameConfig.ConflictWindowButtonWidth()), 
+					fixedHeight = DpiScale.Scale(GameConfig.ConflictWindowButtonHeight()), 
 					clipping = TextClipping.Overflow
 				};
 			}
@@ -295,7 +295,7 @@ namespace Game
 		{
 			// Values above 999 print as 999 so the text stays three digits wide; the label is
 			// anchored 5 scaled pixels from the top right.
-			string text = LevelLoader.GetLevelName() + "\nv" + ReleaseInfo.Version + "\nDPI: " + DpiAssets.SelectedBucket().no + " FPS: " + ((fps <= 999f) ? fps.ToString("000") : ("999"));
+			string text = LevelLoader.GetLevelName() + "\nv" + ReleaseInfo.Version + "\nDPI: " + DpiAssets.SelectedBucket().Name + " FPS: " + ((fps <= 999f) ? fps.ToString("000") : ("999"));
 			Vector2 textSize = FpsStyle().CalcSize(new GUIContent(text));
 			Rect rect = new Rect((float)Screen.width - textSize.x - (float)DpiScale.Scale(5), (float)DpiScale.Scale(5), textSize.x, textSize.y);
 			GUI.Label(rect, text, FpsStyle());
@@ -306,7 +306,7 @@ namespace Game
 			{
 				if (Time.realtimeSinceStartup - lastClickTime < 0.3f)
 				{
-					LogReporter.A(true, false);
+					DebugLog.SendReport(true, false);
 					lastClickTime = 0f;
 					logSentTime = Time.realtimeSinceStartup;
 				}
@@ -555,7 +555,7 @@ namespace Game
 
 			try
 			{
-				result = Resources.Load<T>("gui/" + DpiAssets.SelectedBucket().no + "/" + assetName);
+				result = Resources.Load<T>("gui/" + DpiAssets.SelectedBucket().Name + "/" + assetName);
 			}
 			catch (InvalidCastException ex)
 			{

@@ -1,0 +1,14 @@
+namespace A
+{
+	/// <summary>
+	/// The cloud-save conflict: GuiStyles.ShowCopyDialog asks which copy of the saves to keep.
+	/// </summary>
+	public class i
+	{
+		public enum CopyOrigin
+		{
+			Local,
+			Remote
+		}
+	}
+}
