@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace Backends
 {
-    public class DataReader : DataStore
+    public class DataReader : DataSerializer
     {
         private readonly ObjectFactory factory;
 
@@ -24,7 +24,7 @@ namespace Backends
         public T[] GetObjects<T>() where T : SerializableObject
         {
             List<T> result = new List<T>();
-            foreach (KeyValuePair<string, SerializableObject> pair in Objects)
+            foreach (KeyValuePair<string, SerializableObject> pair in serializables)
             {
                 if (pair.Value is T)
                 {
@@ -36,109 +36,109 @@ namespace Backends
 
         public bool HasKey(string key)
         {
-            return Entries.ContainsKey(key);
+            return entries.ContainsKey(key);
         }
 
         public int GetInt(string key, int defaultValue = 0)
         {
-            if (Entries.ContainsKey(key) && Entries[key].Kind == DataType.Int)
+            if (entries.ContainsKey(key) && entries[key].type == DataType.Int)
             {
                 // Files before version 5 store ints as raw little-endian bytes via BitConverter,
                 // and newer files use DataEntry's packed encoding.
-                return Version < 5 ? ReadIntLegacy(key) : ReadIntPacked(key);
+                return entryVersion < 5 ? ReadIntLegacy(key) : ReadIntPacked(key);
             }
             return defaultValue;
         }
 
         private int ReadIntPacked(string key)
         {
-            return DataEntry.DecodeInt(Entries[key].Data);
+            return DataEntry.DecodeIntVarint(entries[key].data);
         }
 
         private int ReadIntLegacy(string key)
         {
-            return BitConverter.ToInt32(Entries[key].Data, 0);
+            return BitConverter.ToInt32(entries[key].data, 0);
         }
 
         public long GetLong(string key, long defaultValue = 0L)
         {
-            if (Entries.ContainsKey(key) && Entries[key].Kind == DataType.Long)
+            if (entries.ContainsKey(key) && entries[key].type == DataType.Long)
             {
-                return Version < 5 ? ReadLongLegacy(key) : ReadLongPacked(key);
+                return entryVersion < 5 ? ReadLongLegacy(key) : ReadLongPacked(key);
             }
             return defaultValue;
         }
 
         private long ReadLongPacked(string key)
         {
-            return DataEntry.DecodeLong(Entries[key].Data);
+            return DataEntry.DecodeLong(entries[key].data);
         }
 
         private long ReadLongLegacy(string key)
         {
-            return BitConverter.ToInt64(Entries[key].Data, 0);
+            return BitConverter.ToInt64(entries[key].data, 0);
         }
 
         public byte[] GetBytes(string key, byte[] defaultValue = null)
         {
-            if (Entries.ContainsKey(key) && Entries[key].Kind == DataType.Bytes)
+            if (entries.ContainsKey(key) && entries[key].type == DataType.Bytes)
             {
-                return Entries[key].Data;
+                return entries[key].data;
             }
             return defaultValue;
         }
 
         public float GetFloat(string key, float defaultValue = float.NaN)
         {
-            if (Entries.ContainsKey(key) && Entries[key].Kind == DataType.Float)
+            if (entries.ContainsKey(key) && entries[key].type == DataType.Float)
             {
-                return BitConverter.ToSingle(Entries[key].Data, 0);
+                return BitConverter.ToSingle(entries[key].data, 0);
             }
             return defaultValue;
         }
 
         public double GetDouble(string key, double defaultValue = double.NaN)
         {
-            if (Entries.ContainsKey(key) && Entries[key].Kind == DataType.Double)
+            if (entries.ContainsKey(key) && entries[key].type == DataType.Double)
             {
-                return BitConverter.ToDouble(Entries[key].Data, 0);
+                return BitConverter.ToDouble(entries[key].data, 0);
             }
             return defaultValue;
         }
 
         public bool GetBool(string key, bool defaultValue = false)
         {
-            if (Entries.ContainsKey(key) && Entries[key].Kind == DataType.Bool)
+            if (entries.ContainsKey(key) && entries[key].type == DataType.Bool)
             {
-                return BitConverter.ToBoolean(Entries[key].Data, 0);
+                return BitConverter.ToBoolean(entries[key].data, 0);
             }
             return defaultValue;
         }
 
         public string GetString(string key, string defaultValue = null)
         {
-            if (Entries.ContainsKey(key) && Entries[key].Kind == DataType.String)
+            if (entries.ContainsKey(key) && entries[key].type == DataType.String)
             {
-                // From version 7, the entry holds an index into StringTable. A negative index
+                // From version 7, the entry holds an index into stringTable. A negative index
                 // means a null string.
-                return Version < 7 ? ReadStringLegacy(key) : ReadStringFromTable(key);
+                return entryVersion < 7 ? ReadStringLegacy(key) : ReadStringFromTable(key);
             }
             return defaultValue;
         }
 
         private string ReadStringFromTable(string key)
         {
-            int index = DataEntry.DecodeInt(Entries[key].Data);
+            int index = DataEntry.DecodeIntVarint(entries[key].data);
             if (index < 0)
             {
                 return null;
             }
-            return StringTable[index];
+            return stringTable[index];
         }
 
         private string ReadStringLegacy(string key)
         {
-            byte[] data = Entries[key].Data;
+            byte[] data = entries[key].data;
             return data == null ? null : Encoding.UTF8.GetString(data, 0, data.Length);
         }
 
@@ -149,9 +149,9 @@ namespace Backends
 
         public Vector2 GetVector2Or(string key, Vector2 defaultValue)
         {
-            if (Entries.ContainsKey(key) && Entries[key].Kind == DataType.Vector2)
+            if (entries.ContainsKey(key) && entries[key].type == DataType.Vector2)
             {
-                byte[] data = Entries[key].Data;
+                byte[] data = entries[key].data;
                 return new Vector2(BitConverter.ToSingle(data, 0), BitConverter.ToSingle(data, 4));
             }
             return defaultValue;
@@ -164,9 +164,9 @@ namespace Backends
 
         public Vector3 GetVector3Or(string key, Vector3 defaultValue)
         {
-            if (Entries.ContainsKey(key) && Entries[key].Kind == DataType.Vector3)
+            if (entries.ContainsKey(key) && entries[key].type == DataType.Vector3)
             {
-                byte[] data = Entries[key].Data;
+                byte[] data = entries[key].data;
                 return new Vector3(BitConverter.ToSingle(data, 0), BitConverter.ToSingle(data, 4), BitConverter.ToSingle(data, 8));
             }
             return defaultValue;
@@ -179,9 +179,9 @@ namespace Backends
 
         public Vector4 GetVector4Or(string key, Vector4 defaultValue)
         {
-            if (Entries.ContainsKey(key) && Entries[key].Kind == DataType.Vector4)
+            if (entries.ContainsKey(key) && entries[key].type == DataType.Vector4)
             {
-                byte[] data = Entries[key].Data;
+                byte[] data = entries[key].data;
                 return new Vector4(BitConverter.ToSingle(data, 0), BitConverter.ToSingle(data, 4), BitConverter.ToSingle(data, 8), BitConverter.ToSingle(data, 12));
             }
             return defaultValue;
@@ -194,9 +194,9 @@ namespace Backends
 
         public Bounds GetBoundsOr(string key, Bounds defaultValue)
         {
-            if (Entries.ContainsKey(key) && Entries[key].Kind == DataType.Bounds)
+            if (entries.ContainsKey(key) && entries[key].type == DataType.Bounds)
             {
-                byte[] data = Entries[key].Data;
+                byte[] data = entries[key].data;
                 Vector3 center = new Vector3(BitConverter.ToSingle(data, 0), BitConverter.ToSingle(data, 4), BitConverter.ToSingle(data, 8));
                 Vector3 size = new Vector3(BitConverter.ToSingle(data, 12), BitConverter.ToSingle(data, 16), BitConverter.ToSingle(data, 20));
                 return new Bounds(center, size);
@@ -211,9 +211,9 @@ namespace Backends
 
         public Color GetColorOr(string key, Color defaultValue)
         {
-            if (Entries.ContainsKey(key) && Entries[key].Kind == DataType.Color)
+            if (entries.ContainsKey(key) && entries[key].type == DataType.Color)
             {
-                byte[] data = Entries[key].Data;
+                byte[] data = entries[key].data;
                 return new Color(BitConverter.ToSingle(data, 0), BitConverter.ToSingle(data, 4), BitConverter.ToSingle(data, 8), BitConverter.ToSingle(data, 12));
             }
             return defaultValue;
@@ -221,17 +221,17 @@ namespace Backends
 
         private void RegisterObject(string uid, SerializableObject obj)
         {
-            if (!Objects.ContainsKey(uid))
+            if (!serializables.ContainsKey(uid))
             {
-                Objects.Add(uid, obj);
+                serializables.Add(uid, obj);
             }
         }
 
         public SerializableObject FindObject(string uid, SerializableObject defaultValue = null)
         {
-            if (Objects.ContainsKey(uid))
+            if (serializables.ContainsKey(uid))
             {
-                return Objects[uid];
+                return serializables[uid];
             }
             return defaultValue;
         }
@@ -248,39 +248,39 @@ namespace Backends
             // sits under the UID as its key.
             if (string.IsNullOrEmpty(uid))
             {
-                throw new DataException(this, "Can't unserialize \"" + key + "\": empty UID value");
+                throw new SerializationException(this, "Can't unserialize \"" + key + "\": empty UID value");
             }
-            if (Objects.ContainsKey(uid))
+            if (serializables.ContainsKey(uid))
             {
-                return Objects[uid];
+                return serializables[uid];
             }
-            if (Entries.ContainsKey(uid) && Entries[uid].Kind == DataType.Serializable)
+            if (entries.ContainsKey(uid) && entries[uid].type == DataType.Serializable)
             {
-                DataEntry entry = Entries[uid];
+                DataEntry entry = entries[uid];
                 SerializableObject obj = null;
-                if (entry.ObjectType != null)
+                if (entry.valueType != null)
                 {
                     // A type known in the entry wins over the factory; Activator needs a public
                     // parameterless constructor.
-                    obj = (SerializableObject)Activator.CreateInstance(entry.ObjectType);
+                    obj = (SerializableObject)Activator.CreateInstance(entry.valueType);
                 }
                 else if (factory != null)
                 {
-                    obj = factory(uid, entry.TypeName);
+                    obj = factory(uid, entry.typeName);
                 }
                 if (obj == null)
                 {
-                    throw new Exception("Can't unserialize " + entry.TypeName + ": Type not found and factory == null");
+                    throw new Exception("Can't unserialize " + entry.typeName + ": Type not found and factory == null");
                 }
                 // Registered before deserializing so references back to this UID, including
                 // cycles, resolve to the same instance rather than recursing.
                 RegisterObject(uid, obj);
                 // The child reader takes this reader as parent, shares the factory, and sees the
-                // same Objects registry through the base.
-                obj.Deserialize(uid, new DataReader(entry.Data, this));
+                // same serializables registry through the base.
+                obj.Deserialize(uid, new DataReader(entry.data, this));
                 return obj;
             }
-            throw new DataException(this, "Can't unserialize \"" + key + "\": UID=\"" + uid + "\" content not found");
+            throw new SerializationException(this, "Can't unserialize \"" + key + "\": UID=\"" + uid + "\" content not found");
         }
 
         /// <summary>
@@ -290,7 +290,7 @@ namespace Backends
         {
             if (HasKey(key))
             {
-                switch (Entries[key].Kind)
+                switch (entries[key].type)
                 {
                     case DataType.Serializable:
                         return GetObject(key);
