@@ -37,8 +37,8 @@ namespace Backends {
         }
 
         //gets id
-        public new String GetStream() {
-            return id;
+        public String Id {
+            get { return id; }
         }
 
         //used for deserializing
@@ -47,8 +47,8 @@ namespace Backends {
         }
 
         //gets matchState
-        public new MatchState SerializeToBase64() {
-            return matchState;
+        public MatchState MatchState {
+            get { return matchState; }
         }
 
         //used for deserializing
@@ -57,8 +57,8 @@ namespace Backends {
         }
 
         //gets turnState
-        public new TurnState SerializeToBytes() {
-            return turnState;
+        public TurnState TurnState {
+            get { return turnState; }
         }
 
         //used for deserializing
@@ -67,8 +67,8 @@ namespace Backends {
         }
 
         //gets version
-        public new int ReadString() {
-            return version;
+        public int Version {
+            get { return version; }
         }
 
         //used for deserializing
@@ -77,8 +77,8 @@ namespace Backends {
         }
 
         //gets playerVersion
-        public new int ReadInt32() {
-            return playerVersion;
+        public int PlayerVersion {
+            get { return playerVersion; }
         }
 
         //used for deserializing
@@ -87,8 +87,8 @@ namespace Backends {
         }
 
         //gets players
-        public new Dictionary<String, Player> ReadBytes() {
-            return players;
+        public Dictionary<String, Player> Players {
+            get { return players; }
         }
 
         //used for deserializing
@@ -153,31 +153,31 @@ namespace Backends {
             state.SetFinished(false);
             // Registers the creating player under the given id, so the roster is never empty and
             // CurrentPlayerId always has a matching entry.
-            state.ReadBytes()[state.CurrentPlayerId()] = new Player("Local Player", null, null);
+            state.Players[state.CurrentPlayerId()] = new Player("Local Player", null, null);
             return state;
         }
 
         public List<String> GetPlayerIds() {
-            return new List<String>(ReadBytes().Keys);
+            return new List<String>(Players.Keys);
         }
 
         public Player FindPlayer(string id) {
-            return !ReadBytes().ContainsKey(id) ? null : ReadBytes()[id];
+            return !Players.ContainsKey(id) ? null : Players[id];
         }
 
         //convert object to bytes(smaller storage then xml serialization)
         protected override void WriteData() {
             // Field order here must match ReadData exactly, since the byte format carries no field
             // names or tags.
-            WriteString(GetStream());
-            WriteInt32((int) SerializeToBase64());
-            WriteInt32((int) SerializeToBytes());
-            WriteInt32(ReadString());
-            WriteInt32(ReadInt32());
+            WriteString(Id);
+            WriteInt32((int) MatchState);
+            WriteInt32((int) TurnState);
+            WriteInt32(Version);
+            WriteInt32(PlayerVersion);
             // The count is written before the pairs so ReadData knows how many key and player
             // records follow.
-            WriteInt32(ReadBytes().Count);
-            foreach (KeyValuePair<String, Player> kvp in ReadBytes()) {
+            WriteInt32(Players.Count);
+            foreach (KeyValuePair<String, Player> kvp in Players) {
                 WriteString(kvp.Key);
                 // Each player writes into the shared stream right after its key, keeping key and
                 // player adjacent.
@@ -204,7 +204,7 @@ namespace Backends {
                 String key = base.ReadString();
                 // Add throws on a duplicate key, so a stream holding the same player id twice
                 // fails to load.
-                ReadBytes().Add(key, new Player(base.GetStream()));
+                Players.Add(key, new Player(base.GetStream()));
             }
             SetPayload(base.ReadBytes());
             SetCurrentPlayerId(base.ReadString());
@@ -226,7 +226,7 @@ namespace Backends {
         public void AddPlayer(String id, Player state) {
             // Replaces any existing player with the same id, and the added player's id becomes the
             // label.
-            ReadBytes()[id] = state;
+            Players[id] = state;
             SetLabel(id);
         }
 

@@ -30,8 +30,8 @@ namespace Backends {
 		}
 
 		//gets name
-		public new string GetStream() {
-			return name;
+		public string Name {
+			get { return name; }
 		}
 
 		private void SetName(string value) {
@@ -39,8 +39,8 @@ namespace Backends {
 		}
 
 		//gets detail
-		public new string SerializeToBase64() {
-			return detail;
+		public string Detail {
+			get { return detail; }
 		}
 
 		private void SetDetail(string value) {
@@ -48,8 +48,8 @@ namespace Backends {
 		}
 
 		//gets extra
-		public new string SerializeToBytes() {
-			return extra;
+		public string Extra {
+			get { return extra; }
 		}
 
 		private void SetExtra(string value) {
@@ -60,9 +60,9 @@ namespace Backends {
 		protected override void WriteData() {
 			// Name, detail and extra are written in this order and must be read back in the same
 			// order.
-			WriteString(GetStream());
-			WriteString(SerializeToBase64());
-			WriteString(SerializeToBytes());
+			WriteString(Name);
+			WriteString(Detail);
+			WriteString(Extra);
 		}
 
 		//convert bytes to object

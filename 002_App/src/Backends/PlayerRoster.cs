@@ -20,8 +20,8 @@ namespace Backends {
         }
 
         //method to get the list of entries
-        public new App.IFriendsView<Core.PlayerEntry> GetStream() {
-            return entries;
+        public App.IFriendsView<Core.PlayerEntry> Entries {
+            get { return entries; }
         }
 
         //convert bytes to object
