@@ -105,7 +105,7 @@ namespace Backends
         public static void OnTamperDetected()
         {
             global::Core.AnalyticsService.LogMemoryCheat();
-            global::App.DebugLog.Log("Memory changed");
+            global::App.DebugLog.LogDebug("Memory changed");
             Application.Quit();
         }
     }
