@@ -1,12 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using A;
+using Backends;
+using Core;
 using Game;
 using Tools.Components;
 using UnityEngine;
 
-public class LocationSetupData : Serializable
+public class LocationSetupData : SerializableObject
 {
   private string id;
   private string name;
@@ -37,8 +38,8 @@ public class LocationSetupData : Serializable
   {
     try
     {
-      Reader br = new Reader(data, new Reader.ResolveCallback(TypeResolver.FindType));
-      return br.G<LocationSetupData>("data");
+      DataReader br = new DataReader(data, new DataReader.ObjectFactory(ObjectFactory.Create));
+      return br.GetObject<LocationSetupData>("data");
     }
     catch (Exception)
     {
@@ -51,9 +52,9 @@ public class LocationSetupData : Serializable
   {
     try
     {
-      byte[] data = FileStorage.B(name);
-      Reader br = new Reader(data, new Reader.ResolveCallback(TypeResolver.FindType));
-      return br.G<LocationSetupData>("data");
+      byte[] data = TextFile.ReadBytes(name);
+      DataReader br = new DataReader(data, new DataReader.ObjectFactory(ObjectFactory.Create));
+      return br.GetObject<LocationSetupData>("data");
     }
     catch (Exception)
     {
@@ -65,7 +66,7 @@ public class LocationSetupData : Serializable
   private static LocationSetupData LoadLegacy(string name, string path)
   {
     // The path becomes the setup Id.
-    return LocationSetupData.LoadLegacy(path, FileStorage.B(name));
+    return LocationSetupData.LoadLegacy(path, TextFile.ReadBytes(name));
   }
 
   /// <summary>
@@ -78,8 +79,8 @@ public class LocationSetupData : Serializable
     setupData.Id = id;
     try
     {
-      Reader importer = new Reader(data, new Reader.ResolveCallback(TypeResolver.FindType));
-      setupData.Read(id, importer);
+      DataReader importer = new DataReader(data, new DataReader.ObjectFactory(ObjectFactory.Create));
+      setupData.Deserialize(id, importer);
     }
     catch (Exception ex)
     {
@@ -98,6 +99,11 @@ public class LocationSetupData : Serializable
     {
       this.id = value;
     }
+  }
+
+  public string guid()
+  {
+    return this.Id;
   }
 
   public string Name
@@ -136,9 +142,9 @@ public class LocationSetupData : Serializable
   {
     try
     {
-      Writer writer = new Writer();
-      writer.A("data", (Serializable) this);
-      FileStorage.A(name, ((IDataWriter) writer).B());
+      DataWriter writer = new DataWriter();
+      writer.WriteSerializable("data", (SerializableObject) this);
+      TextFile.WriteBytes(name, writer.ToBytes());
     }
     catch (Exception ex)
     {
@@ -225,26 +231,26 @@ public class LocationSetupData : Serializable
     return (IEnumerable<LocationSetupPart>) (LocationSetupPart[]) UnityEngine.Object.FindObjectsOfType(typeof (LocationSetupPart));
   }
 
-  public void Read(string id, Reader importer)
+  public void Deserialize(string id, DataReader importer)
   {
     this.Id = id;
-    this.Name = importer.A("Name", (string) null);
+    this.Name = importer.GetString("Name", (string) null);
     this.sharedItems.Clear();
     this.variants.Clear();
     int nP = 0;
     // Shared items are keyed by bare indices "0", "1", ...; reading stops at the first missing
     // index, so a gap in the keys drops every later item.
-    while (importer.A(string.Concat("", (object) nP)))
-      this.sharedItems.Add(importer.G<LocationSetupItem>(string.Concat("", (object) nP++)));
+    while (importer.HasKey(string.Concat("", (object) nP)))
+      this.sharedItems.Add(importer.GetObject<LocationSetupItem>(string.Concat("", (object) nP++)));
     // A variant exists when its first item "s{i}p0" or a "n{i}" key is present, so a variant
     // stored with neither ends the loop and hides any later variants.
-    for (int index1 = 0; importer.A(string.Concat("s", index1, "p0")) || importer.A(string.Concat("n", index1)); ++index1)
+    for (int index1 = 0; importer.HasKey(string.Concat("s", index1, "p0")) || importer.HasKey(string.Concat("n", index1)); ++index1)
     {
       List<LocationSetupItem> locationSetupItemList = new List<LocationSetupItem>();
       this.variants.Add(locationSetupItemList);
       int index2 = 0;
-      while (importer.A(string.Concat("s", index1, "p", index2)))
-        locationSetupItemList.Add(importer.G<LocationSetupItem>(string.Concat("s", index1, "p", index2++)));
+      while (importer.HasKey(string.Concat("s", index1, "p", index2)))
+        locationSetupItemList.Add(importer.GetObject<LocationSetupItem>(string.Concat("s", index1, "p", index2++)));
     }
     // Every instance keeps at least one variant; ActivateVariant and CaptureVariant index into the
     // list and would fail on an empty one.
@@ -253,19 +259,20 @@ public class LocationSetupData : Serializable
     this.SelectedVariant = 0;
   }
 
-  public void Write(Writer exporter)
+  public void serialize(DataWriter exporter)
   {
-    // Name is written only when non-empty, and Read then gives null.
+    // Name is written only when non-empty, and Deserialize then gives null.
     if (!string.IsNullOrEmpty(this.Name))
-      exporter.A("Name", this.Name);
+      exporter.WriteString("Name", this.Name);
     for (int index = 0; index < this.sharedItems.Count; ++index)
-      exporter.A(string.Concat("", (object) index), (Serializable) this.sharedItems[index]);
-    // Variants with no items write no keys and so are not read back, which can also cut off the
-    // variants after them.
+      exporter.WriteSerializable(string.Concat("", (object) index), (SerializableObject) this.sharedItems[index]);
+    // Each variant writes its "n{i}" marker (its item count), so a variant with no items is read
+    // back too and does not cut off the variants after it.
     for (int index1 = 0; index1 < this.variants.Count; ++index1)
     {
+      exporter.WriteInt(string.Concat("n", index1), this.variants[index1].Count);
       for (int index2 = 0; index2 < this.variants[index1].Count; ++index2)
-        exporter.A(string.Concat("s", index1, "p", index2), (Serializable) this.variants[index1][index2]);
+        exporter.WriteSerializable(string.Concat("s", index1, "p", index2), (SerializableObject) this.variants[index1][index2]);
     }
   }
 }

@@ -1,9 +1,10 @@
 using System;
+using Backends;
 using Game;
 using Tools.Components;
 using UnityEngine;
 
-public class LocationSetupItem : Serializable
+public class LocationSetupItem : SerializableObject
 {
   private string id;
   private string objectUid;
@@ -20,7 +21,7 @@ public class LocationSetupItem : Serializable
   /// </summary>
   public LocationSetupItem(LocationSetupPart part)
   {
-    // Each capture gets a new Id; Read replaces it with the key the item was stored under.
+    // Each capture gets a new Id; Deserialize replaces it with the key the item was stored under.
     this.Id = Guid.NewGuid().ToString();
     this.ObjectUid = part.A();
     this.Position = part.transform.position;
@@ -38,6 +39,11 @@ public class LocationSetupItem : Serializable
     {
       this.id = value;
     }
+  }
+
+  public string guid()
+  {
+    return this.Id;
   }
 
   public string ObjectUid
@@ -96,22 +102,22 @@ public class LocationSetupItem : Serializable
     part.transform.rotation = this.Rotation;
   }
 
-  public void Read(string id, Reader importer)
+  public void Deserialize(string id, DataReader importer)
   {
     this.Id = id;
-    this.ObjectUid = importer.A("ObjectUid", (string) null);
-    this.Position = importer.E("Position");
-    this.Scale = importer.E("Scale");
-    // Rotation is stored as a Vector4 in x, y, z, w order, matching Write.
-    Vector4 vector4 = importer.e("Rotation");
+    this.ObjectUid = importer.GetString("ObjectUid", (string) null);
+    this.Position = importer.GetVector3("Position");
+    this.Scale = importer.GetVector3("Scale");
+    // Rotation is stored as a Vector4 in x, y, z, w order, matching serialize.
+    Vector4 vector4 = importer.GetVector4("Rotation");
     this.Rotation = new Quaternion(vector4.x, vector4.y, vector4.z, vector4.w);
   }
 
-  public void Write(Writer exporter)
+  public void serialize(DataWriter exporter)
   {
-    exporter.A("ObjectUid", this.ObjectUid);
-    exporter.A("Position", this.Position);
-    exporter.A("Scale", this.Scale);
-    exporter.A("Rotation", new Vector4(this.Rotation.x, this.Rotation.y, this.Rotation.z, this.Rotation.w));
+    exporter.WriteString("ObjectUid", this.ObjectUid);
+    exporter.WriteVector3("Position", this.Position);
+    exporter.WriteVector3("Scale", this.Scale);
+    exporter.WriteVector4("Rotation", new Vector4(this.Rotation.x, this.Rotation.y, this.Rotation.z, this.Rotation.w));
   }
 }

@@ -110,7 +110,11 @@ namespace UnityEngine
 
         public static Object[] FindObjectsOfType(Type type)
         {
-            return World.FindObjects(type).ToArray();
+            // As in Unity, the array's element type is the type asked for, so callers may cast it to T[].
+            Object[] found = World.FindObjects(type).ToArray();
+            Object[] result = (Object[])Array.CreateInstance(type, found.Length);
+            Array.Copy(found, result, found.Length);
+            return result;
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object
