@@ -160,7 +160,7 @@ public class CameraFS : MonoBehaviour
 			Tween.Kill(this.blendTweenKey, false);
 			return;
 		}
-		float num = tween.CurrentValue();
+		float num = tween.CurrentValue;
 
 		float distance = Mathf.Lerp(this.distance0, this.distanceDest, num);
 
@@ -214,7 +214,7 @@ public class CameraFS : MonoBehaviour
 			return;
 		}
 
-		float num = tween.CurrentValue();
+		float num = tween.CurrentValue;
 		this.cameraHelper.localPosition = Vector3.Lerp(this.positionStart,this.positionDest,num);
 		this.cameraHelper.localRotation = Quaternion.Lerp(this.cameraRotation0,this.helperRotationDest,num);
 		this.Camera.camera.fieldOfView = Mathf.Lerp(this.fieldOfView0,this.fieldOfViewDest,num);
@@ -270,7 +270,7 @@ public class CameraFS : MonoBehaviour
 				
 				if(num4 < num)
 				{
-					RaycastHit[] raycastHits = Physics.RaycastAll(new Ray(targetWorld - rayDirNormalized3 * num4, -rayDirNormalized3), num - num4, 1 << GameLayers.A() | 1 << GameLayers.e());
+					RaycastHit[] raycastHits = Physics.RaycastAll(new Ray(targetWorld - rayDirNormalized3 * num4, -rayDirNormalized3), num - num4, 1 << GameLayers.GetDefaultLayer() | 1 << GameLayers.GetInvisibleLayer());
 
 					RaycastHit? nullable1 = FindFarthestObstacle(raycastHits);
 
@@ -337,7 +337,7 @@ public class CameraFS : MonoBehaviour
 			Vector3 vector3 = (this.target - this.cameraHelper.localPosition).normalized;
 
 			this.Camera.transform.localPosition = Vector3.Lerp(this.cameraHelper.localPosition + vector3 * this.higherPosition, 
-			                                                   this.cameraHelper.localPosition, tween.CurrentValue());
+			                                                   this.cameraHelper.localPosition, tween.CurrentValue);
 		}else{
 			Tween.Kill(this.collisionTweenKey, false);
 		}

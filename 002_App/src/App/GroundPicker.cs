@@ -16,7 +16,7 @@ namespace App
 		public static Vector3? PickWalkablePoint(Vector2 screenPos, Predicate<Transform> intereactDoNotContinue, out bool anyInteract)
 		{
 			Ray ray = Camera.main.ScreenPointToRay(screenPos);
-			RaycastHit[] array = Physics.RaycastAll(ray, float.PositiveInfinity, (1 << GameLayers.A()) | (1 << GameLayers.e()));
+			RaycastHit[] array = Physics.RaycastAll(ray, float.PositiveInfinity, (1 << GameLayers.GetDefaultLayer()) | (1 << GameLayers.GetInvisibleLayer()));
 			anyInteract = false;
 			if (array != null && array.Length > 0)
 			{
@@ -49,7 +49,7 @@ namespace App
 			// Without loopOnInteract only the nearest hit is checked, so anything in front of the
 			// ground blocks the pick.
 			Ray ray = Camera.main.ScreenPointToRay(screenPos);
-			RaycastHit[] array = Physics.RaycastAll(ray, float.PositiveInfinity, (1 << GameLayers.A()) | (1 << GameLayers.e()));
+			RaycastHit[] array = Physics.RaycastAll(ray, float.PositiveInfinity, (1 << GameLayers.GetDefaultLayer()) | (1 << GameLayers.GetInvisibleLayer()));
 			if (array != null && array.Length > 0)
 			{
 				Array.Sort(array, CompareByDistance);

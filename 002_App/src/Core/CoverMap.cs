@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using App;
+using App.Data;
 using UnityEngine;
 
 #endregion
@@ -161,26 +162,26 @@ namespace Core {
         public void LoadFromBytes(byte[] bytes) {
             base.GetChunks().Clear();
             int count = base.GetChunkSize();
-            SerialDocument packed = SerialDocument.a(bytes);
+            DataNode packed = DataNode.Deserialize(bytes);
             if (packed == null) {
                 return;
             }
 
-            using (IEnumerator<SerialDocument> enumerator = SerializationHelpers.c(packed).GetEnumerator()) {
+            using (IEnumerator<DataNode> enumerator = NodeExtensions.GetNodes(packed).GetEnumerator()) {
                 while (enumerator.MoveNext()) {
-                    SerialDocument entry = enumerator.Current;
+                    DataNode entry = enumerator.Current;
                     if (entry == null) {
                         continue;
                     }
 
-                    var position = new GridPoint(entry.n.A("i"), entry.n.A("j"));
+                    var position = new GridPoint(entry.IntFields["i"], entry.IntFields["j"]);
                     // Six bytes per cell: flags, a 16-bit height, the wall mask, and a 16-bit
                     // elevation.
                     var entryMap = new CoverCell[count, count];
                     base.GetChunks()[position] = entryMap;
-                    float minHeight = entry.O.A("Min");
-                    float maxHeight = entry.O.A("Max");
-                    byte[] bytesEntry = entry.s;
+                    float minHeight = entry.FloatFields["Min"];
+                    float maxHeight = entry.FloatFields["Max"];
+                    byte[] bytesEntry = entry.Blob;
                     int bytePtr = 0;
                     for (int x = 0; x < count; x++) {
                         for (int y = 0; y < count; y++) {
@@ -213,7 +214,7 @@ namespace Core {
                 }
             }
 
-            covers = FromSerializable(SerializationHelpers.b(packed, "Covers"));
+            covers = FromSerializable(NodeExtensions.GetNode(packed, "Covers"));
         }
 
         /// <summary>
@@ -222,13 +223,13 @@ namespace Core {
         /// </summary>
         public new byte[] GetChunks() {
             int count = base.GetChunkSize();
-            var packed = new SerialDocument();
+            var packed = new DataNode();
             using (Dictionary<GridPoint, CoverCell[,]>.Enumerator enumerator = base.GetChunks().GetEnumerator()) {
                 while (enumerator.MoveNext()) {
                     KeyValuePair<GridPoint, CoverCell[,]> pair = enumerator.Current;
-                    SerialDocument entry = packed.A();
-                    entry.n.A("i", pair.Key.X);
-                    entry.n.A("j", pair.Key.Y);
+                    DataNode entry = packed.AddChild();
+                    entry.IntFields["i"] = pair.Key.X;
+                    entry.IntFields["j"] = pair.Key.Y;
                     CoverCell[,] set = pair.Value;
                     float minHeight = 0;
                     float maxHeight = 0;
@@ -262,10 +263,10 @@ namespace Core {
                         maxHeight = minHeight + 0.01f;
                     }
 
-                    entry.O.A("Min", minHeight);
-                    entry.O.A("Max", maxHeight);
+                    entry.FloatFields["Min"] = minHeight;
+                    entry.FloatFields["Max"] = maxHeight;
                     var bytesEntry = new byte[count * count * 6];
-                    entry.s = bytesEntry;
+                    entry.Blob = bytesEntry;
                     int bytePtr = 0;
                     for (int x2 = 0; x2 < count; x2++) {
                         for (int y2 = 0; y2 < count; y2++) {
@@ -300,15 +301,15 @@ namespace Core {
                 }
             }
 
-            packed.p.A("Covers", ToSerializable(covers));
-            return SerialDocument.A(packed);
+            packed.NodeFields["Covers"] = ToSerializable(covers);
+            return DataNode.Serialize(packed);
         }
 
         /// <summary>
         /// A null map packs to an empty document. A missing cover side is written as -1.
         /// </summary>
-        public static SerialDocument ToSerializable(Dictionary<GridPoint, GridCell> covers) {
-            var packed = new SerialDocument();
+        public static DataNode ToSerializable(Dictionary<GridPoint, GridCell> covers) {
+            var packed = new DataNode();
             if (covers == null) {
                 return packed;
             }
@@ -318,47 +319,47 @@ namespace Core {
                     KeyValuePair<GridPoint, GridCell> pair = enumerator.Current;
                     GridPoint q = pair.Key;
                     GridCell cover = pair.Value;
-                    SerialDocument entry = packed.A();
-                    entry.n.A("x", q.X);
-                    entry.n.A("z", q.Y);
-                    SerialDocument.A<int> n = entry.n;
+                    DataNode entry = packed.AddChild();
+                    entry.IntFields["x"] = q.X;
+                    entry.IntFields["z"] = q.Y;
+                    DataNode.NamedValues<int> n = entry.IntFields;
                     string left = "LeftCover";
                     CoverMode? eg = cover.LeftMode;
                     CoverMode mode = eg.HasValue ? cover.LeftMode.Value : (CoverMode)(- 1);
-                    n.A(left, (int)mode);
-                    SerialDocument.A<int> n2 = entry.n;
+                    n[left] = (int)mode;
+                    DataNode.NamedValues<int> n2 = entry.IntFields;
                     string top = "TopCover";
                     CoverMode? eg2 = cover.BackMode;
                     mode = eg2.HasValue ? cover.BackMode.Value : (CoverMode)(- 1);
-                    n2.A(top, (int)mode);
-                    SerialDocument.A<int> n3 = entry.n;
+                    n2[top] = (int)mode;
+                    DataNode.NamedValues<int> n3 = entry.IntFields;
                     string right = "RightCover";
                     CoverMode? eg3 = cover.RightMode;
                     mode = eg3.HasValue ? cover.RightMode.Value : (CoverMode)(- 1);
-                    n3.A(right, (int)mode);
-                    SerialDocument.A<int> n4 = entry.n;
+                    n3[right] = (int)mode;
+                    DataNode.NamedValues<int> n4 = entry.IntFields;
                     string bottom = "BottomCover";
                     CoverMode? eg4 = cover.ForwardMode;
                     mode = eg4.HasValue ? cover.ForwardMode.Value : (CoverMode)(- 1);
-                    n4.A(bottom, (int)mode);
+                    n4[bottom] = (int)mode;
                 }
             }
 
             return packed;
         }
 
-        public static Dictionary<GridPoint, GridCell> FromSerializable(SerialDocument packed) {
+        public static Dictionary<GridPoint, GridCell> FromSerializable(DataNode packed) {
             var covers = new Dictionary<GridPoint, GridCell>();
-            using (IEnumerator<SerialDocument> enumerator = SerializationHelpers.c(packed).GetEnumerator()) {
+            using (IEnumerator<DataNode> enumerator = NodeExtensions.GetNodes(packed).GetEnumerator()) {
                 while (enumerator.MoveNext()) {
-                    SerialDocument entry = enumerator.Current;
+                    DataNode entry = enumerator.Current;
                     GridCell cover = default(GridCell);
-                    cover.CellX = SerializationHelpers.A(entry, "x");
-                    cover.CellZ = SerializationHelpers.A(entry, "z");
-                    cover.LeftMode = ToCoverMode(SerializationHelpers.A(entry, "LeftCover"));
-                    cover.BackMode = ToCoverMode(SerializationHelpers.A(entry, "TopCover"));
-                    cover.RightMode = ToCoverMode(SerializationHelpers.A(entry, "RightCover"));
-                    cover.ForwardMode = ToCoverMode(SerializationHelpers.A(entry, "BottomCover"));
+                    cover.CellX = NodeExtensions.GetInt(entry, "x");
+                    cover.CellZ = NodeExtensions.GetInt(entry, "z");
+                    cover.LeftMode = ToCoverMode(NodeExtensions.GetInt(entry, "LeftCover"));
+                    cover.BackMode = ToCoverMode(NodeExtensions.GetInt(entry, "TopCover"));
+                    cover.RightMode = ToCoverMode(NodeExtensions.GetInt(entry, "RightCover"));
+                    cover.ForwardMode = ToCoverMode(NodeExtensions.GetInt(entry, "BottomCover"));
                     covers[new GridPoint(cover.CellX, cover.CellZ)] = cover;
                 }
             }

@@ -1,0 +1,10 @@
+namespace Core
+{
+    public enum Side
+    {
+        Left,
+        Top,
+        Right,
+        Bottom
+    }
+}
