@@ -176,16 +176,15 @@ namespace App
 		}
 
 		/// <summary>
-		/// Yields only cells that have cover, walking row by row. The map's integer bounds are
-		/// divided by CellSize here, which differs from MinColumn and MinRow.
+		/// Yields only cells that have cover, walking row by row over the map's cell bounds.
 		/// </summary>
 		public static IEnumerable<CoverCell> Cells()
 		{
-			int i = Mathf.RoundToInt((float)GridPathfinder.coverMap.MinZ / GridPathfinder.CellSize);
-			while (i <= Mathf.RoundToInt((float)GridPathfinder.coverMap.MaxZ / GridPathfinder.CellSize))
+			int i = GridPathfinder.MinRow();
+			while (i <= GridPathfinder.MaxRow())
 			{
-				int j = Mathf.RoundToInt((float)GridPathfinder.coverMap.MinX / GridPathfinder.CellSize);
-				while (j <= Mathf.RoundToInt((float)GridPathfinder.coverMap.MaxX / GridPathfinder.CellSize))
+				int j = GridPathfinder.MinColumn();
+				while (j <= GridPathfinder.MaxColumn())
 				{
 					CoverCell cell = GridPathfinder.GetCell(j, i);
 					if (cell.hasCover)
@@ -423,16 +422,15 @@ namespace App
 		}
 
 		/// <summary>
-		/// Tries 20 random cells first, then falls back to a full scan. The scan loops use &lt; and
-		/// so exclude the max column and row. Returns the fallback only when no cell has height and
-		/// passes the predicate.
+		/// Tries 20 random cells first, then falls back to a full scan. Returns the fallback only
+		/// when no cell has height and passes the predicate.
 		/// </summary>
 		public static GridPoint FindRandomCell(Func<GridPoint, bool> predicate, GridPoint fallback)
 		{
 			for (int j = 0; j < 20; j++)
 			{
-				int column = RandomSource.NextIntInRange(GridPathfinder.MinColumn(), GridPathfinder.MaxColumn());
-				int row = RandomSource.NextIntInRange(GridPathfinder.MinRow(), GridPathfinder.MaxRow());
+				int column = RandomSource.NextIntInRange(GridPathfinder.MinColumn(), GridPathfinder.MaxColumn() + 1);
+				int row = RandomSource.NextIntInRange(GridPathfinder.MinRow(), GridPathfinder.MaxRow() + 1);
 				GridPoint point = new GridPoint(column, row);
 				CoverCell cell = GridPathfinder.GetCell(point);
 				if (cell.hasHeight && predicate(point))
@@ -445,9 +443,9 @@ namespace App
 			int maxColumn = GridPathfinder.MaxColumn();
 			int maxRow = GridPathfinder.MaxRow();
 			List<GridPoint> list = new List<GridPoint>();
-			for (int k = minColumn; k < maxColumn; k++)
+			for (int k = minColumn; k <= maxColumn; k++)
 			{
-				for (int l = minRow; l < maxRow; l++)
+				for (int l = minRow; l <= maxRow; l++)
 				{
 					GridPoint point = new GridPoint(k, l);
 					if (GridPathfinder.GetCell(point).hasHeight && predicate(point))
