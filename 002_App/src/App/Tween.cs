@@ -197,7 +197,7 @@ namespace App
 			startTime = elapsed;
 			this.time = 0f;
 			RefreshValue();
-			dispatcher.A(Tick);
+			dispatcher.AddUpdateHandler(Tick);
 		}
 
 		private static void Register(object key, Tween tween)
@@ -383,7 +383,7 @@ namespace App
 			finished = true;
 			if (dispatcher != null)
 			{
-				dispatcher.a(Tick);
+				dispatcher.RemoveUpdateHandler(Tick);
 			}
 			if (!activeTweens.ContainsKey(target))
 			{
