@@ -55,12 +55,22 @@ namespace App
 		/// </summary>
 		public void AddHandler(int priority, SelectorFunc<TInput, TResult> handler)
 		{
-			// Re-adding a handler reuses its node to change its priority, but the node is not
-			// unlinked first, so it stays at its old position in the chain.
+			// Re-adding a handler reuses its node to change its priority; the node is unlinked
+			// first, so it moves to its new place.
 			ChainNode node = FindNode(handler);
 			if (node == null)
 			{
 				node = new ChainNode(handler);
+			}
+			else if (head == node)
+			{
+				head = node.next;
+			}
+			else
+			{
+				ChainNode before = head;
+				while (before.next != node) before = before.next;
+				before.next = node.next;
 			}
 			node.priority = priority;
 			ChainNode previous = null;
