@@ -229,7 +229,7 @@ namespace Core
                     this.Step();
                 }
             }
-            else if (this.waitForRunners != null && this.waitForRunners.Length != 0)
+            else if (this.waitForRunners != null)
             {
                 bool allDone = true;
                 for (int i = 0; i < this.waitForRunners.Length; i++)
