@@ -108,9 +108,13 @@ namespace UnityEngine
             return (T)FindObjectOfType(typeof(T));
         }
 
+        // The array is made of the type asked for, so a caller may cast it to that type's array.
         public static Object[] FindObjectsOfType(Type type)
         {
-            return World.FindObjects(type).ToArray();
+            Object[] found = World.FindObjects(type).ToArray();
+            Object[] typed = (Object[])Array.CreateInstance(type, found.Length);
+            Array.Copy(found, typed, found.Length);
+            return typed;
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object
