@@ -55,8 +55,8 @@ public class CityBook : ScriptableObject
         {
             // Links are cleared first, so running this again rebuilds them from NextCity rather
             // than adding to old links.
-            city.SetNextCity(null);
-            city.SetPrevCity(null);
+            city.SetPrimaryLink(null);
+            city.SetSecondaryLink(null);
         }
 
         foreach (var city in Items)
@@ -64,9 +64,9 @@ public class CityBook : ScriptableObject
             CityInfo next;
             for (CityInfo prev = city; prev != null; prev = next)
             {
-                // Stops at a city that already has a predecessor, so each chain is walked only
-                // from its head and no city is linked twice.
-                if (prev.GetPrevCity() != null)
+                // Stops at a city that already has a successor, so a chain already walked is not
+                // walked again and no city is linked twice.
+                if (prev.GetPrimaryLink() != null)
                 {
                     break;
                 }
@@ -75,8 +75,8 @@ public class CityBook : ScriptableObject
                 {
                     break;
                 }
-                prev.SetNextCity(next);
-                next.SetPrevCity(prev);
+                prev.SetPrimaryLink(next);
+                next.SetSecondaryLink(prev);
             }
         }
 
@@ -84,12 +84,12 @@ public class CityBook : ScriptableObject
         {
             // Levels are numbered back from the tail: for chain A→B→C, C gets 0, B gets 1 and A
             // gets 2.
-            if (city.GetNextCity() != null) continue;
+            if (city.GetPrimaryLink() != null) continue;
 
             int level = 0;
-            for (CityInfo c = city; c != null; c = c.GetPrevCity())
+            for (CityInfo c = city; c != null; c = c.GetSecondaryLink())
             {
-                c.SetCityLevel(level++);
+                c.SetRank(level++);
             }
         }
     }

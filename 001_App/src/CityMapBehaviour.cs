@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using App;
 
 public class CityMapBehaviour : MonoBehaviour
 {
@@ -27,7 +28,7 @@ public class CityMapBehaviour : MonoBehaviour
             initialized = true;
 
             locations = new Dictionary<string, CityMapObject>();
-            foreach (UnityEngine.Transform child in ChildTransformFinder.A(transform))
+            foreach (UnityEngine.Transform child in GameObjectUtils.GetChildren(transform))
             {
                 CityMapObject cmo = child.GetComponent<CityMapObject>();
                 if (cmo != null)

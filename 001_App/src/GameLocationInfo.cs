@@ -104,6 +104,7 @@ public class GameLocationInfo
         }
 
         var result = new LightmapInfo();
+        result.Mode = mode;
         LightmapInfos.Add(result);
 
         return result;

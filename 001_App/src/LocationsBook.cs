@@ -63,7 +63,7 @@ public class LocationsBook : ScriptableObject
             foreach (var item in Items)
             {
                 // Every location except the tutorial must be reached from some city's chain.
-                if (item.City() == null && item.Type != TutorialLocation) {
+                if (item.GetCity() == null && item.Type != TutorialLocation) {
                     Debug.LogError("Missing city for location: " + item.Type);
                 }
             }
@@ -105,6 +105,6 @@ public class LocationsBook : ScriptableObject
     private static LightmapInfo GetLightmap(string location, LightMode lightMode)
     {
         GameLocationInfo location_info = GetByType(location);
-        return location_info == null ? null : location_info.LightAdjust(lightMode);
+        return location_info == null ? null : location_info.GetLightmapInfo(lightMode);
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using App;
 
 /// <summary>
 /// Правило расчта лута
@@ -68,7 +69,7 @@ public class LootRule
     /// </summary>
     public int RollCount()
     {
-        int count = RandomUtil.A(MinCount, MaxCount + 1);
+        int count = RandomSource.NextIntInRange(MinCount, MaxCount + 1);
         // The result is always a multiple of Multiplier. Example: a roll of 2 with Multiplier 3
         // gives 6, and a Multiplier of 0 always gives 0.
         return count * Multiplier;

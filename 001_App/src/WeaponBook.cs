@@ -73,8 +73,8 @@ public class WeaponBook : ScriptableObject
         foreach (var weaponInfo in Items)
         {
             // Old links are cleared first, so links to removed or renamed weapons do not survive.
-            weaponInfo.PreviousWeapon = null;
-            weaponInfo.NextWeaponInfo = null;
+            weaponInfo.SetPreviousWeapon(null);
+            weaponInfo.SetChainedWeapon(null);
         }
 
         foreach (var weaponInfo in Items)
@@ -84,10 +84,10 @@ public class WeaponBook : ScriptableObject
                 var nextWeaponInfo = FindWeapon(weaponInfo.NextWeapon);
                 if (nextWeaponInfo != null)
                 {
-                    weaponInfo.NextWeaponInfo = nextWeaponInfo;
+                    weaponInfo.SetChainedWeapon(nextWeaponInfo);
                     // When several weapons name the same next weapon, PreviousWeapon keeps the
                     // last one in sorted order.
-                    nextWeaponInfo.PreviousWeapon = weaponInfo;
+                    nextWeaponInfo.SetPreviousWeapon(weaponInfo);
                 }
             }
         }
