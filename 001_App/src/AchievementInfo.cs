@@ -1,4 +1,5 @@
 using UnityEngine;
+using Core;
 
 [System.Serializable]
 public class AchievementInfo

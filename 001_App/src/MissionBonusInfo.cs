@@ -8,7 +8,7 @@ using UnityEngine;
 public class MissionBonusInfo {
 	public string Type;
 	public string Class;
-	[A.BookType(typeof(ItemsBook))]
+	[BookSource(typeof(ItemsBook))]
 	public string ItemType;
 	public int MaxCount;
 	public int PlusHitpoints;

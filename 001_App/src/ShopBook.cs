@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Backends;
 using Serialization;
 using UnityEngine;
 
@@ -38,9 +39,9 @@ public class ShopBook : ScriptableObject
         return list.ToArray();
     }
 
-    public static List<ShopOffer> GetShopOffers(Func<string, string> localize)
+    public static List<ProductInfo> GetShopOffers(Func<string, string> localize)
     {
-        List<ShopOffer> list = new List<ShopOffer>();
+        List<ProductInfo> list = new List<ProductInfo>();
         foreach (ShopItemInfo current in GetInstance().Items)
         {
             if (current.DebugPrice > 0f)
@@ -53,7 +54,7 @@ public class ShopBook : ScriptableObject
                     // A unique name takes its text from the shop entry; otherwise the text comes
                     // from the first item's info. The price is shown as "$" followed by the
                     // default float formatting.
-                    list.Add(new ShopOffer(current.Type, "$" + current.DebugPrice, localize(!current.HasUniqueName ? itemInfo.A() : current.A()), localize(!current.HasUniqueName ? itemInfo.a() : current.a()), "USD", current.DebugPrice));
+                    list.Add(new ProductInfo(current.Type, "$" + current.DebugPrice, localize(!current.HasUniqueName ? itemInfo.GetNameKey() : current.GetCaptionKey()), localize(!current.HasUniqueName ? itemInfo.GetDescriptionKey() : current.GetDescriptionKey()), "USD", current.DebugPrice));
                 }
             }
         }
@@ -170,7 +171,7 @@ public class ShopBook : ScriptableObject
             {
                 // Keyed by the first item only, and the last entry for a given item wins. A null
                 // itemType passed in throws in TryGetValue.
-                if (current.ShopItemType == ShopItemType.Item && !string.IsNullOrEmpty(current.Items[0].ItemType))
+                if (current.ShopItemType == ShopItemType.Bonus && !string.IsNullOrEmpty(current.Items[0].ItemType))
                 {
                     consumableIndex[current.Items[0].ItemType] = current;
                 }
