@@ -1,4 +1,5 @@
 using App.Data;
+using UnityEngine;
 
 namespace A
 {
@@ -15,6 +16,7 @@ namespace A
 		public static void A(string language, bool onlyAllowed)
 		{
 			LocalizationManager.ApplyLanguage(onlyAllowed && !LocalizationManager.IsAllowed(language) ? null : language);
+			Debug.Log("Language: " + LocalizationManager.GetCurrentLanguage());
 		}
 
 		/// <summary>

@@ -35,15 +35,7 @@ namespace UnityEngine
 
         internal static Type FindClass(string className)
         {
-            string name = className.Replace('/', '.');
-            try
-            {
-                Assembly.Load("Plugins");
-            }
-            catch (Exception)
-            {
-            }
-            Type type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null);
+            Type type = AssetFiles.FindType(className.Replace('/', '.'), false);
             if (type == null)
             {
                 throw new AndroidJavaException("java.lang.ClassNotFoundException: " + className);

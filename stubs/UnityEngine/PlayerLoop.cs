@@ -83,7 +83,7 @@ namespace UnityEngine.StandIn
         public static string ResourcesFolder
         {
             get { return Resources.Root; }
-            set { Resources.root = value; }
+            set { Resources.root = value; Resources.Forget(); }
         }
 
         // The project's own layers, as its tag manager names them.
@@ -111,6 +111,7 @@ namespace UnityEngine.StandIn
             GUI.pendingEvents.Clear();
             GUI.lastFrame = new List<GuiDrawCall>();
             Application.logCallback = null;
+            Application.targetFrameRate = -1;
         }
     }
 }

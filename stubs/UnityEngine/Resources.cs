@@ -48,6 +48,11 @@ namespace UnityEngine
             }
         }
 
+        internal static void Forget()
+        {
+            cache.Clear();
+        }
+
         public static Object Load(string path)
         {
             return Load(path, typeof(Object));
@@ -242,14 +247,32 @@ namespace UnityEngine
             }
         }
 
-        internal static Type FindType(string name)
+        // A type by full name (or, for script names in asset files, by short name) in the loaded assemblies and
+        // the assemblies they reference, which load on first need.
+        internal static Type FindType(string name, bool shortName = true)
         {
-            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+            for (int pass = 0; pass < 2; pass++)
             {
-                Type type = assembly.GetType(name) ?? assembly.GetTypes().FirstOrDefault(t => t.Name == name);
-                if (type != null)
+                foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
                 {
-                    return type;
+                    Type type = assembly.GetType(name) ?? (shortName ? assembly.GetTypes().FirstOrDefault(t => t.Name == name) : null);
+                    if (type != null)
+                    {
+                        return type;
+                    }
+                }
+                foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+                {
+                    foreach (AssemblyName reference in assembly.GetReferencedAssemblies())
+                    {
+                        try
+                        {
+                            Assembly.Load(reference);
+                        }
+                        catch (Exception)
+                        {
+                        }
+                    }
                 }
             }
             return null;

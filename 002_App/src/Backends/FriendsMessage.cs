@@ -23,9 +23,9 @@ namespace Backends {
 			for (int i = 0; i < count; i++) {
 				FriendInfo friend = new FriendInfo();
 				// The read order must match the field order the native encoder writes.
-				friend.df = ReadString();
-				friend.dG = ReadString();
-				friend.dg = ReadString();
+				friend.Id = ReadString();
+				friend.DisplayName = ReadString();
+				friend.ImageUrl = ReadString();
 				Friends.Add(friend);
 			}
 		}

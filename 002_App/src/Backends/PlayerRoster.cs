@@ -24,6 +24,17 @@ namespace Backends {
             get { return entries; }
         }
 
+        //convert object to bytes, in the layout ReadData reads
+        protected override void WriteData() {
+            WriteInt32(entries.Count);
+            for (int n = 0; n < entries.Count; n++) {
+                WriteString(entries[n].GetKey());
+                WriteString(entries[n].GetPlayer().Name);
+                WriteString(entries[n].GetPlayer().Detail);
+                WriteString(entries[n].GetPlayer().Extra);
+            }
+        }
+
         //convert bytes to object
         protected override void ReadData() {
             // Clearing first keeps entries from a previous load from building up.

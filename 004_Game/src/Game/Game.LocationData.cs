@@ -187,7 +187,7 @@ namespace Game
 		{
 			// Caches one setup only. A different id replaces it, and a failed load leaves null, so
 			// the next call tries again.
-			if (cachedSetup == null || cachedSetup.Id() != setupId)
+			if (cachedSetup == null || cachedSetup.Id != setupId)
 			{
 				cachedSetup = null;
 				TextAsset textAsset = LocationData.LoadLocationAsset<TextAsset>("setup." + setupId, true);

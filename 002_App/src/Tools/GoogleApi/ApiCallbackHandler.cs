@@ -14,7 +14,7 @@ namespace Tools.GoogleApi {
 		public ApiCallbackHandler() {}
 		
 		public static ApiCallbackHandler Create() {
-			return A<ApiCallbackHandler>();
+			return GetInstance<ApiCallbackHandler>();
 		}
 
 		public void AchievementsSyncEvent(string data) {

@@ -421,13 +421,13 @@ namespace Tools.GoogleApi
         {
             // Logs every subscribe and unsubscribe together with the handler, so match-update
             // subscriptions can be traced.
-            DebugLog.Log("For unsubscribe bug: MatchUpdate.add(" + handler + ")");
+            DebugLog.LogDebug("For unsubscribe bug: MatchUpdate.add(" + handler + ")");
             matchUpdate += handler;
         }
 
         public void RemoveMatchIdsLoadedHandler(Action<GameState> handler)
         {
-            DebugLog.Log("For unsubscribe bug: MatchUpdate.remove(" + handler + ")");
+            DebugLog.LogDebug("For unsubscribe bug: MatchUpdate.remove(" + handler + ")");
             matchUpdate -= handler;
         }
 
@@ -502,13 +502,13 @@ namespace Tools.GoogleApi
         /// </summary>
         public void AddMatchIdsLoadedHandler(Action handler)
         {
-            DebugLog.Log("For unsubscribe bug: LoadMatchListOk.add(" + handler + ")");
+            DebugLog.LogDebug("For unsubscribe bug: LoadMatchListOk.add(" + handler + ")");
             MatchListLoaded += handler;
         }
 
         public void RemoveMatchIdsLoadedHandler(Action handler)
         {
-            DebugLog.Log("For unsubscribe bug: LoadMatchListOk.remove(" + handler + ")");
+            DebugLog.LogDebug("For unsubscribe bug: LoadMatchListOk.remove(" + handler + ")");
             MatchListLoaded -= handler;
         }
 
@@ -936,7 +936,7 @@ namespace Tools.GoogleApi
         internal void OnMatchUpdate(GameState state)
         {
             // Logs the state before dispatch, matching the subscribe/unsubscribe log lines above.
-            DebugLog.Log("For unsubscribe bug: MatchUpdate(" + state + ")");
+            DebugLog.LogDebug("For unsubscribe bug: MatchUpdate(" + state + ")");
             if (matchUpdate != null)
             {
                 matchUpdate(state);
