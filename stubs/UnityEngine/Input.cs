@@ -4,6 +4,11 @@ namespace UnityEngine
     public static class Input
     {
         public static Vector3 mousePosition { get; set; }
+
+        // The touches the host put in (PlayerLoop.SetTouches); they stay until it puts others in.
+        internal static Touch[] current = new Touch[0];
+
+        public static Touch[] touches { get { return (Touch[])current.Clone(); } }
     }
 
     public struct Touch

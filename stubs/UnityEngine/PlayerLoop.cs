@@ -98,6 +98,12 @@ namespace UnityEngine.StandIn
             GUI.pendingEvents.Enqueue(new Event { type = type, mousePosition = mousePosition, clickCount = clickCount });
         }
 
+        // The touches that Input reports from now on, kept frame after frame until set again; none clears them.
+        public static void SetTouches(params Touch[] touches)
+        {
+            Input.current = (Touch[])touches.Clone();
+        }
+
         // What the last OnGUI repaint pass drew.
         public static IList<GuiDrawCall> LastGuiFrame
         {
@@ -110,6 +116,7 @@ namespace UnityEngine.StandIn
             World.Reset();
             GUI.pendingEvents.Clear();
             GUI.lastFrame = new List<GuiDrawCall>();
+            Input.current = new Touch[0];
             Application.logCallback = null;
         }
     }
