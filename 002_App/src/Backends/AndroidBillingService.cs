@@ -11,7 +11,7 @@ namespace Backends
     /// <summary>
     /// Реализация для платформы Android, версии магазина Google.
     /// </summary>
-    class AndroidBillingService : BillingBase
+    class AndroidBillingService : IBillingStore
     {
         private const string ProxyClassName = "com.bravirex.billing.BillingProxy";
         private const int ResultOk = 0;
@@ -49,7 +49,7 @@ namespace Backends
             }
         }
 
-        public bool IsProxyLoaded
+        public bool IsSupported
         {
             get
             {
@@ -57,7 +57,7 @@ namespace Backends
             }
         }
 
-        public void OnBuyCompleted2(String json)
+        public void OnBought(String json)
         {
             var data = new PurchaseRecord(json);
             var request = _pendingRequests.FirstOrDefault(d => d.productId == data.productId);
@@ -91,7 +91,7 @@ namespace Backends
 
 
 
-        public void OnConsumeCompleted(string json)
+        public void OnConsumed(string json)
         {
             var data = new ConsumeResponseRecord(json);
             var request = _pendingRequests.FirstOrDefault(d => d.purchase != null && d.purchase.purchaseToken == data.token);
@@ -128,14 +128,14 @@ namespace Backends
             }
         }
 
-        public void LoadPurchases()
+        public void Connect()
         {
             if (_proxyClass != null) {
                 _proxyClass.CallStatic<bool>("LoadPurchases");
             }
         }
 
-        public void BuyConsumable(string productId)
+        public void BuySku(string productId)
         {
             if (_proxyClass != null)
             {
@@ -155,12 +155,12 @@ namespace Backends
             }
         }
         
-        public void OnBuyStarted(string productId)
+        public void ConsumeSku(string productId)
         {
         }
 
 
-        public ProductInfo GetProductInfo(string productId)
+        public ProductInfo GetProduct(string productId)
         {
             if (_proxyClass != null)
             {

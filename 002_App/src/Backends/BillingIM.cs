@@ -54,7 +54,7 @@ namespace Backends
         {
             // Every purchase succeeds after a tween, with a fresh random token and ErrorCode.Ok.
             Tween.Prepare(new EmptyGeometryBase(), 1, 0, 1).OnComplete(
-                delegate
+                delegate()
                 {
                     onPurchaseDone(new BillingResult(sku, Guid.NewGuid().ToString(), true, BillingResult.ErrorCode.Ok));
                 });

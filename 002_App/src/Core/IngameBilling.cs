@@ -28,7 +28,7 @@ namespace Core
                 // The callback receiver exists before the store is created and connected.
                 Tools.Billing.BillingCallbackComponent.Create(new BillingCallbacks());
 
-                instance = new NativeBillingStore(skus, OnPurchaseDone);
+                instance = new AndroidBillingService(skus, OnPurchaseDone);
 
                 LoadSkus();
             }
@@ -105,14 +105,14 @@ namespace Core
 
         public static void BuySku2(string sku, Action<BillingResult> onPurchaseDone)
         {
-            FbDebug.Log("IngameBilling:BuySku(" + sku + ")");
+            DebugLog.LogDebug("IngameBilling:BuySku(" + sku + ")");
 
             // One purchase at a time. A call before Init or during a pending purchase fails with
             // ErrorCode.Other and a random token, delivered after a short tween rather than
             // inline. The global callback is not told.
             if (instance == null || purchasingSku != null)
             {
-                Tween.Prepare(new EmptyGeometryBase(), 0.1f, 0f, 1f).OnComplete(delegate {
+                Tween.Prepare(new EmptyGeometryBase(), 0.1f, 0f, 1f).OnComplete(delegate() {
                     if (onPurchaseDone != null)
                     {
                         onPurchaseDone(new BillingResult(sku, Guid.NewGuid().ToString(), false, BillingResult.ErrorCode.Other));
@@ -172,24 +172,24 @@ namespace Core
 
                         if (mode == "DEBUG")
                         {
-                            DebugLog.Log(message);
+                            DebugLog.LogDebug(message);
                         }
                         else if (mode == "WARNING")
                         {
-                            DebugLog.Warning(message);
+                            DebugLog.LogWarning(message);
                         }
                         else if (mode == "ERROR")
                         {
-                            DebugLog.Error(message);
+                            DebugLog.LogError(message);
                         }
                         else
                         {
-                            DebugLog.Log(data);
+                            DebugLog.LogDebug(data);
                         }
                     }
                     else
                     {
-                        DebugLog.Log(data);
+                        DebugLog.LogDebug(data);
                     }
                 }
             }
