@@ -117,7 +117,6 @@ namespace UnityEngine.StandIn
             GUI.pendingEvents.Clear();
             GUI.lastFrame = new List<GuiDrawCall>();
             Input.current = new Touch[0];
-            Application.logCallback = null;
             Application.targetFrameRate = -1;
         }
     }

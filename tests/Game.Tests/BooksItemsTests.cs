@@ -21,17 +21,9 @@ namespace Game.Tests
         [Fact]
         public void ItemsBookLogsAnErrorWhenALookUpMisses()
         {
-            List<string> errors = new List<string>();
-            Application.RegisterLogCallback((text, stack, type) => { if (type == LogType.Error) errors.Add(text); });
-            try
-            {
-                Assert.Null(ItemsBook.Instance().FindByType("laser_gun"));
-                Assert.Equal(new[] { "ItemsBook:GetByType (laser_gun) not found!" }, errors);
-            }
-            finally
-            {
-                Application.RegisterLogCallback(null);
-            }
+            App.DebugLog.Flush();
+            Assert.Null(ItemsBook.Instance().FindByType("laser_gun"));
+            Assert.Contains("/Error/ ItemsBook:GetByType (laser_gun) not found!", App.DebugLog.ReadLog());
         }
 
         [Fact]

@@ -52,13 +52,12 @@ namespace Game.Tests
             Action onPostLoad = () => postLoad++, onReady = () => ready++;
             LevelLoader.SubscribeLevelPostLoad(onPostLoad);
             LevelLoader.SubscribeLevelReady(onReady);
-            List<string> errors = new List<string>();
+            DebugLog.Flush();
             try
             {
                 object loader = typeof(LevelLoader).GetProperty("Instance", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
                 MethodInfo startLoading = typeof(LevelLoader).GetMethod("StartLoading", BindingFlags.NonPublic | BindingFlags.Instance);
                 startLoading.Invoke(loader, new object[] { "main", LocalizedStrings.LoaderGameStartingText(), LightMode.room_default_light, null, 0, null });
-                Application.RegisterLogCallback((text, stack, type) => { if (type == LogType.Error) errors.Add(text); });
                 startLoading.Invoke(loader, new object[] { "other", "", LightMode.Day, null, 0, null });
                 Assert.True(LevelLoader.IsLoading());
 
@@ -74,7 +73,6 @@ namespace Game.Tests
             }
             finally
             {
-                Application.RegisterLogCallback(null);
                 LevelLoader.UnsubscribeLevelPostLoad(onPostLoad);
                 LevelLoader.UnsubscribeLevelReady(onReady);
             }
@@ -84,7 +82,7 @@ namespace Game.Tests
             Assert.Equal("main", Application.loadedLevelName);
             Assert.Equal(1, postLoad);
             Assert.Equal(1, ready);
-            Assert.Equal(new[] { "Loader::PrivateLoadLevel(other): loading in progress" }, errors);
+            Assert.Contains("/Error/ Loader::PrivateLoadLevel(other): loading in progress", DebugLog.ReadLog());
         }
 
         [Fact]
