@@ -1,11 +1,15 @@
 // Stand-in for UnityEngine.Debug: the log goes to standard output and to the handler the game registers.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public static class Debug
     {
         public static bool isDebugBuild { get; internal set; }
+
+        // What the player log printed since the player was reset, as printed.
+        internal static readonly List<string> printed = new List<string>();
 
         public static void Log(object message) { Write(message, LogType.Log); }
         public static void LogWarning(object message) { Write(message, LogType.Warning); }
@@ -24,6 +28,7 @@ namespace UnityEngine
         private static void Emit(string condition, string stackTrace, LogType type)
         {
             string prefix = type == LogType.Log ? string.Empty : type + ": ";
+            printed.Add(prefix + condition);
             Console.Out.WriteLine(prefix + condition);
             Console.Out.Flush();
             Application.LogCallback handler = Application.logCallback;

@@ -104,6 +104,13 @@ namespace UnityEngine.StandIn
             Input.current = (Touch[])touches.Clone();
         }
 
+        // The player log since the last reset, one entry per message as printed ("Error: …", "Warning: …" or
+        // the plain text of a Debug.Log).
+        public static IList<string> Log
+        {
+            get { return Debug.printed; }
+        }
+
         // What the last OnGUI repaint pass drew.
         public static IList<GuiDrawCall> LastGuiFrame
         {
@@ -115,6 +122,7 @@ namespace UnityEngine.StandIn
         {
             World.Reset();
             GUI.pendingEvents.Clear();
+            Debug.printed.Clear();
             GUI.lastFrame = new List<GuiDrawCall>();
             Input.current = new Touch[0];
             Application.targetFrameRate = -1;

@@ -21,9 +21,9 @@ namespace Game.Tests
         [Fact]
         public void ItemsBookLogsAnErrorWhenALookUpMisses()
         {
-            App.DebugLog.Flush();
+            UnityEngine.StandIn.PlayerLoop.Log.Clear();
             Assert.Null(ItemsBook.Instance().FindByType("laser_gun"));
-            Assert.Contains("/Error/ ItemsBook:GetByType (laser_gun) not found!", App.DebugLog.ReadLog());
+            Assert.Equal(new[] { "Error: ItemsBook:GetByType (laser_gun) not found!" }, UnityEngine.StandIn.PlayerLoop.Log);
         }
 
         [Fact]

@@ -19,11 +19,11 @@ namespace Game.Tests
     // The device services of 002_App: notifications, cloud save, ads, the Facebook loaders and the signature check.
     public class DeviceServicesTests
     {
-        private static List<string> CaptureLog()
+        // The player log from here on.
+        private static IList<string> CaptureLog()
         {
-            List<string> log = new List<string>();
-            Application.RegisterLogCallback((text, stack, type) => log.Add(type + ": " + text));
-            return log;
+            PlayerLoop.Log.Clear();
+            return PlayerLoop.Log;
         }
 
         [Fact]
@@ -74,7 +74,7 @@ namespace Game.Tests
             cloud.Commit2(null);
             cloud.SaveValue2("progress", new byte[] { 8 });
             CloudSave.LastError = "network unreachable";
-            List<string> log = CaptureLog();
+            IList<string> log = CaptureLog();
             bool refreshed = false, nullRefreshed = false;
             NullCloud none = new NullCloud();
             try
@@ -85,13 +85,12 @@ namespace Game.Tests
             }
             finally
             {
-                Application.RegisterLogCallback(null);
                 CloudSave.LastError = null;
             }
 
             Assert.True(refreshed && nullRefreshed);
             Assert.Equal(new byte[] { 8 }, cloud.LoadValue2("progress"));
-            Assert.Contains("Log: AndroidCloud::IsOk(): LastError = network unreachable", log);
+            Assert.Contains("AndroidCloud::IsOk(): LastError = network unreachable", log);
             Assert.Null(none.LoadValue2("progress"));
         }
 
@@ -155,14 +154,13 @@ namespace Game.Tests
             List<ShowResult> results = new List<ShowResult>();
             ShowOptions options = new ShowOptions();
             options.SetResultCallback(results.Add);
-            List<string> log = CaptureLog();
+            IList<string> log = CaptureLog();
             try
             {
                 Advertisement.Show("video", options);
             }
             finally
             {
-                Application.RegisterLogCallback(null);
                 Advertisement.SetDebugLevel(Advertisement.DebugLevel.ERROR | Advertisement.DebugLevel.WARNING | Advertisement.DebugLevel.INFO);
             }
 
@@ -197,14 +195,13 @@ namespace Game.Tests
             {
                 settings["AppSignature"] = configured;
             }
-            List<string> log = CaptureLog();
+            IList<string> log = CaptureLog();
             try
             {
                 Assert.False(SignatureVerifier.IsValid());
             }
             finally
             {
-                Application.RegisterLogCallback(null);
                 settings.Remove("AppSignature");
             }
 

@@ -36,7 +36,7 @@ namespace Game.Tests
             Assert.Equal("loader", Application.loadedLevelName);
             Assert.Equal(30, Application.targetFrameRate);
             Assert.Equal("English", LocalizationManager.GetCurrentLanguage());
-            Assert.Contains("Invalid application signature", DebugLog.ReadLog());
+            Assert.Equal(new[] { "Scene: loader", "Language: English", "Error: Invalid application signature: " }, PlayerLoop.Log.Where(line => line.StartsWith("Scene") || line.StartsWith("Language") || line.StartsWith("Error")));
         }
 
         [Fact]
@@ -52,7 +52,6 @@ namespace Game.Tests
             Action onPostLoad = () => postLoad++, onReady = () => ready++;
             LevelLoader.SubscribeLevelPostLoad(onPostLoad);
             LevelLoader.SubscribeLevelReady(onReady);
-            DebugLog.Flush();
             try
             {
                 object loader = typeof(LevelLoader).GetProperty("Instance", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
@@ -82,7 +81,7 @@ namespace Game.Tests
             Assert.Equal("main", Application.loadedLevelName);
             Assert.Equal(1, postLoad);
             Assert.Equal(1, ready);
-            Assert.Contains("/Error/ Loader::PrivateLoadLevel(other): loading in progress", DebugLog.ReadLog());
+            Assert.Contains("Error: Loader::PrivateLoadLevel(other): loading in progress", PlayerLoop.Log);
         }
 
         [Fact]
