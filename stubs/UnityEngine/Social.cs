@@ -28,6 +28,13 @@ namespace UnityEngine.SocialPlatforms
         double percentCompleted { get; }
         bool completed { get; }
     }
+
+    public interface IScore
+    {
+        string leaderboardID { get; }
+        long value { get; }
+        string userID { get; }
+    }
 }
 
 namespace UnityEngine
@@ -59,6 +66,13 @@ namespace UnityEngine
             public string id { get; set; }
             public double percentCompleted { get; set; }
             public bool completed { get { return percentCompleted >= 100.0; } }
+        }
+
+        private sealed class Score : IScore
+        {
+            public string leaderboardID { get; set; }
+            public long value { get; set; }
+            public string userID { get; set; }
         }
 
         private static readonly LocalUser user = new LocalUser();
@@ -105,6 +119,14 @@ namespace UnityEngine
             }
             list.Add(score);
             callback(true);
+        }
+
+        // The board's scores, best first; all of them are the local user's.
+        public static void LoadScores(string leaderboardID, Action<IScore[]> callback)
+        {
+            List<long> list;
+            scores.TryGetValue(leaderboardID, out list);
+            callback((list ?? new List<long>()).OrderByDescending(v => v).Select(v => (IScore)new Score { leaderboardID = leaderboardID, value = v, userID = user.id }).ToArray());
         }
 
         public static void ShowAchievementsUI()

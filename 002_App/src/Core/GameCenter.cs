@@ -104,7 +104,7 @@ namespace Core
 
         public void ReportScore(long aScore)
         {
-            ReportScoreToLeaderboard(aScore, GameConfig.GameCenterLeaderboardId);
+            ReportScoreToLeaderboard(aScore, GameConfig.GameCenterLeaderboardId());
         }
 
         public void ReportScoreToLeaderboard(long aScore, string aLeaderboardID)
