@@ -32,7 +32,7 @@ namespace Core {
 						args);
 					// A null Java array comes back as a zero raw pointer. In that case the
 					// fallback is returned instead of converting.
-					if (((IntPtr)result.GetRawObject()).ToInt32() != 0) {
+					if (result.GetRawObject() != IntPtr.Zero) {
 						return AndroidJNIHelper
 							.ConvertFromJNIArray<T>(result.GetRawObject());
 					}

@@ -46,24 +46,22 @@ namespace Tools.GoogleApi {
 		/// produces.
 		/// </summary>
 		public void SyncAchievements(AchievementList achievements) {
-			// There is no null check here, unlike ConnectionApi, so calling this on the stub built
-			// without a service class throws.
-			JavaApi.Call("syncAchievements", new object[] { achievements.SerializeToBase64() });
+			CallVoid("syncAchievements", new object[] { achievements.SerializeToBase64() });
 		}
 
 		public void IncrementAchievement(string id, int steps) {
-			JavaApi.Call("incrementAchievement", new object[] {
+			CallVoid("incrementAchievement", new object[] {
 				id,
 				steps
 			});
 		}
 
 		public void UnlockAchievement(string id) {
-			JavaApi.Call("unlockAchievement", new object[] { id });
+			CallVoid("unlockAchievement", new object[] { id });
 		}
 
 		public void ShowAchievementsView() {
-			JavaApi.Call("showAchievementsView", new object[0]);
+			CallVoid("showAchievementsView", new object[0]);
 		}
 	}
 }

@@ -83,18 +83,18 @@ namespace Tools.GoogleApi {
 		}
 
 		public void SendGift(string recipient, string payload) {
-			JavaApi.Call("sendGift", new object[] {
+			CallVoid("sendGift", new object[] {
 				recipient,
 				payload
 			});
 		}
 
 		public void ShowInbox() {
-			JavaApi.Call("showInbox", new object[0]);
+			CallVoid("showInbox", new object[0]);
 		}
 
 		public void AcceptRequests(string requestIds) {
-			JavaApi.Call("acceptRequests", new object[] { requestIds });
+			CallVoid("acceptRequests", new object[] { requestIds });
 		}
 
 		/// <summary>
@@ -105,7 +105,7 @@ namespace Tools.GoogleApi {
 			if (RequestCount > 0 && startRequests != null) {
 				startRequests();
 			} else {
-				JavaApi.Call("checkStartRequests", new object[0]);
+				CallVoid("checkStartRequests", new object[0]);
 			}
 		}
 	}

@@ -17,7 +17,7 @@ namespace Tools.GoogleApi {
 			// A null id from config means no leaderboard is configured, so the call is skipped
 			// silently.
 			if (leaderboardId != null) {
-				JavaApi.Call("updateLeadersboard", new object[] {
+				CallVoid("updateLeadersboard", new object[] {
 					leaderboardId,
 					score
 				});
@@ -29,12 +29,12 @@ namespace Tools.GoogleApi {
 			if (leaderboardId != null) {
 				// The Java method name is spelled "Explict", and it must match the native side
 				// exactly.
-				JavaApi.Call("showExplictLeadersboardView", new object[] { leaderboardId });
+				CallVoid("showExplictLeadersboardView", new object[] { leaderboardId });
 			}
 		}
 
 		public void ShowLeaderboards() {
-			JavaApi.Call("showLeadersboardView", new object[0]);
+			CallVoid("showLeadersboardView", new object[0]);
 		}
 	}
 }

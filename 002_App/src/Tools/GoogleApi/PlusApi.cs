@@ -39,11 +39,11 @@ namespace Tools.GoogleApi {
 		}
 
 		public string AccountName() {
-			return JavaApi.Call<string>("accountName", new object[0]);
+			return CallTyped<string>("accountName", new object[0], null);
 		}
 
 		public string PersonName() {
-			return JavaApi.Call<string>("personName", new object[0]);
+			return CallTyped<string>("personName", new object[0], null);
 		}
 
 		public bool AreFriendsLoaded() {
@@ -60,7 +60,7 @@ namespace Tools.GoogleApi {
 		}
 
 		public void LoadFriends() {
-			JavaApi.Call("getFriends", new object[0]);
+			CallVoid("getFriends", new object[0]);
 		}
 
 		internal void OnFriendsLoaded(FriendsMessage message) {
