@@ -192,6 +192,7 @@ namespace UnityEngine
     public class Renderer : Component
     {
         private Material[] shared = new Material[0];
+        private readonly HashSet<Material> instances = new HashSet<Material>();
 
         public bool enabled { get; set; } = true;
         public bool castShadows { get; set; } = true;
@@ -216,9 +217,10 @@ namespace UnityEngine
             {
                 for (int i = 0; i < shared.Length; i++)
                 {
-                    if (shared[i] != null && !shared[i].name.EndsWith(" (Instance)"))
+                    if (shared[i] != null && !instances.Contains(shared[i]))
                     {
                         shared[i] = new Material(shared[i]) { name = shared[i].name + " (Instance)" };
+                        instances.Add(shared[i]);
                     }
                 }
                 return (Material[])shared.Clone();
