@@ -11,13 +11,14 @@ namespace UnityEngine
 
         internal static LogCallback logCallback;
         internal static bool editor;
+        internal static bool playing = true;
         internal static RuntimePlatform runtimePlatform = RuntimePlatform.Android;
         internal static SystemLanguage language = SystemLanguage.English;
         internal static string dataFolder;
 
         public static RuntimePlatform platform { get { return runtimePlatform; } }
         public static bool isEditor { get { return editor; } }
-        public static bool isPlaying { get { return true; } }
+        public static bool isPlaying { get { return playing; } }
         public static bool isWebPlayer { get { return false; } }
         public static bool isLoadingLevel { get { return false; } }
         public static SystemLanguage systemLanguage { get { return language; } }

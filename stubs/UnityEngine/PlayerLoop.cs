@@ -48,6 +48,13 @@ namespace UnityEngine.StandIn
             set { Application.editor = value; }
         }
 
+        // False: the editor out of play mode, where frames run only the [ExecuteInEditMode] scripts.
+        public static bool IsPlaying
+        {
+            get { return Application.playing; }
+            set { Application.playing = value; }
+        }
+
         public static RuntimePlatform Platform
         {
             get { return Application.runtimePlatform; }
@@ -119,6 +126,7 @@ namespace UnityEngine.StandIn
             Input.current = new Touch[0];
             Application.logCallback = null;
             Application.targetFrameRate = -1;
+            Application.playing = true;
         }
     }
 }

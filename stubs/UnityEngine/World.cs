@@ -384,11 +384,17 @@ namespace UnityEngine
         {
             foreach (Behaviour behaviour in FindBehaviours())
             {
-                if (!behaviour.destroyed && behaviour.awoken && behaviour.enabled && behaviour.go.activeInHierarchy)
+                if (!behaviour.destroyed && behaviour.awoken && behaviour.enabled && behaviour.go.activeInHierarchy && RunsNow(behaviour))
                 {
                     Invoke(behaviour, message, null);
                 }
             }
+        }
+
+        // Out of play mode only the scripts marked [ExecuteInEditMode] run.
+        private static bool RunsNow(Behaviour behaviour)
+        {
+            return Application.playing || behaviour.GetType().IsDefined(typeof(ExecuteInEditMode), true);
         }
 
         internal static void RunFrame()
@@ -410,7 +416,7 @@ namespace UnityEngine
             }
             foreach (Behaviour behaviour in FindBehaviours())
             {
-                if (!behaviour.started && !behaviour.destroyed && behaviour.awoken && behaviour.enabled && behaviour.go.activeInHierarchy)
+                if (!behaviour.started && !behaviour.destroyed && behaviour.awoken && behaviour.enabled && behaviour.go.activeInHierarchy && RunsNow(behaviour))
                 {
                     behaviour.started = true;
                     Invoke(behaviour, "Start", null);
