@@ -48,6 +48,13 @@ namespace UnityEngine.StandIn
             set { Application.editor = value; }
         }
 
+        // False: the editor out of play mode, where frames run only the [ExecuteInEditMode] scripts.
+        public static bool IsPlaying
+        {
+            get { return Application.playing; }
+            set { Application.playing = value; }
+        }
+
         public static RuntimePlatform Platform
         {
             get { return Application.runtimePlatform; }
@@ -126,6 +133,7 @@ namespace UnityEngine.StandIn
             GUI.lastFrame = new List<GuiDrawCall>();
             Input.current = new Touch[0];
             Application.targetFrameRate = -1;
+            Application.playing = true;
         }
     }
 }
