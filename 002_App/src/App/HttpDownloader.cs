@@ -128,13 +128,14 @@ namespace App
         var reset = new ManualResetEvent(false);
         var endpoint = new IPEndPoint(address, port);
         var connectArgs = new SocketAsyncEventArgs() {RemoteEndPoint = endpoint};
-        connectArgs.Completed += (s, e) =>
+        EventHandler<SocketAsyncEventArgs> connected = (s, e) =>
         {
           ok = e.SocketError == SocketError.Success;
           reset.Set();
         };
+        connectArgs.Completed += connected;
         reset.Reset();
-        socket.ConnectAsync(connectArgs);
+        if (!socket.ConnectAsync(connectArgs)) connected(socket, connectArgs);
         reset.WaitOne(5000);
         if (ok)
         {
@@ -190,7 +191,7 @@ namespace App
       sendArgs.Completed += (s, e) => { manualReset.Set(); };
       sendArgs.SetBuffer(requestBytes, 0, requestBytes.Length);
       manualReset.Reset();
-      socket_.SendAsync(sendArgs);
+      if (!socket_.SendAsync(sendArgs)) manualReset.Set();
       manualReset.WaitOne();
 
       // Filled by the receive callback; holds the headers and any body bytes that came with them.
@@ -200,9 +201,9 @@ namespace App
       var recvArgs = new SocketAsyncEventArgs();
       recvArgs.RemoteEndPoint = socket_.RemoteEndPoint;
       recvArgs.SetBuffer(new byte[BUF_SIZE], 0, BUF_SIZE);
-      recvArgs.Completed += (s, e) =>
+      EventHandler<SocketAsyncEventArgs> received = (s, e) =>
       {
-        if (e.SocketError == SocketError.Success)
+        if (e.SocketError == SocketError.Success && e.BytesTransferred > 0)
         {
           dataBuf.Enqueue(e.Buffer, e.Offset, e.BytesTransferred);
         }
@@ -212,22 +213,34 @@ namespace App
         }
         manualReset.Set();
       };
+      recvArgs.Completed += received;
       manualReset.Reset();
-      socket_.ReceiveAsync(recvArgs);
+      if (!socket_.ReceiveAsync(recvArgs)) received(socket_, recvArgs);
       manualReset.WaitOne();
 
       // Reads lines up to CR, drops the following LF and appends each to Headers. The empty line
-      // that ends the header block stops the loop, and body bytes after it stay in dataBuf.
+      // that ends the header block stops the loop, and body bytes after it stay in dataBuf. Headers
+      // split over reads are completed by further receives; a closed connection ends the block.
+      Func<char> nextChar = () =>
+      {
+        if (!dataBuf.HasPending && !recvError)
+        {
+          manualReset.Reset();
+          if (!socket_.ReceiveAsync(recvArgs)) received(socket_, recvArgs);
+          manualReset.WaitOne();
+        }
+        return dataBuf.HasPending ? dataBuf.DequeueChar() : '\r';
+      };
       string line;
       char ch;
       do
       {
         line = "";
-        while ((ch = dataBuf.DequeueChar()) != '\r')
+        while ((ch = nextChar()) != '\r')
         {
           line += ch;
         }
-        dataBuf.DequeueChar();
+        nextChar();
 
         Headers += line + "\r\n";
       } while (line.Length > 0);
@@ -270,12 +283,12 @@ namespace App
       {
         if (!recvError)
         {
-          if (dataBuf.HasPending())
+          if (dataBuf.HasPending)
           {
             int count = BUF_SIZE;
-            if (dataBuf.PendingCount() < count)
+            if (dataBuf.PendingCount < count)
             {
-              count = (int)dataBuf.PendingCount();
+              count = (int)dataBuf.PendingCount;
             }
             dataBuf.Dequeue(buf, 0, count);
             ReceivedBytes += count;
@@ -299,7 +312,7 @@ namespace App
         if (ReceivedBytes < TotalBytes)
         {
           manualReset.Reset();
-          socket_.ReceiveAsync(recvArgs);
+          if (!socket_.ReceiveAsync(recvArgs)) received(socket_, recvArgs);
           manualReset.WaitOne();
         }
       }

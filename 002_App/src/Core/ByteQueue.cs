@@ -68,8 +68,8 @@ namespace Core {
         }
 
         public int DequeueByte() {
-            // Spins without sleeping until the stream holds at least one byte.
-            while (buffer.Length < 1) {
+            // Spins without sleeping until at least one unread byte is queued.
+            while (PendingCount < 1) {
             }
 
             int value;
