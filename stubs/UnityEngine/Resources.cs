@@ -140,7 +140,11 @@ namespace UnityEngine
 
         public static Object[] FindObjectsOfTypeAll(Type type)
         {
-            return cache.Values.Where(type.IsInstanceOfType).Concat(World.FindObjects(type)).Distinct().ToArray();
+            // Typed as asked, as in Unity, so callers may cast it to T[].
+            Object[] found = cache.Values.Where(type.IsInstanceOfType).Concat(World.FindObjects(type)).Distinct().ToArray();
+            Object[] result = (Object[])Array.CreateInstance(type, found.Length);
+            Array.Copy(found, result, found.Length);
+            return result;
         }
     }
 
