@@ -23,11 +23,11 @@ public class Background : MonoBehaviour
 	protected void Awake()
 	{
 		this.Sprite = NGUITools.AddWidget<UISprite>(base.gameObject);
-		this.Sprite.atlas = LoadScreenAssets.A();
-		this.Sprite.spriteName = LoadScreenAssets.a();
+		this.Sprite.atlas = LoadScreenAssets.Atlas;
+		this.Sprite.spriteName = LoadScreenAssets.BackgroundName;
 		this.Sprite.pivot = UIWidget.Pivot.Center;
 		this.Sprite.type = UISprite.Type.Sliced;
-		UISpriteData sprite = LoadScreenAssets.A().GetSprite(LoadScreenAssets.a());
+		UISpriteData sprite = LoadScreenAssets.Atlas.GetSprite(LoadScreenAssets.BackgroundName);
 		// The larger ratio makes the sprite cover the screen on both axes, cropping the other,
 		// e.g. 1920x1080 over 1024x768 gives max(1.875, 1.406) = 1.875.
 		float scale = Mathf.Max((float)Screen.width / (float)sprite.width, (float)Screen.height / (float)sprite.height);

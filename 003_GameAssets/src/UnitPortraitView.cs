@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using B;
+using Game;
 using GameAssets;
 
 /// <summary>
@@ -88,11 +88,11 @@ public class UnitPortraitView : UISprite
             switch (this.portraitSize)
             {
                 case Size.SelectedView:
-                    return UiScale.A(105);
+                    return DpiScale.Scale(105);
 
                 // Normal and any other value fall back to 128.
                 default:
-                    return UiScale.A(128);
+                    return DpiScale.Scale(128);
             }
         }
     }

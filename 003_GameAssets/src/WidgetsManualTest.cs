@@ -13,7 +13,7 @@ public class WidgetsManualTest : MonoBehaviour
 		RoundSprite sprite = NGUITools.AddChild<RoundSprite>(gameObject);
 		sprite.transform.localPosition = new Vector3(-200f, 100f);
 		sprite.atlas = FightUiSprites.FightUiAtlas();
-		sprite.spriteName = FightUiSprites.EnemyUnitBack();
+		sprite.spriteName = FightUiSprites.EnemyUnitBack;
 		sprite.depth = 10;
 		sprite.MakePixelPerfect();
 		
@@ -25,7 +25,7 @@ public class WidgetsManualTest : MonoBehaviour
 		
 		SlicedLine sline = NGUITools.AddChild<SlicedLine>(gameObject);
 		sline.atlas = CommonSprites.CommonAtlas();
-		sline.spriteName = CommonSprites.NotifyBack();
+		sline.spriteName = CommonSprites.NotifyBack;
 		sline.transform.localPosition = new Vector3(-200f, 0f);
 		sline.MakePixelPerfect();
 		// Width is set after MakePixelPerfect so it overrides the native width while the height
@@ -38,7 +38,7 @@ public class WidgetsManualTest : MonoBehaviour
 		ps.pivot = UIWidget.Pivot.TopLeft;
 		ps.SetInsets(20, 50, 100, 50);
 		ps.atlas = FightUiSprites.FightUiAtlas();
-		ps.spriteName = FightUiSprites.SelectedUnitBack();
+		ps.spriteName = FightUiSprites.SelectedUnitBack;
 		ps.transform.localPosition = new Vector3(-200f, -100f);
 		ps.width = 200;
 		ps.height = 200;

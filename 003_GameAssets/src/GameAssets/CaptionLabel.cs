@@ -1,5 +1,5 @@
 using UnityEngine;
-using B;
+using Game;
 using MeshGeneration;
 
 namespace GameAssets
@@ -35,13 +35,13 @@ namespace GameAssets
             this.caption.MakePixelPerfect();
             // The caption starts 40 scaled units to the right of the icon's left edge. It stays
             // there even when the icon is hidden.
-            this.caption.transform.localPosition = new Vector3(UiScale.A(40), 0);
+            this.caption.transform.localPosition = new Vector3(DpiScale.Scale(40), 0);
             this.caption.MakePixelPerfect();
 
-            UpdateDepth();
+            ApplyDepth();
         }
 
-        public override void UpdateDepth()
+        public override void ApplyDepth()
         {
             this.icon.depth = this.GetDepth();
             this.caption.depth = this.GetDepth();

@@ -10,7 +10,7 @@ namespace GameAssets
 	{
 		public static UIAtlas Atlas()
 		{
-			return SpriteAtlasBase.A("Atlases/Portraits");
+			return SpriteAtlasBase.LoadAtlas("Atlases/Portraits");
 		}
 
 		/// <summary>

@@ -1,4 +1,3 @@
-using a;
 using MeshGeneration;
 
 namespace GameAssets
@@ -10,10 +9,10 @@ namespace GameAssets
 	public class CommonSprites : SpriteAtlasBase
 	{
 		/// <summary>
-		/// The atlas path is resolved through SpriteAtlasBase.Load on every read of this property;
+		/// The atlas path is resolved through SpriteAtlasBase.LoadAtlas on every call;
 		/// the path is relative to the asset loading root.
 		/// </summary>
-		public static UIAtlas CommonAtlas { get { return SpriteAtlasBase.Load("Atlases/CommonWv"); } }
+		public static UIAtlas CommonAtlas() { return SpriteAtlasBase.LoadAtlas("Atlases/CommonWv"); }
 		/// <summary>
 		/// Each name property returns a fresh literal on every call, so callers may compare by
 		/// value but should not rely on reference identity across atlases.
@@ -22,7 +21,7 @@ namespace GameAssets
 		public static string ApIcon { get { return "ap_icon"; } }
 		public static string BlueDiamond { get { return "blue_diamond"; } }
 		public static string ButtonBigRed { get { return "button_big_red"; } }
-		public static string ButtonRedText { get { return "button_red_text"; } }
+		public static string ButtonRedText() { return "button_red_text"; }
 		public static string ButtonTextSelectedBack { get { return "button_text_selected_back"; } }
 		public static string ButtonTextUnselectedBack { get { return "button_text_unselected_back"; } }
 		public static string ButtonWhiteSmall { get { return "button_white_small"; } }
@@ -30,7 +29,7 @@ namespace GameAssets
 		public static string CheckboxSelected { get { return "checkbox_selected"; } }
 		public static string DamageIcon { get { return "damage_icon"; } }
 		public static string DarkBackground { get { return "dark_background"; } }
-		public static string DividerBackground { get { return "divider_background"; } }
+		public static string DividerBackground() { return "divider_background"; }
 		public static string DividerDark { get { return "divider_dark"; } }
 		public static string DonateBack { get { return "donate_back"; } }
 		public static string FlameableIcon { get { return "flameable_icon"; } }
@@ -50,7 +49,7 @@ namespace GameAssets
 		public static string MissionKillThemAllIcon { get { return "icon_missiontype_killthemall"; } }
 		public static string MissionKingOfTheCastleIcon { get { return "icon_missiontype_kingofthecastle"; } }
 		public static string KnockbackIcon { get { return "knockback_icon"; } }
-		public static string MaxDistanceIcon { get { return "max_distance_icon"; } }
+		public static string MaxDistanceIcon() { return "max_distance_icon"; }
 		/// <summary>
 		/// The mini button icons share the "mini_button_icon_" prefix in the atlas; the property
 		/// names drop it.
@@ -69,15 +68,15 @@ namespace GameAssets
 		/// The big and small pay icons are separate sprites, so sizes are chosen by picking the
 		/// property, not by scaling.
 		/// </summary>
-		public static string PayBigDonateIcon { get { return "pay_icon_big_donate"; } }
+		public static string PayBigDonateIcon() { return "pay_icon_big_donate"; }
 		public static string PayBigMoneyIcon { get { return "pay_icon_big_money"; } }
 		public static string PayDonateIcon { get { return "pay_icon_donate"; } }
 		public static string PayMoneyIcon { get { return "pay_icon_money"; } }
 		public static string PlusDonate { get { return "plus_donate"; } }
 		public static string PoisonDamageIcon { get { return "poison_damage_icon"; } }
-		public static string RedDiamond { get { return "red_diamond"; } }
-		public static string ScrollBarEmpty { get { return "scroll_bar_empty"; } }
-		public static string ScrollBarSlider { get { return "scroll_bar_slider"; } }
+		public static string RedDiamond() { return "red_diamond"; }
+		public static string ScrollBarEmpty() { return "scroll_bar_empty"; }
+		public static string ScrollBarSlider() { return "scroll_bar_slider"; }
 		public static string SliderIcon { get { return "slider_icon"; } }
 		public static string SpecialityFighter { get { return "speciality_fighter"; } }
 		public static string SpecialitySniper { get { return "speciality_sniper"; } }
@@ -104,10 +103,10 @@ namespace GameAssets
 		/// <summary>
 		/// The string keeps the atlas spelling as it stands.
 		/// </summary>
-		public static string WindowBegeBack { get { return "window_bege_back"; } }
-		public static string WindowHeaderBack { get { return "window_header_back"; } }
-		public static string WindowHeaderBackBlue { get { return "window_header_back_blue"; } }
-		public static string WindowHeaderDark { get { return "window_header_dark"; } }
+		public static string WindowBegeBack() { return "window_bege_back"; }
+		public static string WindowHeaderBack() { return "window_header_back"; }
+		public static string WindowHeaderBackBlue() { return "window_header_back_blue"; }
+		public static string WindowHeaderDark() { return "window_header_dark"; }
 		public static string WindowItemBack { get { return "window_item_back"; } }
 		public static string XpIcon { get { return "xp_icon"; } }
 	}

@@ -1,4 +1,3 @@
-using a;
 using MeshGeneration;
 
 namespace GameAssets
@@ -8,7 +7,7 @@ namespace GameAssets
 	/// </summary>
 	public class DialogPortraitSprites : SpriteAtlasBase
 	{
-		public static UIAtlas DialogPortraitAtlas { get { return SpriteAtlasBase.Load("Atlases/DialogPortraits"); } }
+		public static UIAtlas DialogPortraitAtlas { get { return SpriteAtlasBase.LoadAtlas("Atlases/DialogPortraits"); } }
 		public static string DeleteThisAtlasMarker { get { return "del_this_atlas"; } }
 	}
 }

@@ -1,4 +1,3 @@
-using a;
 using MeshGeneration;
 
 namespace GameAssets
@@ -9,7 +8,7 @@ namespace GameAssets
 	/// </summary>
 	public class EmoticonSprites : SpriteAtlasBase
 	{
-		public static UIAtlas EmoticonAtlas { get { return SpriteAtlasBase.Load("Atlases/Emoticons"); } }
+		public static UIAtlas EmoticonAtlas { get { return SpriteAtlasBase.LoadAtlas("Atlases/Emoticons"); } }
 		public static string AngryEmoticon { get { return "emoticon_angry"; } }
 		public static string BigEyesEmoticon { get { return "emoticon_bigeyes"; } }
 		public static string CryEmoticon { get { return "emoticon_cry"; } }

@@ -1,4 +1,3 @@
-using a;
 using MeshGeneration;
 
 namespace GameAssets
@@ -8,7 +7,7 @@ namespace GameAssets
 	/// </summary>
 	public class FightCommonSprites : SpriteAtlasBase
 	{
-		public static UIAtlas FightCommonAtlas { get { return SpriteAtlasBase.Load("Atlases/FightCommon"); } }
+		public static UIAtlas FightCommonAtlas { get { return SpriteAtlasBase.LoadAtlas("Atlases/FightCommon"); } }
 		public static string DeleteThisAtlasMarker { get { return "del_this_atlas"; } }
 	}
 }

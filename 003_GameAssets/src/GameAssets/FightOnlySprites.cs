@@ -1,4 +1,3 @@
-using a;
 using MeshGeneration;
 
 namespace GameAssets
@@ -8,7 +7,7 @@ namespace GameAssets
 	/// </summary>
 	public class FightOnlySprites : SpriteAtlasBase
 	{
-		public static UIAtlas FightOnlyAtlas { get { return SpriteAtlasBase.Load("Atlases/FightOnly"); } }
+		public static UIAtlas FightOnlyAtlas { get { return SpriteAtlasBase.LoadAtlas("Atlases/FightOnly"); } }
 		public static string DeleteThisAtlasMarker { get { return "del_this_atlas"; } }
 	}
 }

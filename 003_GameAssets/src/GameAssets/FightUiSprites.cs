@@ -1,4 +1,3 @@
-using a;
 using MeshGeneration;
 
 namespace GameAssets
@@ -8,14 +7,14 @@ namespace GameAssets
 	/// </summary>
 	public class FightUiSprites : SpriteAtlasBase
 	{
-		public static UIAtlas FightUiAtlas { get { return SpriteAtlasBase.Load("Atlases/FightUIv"); } }
+		public static UIAtlas FightUiAtlas() { return SpriteAtlasBase.LoadAtlas("Atlases/FightUIv"); }
 		public static string BulletIcons { get { return "bullet_icons"; } }
 		public static string ButtonDisabledBack { get { return "button_disabled_back"; } }
 		public static string ButtonNextTurnHighlight { get { return "button_next_turn_highlight"; } }
 		public static string ButtonNextTurnNormal { get { return "button_next_turn_normal"; } }
 		public static string ButtonOptionsIcon { get { return "button_options_icon"; } }
-		public static string ButtonSelectedBack { get { return "button_selected_back"; } }
-		public static string ButtonUnselectedBack { get { return "button_unselected_back"; } }
+		public static string ButtonSelectedBack() { return "button_selected_back"; }
+		public static string ButtonUnselectedBack() { return "button_unselected_back"; }
 		public static string CountersPanel { get { return "counters_panel"; } }
 		public static string CriticalDamageSplash { get { return "critical_damage_splash"; } }
 		/// <summary>
@@ -33,7 +32,7 @@ namespace GameAssets
 		public static string HealthbarEmpty { get { return "healthbar_empty"; } }
 		public static string HealthbarFull { get { return "healthbar_full"; } }
 		public static string HealthIconBig { get { return "health_icon_big"; } }
-		public static string HealthIconSmall { get { return "health_icon_small"; } }
+		public static string HealthIconSmall() { return "health_icon_small"; }
 		public static string InfinityText { get { return "infinity_text"; } }
 		public static string InfoBack { get { return "info_back"; } }
 		public static string OptionsSmallBack { get { return "options_small_back"; } }

@@ -9,7 +9,7 @@ namespace GameAssets
 	{
 		public static UIAtlas Atlas()
 		{
-			return SpriteAtlasBase.A("Atlases/NIFPSD");
+			return SpriteAtlasBase.LoadAtlas("Atlases/NIFPSD");
 		}
 
 		public static string BarDark()

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using B;
-using Books;
-using Loader;
+using Game;
 using MeshGeneration;
 using UnityEngine;
 
@@ -116,7 +114,7 @@ namespace GameAssets
         /// </summary>
         public void OffsetDepth(int depth)
         {
-            this.SetDepth(this.GetDepth() + depth);
+            mDepth += depth;
             UIPanel[] panelList = base.gameObject.GetComponentsInChildren<UIPanel>();
             for (int i = 0; i < panelList.Length; i++)
             {
@@ -171,9 +169,9 @@ namespace GameAssets
                 base.gameObject.AddComponent<UIPanelNestedClipping>();
             }
 
-            if (base.GetComponent<ScrollViewDrag>() == null)
+            if (base.GetComponent<UIDragScrollView>() == null)
             {
-                base.gameObject.AddComponent<ScrollViewDrag>();
+                base.gameObject.AddComponent<UIDragScrollView>();
             }
         }
         public virtual void OnLayoutStart()
@@ -401,8 +399,8 @@ namespace GameAssets
             }
         }
         /// <summary>
-        /// The members BottonLeft and ButtonRight map to NGUI's BottomLeft and BottomRight. Any
-        /// unmatched value falls back to Center.
+        /// Each of the nine positions maps to NGUI's pivot of the same name. Any unmatched value
+        /// falls back to Center.
         /// </summary>
         private static UIWidget.Pivot GetPivot(LayoutPivot pivot)
         {
@@ -420,7 +418,7 @@ namespace GameAssets
                     {
                         return UIWidget.Pivot.Bottom;
                     }
-                case LayoutPivot.BottonLeft:
+                case LayoutPivot.BottomLeft:
                     {
                         return UIWidget.Pivot.BottomLeft;
                     }
@@ -440,7 +438,7 @@ namespace GameAssets
                     {
                         return UIWidget.Pivot.TopRight;
                     }
-                case LayoutPivot.ButtonRight:
+                case LayoutPivot.BottomRight:
                     {
                         return UIWidget.Pivot.BottomRight;
                     }
@@ -471,7 +469,7 @@ namespace GameAssets
                     }
                 case UIWidget.Pivot.BottomLeft:
                     {
-                        return LayoutPivot.BottonLeft;
+                        return LayoutPivot.BottomLeft;
                     }
                 case UIWidget.Pivot.Center:
                     {
@@ -491,7 +489,7 @@ namespace GameAssets
                     }
                 case UIWidget.Pivot.BottomRight:
                     {
-                        return LayoutPivot.ButtonRight;
+                        return LayoutPivot.BottomRight;
                     }
                 default:
                     {
@@ -673,7 +671,7 @@ namespace GameAssets
             int value = 0;
             switch (field)
             {
-                case LField.X:
+                case LField.x:
                     {
                         if (widgetItem.Widget != null)
                         {
@@ -687,7 +685,7 @@ namespace GameAssets
                         }
                         break;
                     }
-                case LField.Y:
+                case LField.y:
                     {
                         if (widgetItem.Widget != null)
                         {
@@ -700,7 +698,7 @@ namespace GameAssets
                         }
                         break;
                     }
-                case LField.Width:
+                case LField.w:
                     {
                         if (widgetItem.Widget != null)
                         {
@@ -712,7 +710,7 @@ namespace GameAssets
                         }
                         break;
                     }
-                case LField.Height:
+                case LField.h:
                     {
                         if (widgetItem.Widget != null)
                         {
@@ -724,7 +722,7 @@ namespace GameAssets
                         }
                         break;
                     }
-                case LField.Depth:
+                case LField.depth:
                     {
                         if (widgetItem.Widget != null)
                         {
@@ -738,7 +736,7 @@ namespace GameAssets
                         }
                         break;
                     }
-                case LField.Active:
+                case LField.active:
                     {
                         if (widgetItem.Widget != null)
                         {
@@ -750,7 +748,7 @@ namespace GameAssets
                         }
                         break;
                     }
-                case LField.Rotation:
+                case LField.rotation:
                     {
                         if (widgetItem.Widget != null)
                         {
@@ -768,7 +766,7 @@ namespace GameAssets
                         }
                         break;
                     }
-                case LField.Anchor:
+                case LField.pivot:
                     {
                         if (widgetItem.Widget != null)
                         {
@@ -777,7 +775,7 @@ namespace GameAssets
                         }
                         break;
                     }
-                case LField.Overflow:
+                case LField.overflow:
                     {
                         if (widgetItem.AsLabel() != null)
                         {
@@ -785,7 +783,7 @@ namespace GameAssets
                         }
                         break;
                     }
-                case LField.Collider2DCenterX:
+                case LField.colliderx:
                     {
                         BoxCollider collider = widgetItem.GetCollider();
                         if (collider != null)
@@ -797,7 +795,7 @@ namespace GameAssets
                         }
                         break;
                     }
-                case LField.Collider2DCenterY:
+                case LField.collidery:
                     {
                         BoxCollider collider = widgetItem.GetCollider();
                         if (collider != null)
@@ -807,7 +805,7 @@ namespace GameAssets
                         }
                         break;
                     }
-                case LField.Collider2DSizeX:
+                case LField.colliderw:
                     {
                         BoxCollider collider = widgetItem.GetCollider();
                         if (collider != null)
@@ -817,7 +815,7 @@ namespace GameAssets
                         }
                         break;
                     }
-                case LField.Collider2DSizeY:
+                case LField.colliderh:
                     {
                         BoxCollider collider = widgetItem.GetCollider();
                         if (collider != null)
@@ -833,7 +831,7 @@ namespace GameAssets
         {
             switch (field)
             {
-                case LField.X:
+                case LField.x:
                     {
                         if (widgetItem.Widget != null)
                         {
@@ -846,7 +844,7 @@ namespace GameAssets
                         }
                         break;
                     }
-                case LField.Y:
+                case LField.y:
                     {
                         if (widgetItem.Widget != null)
                         {
@@ -859,7 +857,7 @@ namespace GameAssets
                         }
                         break;
                     }
-                case LField.Width:
+                case LField.w:
                     {
                         if (widgetItem.Widget != null)
                         {
@@ -871,7 +869,7 @@ namespace GameAssets
                         }
                         break;
                     }
-                case LField.Height:
+                case LField.h:
                     {
                         if (widgetItem.Widget != null)
                         {
@@ -883,7 +881,7 @@ namespace GameAssets
                         }
                         break;
                     }
-                case LField.Depth:
+                case LField.depth:
                     {
                         if (widgetItem.Widget != null)
                         {
@@ -897,7 +895,7 @@ namespace GameAssets
                         }
                         break;
                     }
-                case LField.Active:
+                case LField.active:
                     {
                         if (widgetItem.Widget != null)
                         {
@@ -910,7 +908,7 @@ namespace GameAssets
                         }
                         break;
                     }
-                case LField.Rotation:
+                case LField.rotation:
                     {
                         if (widgetItem.Widget != null)
                         {
@@ -922,7 +920,7 @@ namespace GameAssets
                         }
                         break;
                     }
-                case LField.Anchor:
+                case LField.pivot:
                     {
                         if (widgetItem.Widget != null)
                         {
@@ -931,7 +929,7 @@ namespace GameAssets
                         }
                         break;
                     }
-                case LField.Overflow:
+                case LField.overflow:
                     {
                         if (widgetItem.AsLabel() != null)
                         {
@@ -946,7 +944,7 @@ namespace GameAssets
                         }
                         break;
                     }
-                case LField.Collider2DCenterX:
+                case LField.colliderx:
                     {
                         BoxCollider collider = widgetItem.GetCollider();
                         if (collider != null)
@@ -956,7 +954,7 @@ namespace GameAssets
                         }
                         break;
                     }
-                case LField.Collider2DCenterY:
+                case LField.collidery:
                     {
                         BoxCollider collider = widgetItem.GetCollider();
                         if (collider != null)
@@ -965,7 +963,7 @@ namespace GameAssets
                         }
                         break;
                     }
-                case LField.Collider2DSizeX:
+                case LField.colliderw:
                     {
                         BoxCollider collider = widgetItem.GetCollider();
                         if (collider != null)
@@ -975,7 +973,7 @@ namespace GameAssets
                         }
                         break;
                     }
-                case LField.Collider2DSizeY:
+                case LField.colliderh:
                     {
                         BoxCollider collider = widgetItem.GetCollider();
                         if (collider != null)
@@ -1003,7 +1001,7 @@ namespace GameAssets
             }
             switch (method)
             {
-                case LMethod.PixelPerect:
+                case LMethod.MakePixelPerfect:
                     {
                         if (item.Widget != null)
                         {
@@ -1018,7 +1016,7 @@ namespace GameAssets
                         }
                         break;
                     }
-                case LMethod.Play:
+                case LMethod.MakeTiledPerfect:
                     {
                         if (item.AsSprite() != null)
                         {
@@ -1066,7 +1064,7 @@ namespace GameAssets
         }
         public float GetFrameTime()
         {
-            return AssetLoader.A();
+            return DpiAssets.CurrentScale();
         }
         /// <summary>
         /// A name never set reads 0.

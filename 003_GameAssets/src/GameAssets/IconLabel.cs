@@ -1,6 +1,6 @@
 using UnityEngine;
 using MeshGeneration;
-using B;
+using Game;
 
 namespace GameAssets {
     /// <summary>
@@ -56,21 +56,21 @@ namespace GameAssets {
             mBulkSprite.transform.localPosition = Vector3.zero;
 
             mIconSprite = NGUITools.AddChild<UISprite>(this.gameObject);
-            mIconSprite.transform.localPosition = new Vector3(0, UiScale.Scale(30));
+            mIconSprite.transform.localPosition = new Vector3(0, DpiScale.Scale(30));
 
             mDefaultLabel = WidgetFactory.CreateWrappedLabel(gameObject);
             // ResizeFreely while MakePixelPerfect sizes the label to its text, then ResizeHeight
             // so later text grows only downward.
             mDefaultLabel.overflowMethod = UILabel.Overflow.ResizeFreely;
-            Fonts.Apply(mDefaultLabel, Fonts.GetDefaultFont());
+            Fonts.ApplyTo(mDefaultLabel, Fonts.GetMediumFont());
             mDefaultLabel.pivot = UIWidget.Pivot.Center;
             mDefaultLabel.color = Color.white;
             mDefaultLabel.effectColor = Color.black;
-            mDefaultLabel.effectDistance = Vector2.one * AssetLoader.GetScale();
+            mDefaultLabel.effectDistance = Vector2.one * DpiAssets.CurrentScale();
             mDefaultLabel.effectStyle = UILabel.Effect.Outline;
             mDefaultLabel.MakePixelPerfect();
             mDefaultLabel.overflowMethod = UILabel.Overflow.ResizeHeight;
-            mDefaultLabel.transform.localPosition = new Vector3(0, -UiScale.Scale(30));
+            mDefaultLabel.transform.localPosition = new Vector3(0, -DpiScale.Scale(30));
 
             mBoxCollider = this.gameObject.AddComponent<BoxCollider>();
             UpdateView();
@@ -80,8 +80,8 @@ namespace GameAssets {
         private void UpdateView() {
             // Width is the printed text width plus a scaled margin of 50, e.g. 120-wide text gives
             // 170; height is fixed at a scaled 150.
-            w = (int)(WidgetFactory.GetPrintedWidth(mDefaultLabel)) + UiScale.Scale(50);
-            h = UiScale.Scale(150);
+            w = (int)(WidgetFactory.GetPrintedWidth(mDefaultLabel)) + DpiScale.Scale(50);
+            h = DpiScale.Scale(150);
             mBulkSprite.width = GetWidth();
             mBulkSprite.height = GetHeight();
             mBulkSprite.MakePixelPerfect();

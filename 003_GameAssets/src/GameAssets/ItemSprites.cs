@@ -1,4 +1,3 @@
-using a;
 using MeshGeneration;
 
 namespace GameAssets
@@ -9,7 +8,7 @@ namespace GameAssets
 	/// </summary>
 	public class ItemSprites : SpriteAtlasBase
 	{
-		public static UIAtlas ItemAtlas { get { return SpriteAtlasBase.Load("Atlases/Items"); } }
+		public static UIAtlas ItemAtlas() { return SpriteAtlasBase.LoadAtlas("Atlases/Items"); }
 		/// <summary>
 		/// The number at the end of the string is part of the sprite name, and the sprite names
 		/// repeat "bonus_".

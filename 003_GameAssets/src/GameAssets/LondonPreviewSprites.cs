@@ -1,4 +1,3 @@
-using a;
 using MeshGeneration;
 
 namespace GameAssets
@@ -9,7 +8,7 @@ namespace GameAssets
 	/// </summary>
 	public class LondonPreviewSprites : SpriteAtlasBase
 	{
-		public static UIAtlas LondonAtlas { get { return SpriteAtlasBase.Load("Atlases/City.London"); } }
+		public static UIAtlas LondonAtlas { get { return SpriteAtlasBase.LoadAtlas("Atlases/City.London"); } }
 		public static string PreviewTowerBridge { get { return "preview_location_london_01_tower_bridge"; } }
 		public static string PreviewBigBen { get { return "preview_location_london_02_bigben"; } }
 		public static string PreviewPiccadilly { get { return "preview_location_london_03_piccadilly"; } }

@@ -1,4 +1,3 @@
-using a;
 using MeshGeneration;
 
 namespace GameAssets
@@ -8,7 +7,7 @@ namespace GameAssets
 	/// </summary>
 	public class MainMenuIconSprites : SpriteAtlasBase
 	{
-		public static UIAtlas MainMenuIconAtlas { get { return SpriteAtlasBase.Load("Atlases/MainMenuIcons"); } }
+		public static UIAtlas MainMenuIconAtlas { get { return SpriteAtlasBase.LoadAtlas("Atlases/MainMenuIcons"); } }
 		public static string BigButtonIconMenu { get { return "big_button_icon_menu"; } }
         /// <summary>
         /// Lives in this atlas, unlike ButtonWhiteSmall, which is in the common atlas.

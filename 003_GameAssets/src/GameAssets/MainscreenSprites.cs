@@ -1,4 +1,3 @@
-using a;
 using MeshGeneration;
 
 namespace GameAssets
@@ -8,7 +7,7 @@ namespace GameAssets
 	/// </summary>
 	public class MainscreenSprites : SpriteAtlasBase
 	{
-		public static UIAtlas MainscreenAtlas { get { return SpriteAtlasBase.Load("Atlases/Mainscreen"); } }
+		public static UIAtlas MainscreenAtlas { get { return SpriteAtlasBase.LoadAtlas("Atlases/Mainscreen"); } }
 		public static string DorlevikGamesLogo { get { return "dorlevikgames_logo"; } }
 		public static string BridatiaLogo { get { return "bridatia_logo"; } }
 	}

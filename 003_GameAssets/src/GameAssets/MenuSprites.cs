@@ -1,4 +1,3 @@
-using a;
 using MeshGeneration;
 
 namespace GameAssets
@@ -8,7 +7,7 @@ namespace GameAssets
 	/// </summary>
 	public class MenuSprites : SpriteAtlasBase
 	{
-		public static UIAtlas MenuAtlas { get { return SpriteAtlasBase.Load("Atlases/Menu"); } }
+		public static UIAtlas MenuAtlas() { return SpriteAtlasBase.LoadAtlas("Atlases/Menu"); }
 		/// <summary>
 		/// Same string as FightUiSprites.ButtonOptionsIcon; the atlas passed in decides which
 		/// sprite is drawn.

@@ -1,4 +1,3 @@
-using a;
 using MeshGeneration;
 
 namespace GameAssets
@@ -9,7 +8,7 @@ namespace GameAssets
 	/// </summary>
 	public class NewYorkPreviewSprites : SpriteAtlasBase
 	{
-		public static UIAtlas NewYorkAtlas { get { return SpriteAtlasBase.Load("Atlases/City.NewYork"); } }
+		public static UIAtlas NewYorkAtlas { get { return SpriteAtlasBase.LoadAtlas("Atlases/City.NewYork"); } }
 		public static string PreviewLibertyIsland { get { return "preview_location_newyork_01_liberty_island"; } }
 		/// <summary>
 		/// The string keeps the atlas spelling.

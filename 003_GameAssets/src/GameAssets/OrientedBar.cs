@@ -1,5 +1,4 @@
 using UnityEngine;
-using A;
 
 namespace GameAssets {
     /// <summary>
@@ -77,7 +76,7 @@ namespace GameAssets {
             arrowSprite = NGUITools.AddWidget<UISprite>(this.gameObject);
             arrowSprite.type = UISprite.Type.Simple;
             arrowSprite.atlas = CommonSprites.CommonAtlas();
-            arrowSprite.spriteName = CommonSprites.MiniButtonNextIcon();
+            arrowSprite.spriteName = CommonSprites.MiniButtonNextIcon;
             arrowSprite.pivot = UIWidget.Pivot.Center;
             arrowSprite.depth = 0;
             arrowSprite.MakePixelPerfect();

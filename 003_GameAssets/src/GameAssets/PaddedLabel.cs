@@ -1,6 +1,6 @@
 using UnityEngine;
 using MeshGeneration;
-using B;
+using Game;
 namespace GameAssets {
     /// <summary>
     /// Text button: sliced frame sized from width, height and padding, a label, an optional side
@@ -116,11 +116,11 @@ namespace GameAssets {
         public ELabel EnsureShadowLabel() {
             if (ShadowLabel==null) {
                 ShadowLabel = NGUITools.AddChild<ELabel>(this.gameObject);
-                Fonts.Apply(ShadowLabel, Fonts.GetStrongFont());
+                Fonts.ApplyTo(ShadowLabel, Fonts.GetSmallFont);
                 ShadowLabel.pivot = UIWidget.Pivot.Center;
                 ShadowLabel.color = Color.white;
                 ShadowLabel.effectColor = Color.black;
-                ShadowLabel.effectDistance = Vector2.one * AssetLoader.GetScale();
+                ShadowLabel.effectDistance = Vector2.one * DpiAssets.CurrentScale();
                 ShadowLabel.effectStyle = UILabel.Effect.Outline;
                 ShadowLabel.MakePixelPerfect();
                 ShadowLabel.overflowMethod = UILabel.Overflow.ResizeHeight;
@@ -169,7 +169,7 @@ namespace GameAssets {
         }
         public void SetFont(Fonts.FontData value) {
             mStyle = value;
-            Fonts.Apply(Label, mStyle);
+            Fonts.ApplyTo(Label, mStyle);
             RefreshButtonByLabel();
         }
 
@@ -255,11 +255,11 @@ namespace GameAssets {
             mPanelFrame.depth = 0;
             //initial label
             Label = NGUITools.AddChild<ELabel>(this.gameObject);
-            Fonts.Apply(Label, Fonts.GetStrongFont());
+            Fonts.ApplyTo(Label, Fonts.GetSmallFont);
             Label.pivot = UIWidget.Pivot.Center;
             Label.color = Color.white;
             Label.effectColor = Color.black;
-            Label.effectDistance = Vector2.one * AssetLoader.GetScale();
+            Label.effectDistance = Vector2.one * DpiAssets.CurrentScale();
             Label.effectStyle = UILabel.Effect.Outline;
             // A single space gives a measurable line so the starting size is one text line plus a
             // scaled margin of 10.
@@ -267,8 +267,8 @@ namespace GameAssets {
             Label.depth = 1;
             Label.MakePixelPerfect();
             Label.overflowMethod = UILabel.Overflow.ResizeHeight;
-            mWidth = (int)(Label.printedSize.x + 10 * AssetLoader.GetScale());
-            mHeight = (int)(Label.printedSize.y + 10 * AssetLoader.GetScale());
+            mWidth = (int)(Label.printedSize.x + 10 * DpiAssets.CurrentScale());
+            mHeight = (int)(Label.printedSize.y + 10 * DpiAssets.CurrentScale());
             //add colliders
             mBoxCollider = this.gameObject.AddComponent<BoxCollider>();
             RefreshButtonByLabel();

@@ -1,8 +1,8 @@
 using UnityEngine;
 using MeshGeneration;
-using B;
-using a;
-using A;
+using App;
+using Core;
+using Game;
 
 namespace GameAssets {
     /// <summary>
@@ -13,7 +13,7 @@ namespace GameAssets {
         /// <summary>
         /// Horizontal step between counters, scaled once when the class is first used.
         /// </summary>
-        public static int ItemSpacing = UiScale.Scale(110);
+        public static int ItemSpacing = DpiScale.Scale(110);
         private int mMaxValue;
         private string mIconName;
         private int mScore;
@@ -95,7 +95,7 @@ namespace GameAssets {
         public override void Build() {
             // Vertical offset that pushes the background, icon and collider down below the top
             // edge.
-            int AvaterID = UiScale.Scale(28);
+            int AvaterID = DpiScale.Scale(28);
             //BG
             mAlerter = NGUITools.AddSprite(gameObject, FightUiSprites.FightUiAtlas(), FightUiSprites.ButtonUnselectedBack());
             UISpriteData mSpriteData = mAlerter.GetAtlasSprite();
@@ -109,9 +109,9 @@ namespace GameAssets {
             mAlerter.depth = 1;
 
             //Avatar
-            mIconName = IconAtlas.GetDefaultIconName();
+            mIconName = IconAtlas.ShotIcon;
             mIconSprite = NGUITools.AddWidget<UISprite>(gameObject);
-            mIconSprite.atlas = IconAtlas.GetAtlas();
+            mIconSprite.atlas = IconAtlas.Atlas;
             mIconSprite.spriteName = mIconName;
             mIconSprite.pivot = UIWidget.Pivot.Center;
             // Same center as the background so the icon is drawn centered on it.
@@ -119,29 +119,29 @@ namespace GameAssets {
             mIconSprite.MakePixelPerfect();
             mIconSprite.depth = 2;
 
-            mAlerterName = WidgetFactory.CreateShadowLabelWithStyle(gameObject, Fonts.GetStrongFont());
-            mAlerterName.color = Colors.GetDefaultColor();
+            mAlerterName = WidgetFactory.CreateShadowLabelWithStyle(gameObject, Fonts.GetSmallFont);
+            mAlerterName.color = Colors.Maroon();
             mAlerterName.pivot = UIWidget.Pivot.BottomRight;
-            mAlerterName.transform.localPosition = UiScale.Scale(new Vector3(74, -127));
-            mAlerterName.text = Strings.SkillCounterTitle();
+            mAlerterName.transform.localPosition = DpiScale.Scale(new Vector3(74, -127));
+            mAlerterName.text = LocalizedStrings.FightUiSkillActionPointsText();
             mAlerterName.MakePixelPerfect();
             mAlerterName.depth = 3;
 
-            mBottomText = WidgetFactory.CreateShadowLabelWithStyle(gameObject, Fonts.GetDefaultFont());
-            mBottomText.color = Colors.GetDefaultColor();
+            mBottomText = WidgetFactory.CreateShadowLabelWithStyle(gameObject, Fonts.GetMediumFont());
+            mBottomText.color = Colors.Maroon();
             mBottomText.pivot = UIWidget.Pivot.BottomLeft;
-            mBottomText.transform.localPosition = UiScale.Scale(new Vector3(80, -130));
+            mBottomText.transform.localPosition = DpiScale.Scale(new Vector3(80, -130));
             mBottomText.depth = 3;
 
-            mBarSprite = NGUITools.AddSprite(this.gameObject, FightUiSprites.FightUiAtlas(), FightUiSprites.InfinityText());
+            mBarSprite = NGUITools.AddSprite(this.gameObject, FightUiSprites.FightUiAtlas(), FightUiSprites.InfinityText);
             mBarSprite.pivot = UIWidget.Pivot.Left;
-            mBarSprite.transform.localPosition = UiScale.Scale(new Vector3(2, -36));
+            mBarSprite.transform.localPosition = DpiScale.Scale(new Vector3(2, -36));
             mBarSprite.MakePixelPerfect();
             mBarSprite.depth = 5;
 
-            mBarText = WidgetFactory.CreateShadowLabelWithStyle(gameObject, Fonts.GetDefaultFont());
+            mBarText = WidgetFactory.CreateShadowLabelWithStyle(gameObject, Fonts.GetMediumFont());
             mBarText.pivot = UIWidget.Pivot.Left;
-            mBarText.transform.localPosition = UiScale.Scale(new Vector3(2, -36));
+            mBarText.transform.localPosition = DpiScale.Scale(new Vector3(2, -36));
             mBarText.depth = 5;
 
             mMaxText = WidgetFactory.CreateShadowLabel(gameObject);
@@ -165,11 +165,11 @@ namespace GameAssets {
                 mAlerter.spriteName = SwichBackground ? FightUiSprites.ButtonSelectedBack() : FightUiSprites.ButtonUnselectedBack();
             }
             else {
-                mAlerter.spriteName = FightUiSprites.ButtonDisabledBack();
+                mAlerter.spriteName = FightUiSprites.ButtonDisabledBack;
             }
             mAlerter.MakePixelPerfect();
             // Disabled counters show the icon from the grayscale atlas variant.
-            mIconSprite.atlas = AtlasVariants.GetGrayscaleIf(IconAtlas.GetAtlas(), !enableInUI);
+            mIconSprite.atlas = AtlasVariants.GetGrayscaleIf(IconAtlas.Atlas, !enableInUI);
         
             // A recovery max of zero or below hides the "current/max" readout.
             mBarText.gameObject.SetActive(mRecoverMaxTime > 0);
@@ -201,10 +201,10 @@ namespace GameAssets {
                 // Badge widgets are created lazily the first time a max value other than -1
                 // appears, then reused.
                 if (mHaloSprite == null) {
-                    mHaloSprite = NGUITools.AddSprite(this.gameObject, FightUiSprites.FightUiAtlas(), FightUiSprites.BulletIcons());
+                    mHaloSprite = NGUITools.AddSprite(this.gameObject, FightUiSprites.FightUiAtlas(), FightUiSprites.BulletIcons);
                     mHaloSprite.pivot = UIWidget.Pivot.Left;
                     mHaloSprite.depth = 5;
-                    mHaloSprite.transform.localPosition = UiScale.Scale(new Vector3(2, -36));
+                    mHaloSprite.transform.localPosition = DpiScale.Scale(new Vector3(2, -36));
                     mHaloSprite.MakePixelPerfect();
                     float scale2 = 0.75f;
                     // Badge icon shrinks to three quarters of its pixel-perfect size, e.g. 40x40
@@ -216,7 +216,7 @@ namespace GameAssets {
                     mLevelLabel = WidgetFactory.CreateShadowLabel(gameObject);
                     mLevelLabel.pivot = UIWidget.Pivot.Left;
                     mLevelLabel.depth = 5;
-                    mLevelLabel.transform.localPosition = UiScale.Scale(new Vector3(26, -36));
+                    mLevelLabel.transform.localPosition = DpiScale.Scale(new Vector3(26, -36));
                     mLevelLabel.overflowMethod = UILabel.Overflow.ResizeFreely;
                 }
                 mHaloSprite.gameObject.SetActive(true);
@@ -243,14 +243,14 @@ namespace GameAssets {
         /// </summary>
         public void PlayRecoverEffect() {
             // Each call spawns a fresh effect instance; nothing here destroys it.
-            GameObject fxPre = ResourceLoader.Load<GameObject>("FxPrefabs/SkillRecoverFx", true);
+            GameObject fxPre = BundleLoader.Load<GameObject>("FxPrefabs/SkillRecoverFx", true);
             GameObject _fxObj = (GameObject)Instantiate(fxPre);
             _fxObj.transform.localScale = Vector3.one;
             _fxObj.transform.position = mBarText.transform.position + new Vector3(0, 0, -1);
             // Every child is moved onto the effect layer so the whole effect renders with that
             // layer's camera.
-            foreach (Transform child in EffectUtility.GetAllChildren(_fxObj.transform)) {
-                child.gameObject.layer = Layers.GetFxLayer();
+            foreach (Transform child in GameObjectUtils.GetChildren(_fxObj.transform)) {
+                child.gameObject.layer = GameLayers.GetPostPerspectiveUILayer();
             }
         }
     }

@@ -10,5 +10,15 @@ namespace GameAssets
         protected SpriteBase()
         {
         }
+
+        /// <summary>
+        /// Sets mOuterUV and mInnerUV to the current sprite's outer and inner (inside the border)
+        /// rectangles in texture coordinates, and gives the texture they refer to.
+        /// </summary>
+        protected void GetTexture(out Texture tex)
+        {
+            UpdateUVs();
+            tex = mainTexture;
+        }
     }
 }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using MeshGeneration;
-using G;
 
 namespace GameAssets
 {
@@ -35,7 +34,7 @@ namespace GameAssets
             // when SpriteName changes its size.
             this.sprite.pivot = UIWidget.Pivot.Bottom;
             this.sprite.transform.localPosition = Vector3.zero;
-            this.sprite.atlas = EmoticonSprites.EmoticonAtlas();
+            this.sprite.atlas = EmoticonSprites.EmoticonAtlas;
         }
     }
 }

@@ -9,7 +9,7 @@ namespace GameAssets
 	{
 		public static UIAtlas Atlas()
 		{
-			return SpriteAtlasBase.A("Atlases/City.Test");
+			return SpriteAtlasBase.LoadAtlas("Atlases/City.Test");
 		}
 
 		public static string PreviewLocationTest()

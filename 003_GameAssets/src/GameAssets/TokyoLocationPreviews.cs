@@ -9,7 +9,7 @@ namespace GameAssets
 	{
 		public static UIAtlas Atlas()
 		{
-			return SpriteAtlasBase.A("Atlases/City.Tokyo");
+			return SpriteAtlasBase.LoadAtlas("Atlases/City.Tokyo");
 		}
 
 		/// <summary>

@@ -10,7 +10,7 @@ namespace GameAssets
 	{
 		public static UIAtlas Atlas()
 		{
-			return SpriteAtlasBase.A("Atlases/Tutorial");
+			return SpriteAtlasBase.LoadAtlas("Atlases/Tutorial");
 		}
 
 		public static string TutorialCoverUsing()

@@ -1,11 +1,12 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using a;
-using B;
+using App;
+using App.Data;
+using App.Expressions;
+using Game;
 using MeshGeneration;
 using GameAssets;
-using G;
 
 namespace GameAssets
 {
@@ -25,8 +26,8 @@ namespace GameAssets
         /// </summary>
         public void Close()
         {
-            InputState.fa = false;
-            GesturesHandler.C().IsUnhandledTouch = false;
+            GestureFlags.Enabled = false;
+            GesturesHandler.Instance.IsUnhandledTouch = false;
             Destroy(this.gameObject);
         }
 
@@ -38,8 +39,8 @@ namespace GameAssets
             ((IDepthable)this).SetLayoutName("TutorialScreenWidget");
             // These names and values are read by the "TutorialScreenWidget" layout, so they must
             // match it. Relayout runs last, after every widget is registered.
-            this.SetFloatValue("sw", ScreenMetrics.a());
-            this.SetFloatValue("sh", ScreenMetrics.B());
+            this.SetFloatValue("sw", ScreenSize.GetScreenWidth());
+            this.SetFloatValue("sh", ScreenSize.GetScreenHeight());
             this.RegisterLayout("self", this);
 
             // Without a collider on the root, NGUI would not stop touches aimed at the screen from
@@ -50,13 +51,13 @@ namespace GameAssets
             this.shade.type = UISprite.Type.Sliced;
             this.shade.pivot = UIWidget.Pivot.Top;
             this.shade.atlas = CommonSprites.CommonAtlas();
-            this.shade.spriteName = CommonSprites.DarkBackground();
+            this.shade.spriteName = CommonSprites.DarkBackground;
             this.shade.color = Color.black;
             this.shade.transform.localPosition = Vector3.zero;
-            this.shade.width = ScreenMetrics.a();
+            this.shade.width = ScreenSize.GetScreenWidth();
             // The shade spans the whole screen from its top-centre pivot and darkens the game
             // behind the window.
-            this.shade.height = ScreenMetrics.B();
+            this.shade.height = ScreenSize.GetScreenHeight();
             this.shade.MakePixelPerfect();
             
             this.background = NGUITools.AddSprite(this.gameObject, CommonSprites.CommonAtlas(), CommonSprites.WindowBegeBack());
@@ -71,7 +72,7 @@ namespace GameAssets
             LabelExtensions.ApplyShadow(this.titleLabel);
             this.RegisterLabel("_title", this.titleLabel);
 
-            this.tryButton = PaddedLabel.a(this.gameObject, FightUiSprites.FightUiAtlas(), FightUiSprites.ButtonSelectedBack(), Strings.CP());
+            this.tryButton = PaddedLabel.GetButton2(this.gameObject, FightUiSprites.FightUiAtlas(), FightUiSprites.ButtonSelectedBack(), LocalizedStrings.TutorialTryButtonText());
             this.tryButton.A(this.OnTryButton);
             this.RegisterLayout("_tryButton", this.tryButton);
 
@@ -87,15 +88,15 @@ namespace GameAssets
             Fonts.ApplyTo(this.stateLabel, Fonts.GetLargeFont());
             this.RegisterLabel("_stateLabel", this.stateLabel);
 
-            InputState.fa = false;
+            GestureFlags.Enabled = false;
 
             this.SetDepth(1000);
             this.Relayout();
         }
 
-        public override void UpdateDepth()
+        public override void ApplyDepth()
         {
-            base.UpdateDepth();
+            base.ApplyDepth();
             this.shade.depth = this.GetDepth();
             foreach (UILabel label in this.labels)
                 label.depth = this.GetDepth() + 5;
@@ -122,7 +123,7 @@ namespace GameAssets
         private void Refresh()
         {
             /// Получаем описания экрана
-            TutorialScreenInfo info = TutorialBook.A().A(this.currentState);
+            TutorialScreenInfo info = TutorialBook.GetInstance().GetScreen(this.currentState);
                 
             // With no description for the state, the earlier page content and button states are
             // left unchanged.
@@ -132,7 +133,7 @@ namespace GameAssets
             }
 
             /// Устанавливаем заголовок
-            this.titleLabel.text = global::A.AchievementText.C(info.Title);
+            this.titleLabel.text = LocalizationManager.Translate(info.Title);
             this.ArrangeWidgets();
 
             /// Очищаем старые картинки и надписи
@@ -157,12 +158,12 @@ namespace GameAssets
                 Fonts.ApplyTo(label, Fonts.ForSize(labelInfo.Size));
                 label.pivot = UIWidget.Pivot.Top;
                 label.overflowMethod = UILabel.Overflow.ResizeHeight;
-                label.width = UiScale.A(labelInfo.Width);
-                label.text = global::A.AchievementText.C(labelInfo.Text);
+                label.width = DpiScale.Scale(labelInfo.Width);
+                label.text = LocalizationManager.Translate(labelInfo.Text);
                 // The label pivot is its top centre, so half the width is added to place its left
                 // edge at X. Example: X = 10, Width = 200 gives a centre at 110 before scaling. Y
                 // is negated because NGUI's y axis points up.
-                label.transform.localPosition = new Vector3(UiScale.A(labelInfo.X) + UiScale.A(labelInfo.Width) / 2, -UiScale.A(labelInfo.Y));
+                label.transform.localPosition = new Vector3(DpiScale.Scale(labelInfo.X) + DpiScale.Scale(labelInfo.Width) / 2, -DpiScale.Scale(labelInfo.Y));
                 LabelExtensions.SetDimmed(label, false);
 
                 this.labels.Add(label);
@@ -171,7 +172,7 @@ namespace GameAssets
             // добавляем картинки
             foreach (TutorialImage image in info.Images)
             {
-                var atlas = AssetLoader.A<UIAtlas>("Atlases/" + image.AtlasName, false);
+                var atlas = DpiAssets.LoadComponent<UIAtlas>("Atlases/" + image.AtlasName, false);
                 // Images whose atlas fails to load are skipped, and the rest of the page is still
                 // built.
                 if (atlas == null) continue;
@@ -181,47 +182,47 @@ namespace GameAssets
                 // Custom size stretches the sprite; otherwise it keeps its native pixel size.
                 if (image.CustomSize)
                 {
-                    sprite.width = UiScale.A(image.Width);
-                    sprite.height = UiScale.A(image.Height);
+                    sprite.width = DpiScale.Scale(image.Width);
+                    sprite.height = DpiScale.Scale(image.Height);
                 }
                 else
                 {
                     sprite.MakePixelPerfect();
                 }
-                sprite.transform.localPosition = new Vector3(UiScale.A(image.X), -UiScale.A(image.Y));
+                sprite.transform.localPosition = new Vector3(DpiScale.Scale(image.X), -DpiScale.Scale(image.Y));
 
                 this.images.Add(sprite);
             }
 
             // включаем/выключаем кнопочки переключения
-            NGUITools.SetActive(this.leftButton.gameObject, StateConverter.A(this.currentState) > StateConverter.A(TutorialState.Begin));
-            NGUITools.SetActive(this.rightButton.gameObject, StateConverter.A(this.currentState) < StateConverter.A(this.maxState));
+            NGUITools.SetActive(this.leftButton.gameObject, TutorialStateExtensions.ToIndex(this.currentState) > TutorialStateExtensions.ToIndex(TutorialState.Start));
+            NGUITools.SetActive(this.rightButton.gameObject, TutorialStateExtensions.ToIndex(this.currentState) < TutorialStateExtensions.ToIndex(this.maxState));
             // The try button appears only on the furthest reached page, which is the only place
             // Closed can be raised.
             NGUITools.SetActive(this.tryButton.gameObject, this.currentState == this.maxState);
 
             // обновляем метку статуса
-            this.stateLabel.text = StateConverter.A(this.currentState) + " / " + StateConverter.A(TutorialState.End);
+            this.stateLabel.text = (TutorialStateExtensions.ToIndex(this.currentState) + 1) + " / " + (TutorialStateExtensions.ToIndex(TutorialState.Done) + 1);
                
             // Called last so the labels and images created above get their depth.
-            this.UpdateDepth();
+            this.ApplyDepth();
         }
 
         #region Обработка кнопок
         private void OnRightButton(PaddedLabel button)
         {
-            if (StateConverter.A(this.currentState) < StateConverter.A(this.maxState))
+            if (TutorialStateExtensions.ToIndex(this.currentState) < TutorialStateExtensions.ToIndex(this.maxState))
             {
-                this.currentState = StateConverter.A(StateConverter.A(this.currentState) + 1);
+                this.currentState = TutorialStateExtensions.ToState(TutorialStateExtensions.ToIndex(this.currentState) + 1);
                 this.Refresh();
             }
         }
 
         private void OnLeftButton(PaddedLabel button)
         {
-            if (StateConverter.A(this.currentState) > StateConverter.A(TutorialState.Begin))
+            if (TutorialStateExtensions.ToIndex(this.currentState) > TutorialStateExtensions.ToIndex(TutorialState.Start))
             {
-                this.currentState = StateConverter.A(StateConverter.A(this.currentState) - 1);
+                this.currentState = TutorialStateExtensions.ToState(TutorialStateExtensions.ToIndex(this.currentState) - 1);
                 this.Refresh();
             }
         }

@@ -9,7 +9,7 @@ namespace GameAssets
 	{
 		public static UIAtlas Atlas()
 		{
-			return SpriteAtlasBase.A("Atlases/WeaponIcons");
+			return SpriteAtlasBase.LoadAtlas("Atlases/WeaponIcons");
 		}
 
 		public static string WeaponAssaultAkm()

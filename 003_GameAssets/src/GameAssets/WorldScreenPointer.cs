@@ -1,10 +1,9 @@
-using a;
-
+using App;
 using UnityEngine;
 
 namespace GameAssets
 {
-	public class WorldScreenPointer : ViewBase<WorldScreenPointer>
+	public class WorldScreenPointer : ComponentBase<WorldScreenPointer>
 	{
 		/// <summary>
 		/// 屏幕内的指针
@@ -21,7 +20,7 @@ namespace GameAssets
 			mSpirit.type = UIBasicSprite.Type.Simple;
 			mSpirit.pivot = UIWidget.Pivot.Right;
 			mSpirit.atlas = FightUiSprites.FightUiAtlas();
-			mSpirit.spriteName = FightUiSprites.UnitOffscreenArrow();
+			mSpirit.spriteName = FightUiSprites.UnitOffscreenArrow;
 			mSpirit.transform.localPosition = Vector3.zero;
 			mSpirit.MakePixelPerfect();
 
@@ -67,7 +66,7 @@ namespace GameAssets
 			Vector2 insertPoint = default(Vector2);
 			if (!borderRect.Contains(screenPoint))
 			{
-				bool flag = ScreenMath.A(borderRect, screenCenter, screenPoint, ref insertPoint);
+				bool flag = GeometryUtils.RectSegmentIntersection(borderRect, screenCenter, screenPoint, out insertPoint);
 				if (flag)
 				{
 					SetPointerVisible(true);
@@ -76,7 +75,7 @@ namespace GameAssets
 					mSpirit.transform.localPosition = insertPoint;
 					
 					// The factor converts radians to degrees for Quaternion.Euler.
-					float angle = ScreenMath.A(
+					float angle = GeometryUtils.SignedAngle2D(
 						new Vector2(1, 0), 
 						(insertPoint - screenCenter).normalized
 					) * 57.29578f;

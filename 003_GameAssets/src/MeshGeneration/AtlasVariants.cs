@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using App;
+using Game;
 using UnityEngine;
 
 namespace MeshGeneration
@@ -45,7 +47,7 @@ namespace MeshGeneration
             if (!clearHandlerRegistered)
             {
                 clearHandlerRegistered = true;
-                LevelLoader.AddOnLevelLoaded(ClearCache);
+                LevelLoader.SubscribeLevelReady(ClearCache);
             }
             if (!variantCache.ContainsKey(suffix))
             {
@@ -60,7 +62,7 @@ namespace MeshGeneration
                 // The copy gets its own material, so changing the shader does not touch the
                 // material of the source atlas.
                 variant = (UIAtlas)Object.Instantiate(atlas);
-                variant.transform.parent = a.SceneRoot.GetTransform();
+                variant.transform.parent = SceneRoots.GetRuntimeRoot();
                 // HideAndDontSave keeps the copy and its material out of the hierarchy and out of
                 // saved scenes; these objects are not unloaded automatically with the scene.
                 variant.hideFlags = HideFlags.HideAndDontSave;
@@ -107,7 +109,7 @@ namespace MeshGeneration
         /// </summary>
         public static UIAtlas LoadAtlas(string name)
         {
-            return B.AssetLoader.Load<UIAtlas>("Atlases/" + name, false);
+            return DpiAssets.LoadAsset<UIAtlas>("Atlases/" + name, false);
         }
     }
 }

@@ -44,7 +44,7 @@ namespace MeshGeneration {
 
             Col = new ScrollPanel(_container, "_scrollPanel", OnItemClicked);
 
-            _activeToggleButton = PaddedLabel.AddChild(gameObject, CommonSprites.CommonAtlas, CommonSprites.DarkBackground, "");
+            _activeToggleButton = PaddedLabel.AddChild(gameObject, CommonSprites.CommonAtlas(), CommonSprites.DarkBackground, "");
             _activeToggleButton.SetWidth(Screen.width);
             _activeToggleButton.SetHeight(Screen.height);
             _activeToggleButton.transform.localPosition = new Vector3(Screen.width / 2, Screen.height / 2);
@@ -54,14 +54,14 @@ namespace MeshGeneration {
             _activeToggleButton.SetDepth(160);
             NGUITools.SetActive(_activeToggleButton.gameObject, false);
 
-			UISprite bg = NGUITools.AddSprite(_container, CommonSprites.CommonAtlas, CommonSprites.DarkBackground);
+			UISprite bg = NGUITools.AddSprite(_container, CommonSprites.CommonAtlas(), CommonSprites.DarkBackground);
 			bg.width = Screen.width;
             bg.height = MenuItem.DefaultHeight - UiScale.Scale(20);
 			bg.pivot = UIWidget.Pivot.BottomLeft;
 			bg.transform.localPosition = Vector3.down * ContentOffset;
 			bg.depth = 10;
 
-            _bgClear = PaddedLabel.Create(gameObject, CommonSprites.CommonAtlas, CommonSprites.ButtonBigRed, Strings.Cleared).SetIcon(MainMenuIconSprites.MainMenuIconAtlas, MainMenuIconSprites.BigButtonIconMenu);
+            _bgClear = PaddedLabel.Create(gameObject, CommonSprites.CommonAtlas(), CommonSprites.ButtonBigRed, Strings.Cleared).SetIcon(MainMenuIconSprites.MainMenuIconAtlas, MainMenuIconSprites.BigButtonIconMenu);
             _bgClear.GetBackgroundSprite().transform.localPosition = UiScale.Scale(new Vector3(-3f, 6f));
             _bgClear.SetWidth(UiScale.Scale(130));
             _bgClear.SetHeight(UiScale.Scale(130));

@@ -97,12 +97,9 @@ namespace MeshGeneration
 			}
 		}
 		
-		public static Color32 Maroon
+		public static Color32 Maroon()
 		{
-			get
-			{
-				return new Color32(54, 13, 13, 255);
-			}
+			return new Color32(54, 13, 13, 255);
 		}
 		
 		public static Color32 NearBlack

@@ -1,5 +1,5 @@
-using A;
-using B;
+using App;
+using Game;
 using UnityEngine;
 
 namespace MeshGeneration
@@ -23,27 +23,21 @@ namespace MeshGeneration
 			}
 		}
 		
-		public static FontData GetMediumFont
+		public static FontData GetMediumFont()
 		{
-			get
-			{
-				return CreateFontData(CustomFontSize.Small);
-			}
+			return CreateFontData(CustomFontSize.Small);
 		}
 		
-		public static FontData GetLargeFont
+		public static FontData GetLargeFont()
 		{
-			get
-			{
-				return CreateFontData(CustomFontSize.Big);
-			}
+			return CreateFontData(CustomFontSize.Big);
 		}
 		
 		public static FontData GetHugeFont
 		{
 			get
 			{
-				return CreateFontData(CustomFontSize.Large);
+				return CreateFontData(CustomFontSize.Bigger);
 			}
 		}
 		
@@ -55,7 +49,7 @@ namespace MeshGeneration
 				// one succeeds.
 				if (font == null)
 				{
-					font = Resources.Load<Font>("Fonts/" + GameOptions.A("Font", null));
+					font = Resources.Load<Font>("Fonts/" + GameConfig.Font());
 				}
 				
 				return font;
@@ -78,9 +72,9 @@ namespace MeshGeneration
 		{
 			// The key is built from the enum name, for example "FontSizeBig". If that key is
 			// absent, the "FontSizeNormal" value is used, and 0 when both are missing.
-			var value = GameOptions.A("FontSize" + size, GameOptions.A("FontSizeNormal", 0));
+			var value = GameConfig.GetFontSize(size.ToString());
 			
-			return UiScale.A(value);
+			return DpiScale.Scale(value);
 		}
 		
 		public static FontData ForSize(CustomFontSize size)
@@ -91,14 +85,14 @@ namespace MeshGeneration
 					return GetSmallFont;
 					
 				case CustomFontSize.Big:
-					return GetLargeFont;
+					return GetLargeFont();
 					
-				case CustomFontSize.Large:
+				case CustomFontSize.Bigger:
 					return GetHugeFont;
 			}
 			
 			// Small, and any value not listed above, ends here.
-			return GetMediumFont;
+			return GetMediumFont();
 		}
 		
 		public static void ApplyTo(this UILabel label, FontData data)

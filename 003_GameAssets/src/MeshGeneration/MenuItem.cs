@@ -117,7 +117,7 @@ namespace MeshGeneration
                         if(New_bg == null)
                         {
                             New_bg = NGUITools.AddChild<SlicedLine>(gameObject);
-                            New_bg.atlas = CommonSprites.CommonAtlas;
+                            New_bg.atlas = CommonSprites.CommonAtlas();
                             New_bg.spriteName = CommonSprites.NotifyBack;
                             New_bg.MakePixelPerfect();
                         }

@@ -1,5 +1,8 @@
 using System;
 using System.Text;
+using App;
+using Core;
+using Game;
 using GameAssets;
 using UnityEngine;
 
@@ -15,8 +18,8 @@ public class WidgetFactory
     {
     }
 
-    public static readonly Vector3 topRightOffset = new Vector3(B.UiScale.A(65), B.UiScale.A(45));
-    public static readonly Vector3 topLeftOffset = new Vector3(-B.UiScale.A(65), B.UiScale.A(45));
+    public static readonly Vector3 topRightOffset = new Vector3(DpiScale.Scale(65), DpiScale.Scale(45));
+    public static readonly Vector3 topLeftOffset = new Vector3(-DpiScale.Scale(65), DpiScale.Scale(45));
 
     public static UILabel CreateLabel(GameObject go)
     {
@@ -25,7 +28,7 @@ public class WidgetFactory
 
     public static UILabel CreateLabelAt( GameObject go, Vector3 position)
 	{
-		return CreateStyledLabelAt(go, position, Fonts.a());
+		return CreateStyledLabelAt(go, position, Fonts.GetMediumFont());
     }
 
 	public static UILabel CreateLabelStyled(GameObject go, Fonts.FontData size) {
@@ -33,7 +36,7 @@ public class WidgetFactory
 	}
 
 	public static UILabel CreateDefaultLabel(GameObject go) {
-		return CreateOutlinedLabel(go, Vector3.zero, Fonts.a());
+		return CreateOutlinedLabel(go, Vector3.zero, Fonts.GetMediumFont());
 	}
 	
 	public static UILabel CreateLabelWithStyle(GameObject go, Fonts.FontData size) {
@@ -42,8 +45,8 @@ public class WidgetFactory
 
 	public static UILabel CreateOutlinedLabel(GameObject go, Vector3 position, Fonts.FontData size) {
 		UILabel label = CreateStyledLabelAt(go, position, size);
-		label.color = Colors.e();
-		label.effectColor = Colors.h();
+		label.color = Colors.White;
+		label.effectColor = Colors.DarkBrown;
 		return label;
 	}
 
@@ -54,11 +57,11 @@ public class WidgetFactory
 	public static UILabel CreateStyledLabelAt(GameObject go, Vector3 position, Fonts.FontData size) {
 		UILabel label = CreateWrappedLabel(go);
 		label.pivot = UIWidget.Pivot.TopLeft;
-		label.color = Colors.f();
-		label.effectColor = Colors.g();
-		label.effectDistance = Vector2.one * B.AssetLoader.A();
+		label.color = Colors.Maroon();
+		label.effectColor = Colors.TranslucentMist;
+		label.effectDistance = Vector2.one * DpiAssets.CurrentScale();
 		label.effectStyle = UILabel.Effect.None;
-		Fonts.A(label, size);
+		Fonts.ApplyTo(label, size);
 		label.transform.localPosition = position;
 		label.overflowMethod = UILabel.Overflow.ResizeFreely;
 		label.MakePixelPerfect();
@@ -66,7 +69,7 @@ public class WidgetFactory
 	}
 
 	public static UILabel CreateShadowLabel(GameObject go) {
-		return CreateShadowLabelWithStyle(go, Fonts.a());
+		return CreateShadowLabelWithStyle(go, Fonts.GetMediumFont());
 	}
 	
 	public static UILabel CreateShadowLabelWithStyle(GameObject go, Fonts.FontData size) {
@@ -75,10 +78,10 @@ public class WidgetFactory
 		ELabel label = NGUITools.AddWidget<ELabel>(go);
 		label.pivot = UIWidget.Pivot.TopLeft;
 		label.effectColor = Color.black; 
-		label.effectDistance = B.UiScale.A(new Vector2(0, 3));
+		label.effectDistance = DpiScale.Scale(new Vector2(0, 3));
 		label.effectStyle = UILabel.Effect.Shadow;
-		label.OutlineOffset = B.UiScale.A(Vector2.one);
-		Fonts.A(label, size);
+		label.OutlineOffset = DpiScale.Scale(Vector2.one);
+		Fonts.ApplyTo(label, size);
 		label.overflowMethod = UILabel.Overflow.ResizeFreely;
 		label.MakePixelPerfect();
 		return label;
@@ -87,7 +90,7 @@ public class WidgetFactory
 
 
     public static GameObject CreatePanel(string name, Transform parent) {
-		return CreatePanelOnLayer(name, parent, A.Layers.a());
+		return CreatePanelOnLayer(name, parent, GameLayers.GetUILayer());
 	}
 	
 	public static GameObject CreatePanelOnLayer(string name, Transform parent, int layer)
@@ -105,7 +108,7 @@ public class WidgetFactory
 
     public static UIButton CreateButton(Transform parent, UIAtlas atlas, string sprite)
     {
-        GameObject child = new GameObject("Button") { layer = A.Layers.a() };
+        GameObject child = new GameObject("Button") { layer = GameLayers.GetUILayer() };
         child.transform.parent = parent;
         child.transform.localPosition = Vector3.zero;
         child.transform.localScale = Vector3.one;
@@ -130,7 +133,7 @@ public class WidgetFactory
     }
 
 	public static UIButton CreateButtonWithLabel(Transform parent, UIAtlas atlas, string sprite, string text) {
-		GameObject child = new GameObject("Button") { layer = A.Layers.a() };
+		GameObject child = new GameObject("Button") { layer = GameLayers.GetUILayer() };
 		child.transform.parent = parent;
 		child.transform.localPosition = Vector3.zero;
 		child.transform.localScale = Vector3.one;
@@ -174,7 +177,7 @@ public class WidgetFactory
     }
 
 	public static UIButton CreateSizedButton(Transform parent, UIAtlas atlas, string sprite, string text, Vector2 textPosition) {
-		GameObject child = new GameObject("Button") { layer = A.Layers.a() };
+		GameObject child = new GameObject("Button") { layer = GameLayers.GetUILayer() };
 		child.transform.parent = parent;
 		child.transform.localPosition = Vector3.zero;
 		child.transform.localScale = Vector3.one;
@@ -211,7 +214,7 @@ public class WidgetFactory
 	
 	public static UISprite CreateSprite(Transform parent, UIAtlas atlas, string sprite, int width = 0, int height = 0) {
 		GameObject child = new GameObject("Sprite " + sprite);
-		child.layer = A.Layers.a();
+		child.layer = GameLayers.GetUILayer();
 		child.transform.parent = parent;
 		child.transform.localPosition = Vector3.zero;
 		child.transform.localScale = Vector3.one;
@@ -233,7 +236,7 @@ public class WidgetFactory
 
 	public static UISprite CreateSlicedSprite(Transform parent, UIAtlas atlas, string sprite, int width = 0, int height = 0) {
 		GameObject child = new GameObject("ScicedSprite");
-		child.layer = A.Layers.a();
+		child.layer = GameLayers.GetUILayer();
 		child.transform.parent = parent;
 		child.transform.localPosition = Vector3.zero;
 		child.transform.localScale = Vector3.one;
@@ -279,37 +282,37 @@ public class WidgetFactory
 
     public static PaddedLabel CreateIconButton(GameObject go)
     {
-        PaddedLabel but = PaddedLabel.a(go, CommonSprites.CommonAtlas(), null, "")
-            .A(CommonSprites.CommonAtlas(), CommonSprites.MiniButtonBackIcon());
-        but.SetFont(Fonts.b());
-        int size = B.UiScale.A(114);
+        PaddedLabel but = PaddedLabel.GetButton2(go, CommonSprites.CommonAtlas(), null, "")
+            .SetBackground(CommonSprites.CommonAtlas(), CommonSprites.MiniButtonBackIcon);
+        but.SetFont(Fonts.GetHugeFont);
+        int size = DpiScale.Scale(114);
         but.SetHeight(size);
         but.SetWidth(size);
-        but.GetComponent<BoxCollider>().size = B.UiScale.A(new Vector3(114, 114));
+        but.GetComponent<BoxCollider>().size = DpiScale.Scale(new Vector3(114, 114));
         return but;
     }
 
     public static PaddedLabel CreateAltIconButton(GameObject go)
     {
-        PaddedLabel but = PaddedLabel.a(go, CommonSprites.CommonAtlas(), null, "")
-            .A(CommonSprites.CommonAtlas(), CommonSprites.MiniButtonGoIcon());
-        but.SetFont(Fonts.b());
-        int size = B.UiScale.A(114);
+        PaddedLabel but = PaddedLabel.GetButton2(go, CommonSprites.CommonAtlas(), null, "")
+            .SetBackground(CommonSprites.CommonAtlas(), CommonSprites.MiniButtonGoIcon);
+        but.SetFont(Fonts.GetHugeFont);
+        int size = DpiScale.Scale(114);
         but.SetHeight(size);
         but.SetWidth(size);
-        but.GetComponent<BoxCollider>().size = B.UiScale.A(new Vector3(114, 114));
+        but.GetComponent<BoxCollider>().size = DpiScale.Scale(new Vector3(114, 114));
         return but;
     }
 	
 	public static PaddedLabel CreateArrowButton(GameObject go, bool right)
     {
-        PaddedLabel but = PaddedLabel.a(go, FightUiSprites.FightUiAtlas(), !right ? FightUiSprites.ButtonUnselectedBack() : FightUiSprites.ButtonUnselectedBack(), "")
-            .A(CommonSprites.CommonAtlas(), CommonSprites.MiniButtonNextWIcon());
+        PaddedLabel but = PaddedLabel.GetButton2(go, FightUiSprites.FightUiAtlas(), !right ? FightUiSprites.ButtonUnselectedBack() : FightUiSprites.ButtonUnselectedBack(), "")
+            .SetBackground(CommonSprites.CommonAtlas(), CommonSprites.MiniButtonNextWIcon);
         if (right)  but.GetBackgroundSprite().transform.localRotation = Quaternion.Euler(0, 180, 0);
-        but.SetFont(Fonts.b());
-        but.SetWidth(B.UiScale.A(104));
-        but.SetHeight(B.UiScale.A(104));
-        but.GetComponent<BoxCollider>().size = B.UiScale.A(new Vector3(114, 114));
+        but.SetFont(Fonts.GetHugeFont);
+        but.SetWidth(DpiScale.Scale(104));
+        but.SetHeight(DpiScale.Scale(104));
+        but.GetComponent<BoxCollider>().size = DpiScale.Scale(new Vector3(114, 114));
         return but;
     }
 	
@@ -549,20 +552,20 @@ public class WidgetFactory
 	/// cover the whole screen while keeping its proportions.
 	/// </summary>
 	public static UISprite CreateLoadScreen(GameObject go) {
-		UISprite loadBGTop = NGUITools.AddSprite(go, LoadScreenAssets.A(), LoadScreenAssets.a());
+		UISprite loadBGTop = NGUITools.AddSprite(go, LoadScreenAssets.Atlas, LoadScreenAssets.BackgroundName);
 		loadBGTop.pivot = UIWidget.Pivot.Top;
 		loadBGTop.depth = 0;
 		loadBGTop.transform.localPosition = Vector3.zero;
-		loadBGTop.width = a.ScreenMetrics.a();
-		loadBGTop.height = a.ScreenMetrics.B();
+		loadBGTop.width = ScreenSize.GetScreenWidth();
+		loadBGTop.height = ScreenSize.GetScreenHeight();
 		
-		UIAtlas atlas = B.AssetLoader.A<UIAtlas>("loadscreen", false);
+		UIAtlas atlas = DpiAssets.LoadComponent<UIAtlas>("loadscreen", false);
 		if (atlas != null) {
 			UISpriteData sprite = atlas.GetSprite("loadscreen_img");
 			// The larger of the two ratios covers both axes, so one axis is cropped. For example,
 			// a 1280x720 screen with a 1024x1024 image gives a scale of 1.25 and a size of
 			// 1280x1280.
-			float loadImageScale = Mathf.Max(a.ScreenMetrics.a() / (float)sprite.width, a.ScreenMetrics.B() / (float)sprite.height);
+			float loadImageScale = Mathf.Max(ScreenSize.GetScreenWidth() / (float)sprite.width, ScreenSize.GetScreenHeight() / (float)sprite.height);
 			loadBGTop.pivot = UIWidget.Pivot.Center;
 			loadBGTop.atlas = atlas;
 			loadBGTop.spriteName = sprite.name;
@@ -572,15 +575,15 @@ public class WidgetFactory
 			
 			// The pivot changes from Top to Center here, so the sprite moves half a screen down to
 			// keep its top edge where it was.
-			loadBGTop.transform.localPosition = new Vector3(0f, -a.ScreenMetrics.B() / 2);
+			loadBGTop.transform.localPosition = new Vector3(0f, -ScreenSize.GetScreenHeight() / 2);
 		}
 		return loadBGTop;
 	}
 
 	public static T CreateInitialized<T>(GameObject go) where T : IDepthable {
 		T child = NGUITools.AddChild<T>(go);
-		// Calls b on the new child right after creation, before the caller uses it.
-		child.b();
+		// Calls Initialize on the new child right after creation, before the caller uses it.
+		child.Initialize();
 		return child;
 	}
 }
@@ -589,15 +592,15 @@ public static class LabelExtensions {
 
     public static UILabel SetDimmed(this UILabel label, bool disabled = false) {
         // Disabled labels turn gray; otherwise the default text colour is applied.
-        label.color = !disabled ? Colors.f() : (Color32)Color.gray;
+        label.color = !disabled ? Colors.Maroon() : (Color32)Color.gray;
         return label;
     }
 	
 	public static UILabel ApplyShadow(this UILabel label) {
-		label.color = Colors.f();
+		label.color = Colors.Maroon();
 		label.effectStyle = UILabel.Effect.Outline;
-		label.effectColor = Colors.g();
-		label.effectDistance = Vector2.one * B.AssetLoader.A();
+		label.effectColor = Colors.TranslucentMist;
+		label.effectDistance = Vector2.one * DpiAssets.CurrentScale();
 		return label;
 	}
 
@@ -606,16 +609,16 @@ public static class LabelExtensions {
 	/// </summary>
 	public static UILabel ApplyDropShadow(this ELabel label) {
 		label.effectColor = Color.black; 
-		label.effectDistance = B.UiScale.A(new Vector2(0, 3));
+		label.effectDistance = DpiScale.Scale(new Vector2(0, 3));
 		label.effectStyle = UILabel.Effect.Shadow;
-		label.OutlineOffset = B.UiScale.A(Vector2.one);
+		label.OutlineOffset = DpiScale.Scale(Vector2.one);
 		return label;
 	}
 
 	public static UILabel ApplyBlackOutline(this UILabel label) {
 		label.effectStyle = UILabel.Effect.Outline;
 		label.effectColor = Color.black;
-		label.effectDistance = B.UiScale.A(Vector2.one);
+		label.effectDistance = DpiScale.Scale(Vector2.one);
 		return label;
 	}
 }

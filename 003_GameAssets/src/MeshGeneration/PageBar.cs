@@ -52,8 +52,8 @@ namespace MeshGeneration {
             darkBackground = NGUITools.AddWidget<UISprite>(gameObject);
             darkBackground.pivot = UIWidget.Pivot.TopLeft;
             darkBackground.type = UISprite.Type.Sliced;
-            darkBackground.atlas = CommonSprites.CommonAtlas;
-            darkBackground.spriteName = CommonSprites.WindowHeaderDark;
+            darkBackground.atlas = CommonSprites.CommonAtlas();
+            darkBackground.spriteName = CommonSprites.WindowHeaderDark();
             darkBackground.transform.localPosition = new Vector3(-UiScale.Scale(10), UiScale.Scale(5));
             darkBackground.width = panelWidth + UiScale.Scale(20);
             darkBackground.depth = 1;
@@ -76,15 +76,15 @@ namespace MeshGeneration {
             scrollPanel = NGUITools.AddWidget<UISprite>(gameObject);
             scrollPanel.pivot = UIWidget.Pivot.TopLeft;
             scrollPanel.type = UISprite.Type.Sliced;
-            scrollPanel.atlas = CommonSprites.CommonAtlas;
-            scrollPanel.spriteName = CommonSprites.WindowHeaderDark;
+            scrollPanel.atlas = CommonSprites.CommonAtlas();
+            scrollPanel.spriteName = CommonSprites.WindowHeaderDark();
             scrollPanel.transform.localPosition = new Vector3(-UiScale.Scale(10), -panelHeight + UiScale.Scale(90));
             scrollPanel.width = panelWidth + UiScale.Scale(20);
             scrollPanel.depth = 1;
             scrollPanel.height = UiScale.Scale(100);
             // rightButton
 
-            rightButton = ComponentBase<SpriteFrame>.AddChild(gameObject).SetSprites(CommonSprites.CommonAtlas, CommonSprites.MiniButtonBackIcon, null, null);
+            rightButton = ComponentBase<SpriteFrame>.AddChild(gameObject).SetSprites(CommonSprites.CommonAtlas(), CommonSprites.MiniButtonBackIcon, null, null);
             rightButton.Tag = "back";
             rightButton.OnClick(OnRightButtonClick);
             rightButton.transform.localPosition = new Vector3(UiScale.Scale(20), -panelHeight + UiScale.Scale(60));
@@ -139,7 +139,7 @@ namespace MeshGeneration {
             {
                 return;
             }
-            var menuItem = PaddedLabel.AddChild(gameObject, CommonSprites.CommonAtlas, CommonSprites.TabUnselected, item.Title);
+            var menuItem = PaddedLabel.AddChild(gameObject, CommonSprites.CommonAtlas(), CommonSprites.TabUnselected, item.Title);
             menuItem.SetFont(Fonts.Default);
             menuItem.SetWidth(UiScale.Scale(88));
             menuItem.SetData(item);

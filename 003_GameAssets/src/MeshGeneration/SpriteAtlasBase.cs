@@ -1,4 +1,4 @@
-using B;
+using Game;
 
 namespace MeshGeneration
 {
@@ -10,12 +10,12 @@ namespace MeshGeneration
 		/// </summary>
 		protected static UIAtlas LoadAtlas(string path)
 		{
-			return AssetLoader.A<UIAtlas>(path, false);
+			return DpiAssets.LoadComponent<UIAtlas>(path, false);
 		}
 		
 		protected static UIAtlas LoadAtlasFromBundle(string path)
 		{
-			return ResourceLoader.A<UIAtlas>(path, false);
+			return BundleLoader.Load<UIAtlas>(path, false);
 		}
 	}
 }
