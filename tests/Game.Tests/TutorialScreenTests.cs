@@ -1,0 +1,48 @@
+using System.Linq;
+using GameAssets;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Game.Tests
+{
+    // TutorialScreen builds, but its Build sets a layout name, and the layout scripts are joined to IDepthable
+    // in issue 11: this file is left out of the build in Game.Tests.csproj until then.
+    public class TutorialScreenTests
+    {
+        static UILabel PageLabel(TutorialScreen screen)
+        {
+            return screen.GetComponentsInChildren<UILabel>().Single(l => l.text.Contains(" / "));
+        }
+
+        static PaddedLabel[] Buttons(TutorialScreen screen)
+        {
+            return screen.GetComponentsInChildren<PaddedLabel>(true);
+        }
+
+        [Fact]
+        public void TheTutorialPagesFromTheFirstPageToTheLastReached()
+        {
+            GameObject root = WidgetTests.UiRoot();
+            TutorialScreen screen = ComponentBase<TutorialScreen>.A(root);
+            TutorialScreen closed = null;
+            screen.Closed += s => closed = s;
+            screen.SetState(TutorialState.UnitSelection);
+            PaddedLabel tryButton = Buttons(screen)[0], right = Buttons(screen)[1], left = Buttons(screen)[2];
+            Assert.Equal("2 / 12", PageLabel(screen).text);
+            Assert.Equal(new[] { true, false, true }, new[] { tryButton, right, left }.Select(b => b.gameObject.activeSelf));
+
+            left.SendMessage("OnClick");
+            Assert.Equal("1 / 12", PageLabel(screen).text);
+            string[] shown = screen.GetComponentsInChildren<UILabel>().Select(l => l.text).ToArray();
+            Assert.Contains("[tutorial.start_title]", shown);
+            Assert.Contains("[tutorial.start_label]", shown);
+            Assert.Equal(new[] { false, true, false }, new[] { tryButton, right, left }.Select(b => b.gameObject.activeSelf));
+
+            right.SendMessage("OnClick");
+            tryButton.SendMessage("OnClick");
+            Assert.Equal("2 / 12", PageLabel(screen).text);
+            Assert.Same(screen, closed);
+        }
+    }
+}
