@@ -92,14 +92,14 @@ namespace GameAssets {
         }
 
         /// <summary>
-        /// Z rotation in degrees: Right 0, Bottom 90, Left 180, Top 270.
+        /// Z rotation in degrees (counterclockwise, y up): Right 0, Top 90, Left 180, Bottom 270.
         /// </summary>
         private float rotation {
             get {
                 switch (mDirection) {
                     case Direction.Left: return 180f;
-                    case Direction.Bottom: return 90f;
-                    case Direction.Top: return 270f;
+                    case Direction.Bottom: return 270f;
+                    case Direction.Top: return 90f;
                     default: return 0f;
                 }
             }
