@@ -104,6 +104,50 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheSmallWidgetsShowWhatTheirSettersGaveThem()
+        {
+            GameObject root = UiRoot();
+            IconLabel iconLabel = ComponentBase<IconLabel>.A(root);
+            iconLabel.SetSprite(IconAtlas.Atlas, IconAtlas.MedkitIcon);
+            iconLabel.SetText("Medkit");
+            Assert.Equal("skill_icon_medkit", iconLabel.GetComponentsInChildren<UISprite>()[1].spriteName);
+            Assert.Equal("Medkit", iconLabel.GetText());
+            Assert.Equal(iconLabel.GetWidth(), iconLabel.GetComponent<BoxCollider>().size.x);
+
+            CaptionLabel price = ComponentBase<CaptionLabel>.A(root).SetIcon(CommonSprites.HpIcon).SetText("[00ff00]5[-] left");
+            UILabel caption = price.GetComponentInChildren<UILabel>();
+            Assert.Equal("[360D0D][00ff00]5[-] left[-]", caption.text);
+            price.SetText("10").SetHighlighted(true);
+            Assert.Equal(Color.red, caption.color);
+            Assert.Equal("hp_icon", price.GetComponentInChildren<UISprite>().spriteName);
+
+            UnitPortraitView portrait = NGUITools.AddWidget<UnitPortraitView>(root);
+            portrait.PortraitSprite = CharacterPortraits.CharBaseFighterPmc();
+            portrait.PortraitSize = UnitPortraitView.Size.SelectedView;
+            Assert.Equal(Vector2.one * Game.DpiScale.Scale(105), portrait.localSize);
+            portrait.PortraitSprite = null;
+            Assert.False(portrait.gameObject.activeSelf);
+        }
+
+        [Theory]
+        [InlineData(OrientedBar.Direction.Right, 1f, 0f)]
+        [InlineData(OrientedBar.Direction.Left, -1f, 0f)]
+        [InlineData(OrientedBar.Direction.Top, 0f, 1f)]
+        [InlineData(OrientedBar.Direction.Bottom, 0f, -1f)]
+        public void AnOrientedBarPointsItsWay(OrientedBar.Direction direction, float x, float y)
+        {
+            GameObject root = UiRoot();
+            OrientedBar bar = ComponentBase<OrientedBar>.A(root);
+            UISprite arrow = bar.GetComponentInChildren<UISprite>();
+            bar.SetOrientation(direction);
+            Vector3 tip = arrow.transform.localRotation * Vector3.right;
+            Assert.Equal(x, tip.x, 3);
+            Assert.Equal(y, tip.y, 3);
+            Vector3 size = y == 0f ? new Vector3(arrow.width, arrow.height, 1f) : new Vector3(arrow.height, arrow.width, 1f);
+            Assert.Equal(size, bar.GetComponent<BoxCollider>().size);
+        }
+
+        [Fact]
         public void AClickOnAButtonsColliderRunsItsHandlers()
         {
             GameObject root = UiRoot();
@@ -178,6 +222,23 @@ namespace Game.Tests
             Assert.Null(sprite.GetAtlasSprite());
             Assert.Equal(size, sprite.localSize);
             Assert.False(sprite.geometry.hasVertices);
+        }
+
+        [Theory]
+        [InlineData("one two three four", "one two\nthree four")]
+        [InlineData("long-worded text", "long-\nworded\ntext")]
+        [InlineData("abcdefghijklmno", "abcdefghij\nklmno")]
+        [InlineData("[ff0000]red[-] words", "[ff0000]red[-] words")]
+        public void AWrappedLabelBreaksAtSpacesThenHyphensThenAnywhere(string text, string wrapped)
+        {
+            GameObject root = UiRoot();
+            UILabel label = WidgetFactory.CreateWrappedLabel(root);
+            label.fontSize = 20;
+            label.overflowMethod = UILabel.Overflow.ResizeHeight;
+            label.width = 100;
+            label.text = text;
+            Assert.Equal(wrapped, label.processedText);
+            Assert.Equal(wrapped.Split('\n').Length * 20f, label.printedSize.y);
         }
     }
 }
