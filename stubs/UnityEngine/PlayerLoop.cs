@@ -48,6 +48,13 @@ namespace UnityEngine.StandIn
             set { Application.editor = value; }
         }
 
+        // False: the editor out of play mode, where frames run only the [ExecuteInEditMode] scripts.
+        public static bool IsPlaying
+        {
+            get { return Application.playing; }
+            set { Application.playing = value; }
+        }
+
         public static RuntimePlatform Platform
         {
             get { return Application.runtimePlatform; }
@@ -104,6 +111,13 @@ namespace UnityEngine.StandIn
             Input.current = (Touch[])touches.Clone();
         }
 
+        // The player log since the last reset, one entry per message as printed ("Error: …", "Warning: …" or
+        // the plain text of a Debug.Log).
+        public static IList<string> Log
+        {
+            get { return Debug.printed; }
+        }
+
         // What the last OnGUI repaint pass drew.
         public static IList<GuiDrawCall> LastGuiFrame
         {
@@ -115,10 +129,11 @@ namespace UnityEngine.StandIn
         {
             World.Reset();
             GUI.pendingEvents.Clear();
+            Debug.printed.Clear();
             GUI.lastFrame = new List<GuiDrawCall>();
             Input.current = new Touch[0];
-            Application.logCallback = null;
             Application.targetFrameRate = -1;
+            Application.playing = true;
         }
     }
 }
