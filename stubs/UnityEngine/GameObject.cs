@@ -11,6 +11,7 @@ namespace UnityEngine
         internal bool activeFlag = true;
         internal bool keepOnLoad;
         internal bool isAsset;
+        internal readonly int peer = Network.current;
 
         public int layer;
         public string tag = "Untagged";

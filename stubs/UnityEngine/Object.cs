@@ -100,7 +100,7 @@ namespace UnityEngine
 
         public static Object FindObjectOfType(Type type)
         {
-            return World.FindObjects(type).FirstOrDefault();
+            return World.FindObjects(type).FirstOrDefault(Network.Sees);
         }
 
         public static T FindObjectOfType<T>() where T : Object
@@ -111,7 +111,7 @@ namespace UnityEngine
         public static Object[] FindObjectsOfType(Type type)
         {
             // As in Unity, the array's element type is the type asked for, so callers may cast it to T[].
-            Object[] found = World.FindObjects(type).ToArray();
+            Object[] found = World.FindObjects(type).Where(Network.Sees).ToArray();
             Object[] result = (Object[])Array.CreateInstance(type, found.Length);
             Array.Copy(found, result, found.Length);
             return result;
@@ -119,7 +119,7 @@ namespace UnityEngine
 
         public static T[] FindObjectsOfType<T>() where T : Object
         {
-            return World.FindObjects(typeof(T)).Cast<T>().ToArray();
+            return World.FindObjects(typeof(T)).Where(Network.Sees).Cast<T>().ToArray();
         }
 
         // The clone of an object's serialized state: Instantiate copies the fields and the caller remaps references.

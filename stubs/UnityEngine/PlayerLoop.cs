@@ -118,6 +118,14 @@ namespace UnityEngine.StandIn
             get { return Debug.printed; }
         }
 
+        // The peer (a device on the in-process network, 0 unless a test plays a second one) that calls are made as;
+        // objects belong to the peer they are made on.
+        public static int Peer
+        {
+            get { return Network.current; }
+            set { Network.current = value; }
+        }
+
         // What the last OnGUI repaint pass drew.
         public static IList<GuiDrawCall> LastGuiFrame
         {
@@ -134,6 +142,7 @@ namespace UnityEngine.StandIn
             Input.current = new Touch[0];
             Application.targetFrameRate = -1;
             Application.playing = true;
+            Network.Reset();
         }
     }
 }

@@ -407,6 +407,7 @@ namespace UnityEngine
                 load.Value.progress = 1f;
                 load.Value.isDone = true;
             }
+            Network.Deliver();
             fixedTimeAccumulator += Time.deltaTime;
             while (fixedTimeAccumulator >= Time.fixedDeltaTime && Time.fixedDeltaTime > 0f)
             {

@@ -77,12 +77,12 @@ namespace Backends
 		public static bool IsNetworkReady
 
 		{
-			get { return GameConfig.AllowUnityMultiplayer; }
+			get { return GameConfig.AllowUnityMultiplayer(); }
 		}
 
-		public bool IsAutoMatchEnabled
+		public bool IsSupported()
 		{
-			get { return false; }
+			return false;
 		}
 
 		public void SetRatingProvider(IRatingProvider provider)
@@ -90,22 +90,22 @@ namespace Backends
 			ratingProvider = provider;
 		}
 
-		public bool HasCurrentMatch()
+		public bool HasMatches()
 		{
 			return MatchInfo != null;
 		}
 
-		public string[] GetMatchIds()
+		public string[] GetLoadedMatchesIds()
 		{
 			return MatchInfo == null ? new string[0] : new[] { MatchInfo.Id };
 		}
 
-		public GameState FindMatch(string matchId)
+		public GameState GetMatchInfo(string matchId)
 		{
 			return MatchInfo == null || MatchInfo.Id != matchId ? null : MatchInfo;
 		}
 
-		public int GetMinPlayers()
+		public int GetInvitationsCount()
 		{
 			return 0;
 		}
@@ -179,7 +179,7 @@ namespace Backends
 
 		/// <summary>
 		/// Reports failure through a delayed callback and returns false. Order of checks: not found
-		/// (-2), wrong state (-3), not our turn (-4).
+		/// (-2), wrong state (-3), not our turn (-4; only while active: a finished match's turn is Completed).
 		/// </summary>
 		private bool CheckMatch(string matchId, Action<GameState, MatchError> callback, MatchState matchState = MatchState.Active)
 		{
@@ -195,7 +195,7 @@ namespace Backends
                     new MatchError(matchId, -3, "Match with id = " + matchId + " not " + matchState)));
                 return false;
 			}
-			if (MatchInfo.TurnState != TurnState.My)
+			if (matchState == MatchState.Active && MatchInfo.TurnState != TurnState.My)
 			{
                 DelayCall(() => callback(MatchInfo,
                     new MatchError(matchId, -4, "Wrong turn")));
@@ -205,7 +205,7 @@ namespace Backends
 		    return true;
 		}
 
-		public void SendMove(string matchId, byte[] matchData, Action<GameState, MatchError> callback)
+		public void TakeTurn(string matchId, byte[] matchData, Action<GameState, MatchError> callback)
 		{
 			if(!CheckMatch(matchId, callback))
 				return;
@@ -218,7 +218,7 @@ namespace Backends
 			DelayCall(() => callback(MatchInfo, null));
 		}
 
-		public void SendSubmit(string matchId, byte[] lastMatchData, Action<GameState, MatchError> callback)
+		public void StoreTurn(string matchId, byte[] lastMatchData, Action<GameState, MatchError> callback)
 		{
 			if(!CheckMatch(matchId, callback))
 				return;
@@ -229,7 +229,7 @@ namespace Backends
 			DelayCall(() => callback(MatchInfo, null));
 		}
 
-		public void FinishMatch(string matchId, byte[] lastMatchData, bool isWin, bool isDraw, Action<GameState, MatchError> callback)
+		public void FinishMatchWithResult(string matchId, byte[] lastMatchData, bool isWin, bool isDraw, Action<GameState, MatchError> callback)
 		{
 			if(!CheckMatch(matchId, callback))
 				return;
@@ -244,7 +244,7 @@ namespace Backends
             });
 		}
 
-		public bool LeaveMatch(string matchId)
+		public bool CancelMatch(string matchId)
 		{
 			if(MatchInfo != null && needCanceledOnNetworkError)
 			{
@@ -255,12 +255,12 @@ namespace Backends
 			Cleanup();
 			return true;
 		}
-		public bool IsMatchReadOnly(string matchId)
+		public bool DeclineInvitation(string matchId)
 		{
 			return false;
 		}
 
-		public void ForfeitMatch(string matchId, Action<GameState, MatchError> callback)
+		public void FinishMatch(string matchId, Action<GameState, MatchError> callback)
 		{
 			// Forfeit requires the match to be already Finished, not Active.
 			if(!CheckMatch(matchId, callback, MatchState.Finished))
@@ -273,7 +273,7 @@ namespace Backends
             });
         }
 
-		public void CancelMatch(string matchId, Action<GameState, MatchError> callback)
+		public void LeaveMatch(string matchId, Action<GameState, MatchError> callback)
 		{
 			// Assumes a current match exists. There is no null or id check here.
 			MatchInfo.ApplyMatchState(MatchState.Canceled);
@@ -300,11 +300,11 @@ namespace Backends
 		private void CreateGameRoom(Action<GameState, MatchError, bool> callback)
 		{
 			MatchInfo = GameState.CreateWithLocalPlayer(GetClientId());
-			if (GameConfig.UnityMultiplayerEncrypt)
+			if (GameConfig.UnityMultiplayerEncrypt())
 				Network.InitializeSecurity();
             // One connection slot, since matches are two-player. NAT punchthrough is used only
             // when there is no public address.
-            Network.InitializeServer(1, GameConfig.UnityMultiplayerServerPort, !Network.HavePublicAddress());
+            Network.InitializeServer(1, GameConfig.UnityMultiplayerServerPort(), !Network.HavePublicAddress());
 			var name = GameType;
 			var key = Guid.NewGuid().ToString();
             // The team score travels in the host comment, and GetHostData reads it back there to
@@ -340,7 +340,7 @@ namespace Backends
 			}
         }
 
-		public void RefreshAndJoin(Action<GameState, MatchError, bool> callback, int maxTeamLevelDiff, bool increaseTeamLevelDiff)
+		public void StartNewMatchInternal(Action<GameState, MatchError, bool> callback, int maxTeamLevelDiff, bool increaseTeamLevelDiff)
 		{
 			MasterServer.ClearHostList();
 			SearchForExsitingMatches(hostData => {
@@ -351,9 +351,9 @@ namespace Backends
             });
         }
 
-		public void HostWithCallback(string[] matchIds, Action<GameState, MatchError, bool> callback)
+		public void StartNewMatchWithCallback(string[] matchIds, Action<GameState, MatchError, bool> callback)
 		{
-            RefreshAndJoin(callback, 0, false);
+            StartNewMatchInternal(callback, 0, false);
         }
 
 		public void Invite(Action<GameState, MatchError> callback)
@@ -366,7 +366,7 @@ namespace Backends
 			Debug.Log("/UnityPVP/ " + message);
 		}
 
-        public PlayerRoster CreateSession()
+        public PlayerRoster GetInvitations()
         {
             return new PlayerRoster();
         }
@@ -376,7 +376,7 @@ namespace Backends
             return uniqueId ?? (uniqueId = Guid.NewGuid().ToString());
         }
 
-		public void Refresh()
+		public void LoadMatches()
 		{
 			DelayCall(scheduledPlayerInfoChangeHandler);
 		}
@@ -399,7 +399,7 @@ namespace Backends
 
         private HostData GetHostData()
         {
-            int levelDiffLimit = GameConfig.UnityMultiplayerTeamLevelMaxDiff;
+            int levelDiffLimit = GameConfig.UnityMultiplayerTeamLevelMaxDiff();
             Log("Try read existing hosts...");
             var hosts = MasterServer.PollHostList();
 
@@ -484,7 +484,7 @@ namespace Backends
         {
             // Hosts are matched only within the same prefix and version, so builds of different
             // versions never see each other.
-            get { return GameConfig.UnityMultiplayerGameTypePrefixDebug + "/" + ReleaseInfo.Version; }
+            get { return GameConfig.UnityMultiplayerGameTypePrefixDebug() + "/" + ReleaseInfo.Version; }
         }
 	}
 }

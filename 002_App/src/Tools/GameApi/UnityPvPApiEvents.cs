@@ -12,7 +12,7 @@ namespace Tools.GameApi
 
         internal static UnityPvPApiEvents Create(MatchManager aModel)
         {
-            UnityPvPApiEvents result = ImmortalBehaviour.Create<UnityPvPApiEvents>();
+            UnityPvPApiEvents result = GetInstance<UnityPvPApiEvents>();
             result.model = aModel;
             result.networkView = result.gameObject.GetComponent<NetworkView>();
             if (result.networkView == null)

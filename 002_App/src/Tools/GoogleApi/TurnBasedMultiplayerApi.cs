@@ -417,18 +417,20 @@ namespace Tools.GoogleApi
         {
         }
 
-        public void AddMatchIdsLoadedHandler(Action<GameState> handler)
+        public event Action<GameState> MatchUpdated
         {
-            // Logs every subscribe and unsubscribe together with the handler, so match-update
-            // subscriptions can be traced.
-            DebugLog.LogDebug("For unsubscribe bug: MatchUpdate.add(" + handler + ")");
-            matchUpdate += handler;
-        }
-
-        public void RemoveMatchIdsLoadedHandler(Action<GameState> handler)
-        {
-            DebugLog.LogDebug("For unsubscribe bug: MatchUpdate.remove(" + handler + ")");
-            matchUpdate -= handler;
+            add
+            {
+                // Logs every subscribe and unsubscribe together with the handler, so match-update
+                // subscriptions can be traced.
+                DebugLog.LogDebug("For unsubscribe bug: MatchUpdate.add(" + value + ")");
+                matchUpdate += value;
+            }
+            remove
+            {
+                DebugLog.LogDebug("For unsubscribe bug: MatchUpdate.remove(" + value + ")");
+                matchUpdate -= value;
+            }
         }
 
         /// <summary>
@@ -436,16 +438,18 @@ namespace Tools.GoogleApi
         /// instance don't lose delegate combinations. Plain methods such as the match-update and
         /// match-list ones take no lock.
         /// </summary>
-        [MethodImpl(MethodImplOptions.Synchronized)]
-        public void AddMatchStateChangedHandler(Action handler)
+        public event Action MatchFinished
         {
-            matchStateChanged += handler;
-        }
-
-        [MethodImpl(MethodImplOptions.Synchronized)]
-        public void RemoveMatchStateChangedHandler(Action handler)
-        {
-            matchStateChanged -= handler;
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            add
+            {
+                matchStateChanged += value;
+            }
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            remove
+            {
+                matchStateChanged -= value;
+            }
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]
@@ -498,18 +502,20 @@ namespace Tools.GoogleApi
 
         /// <summary>
         /// MatchListLoaded is also a public field, so callers can change it without going through
-        /// this method or its log line.
+        /// this event or its log line.
         /// </summary>
-        public void AddMatchIdsLoadedHandler(Action handler)
+        public event Action ScheduledPlayerInfoChangeHandler
         {
-            DebugLog.LogDebug("For unsubscribe bug: LoadMatchListOk.add(" + handler + ")");
-            MatchListLoaded += handler;
-        }
-
-        public void RemoveMatchIdsLoadedHandler(Action handler)
-        {
-            DebugLog.LogDebug("For unsubscribe bug: LoadMatchListOk.remove(" + handler + ")");
-            MatchListLoaded -= handler;
+            add
+            {
+                DebugLog.LogDebug("For unsubscribe bug: LoadMatchListOk.add(" + value + ")");
+                MatchListLoaded += value;
+            }
+            remove
+            {
+                DebugLog.LogDebug("For unsubscribe bug: LoadMatchListOk.remove(" + value + ")");
+                MatchListLoaded -= value;
+            }
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]
@@ -524,16 +530,18 @@ namespace Tools.GoogleApi
             matchCanceled -= handler;
         }
 
-        [MethodImpl(MethodImplOptions.Synchronized)]
-        public void AddInviteListChangedHandler(Action handler)
+        public event Action MatchCanceled
         {
-            inviteListChanged += handler;
-        }
-
-        [MethodImpl(MethodImplOptions.Synchronized)]
-        public void RemoveInviteListChangedHandler(Action handler)
-        {
-            inviteListChanged -= handler;
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            add
+            {
+                inviteListChanged += value;
+            }
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            remove
+            {
+                inviteListChanged -= value;
+            }
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]
@@ -668,19 +676,21 @@ namespace Tools.GoogleApi
             takeTurnError -= handler;
         }
 
-        [MethodImpl(MethodImplOptions.Synchronized)]
-        public void AddMatchIdsLoadedHandler(Action<string[]> handler)
+        public event Action<string[]> ScheduledRequestsChangeHandler
         {
-            newMatchStarted += handler;
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            add
+            {
+                newMatchStarted += value;
+            }
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            remove
+            {
+                newMatchStarted -= value;
+            }
         }
 
-        [MethodImpl(MethodImplOptions.Synchronized)]
-        public void RemoveMatchIdsLoadedHandler(Action<string[]> handler)
-        {
-            newMatchStarted -= handler;
-        }
-
-        public void HandleSessionEvent(IRatingProvider provider)
+        public void SetRatingProvider(IRatingProvider provider)
         {
         }
 
@@ -875,7 +885,7 @@ namespace Tools.GoogleApi
         /// Starts an invite-selection operation rather than adding a persistent handler. The
         /// callback runs once, then is detached.
         /// </summary>
-        public void AddMatchIdsLoadedHandler(Action<GameState, MatchError> callback)
+        public void Invite(Action<GameState, MatchError> callback)
         {
             SelectInviteOperation operation = new SelectInviteOperation();
             operation.Start(this, callback);
@@ -886,7 +896,7 @@ namespace Tools.GoogleApi
             base.CallVoid("selectInvite", new object[0]);
         }
 
-        public void WriteDebug(string message)
+        public void Log(string message)
         {
             base.CallVoid("writeDebug", new object[] {
                 message
@@ -923,7 +933,7 @@ namespace Tools.GoogleApi
             base.CallVoid("loadInvites", new object[0]);
         }
 
-        public string GetSelfPlayerId()
+        public string GetClientId()
         {
             // null is the fallback given to the native call.
             return base.CallTyped<string>("getSelfPlayerId", new object[0], null);
