@@ -249,6 +249,13 @@ namespace UnityEngine
     {
     }
 
+    // A trail keeps its widths; nothing is drawn.
+    public class TrailRenderer : Renderer
+    {
+        public float startWidth { get; set; } = 1f;
+        public float endWidth { get; set; } = 1f;
+    }
+
     public sealed class MeshFilter : Component
     {
         private Mesh instance;

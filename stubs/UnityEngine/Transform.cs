@@ -213,6 +213,21 @@ namespace UnityEngine
             localRotationValue = localRotationValue * Quaternion.Euler(eulerAngles);
         }
 
+        public void Rotate(float xAngle, float yAngle, float zAngle)
+        {
+            Rotate(new Vector3(xAngle, yAngle, zAngle));
+        }
+
+        // Turns the transform by angle degrees about an axis through a world point: position and rotation both.
+        public void RotateAround(Vector3 point, Vector3 axis, float angle)
+        {
+            Vector3 n = axis.normalized;
+            float half = angle * Mathf.Deg2Rad * 0.5f, sin = Mathf.Sin(half);
+            Quaternion turn = new Quaternion(n.x * sin, n.y * sin, n.z * sin, Mathf.Cos(half));
+            position = point + turn * (position - point);
+            rotation = turn * rotation;
+        }
+
         public void LookAt(Vector3 worldPosition)
         {
             Vector3 direction = worldPosition - position;
