@@ -3,9 +3,9 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using A;
-using B;
-using a;
+using App;
+using Core;
+using Game;
 using GameAssets;
 using MeshGeneration;
 
@@ -45,12 +45,12 @@ public class FloatingLabelManager : MonoBehaviour {
 		/// <summary>
 		/// 固有識別子を取得します。
 		/// </summary>
-		public FadeTween Key;
+		public EmptyGeometryBase Key;
 
 		/// <summary>
 		/// ベジェ曲線定義を取得します。
 		/// </summary>
-		public QuadraticCurve Path;
+		public BezierCurve Path;
 
 		/// <summary>
 		/// 元のスケールを取得します。
@@ -111,7 +111,7 @@ public class FloatingLabelManager : MonoBehaviour {
 	/// 作成情報構造体です。
 	/// </summary>
 	private struct LabelRequest {
-		public FadeTween Handle;
+		public EmptyGeometryBase Handle;
 		public string Text;
 		public bool Pulse;
 		public Color Color;
@@ -186,7 +186,7 @@ public class FloatingLabelManager : MonoBehaviour {
 			// The panel is created once and reused for all labels of this manager.
 			this.panel = NGUITools.AddChild<UIPanel>(FloatingLabelManager.parent);
 			panel.name = "FloatingLabelManagerPanel";
-			panel.gameObject.layer = Layers.Gui();
+			panel.gameObject.layer = GameLayers.GetUILayer();
 			panel.transform.localScale = Vector3.one;
 		}
 	}
@@ -259,13 +259,13 @@ public class FloatingLabelManager : MonoBehaviour {
 		switch (request.Mode) {
 		case TaskMode.Create:
 			UILabel label = WidgetFactory.CreateWrappedLabel(this.panel.gameObject);
-			Fonts.SetSize(label, Fonts.DefaultSize());
+			Fonts.ApplyTo(label, Fonts.GetMediumFont());
 			label.text = request.Text;
-			label.gameObject.layer = Layers.Gui();
+			label.gameObject.layer = GameLayers.GetUILayer();
 			label.color = request.Color;
 			label.effectStyle = UILabel.Effect.Outline;
 			label.effectColor = Color.black;
-			label.effectDistance = Vector2.one * AssetLoader.GetScale();
+			label.effectDistance = Vector2.one * DpiAssets.CurrentScale();
 			label.overflowMethod = UILabel.Overflow.ResizeFreely;
 			label.depth = 3;
 			UISprite sprite = null;
@@ -284,9 +284,9 @@ public class FloatingLabelManager : MonoBehaviour {
 			};
 			if (request.HasRotation) {
 				// HasRotation adds a splash sprite drawn at depth 2, under the label at depth 3.
-				floating.sprite = NGUITools.AddSprite(this.panel.gameObject, FightUiSprites.FightUiAtlas(), FightUiSprites.CriticalDamageSplash());
+				floating.sprite = NGUITools.AddSprite(this.panel.gameObject, FightUiSprites.FightUiAtlas(), FightUiSprites.CriticalDamageSplash);
 				floating.sprite.MakePixelPerfect();
-				floating.sprite.gameObject.layer = Layers.Gui();
+				floating.sprite.gameObject.layer = GameLayers.GetUILayer();
 				floating.sprite.depth = 2;
 				floating.sprite.transform.localRotation = Quaternion.Euler(0.0f, 0.0f, request.Rotation);
 			}
@@ -313,7 +313,7 @@ public class FloatingLabelManager : MonoBehaviour {
 			// The control point sits halfway along the path, raised by lift; Left and Right arc up
 			// 150 before dropping to -100, Up stays straight.
 			Vector3 control = Vector3.Lerp(start, end, 0.5f) + new Vector3(0.0f, lift);
-			floating.Path = new QuadraticCurve(start, control, end);
+			floating.Path = new BezierCurve(start, control, end);
 			Vector3 localScale = floating.label.transform.localScale;
 			floating.baseScale = localScale;
 			// The label starts enlarged, 2x when emphasized and 1.1x otherwise, then shrinks
@@ -324,7 +324,7 @@ public class FloatingLabelManager : MonoBehaviour {
 			if (request.Pulse) {
 				// A pulsing label only travels half its curve, fades in and has no completion
 				// handler, so it stays until RemoveLabel is called.
-				Tween.Start(floating, 0.5f, 0.0f, 1.0f).OnUpdate(this.OnTweenUpdate).SetData(new LabelTween(floating) {
+				Tween.Prepare(floating, 0.5f, 0.0f, 1.0f).OnUpdate(this.OnTweenUpdate).SetUserData(new LabelTween(floating) {
 					endAlpha = 1.0f,
 					endScale = emphasized,
 					endProgress = 0.5f
@@ -333,7 +333,7 @@ public class FloatingLabelManager : MonoBehaviour {
 			else {
 				// A normal label rises the full curve over one second, shrinks to 30 percent and
 				// destroys itself at the end.
-				Tween.Start(floating, 1.0f, 0.0f, 1.0f).OnUpdate(this.OnTweenUpdate).OnComplete(this.OnTweenComplete).SetData(new LabelTween(floating) {
+				Tween.Prepare(floating, 1.0f, 0.0f, 1.0f).OnUpdate(this.OnTweenUpdate).OnComplete(this.OnTweenComplete).SetUserData(new LabelTween(floating) {
 					endScale = floating.baseScale * 0.3f,
 					endProgress = 1.0f
 				});
@@ -354,7 +354,7 @@ public class FloatingLabelManager : MonoBehaviour {
 			if (removed != null) {
 				// Waits the requested delay before fading, so a label can be removed after a set
 				// time.
-				Tween.Delay(removed, request.Delay, 0.0f, 1.0f).OnComplete(this.StartFadeOut);
+				Tween.Prepare(removed, request.Delay, 0.0f, 1.0f).OnComplete(this.StartFadeOut);
 			}
 			break;
 		case TaskMode.Change:
@@ -376,14 +376,14 @@ public class FloatingLabelManager : MonoBehaviour {
 	/// <summary>
 	/// 文字列指定によるFloatingLabelの更新を行います。
 	/// </summary>
-	public void ChangeText(FadeTween handle, string text) {
+	public void ChangeText(EmptyGeometryBase handle, string text) {
 		this.requests.Enqueue(new LabelRequest { Handle = handle, Mode = TaskMode.Change, Text = text });
 	}
 
 	/// <summary>
 	/// 浮き出る文字列の削除を行います。
 	/// </summary>
-	public void RemoveLabel(FadeTween handle, float delay = 0.0f) {
+	public void RemoveLabel(EmptyGeometryBase handle, float delay = 0.0f) {
 		this.requests.Enqueue(new LabelRequest { Handle = handle, Mode = TaskMode.Delete, Delay = delay });
 	}
 
@@ -394,9 +394,9 @@ public class FloatingLabelManager : MonoBehaviour {
 	/// <param name="color">表示色</param>
 	/// <param name="emphasize">拡大するかどうか</param>
 	/// <param name="curveMode">ベジェ曲線の定義</param>
-	public FadeTween Create2(string text, Color color, bool emphasize, FloatingLabelCurveMode curveMode) {
+	public EmptyGeometryBase Create2(string text, Color color, bool emphasize, FloatingLabelCurveMode curveMode) {
 		LabelRequest request = default(LabelRequest);
-		request.Handle = new FadeTween();
+		request.Handle = new EmptyGeometryBase();
 		request.Mode = TaskMode.Create;
 		request.Text = text;
 		request.Color = color;
@@ -416,9 +416,9 @@ public class FloatingLabelManager : MonoBehaviour {
 	/// <param name="atlas">スプライトを作成する場合に使用するAtlas</param>
 	/// <param name="spriteName">スプライト名</param>
 	/// <param name="padding">文字列に対してのマージン(x:left, y:right, z:top, w:bottom)</param>
-	public FadeTween CreateWithSprite(string text, Color color, bool emphasize, FloatingLabelCurveMode curveMode, UIAtlas atlas, string spriteName, Vector4 padding) {
+	public EmptyGeometryBase CreateWithSprite(string text, Color color, bool emphasize, FloatingLabelCurveMode curveMode, UIAtlas atlas, string spriteName, Vector4 padding) {
 		LabelRequest request = default(LabelRequest);
-		request.Handle = new FadeTween();
+		request.Handle = new EmptyGeometryBase();
 		request.Mode = TaskMode.Create;
 		request.Text = text;
 		request.Color = color;
@@ -439,9 +439,9 @@ public class FloatingLabelManager : MonoBehaviour {
 	/// <param name="emphasize">拡大するかどうか</param>
 	/// <param name="curveMode">ベジェ曲線の定義</param>
 	/// <param name="rotation">エフェクトオブジェクトの回転(0以下: 一律0度、正値: 0 - 360のランダム)</param>
-	public FadeTween CreateWithRotation(string text, Color color, bool emphasize, FloatingLabelCurveMode curveMode, int rotation) {
+	public EmptyGeometryBase CreateWithRotation(string text, Color color, bool emphasize, FloatingLabelCurveMode curveMode, int rotation) {
 		LabelRequest request = default(LabelRequest);
-		request.Handle = new FadeTween();
+		request.Handle = new EmptyGeometryBase();
 		request.Mode = TaskMode.Create;
 		request.Text = text;
 		request.Color = color;
@@ -462,9 +462,9 @@ public class FloatingLabelManager : MonoBehaviour {
 	/// <param name="color">表示色</param>
 	/// <param name="emphasize">拡大するかどうか</param>
 	/// <param name="curveMode">ベジェ曲線の定義</param>
-	public FadeTween CreatePulsing(string text, Color color, bool emphasize, FloatingLabelCurveMode curveMode) {
+	public EmptyGeometryBase CreatePulsing(string text, Color color, bool emphasize, FloatingLabelCurveMode curveMode) {
 		LabelRequest request = default(LabelRequest);
-		request.Handle = new FadeTween();
+		request.Handle = new EmptyGeometryBase();
 		request.Mode = TaskMode.Create;
 		request.Text = text;
 		request.Pulse = true;
@@ -483,7 +483,7 @@ public class FloatingLabelManager : MonoBehaviour {
 			return;   // NPE回避
 		}
 		// The tween is stopped first so no further update touches the widgets being destroyed.
-		Tween.Stop(target, false);
+		Tween.Kill(target, false);
 		if (target.label != null) {
 			Object.Destroy(target.label.gameObject);
 			target.label = null;
@@ -506,24 +506,24 @@ public class FloatingLabelManager : MonoBehaviour {
 	/// 浮き出る文字のアニメーション更新処理を実行します。
 	/// </summary>
 	private void OnTweenUpdate(Tween tween) {
-		LabelTween values = (LabelTween)tween.GetData();
-		FloatingLabel target = (FloatingLabel)tween.GetTarget();
+		LabelTween values = (LabelTween)tween.UserData;
+		FloatingLabel target = (FloatingLabel)tween.Target;
 		// If the label was destroyed elsewhere, the tween stops itself instead of touching a
 		// missing widget.
 		if (target.label == null) {
-			Tween.Stop(target, false);
+			Tween.Kill(target, false);
 			return;
 		}
-		target.ApplyProgress(Mathf.Lerp(values.startProgress, values.endProgress, tween.GetValue()));
+		target.ApplyProgress(Mathf.Lerp(values.startProgress, values.endProgress, tween.CurrentValue));
 		// The interpolated scale is multiplied by the asset scale on every update.
-		target.label.transform.localScale = Vector3.Lerp(values.startScale, values.endScale, tween.GetValue()) * AssetLoader.GetScale();
-		target.label.alpha = Mathf.Lerp(values.startAlpha, values.endAlpha, tween.GetValue());
+		target.label.transform.localScale = Vector3.Lerp(values.startScale, values.endScale, tween.CurrentValue) * DpiAssets.CurrentScale();
+		target.label.alpha = Mathf.Lerp(values.startAlpha, values.endAlpha, tween.CurrentValue);
 		if (target.sprite != null) {
 			target.sprite.transform.position = target.label.transform.position;
 			// The splash stays fully opaque until 80 percent of the tween, then fades to zero at
 			// the end.
-			KeyframeCurve curve = new KeyframeCurve(0.0f, 1f, 0.8f, 1f, 1f, 0.0f);
-			target.sprite.alpha = curve.Evaluate(tween.GetValue());
+			QuadraticRamp curve = new QuadraticRamp(0.0f, 1f, 0.8f, 1f, 1f, 0.0f);
+			target.sprite.alpha = curve.Evaluate(tween.CurrentValue);
 		}
 	}
 
@@ -531,7 +531,7 @@ public class FloatingLabelManager : MonoBehaviour {
 	/// ベジェ曲線の終端時の挙動を設定します。
 	/// </summary>
 	private void OnTweenComplete(Tween tween) {
-		FloatingLabel target = (FloatingLabel)tween.GetTarget();
+		FloatingLabel target = (FloatingLabel)tween.Target;
 		this.DestroyLabel(target);
 	}
 
@@ -539,10 +539,10 @@ public class FloatingLabelManager : MonoBehaviour {
 	/// 浮き出る文字の消去処理を実行します。
 	/// </summary>
 	private void StartFadeOut(Tween tween) {
-		FloatingLabel target = (FloatingLabel)tween.GetTarget();
+		FloatingLabel target = (FloatingLabel)tween.Target;
 		// The fade starts from the label's current alpha, scale and progress, then takes 0.8
 		// seconds to the curve end at 30 percent scale.
-		Tween.Start(target, 0.8f, 0.0f, 1.0f).OnUpdate(this.OnTweenUpdate).OnComplete(this.OnTweenComplete).SetData(new LabelTween(target) {
+		Tween.Prepare(target, 0.8f, 0.0f, 1.0f).OnUpdate(this.OnTweenUpdate).OnComplete(this.OnTweenComplete).SetUserData(new LabelTween(target) {
 			endScale = target.baseScale * 0.3f,
 			endProgress = 1.0f,
 		});

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
-using B;
+using App;
+using Game;
 using UnityEngine;
-using a;
 
 public class GrenadeFx:MonoBehaviour
 {
@@ -57,7 +57,7 @@ public class GrenadeFx:MonoBehaviour
 	{
 		if(explosion5Prefab == (UnityEngine.Object)null)
 		{
-			explosion5Prefab = ResourceLoader.A<GameObject>("FxPrefabs/Explosion5");
+			explosion5Prefab = BundleLoader.Load<GameObject>("FxPrefabs/Explosion5");
 		}
 		return explosion5Prefab;
 	}
@@ -66,7 +66,7 @@ public class GrenadeFx:MonoBehaviour
 	{
 		if(explosionPartPrefab == (UnityEngine.Object)null)
 		{
-			explosionPartPrefab = ResourceLoader.A<GameObject>("FxPrefabs/ExplosionPart");
+			explosionPartPrefab = BundleLoader.Load<GameObject>("FxPrefabs/ExplosionPart");
 		}
 		return explosionPartPrefab;
 	}
@@ -75,7 +75,7 @@ public class GrenadeFx:MonoBehaviour
 	{
 		if(explosion5LeapfrogPrefab == (UnityEngine.Object)null)
 		{
-			explosion5LeapfrogPrefab = ResourceLoader.A<GameObject>("FxPrefabs/Explosion5Leapfrog");
+			explosion5LeapfrogPrefab = BundleLoader.Load<GameObject>("FxPrefabs/Explosion5Leapfrog");
 		}
 		return explosion5LeapfrogPrefab;
 	}
@@ -84,7 +84,7 @@ public class GrenadeFx:MonoBehaviour
 	{
 		if(napalmPrefab == (UnityEngine.Object)null)
 		{
-			napalmPrefab = ResourceLoader.A<GameObject>("FxPrefabs/CFX_Napalm");
+			napalmPrefab = BundleLoader.Load<GameObject>("FxPrefabs/CFX_Napalm");
 		}
 		return napalmPrefab;
 	}
@@ -93,7 +93,7 @@ public class GrenadeFx:MonoBehaviour
 	{
 		if(gasExplosionPrefab == (UnityEngine.Object)null)
 		{
-			gasExplosionPrefab = ResourceLoader.A<GameObject>("FxPrefabs/GasExplosion");
+			gasExplosionPrefab = BundleLoader.Load<GameObject>("FxPrefabs/GasExplosion");
 		}
 		return gasExplosionPrefab;
 	}
@@ -102,7 +102,7 @@ public class GrenadeFx:MonoBehaviour
 	{
 		if(tornadoPrefab == (UnityEngine.Object)null)
 		{
-			tornadoPrefab = ResourceLoader.A<GameObject>("FxPrefabs/CFXM_Tornado");
+			tornadoPrefab = BundleLoader.Load<GameObject>("FxPrefabs/CFXM_Tornado");
 		}
 		return tornadoPrefab;
 	}
@@ -111,7 +111,7 @@ public class GrenadeFx:MonoBehaviour
 	{
 		if(localExplosionAltPrefab == (UnityEngine.Object)null)
 		{
-			localExplosionAltPrefab = ResourceLoader.A<GameObject>("FxPrefabs/LocalExplosionAlt");
+			localExplosionAltPrefab = BundleLoader.Load<GameObject>("FxPrefabs/LocalExplosionAlt");
 		}
 		return localExplosionAltPrefab;
 	}
@@ -120,7 +120,7 @@ public class GrenadeFx:MonoBehaviour
 	{
 		if(landMinePrefab == (UnityEngine.Object)null)
 		{
-			landMinePrefab = ResourceLoader.A<GameObject>("FxPrefabs/LandMineExplosion");
+			landMinePrefab = BundleLoader.Load<GameObject>("FxPrefabs/LandMineExplosion");
 		}
 		return landMinePrefab;
 	}
@@ -202,14 +202,14 @@ public class GrenadeFx:MonoBehaviour
 			{
 				// Used only when WithEffect gave no projectile; Napalm throws a bottle and every
 				// other mode a grenade.
-				prefab = ResourceLoader.A<GameObject>(mode != Mode.Napalm? "FxPrefabs/GrenadeLow" : "FxPrefabs/weapon_bottle_napalm");
+				prefab = BundleLoader.Load<GameObject>(mode != Mode.Napalm? "FxPrefabs/GrenadeLow" : "FxPrefabs/weapon_bottle_napalm");
 				projectile = (GameObject)UnityEngine.Object.Instantiate(prefab);
 			}
 			projectile.transform.position = startPosition;
 			// The flight lasts 0.1 s per unit of distance plus 0.2 s, so a 10-unit throw takes 1.2
 			// s.
 			float duration = Vector3.Distance(startPosition,targetPosition) * 0.1f + 0.2f;
-			Tween.A(base.gameObject,duration,0,1).A(new Action<Tween>(Animate)).a(new Action(Explode));
+			Tween.Create(base.gameObject,duration,0,1).OnUpdate(new Action<Tween>(Animate)).OnComplete(new Action(Explode));
 		}
 		else
 		{
@@ -221,11 +221,11 @@ public class GrenadeFx:MonoBehaviour
 	{
 		// Remaps progress 0..1 to -1..1, so the parabola 1-x² peaks at the midpoint; at 0.5 the
 		// projectile is 2 units above the straight line.
-		float offset = (tween.b() - 0.5f) * 2;
+		float offset = (tween.CurrentValue - 0.5f) * 2;
 		float arc = 1 - offset * offset;
-		projectile.transform.position = Vector3.Lerp(startPosition,targetPosition,tween.b()) + Vector3.up * arc * 2;
+		projectile.transform.position = Vector3.Lerp(startPosition,targetPosition,tween.CurrentValue) + Vector3.up * arc * 2;
 		// Spin scales with the throw vector, so longer throws tumble faster.
-		projectile.transform.rotation = Quaternion.Euler(tween.b() * 360 * direction.x,0,tween.b() * 360 * direction.z);
+		projectile.transform.rotation = Quaternion.Euler(tween.CurrentValue * 360 * direction.x,0,tween.CurrentValue * 360 * direction.z);
 	}
 
 	void Explode()
@@ -293,8 +293,12 @@ public class GrenadeFx:MonoBehaviour
 				break;
 			}
 		}
-		explosion.transform.parent = base.gameObject.transform;
-		explosion.transform.localPosition = Vector3.zero;
+		// Null and RemoteMine have no explosion prefab; the holder still goes and the callback runs.
+		if(explosion != null)
+		{
+			explosion.transform.parent = base.gameObject.transform;
+			explosion.transform.localPosition = Vector3.zero;
+		}
 		// The holder and its child explosion live 3 s for Grenade and 2 s for every other mode.
 		UnityEngine.Object.Destroy(base.gameObject,mode != Mode.Grenade? 2 : 3);
 		if(onExploded != null)

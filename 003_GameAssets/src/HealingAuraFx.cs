@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using a;
+using App;
 
 /// <summary>
 /// Expanding, fading ring of rays that stays just above a target, then destroys itself after a
@@ -23,7 +23,7 @@ public class HealingAuraFx:MonoBehaviour
 		rays.A(0x8,0.2f,new Color(0.2f,1,0,1),new Color(0.5f,1,0.3f,0));
 		rays.width = (int)size;
 		rays.height = (int)size;
-		Tween.a(this,1,0,1).A(Tween.b).A(new Action<Tween>(Animate)).a(new Action<Tween>(OnComplete)).d();
+		Tween.Prepare(this,1,0,1).SetEase(Tween.EaseLinear).OnUpdate(new Action<Tween>(Animate)).OnComplete(new Action<Tween>(OnComplete)).Advance();
 		return this;
 	}
 
@@ -37,12 +37,12 @@ public class HealingAuraFx:MonoBehaviour
 
 	void Animate(Tween tween)
 	{
-		float progress = tween.b();
-		base.transform.localScale = Vector3.one * new KeyframeCurve(0,0.1f,0.3f,1.5f,1,0.5f).A(progress);
+		float progress = tween.CurrentValue;
+		base.transform.localScale = Vector3.one * new QuadraticRamp(0,0.1f,0.3f,1.5f,1,0.5f).Evaluate(progress);
 		// The ring lies flat, tilted 90 degrees on X, and turns a quarter turn about its axis over
 		// the tween.
 		base.transform.localRotation = Quaternion.Euler(1 * 0x5A,progress * 0x5A,0);
-		rays.alpha = new KeyframeCurve(0,0.5f,0.5f,1.5f,1,0).A(progress);
+		rays.alpha = new QuadraticRamp(0,0.5f,0.5f,1.5f,1,0).Evaluate(progress);
 	}
 
 	void OnComplete(Tween tween)

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using a;
 
 public class IconFx:MonoBehaviour
 {

@@ -28,8 +28,8 @@ public class PointingEnabledFx:MonoBehaviour
 		base.gameObject.name = "PointingEnabledFx";
 		base.gameObject.AddComponent<UIPanel>();
 		SimpleSprite sprite = base.gameObject.AddComponent<SimpleSprite>();
-		sprite.Initialize(SpriteLibrary.A().spriteMaterial,SpriteLibrary.A());
-		sprite.SetSpriteName(SpriteLibrary.a());
+		sprite.Initialize(SpriteLibrary.Atlas.spriteMaterial,SpriteLibrary.Atlas);
+		sprite.SetSpriteName(SpriteLibrary.PointingRoundIcon);
 		base.transform.localScale = Vector3.one * 1.2f;
 	}
 

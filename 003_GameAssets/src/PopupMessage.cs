@@ -1,9 +1,9 @@
 using System.Collections.Generic;
-using A;
+using App;
+using Core;
+using Game;
 using MeshGeneration;
-using B;
 using UnityEngine;
-using a;
 
 /// <summary>
 /// Floating text that rises 200 units while fading out over one second. Finished instances return
@@ -35,7 +35,7 @@ public class PopupMessage : MonoBehaviour
 			// built with.
 			if (layer != -1)
 			{
-				GameObject[] array = EffectUtility.B(popupMessage.gameObject);
+				IEnumerable<GameObject> array = GameObjectUtils.EnumerateChildObjects(popupMessage.gameObject);
 				foreach (GameObject obj in array)
 				{
 					obj.layer = layer;
@@ -49,17 +49,17 @@ public class PopupMessage : MonoBehaviour
 	{
 		_panel = base.gameObject.AddComponent<UIPanel>();
 		_panel.showInPanelTool = false;
-		_panel.gameObject.layer = Layers.b();
+		_panel.gameObject.layer = GameLayers.GetPostPerspectiveUILayer();
 		// Maximum depth keeps the popup drawn above every other panel.
 		_panel.depth = int.MaxValue;
 		_label = WidgetFactory.CreateWrappedLabel(_panel.gameObject);
-		Fonts.ApplyTo(_label, Fonts.GetHugeFont());
+		Fonts.ApplyTo(_label, Fonts.GetHugeFont);
 		_label.color = new Color32((byte)217, (byte)126, (byte)31, byte.MaxValue);
 		_label.effectStyle = UILabel.Effect.Outline;
-		_label.effectDistance = UiScale.A(Vector2.one);
+		_label.effectDistance = DpiScale.Scale(Vector2.one);
 		_label.effectColor = Color.black;
 		_label.text = " ";
-		_label.width = Screen.width - UiScale.A(100);
+		_label.width = Screen.width - DpiScale.Scale(100);
 		_label.overflowMethod = UILabel.Overflow.ResizeHeight;
 		NGUITools.SetActive(base.gameObject, false);
 	}
@@ -75,7 +75,7 @@ public class PopupMessage : MonoBehaviour
 		_label.text = text;
 		_label.alpha = 1f;
 		_panel.transform.localPosition = _startPosition;
-		Tween.A(new FadeTween(), 1f, 0f, 1f).A(OnTweenUpdate).a(OnTweenComplete);
+		Tween.Create(new EmptyGeometryBase(), 1f, 0f, 1f).OnUpdate(OnTweenUpdate).OnComplete(OnTweenComplete);
 	}
 
 	private void OnTweenUpdate(Tween tween)
@@ -84,13 +84,13 @@ public class PopupMessage : MonoBehaviour
 		{
 			// Cubic ease-in-out over progress p from 0 to 1. At p = 0.5 the offset is 100, and at
 			// p = 1 it is 200.
-			float num = (tween.b() - 0.5f) * 2f;
+			float num = (tween.CurrentValue - 0.5f) * 2f;
 			float num2 = (num * num * num + 1f) / 2f;
 			_panel.transform.localPosition = _startPosition + Vector3.up * 200f * num2;
 			// Fully opaque for the first half, then fades linearly to 0.
-			if (tween.b() > 0.5f)
+			if (tween.CurrentValue > 0.5f)
 			{
-				_label.alpha = 1f - (tween.b() - 0.5f) * 2f;
+				_label.alpha = 1f - (tween.CurrentValue - 0.5f) * 2f;
 			}
 		}
 	}

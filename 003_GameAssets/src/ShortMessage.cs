@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
-using a;
-using B;
+using App;
+using Game;
 using MeshGeneration;
 using GameAssets;
 
@@ -32,7 +32,7 @@ public class ShortMessage : MonoBehaviour {
 	/// </summary>
 	private float startY = Single.NaN;
 
-	private readonly FadeTween moveTween = new FadeTween();
+	private readonly EmptyGeometryBase moveTween = new EmptyGeometryBase();
 
 	public static ShortMessage Create(Transform parent)
 	{
@@ -43,7 +43,7 @@ public class ShortMessage : MonoBehaviour {
 		message.background = NGUITools.AddWidget<UISprite>(panel);
 		message.background.type = UISprite.Type.Sliced;
 		message.background.atlas = CommonSprites.CommonAtlas();
-		message.background.spriteName = CommonSprites.DarkBackground();
+		message.background.spriteName = CommonSprites.DarkBackground;
 		message.background.pivot = UIWidget.Pivot.Center;
 		message.background.transform.localPosition = Vector3.zero;
 
@@ -80,8 +80,8 @@ public class ShortMessage : MonoBehaviour {
 			this.targetY = this.targetY + offset;
 		}
 
-		Tween.A(this.moveTween, false);
-		Tween.a(this.moveTween, 0.5f, 0, 0.2f).A(this.OnMoveUpUpdate);
+		Tween.Kill(this.moveTween, false);
+		Tween.Prepare(this.moveTween, 0.5f, 0, 0.2f).OnUpdate(this.OnMoveUpUpdate);
 	}
 
 	/// <summary>
@@ -93,18 +93,18 @@ public class ShortMessage : MonoBehaviour {
 		this.startY = this.transform.localPosition.y;
 		this.targetY = this.startY + height;
 
-		Tween.A(this.moveTween, false);
-		Tween.A(this.gameObject, false);
-		Tween.a(this.moveTween, 0.5f, 0, 1).A(this.OnMoveUpAndFadeUpdate).a(this.DestroySelf);
+		Tween.Kill(this.moveTween, false);
+		Tween.Kill(this.gameObject, false);
+		Tween.Prepare(this.moveTween, 0.5f, 0, 1).OnUpdate(this.OnMoveUpAndFadeUpdate).OnComplete(this.DestroySelf);
 	}
 
 	private void OnMoveUpUpdate(Tween tween)
 	{
 		// Mathf.Lerp clamps its factor to 0..1, so with the factor of 5 the message reaches
-		// targetY once tween.b() reaches 0.2 and stays there.
+		// targetY once tween.CurrentValue reaches 0.2 and stays there.
 		this.transform.localPosition = new Vector3(
 			this.transform.localPosition.x,
-			Mathf.Lerp(this.startY, this.targetY, tween.b() * 5.0f),
+			Mathf.Lerp(this.startY, this.targetY, tween.CurrentValue * 5.0f),
 			this.transform.localPosition.z
 		);
 	}
@@ -118,10 +118,10 @@ public class ShortMessage : MonoBehaviour {
 			return;
 		}
 
-		float progress = tween.b();
+		float progress = tween.CurrentValue;
 		this.transform.localPosition = new Vector3(
 			this.transform.localPosition.x,
-			Mathf.Lerp(this.startY, this.targetY, tween.b()),
+			Mathf.Lerp(this.startY, this.targetY, tween.CurrentValue),
 			this.transform.localPosition.z
 		);
 
@@ -142,16 +142,16 @@ public class ShortMessage : MonoBehaviour {
 			// выравниваем размеры фона
 			this.label.MakePixelPerfect();
 			var size = WidgetFactory.GetPrintedSize(this.label);
-			// The background is 20 × AssetLoader.A() larger than the printed text on each axis.
+			// The background is 20 × the DPI scale larger than the printed text on each axis.
 			// With a factor of 1, text of 100×30 gives 120×50.
-			this.background.width = Mathf.RoundToInt(size.x + 20 * AssetLoader.A());
-			this.background.height = Mathf.RoundToInt(size.y + 20 * AssetLoader.A());
+			this.background.width = Mathf.RoundToInt(size.x + 20 * DpiAssets.CurrentScale());
+			this.background.height = Mathf.RoundToInt(size.y + 20 * DpiAssets.CurrentScale());
 		}
 	}
 
 	protected void Start()
 	{
-		Tween.a(this.gameObject, 2f, 0, 1).A(this.OnGrowUpdate).a(this.StartFade);
+		Tween.Prepare(this.gameObject, 2f, 0, 1).OnUpdate(this.OnGrowUpdate).OnComplete(this.StartFade);
 	}
 
 	/// <summary>
@@ -164,7 +164,7 @@ public class ShortMessage : MonoBehaviour {
 			return;
 		}
 
-		this.transform.localScale = Vector3.Lerp(Vector3.one, Vector3.one * 1.2f, tween.b());
+		this.transform.localScale = Vector3.Lerp(Vector3.one, Vector3.one * 1.2f, tween.CurrentValue);
 	}
 
 	/// <summary>
@@ -172,7 +172,7 @@ public class ShortMessage : MonoBehaviour {
 	/// </summary>
 	private void StartFade()
 	{
-		Tween.a(this.gameObject, 0.2f, 0, 1).A(this.OnFadeUpdate).a(this.DestroySelf);
+		Tween.Prepare(this.gameObject, 0.2f, 0, 1).OnUpdate(this.OnFadeUpdate).OnComplete(this.DestroySelf);
 	}
 
 	/// <summary>
@@ -180,7 +180,7 @@ public class ShortMessage : MonoBehaviour {
 	/// </summary>
 	private void OnFadeUpdate(Tween tween)
 	{
-		float progress = tween.b();
+		float progress = tween.CurrentValue;
 		this.label.alpha = 1f - progress;
 		this.background.alpha = 1f - progress;
 	}
@@ -192,7 +192,7 @@ public class ShortMessage : MonoBehaviour {
 
 	private void OnDestroy()
 	{
-		Tween.A(this.gameObject, false);
-		Tween.A(this.moveTween, false);
+		Tween.Kill(this.gameObject, false);
+		Tween.Kill(this.moveTween, false);
 	}
 }

@@ -1,7 +1,8 @@
 using System;
-using a;
-using A;
-using B;
+using System.Collections.Generic;
+using App;
+using Core;
+using Game;
 using UnityEngine;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
@@ -48,23 +49,102 @@ public partial class ShotFx : MonoBehaviour
 		this.direction = (this.target.transform.position - base.transform.position).normalized;
 		// Fresh materials per shot, so tint or texture changes here never reach other effects.
 		this.splashMaterial = new Material(Shader.Find("DorleVik Games/Particles/Alpha Blended"));
-		this.splashMaterial.mainTexture = ResourceLoader.A<Texture>("Textures/ShotFx/Splash");
+		this.splashMaterial.mainTexture = BundleLoader.Load<Texture>("Textures/ShotFx/Splash");
 		this.rayMaterial = new Material(Shader.Find("DorleVik Games/Unlit/Transparent/Common"));
-		this.rayMaterial.mainTexture = ResourceLoader.A<Texture>("Textures/ShotFx/Rays");
+		this.rayMaterial.mainTexture = BundleLoader.Load<Texture>("Textures/ShotFx/Rays");
 		// The shot plays in a coroutine; Initialize returns before any ray or splash exists.
-		new CoroutineRunner().A(this.PlayShot(), true, false);
+		new CoroutineRunner().Start(this.PlayShot(), true, false);
 		return this;
+	}
+
+	/// <summary>
+	/// Fires the weapon's shots from the muzzle at the target: each shot opens a splash at the
+	/// muzzle and sends a ray to the target; a shotgun sends small splashes around the target and a
+	/// sniper rifle leaves a fading trail. Melee weapons fire nothing. The effect object goes once
+	/// the last trail has faded.
+	/// </summary>
+	private IEnumerator<CoroutineYield> PlayShot()
+	{
+		int shots = 1;
+		float interval = 0f;
+		switch (this.weaponAnimation)
+		{
+		case WeaponAnimationClass.Uzi:
+			shots = 5;
+			interval = 0.07f;
+			break;
+		case WeaponAnimationClass.Assault:
+			shots = 3;
+			interval = 0.1f;
+			break;
+		case WeaponAnimationClass.MashineGun:
+			shots = 6;
+			interval = 0.08f;
+			break;
+		case WeaponAnimationClass.ShotGun:
+			this.splashScale = 1.5f;
+			break;
+		case WeaponAnimationClass.BaseballBat:
+		case WeaponAnimationClass.Katana:
+		case WeaponAnimationClass.Knife:
+			shots = 0;
+			break;
+		}
+		// Aimed at the height the muzzle estimate uses, taken once so a burst keeps its aim.
+		Vector3 to = this.target.transform.position + Vector3.up * 0.6f;
+		for (int i = 0; i < shots; i++)
+		{
+			Vector3 from = this.GetMuzzlePosition();
+			Quaternion aim = Quaternion.LookRotation(to - from);
+			// Rays fly 50 units a second.
+			float flyTime = Vector3.Distance(from, to) * 0.02f + 0.05f;
+			GameObject splash = this.CreateSplash(this.weaponAnimation == WeaponAnimationClass.ShotGun ? 6 : 4);
+			splash.transform.position = from;
+			splash.transform.rotation = aim;
+			Tween.Create(splash, 0.1f, 0f, 1f).OnUpdate(new Action<Tween>(this.OnSplashScaleUpdate)).OnComplete(new Action<Tween>(this.DestroyTweenTarget));
+			GameObject ray = this.CreateRay(this.shotIndex++);
+			ray.transform.rotation = aim;
+			Tween.Create(ray, flyTime, 0f, 1f).SetUserDataAndTag(from, to).OnUpdate(new Action<Tween>(this.OnFlyUpdate)).OnComplete(new Action<Tween>(this.OnFlyComplete));
+			if (this.weaponAnimation == WeaponAnimationClass.ShotGun)
+			{
+				for (int pellet = 0; pellet < 5; pellet++)
+				{
+					Vector3 hit = to + new Vector3(Random.Range(-0.5f, 0.5f), Random.Range(-0.5f, 0.5f), Random.Range(-0.5f, 0.5f));
+					GameObject pelletObject = this.CreateSmallSplash();
+					pelletObject.transform.position = from;
+					pelletObject.transform.rotation = Quaternion.LookRotation(hit - from);
+					pelletObject.transform.localScale = Vector3.one * 0.3f;
+					Tween.Create(pelletObject, flyTime, 0f, 1f).SetUserDataAndTag(from, hit).OnUpdate(new Action<Tween>(this.OnMoveUpdate)).OnComplete(new Action<Tween>(this.DestroyTweenTarget));
+				}
+			}
+			if (this.weaponAnimation == WeaponAnimationClass.Sniper)
+			{
+				GameObject trail = new GameObject("Trail");
+				trail.transform.parent = base.gameObject.transform;
+				trail.transform.position = from;
+				TrailRenderer trailRenderer = trail.AddComponent<TrailRenderer>();
+				trailRenderer.material = this.splashMaterial;
+				// The widths the fade starts from.
+				trailRenderer.startWidth = 0.2f;
+				trailRenderer.endWidth = 0.3f;
+				Tween.Create(trail, flyTime, 0f, 1f).SetUserDataAndTag(from, to).OnUpdate(new Action<Tween>(this.OnTrailMoveUpdate)).OnComplete(new Action<Tween>(this.OnTrailFadeStart));
+			}
+			yield return CoroutineYield.ForSeconds(interval);
+		}
+		// A trail fades for 1 s after its flight.
+		yield return CoroutineYield.ForSeconds(1.5f);
+		Object.Destroy(base.gameObject);
 	}
 
 	private void OnFlyUpdate(Tween tween)
 	{
-		GameObject flyObject = (GameObject)tween.B();
+		GameObject flyObject = (GameObject)tween.Target;
 		// The flying object stays hidden for the first 30% of the tween so it appears clear of the
 		// muzzle.
-		flyObject.SetActive(tween.b() > 0.3f);
-		Vector3 from = (Vector3)tween.A();
-		Vector3 to = (Vector3)tween.a();
-		Vector3 position = Vector3.Lerp(from, to, tween.b());
+		flyObject.SetActive(tween.CurrentValue > 0.3f);
+		Vector3 from = (Vector3)tween.UserData;
+		Vector3 to = (Vector3)tween.UserTag;
+		Vector3 position = Vector3.Lerp(from, to, tween.CurrentValue);
 		// The null check comes after SetActive above, so a destroyed object still fails on that
 		// earlier line.
 		if (flyObject != null)
@@ -75,7 +155,7 @@ public partial class ShotFx : MonoBehaviour
 	
 	private void OnFlyComplete(Tween tween)
 	{
-		EffectUtility.C((GameObject)tween.B());
+		GameObjectUtils.DestroyObject((GameObject)tween.Target);
 	}
 
 	/// <summary>
@@ -215,12 +295,12 @@ public partial class ShotFx : MonoBehaviour
 	
 	private void OnSplashScaleUpdate(Tween tween)
 	{
-		GameObject splashObject = (GameObject)tween.B();
+		GameObject splashObject = (GameObject)tween.Target;
 		if (splashObject == null)
 		{
 			return;
 		}
-		float progress = tween.b();
+		float progress = tween.CurrentValue;
 		// Maps progress 0..1 to -1..1, so scale follows a parabola: 0.2 at both ends, peaking at
 		// 0.7 at mid-tween, times splashScale.
 		float centered = (progress - 0.5f) * 2f;
@@ -229,7 +309,7 @@ public partial class ShotFx : MonoBehaviour
 
 	private void DestroyTweenTarget(Tween tween)
 	{
-		GameObject targetObject = (GameObject)tween.B();
+		GameObject targetObject = (GameObject)tween.Target;
 		if (targetObject == null)
 		{
 			return;
@@ -239,10 +319,10 @@ public partial class ShotFx : MonoBehaviour
 
 	private void OnMoveUpdate(Tween tween)
 	{
-		GameObject movedObject = (GameObject)tween.B();
-		Vector3 from = (Vector3)tween.A();
-		Vector3 to = (Vector3)tween.a();
-		Vector3 position = Vector3.Lerp(from, to, tween.b());
+		GameObject movedObject = (GameObject)tween.Target;
+		Vector3 from = (Vector3)tween.UserData;
+		Vector3 to = (Vector3)tween.UserTag;
+		Vector3 position = Vector3.Lerp(from, to, tween.CurrentValue);
 		if (movedObject != null)
 		{
 			movedObject.transform.position = position;
@@ -251,10 +331,10 @@ public partial class ShotFx : MonoBehaviour
 
 	private void OnTrailMoveUpdate(Tween tween)
 	{
-		GameObject trailObject = (GameObject)tween.B();
-		Vector3 from = (Vector3)tween.A();
-		Vector3 to = (Vector3)tween.a();
-		Vector3 position = Vector3.Lerp(from, to, tween.b());
+		GameObject trailObject = (GameObject)tween.Target;
+		Vector3 from = (Vector3)tween.UserData;
+		Vector3 to = (Vector3)tween.UserTag;
+		Vector3 position = Vector3.Lerp(from, to, tween.CurrentValue);
 		if (trailObject != null)
 		{
 			trailObject.transform.position = position;
@@ -263,21 +343,21 @@ public partial class ShotFx : MonoBehaviour
 
 	private void OnTrailFadeStart(Tween tween)
 	{
-		GameObject trailObject = (GameObject)tween.B();
+		GameObject trailObject = (GameObject)tween.Target;
 		// Starts a 1-second fade on the trail once its move ends; widths grow while alpha falls to
 		// zero.
-		Tween.A(trailObject, 1f, 0f, 1f).A(new Action<Tween>(this.OnTrailFadeUpdate));
+		Tween.Create(trailObject, 1f, 0f, 1f).OnUpdate(new Action<Tween>(this.OnTrailFadeUpdate));
 	}
 
 	private void OnTrailFadeUpdate(Tween tween)
 	{
-		GameObject trailObject = (GameObject)tween.B();
+		GameObject trailObject = (GameObject)tween.Target;
 		if (trailObject != null)
 		{
-			trailObject.GetComponent<TrailRenderer>().startWidth = 0.2f + tween.b() * 0.6f;
-			trailObject.GetComponent<TrailRenderer>().endWidth = 0.3f + tween.b() * 0.5f;
+			trailObject.GetComponent<TrailRenderer>().startWidth = 0.2f + tween.CurrentValue * 0.6f;
+			trailObject.GetComponent<TrailRenderer>().endWidth = 0.3f + tween.CurrentValue * 0.5f;
 			// Accessing .material makes a per-renderer copy, so each trail fades on its own.
-			trailObject.GetComponent<TrailRenderer>().material.SetColor("_TintColor", new Color(1f, 1f, 1f, 1f - tween.b()));
+			trailObject.GetComponent<TrailRenderer>().material.SetColor("_TintColor", new Color(1f, 1f, 1f, 1f - tween.CurrentValue));
 		}
 	}
 }

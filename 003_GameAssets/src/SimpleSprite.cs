@@ -86,9 +86,8 @@ public class SimpleSprite : MonoBehaviour
         base.transform.localScale = new Vector3(this.width, this.height, 1f);
         Vector3 localPosition = base.transform.localPosition;
         // The position is snapped to whole units, then offset by half a unit when the size is odd,
-        // so texels line up with pixels. The result is added to the current position rather than
-        // assigned.
-        base.transform.localPosition += new Vector3(Mathf.Floor(localPosition.x) + this.width % 2f * 0.5f, Mathf.Floor(localPosition.y) + this.height % 2f * 0.5f, 0f);
+        // so texels line up with pixels.
+        base.transform.localPosition = new Vector3(Mathf.Floor(localPosition.x) + this.width % 2f * 0.5f, Mathf.Floor(localPosition.y) + this.height % 2f * 0.5f, localPosition.z);
     }
 
     public void SetColor(Color c)

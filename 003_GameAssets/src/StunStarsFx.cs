@@ -1,6 +1,6 @@
 using System;
-using a;
-using B;
+using App;
+using Game;
 using GameAssets;
 using UnityEngine;
 using Object = UnityEngine.Object;
@@ -34,7 +34,7 @@ public class StunStarsFx : MonoBehaviour
 	{
 		this._offset = Vector3.up * 0.1f;
 		Material material = new Material(Shader.Find("DorleVik Games/Particles/Additive"));
-		material.mainTexture = ResourceLoader.A<Texture>("Textures/EllowStar");
+		material.mainTexture = BundleLoader.Load<Texture>("Textures/EllowStar");
 		// HideAndDontSave keeps the material out of scene saving and unloading; it is not
 		// destroyed with this object.
 		material.hideFlags = HideFlags.HideAndDontSave;
@@ -50,7 +50,7 @@ public class StunStarsFx : MonoBehaviour
 		{
 			for (int j = 0; j < 6; j++)
 			{
-				PrimarySprite primarySprite = EffectUtility.A<PrimarySprite>(base.gameObject, null).Initialize(material);
+				PrimarySprite primarySprite = GameObjectUtils.CreateChild<PrimarySprite>(base.gameObject, null).Initialize(material);
 				primarySprite.transform.localScale = Vector3.one * 0.13f;
 				this.stars[i, j] = primarySprite;
 			}

@@ -1,6 +1,6 @@
 using System;
-using a;
-using B;
+using App;
+using Game;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -10,11 +10,11 @@ public class TeleporterEffect : MonoBehaviour
 
 	private bool isFinished;
 
-	private FadeTween fadeTween;
+	private EmptyGeometryBase fadeTween;
 
 	public static TeleporterEffect Spawn(Vector3 position)
 	{
-		GameObject prefab = ResourceLoader.a<GameObject>("FxPrefabs/SelfSpawnCylinder", false);
+		GameObject prefab = BundleLoader.LoadOptional<GameObject>("FxPrefabs/SelfSpawnCylinder", false);
 		GameObject gameObject = (GameObject)Object.Instantiate(prefab);
 		gameObject.transform.position = position;
 		// Starts flat with zero width; Grow opens it to full radius.
@@ -38,7 +38,7 @@ public class TeleporterEffect : MonoBehaviour
 		this.Reset();
 		if (this.fadeTween == null)
 		{
-			this.fadeTween = new FadeTween();
+			this.fadeTween = new EmptyGeometryBase();
 		}
 		this.Grow();
 		return this;
@@ -48,7 +48,7 @@ public class TeleporterEffect : MonoBehaviour
 	{
 		if (this.fadeTween != null)
 		{
-			Tween.A(this.fadeTween, false);
+			Tween.Kill(this.fadeTween, false);
 		}
 		return this;
 	}
@@ -63,22 +63,22 @@ public class TeleporterEffect : MonoBehaviour
 	private void Grow()
 	{
 		// Sequence: Grow 0.6 s, Stretch 0.25 s, Shrink 0.25 s, then Finish.
-		Tween.a(this.fadeTween, 0.6f, 0f, 2f).A(new Action<Tween>(this.OnGrowUpdate)).a(new Action(this.Stretch));
+		Tween.Prepare(this.fadeTween, 0.6f, 0f, 2f).OnUpdate(new Action<Tween>(this.OnGrowUpdate)).OnComplete(new Action(this.Stretch));
 	}
 
 	private void OnGrowUpdate(Tween tween)
 	{
-		base.transform.localScale = new Vector3(tween.b(), tween.b(), 0.1f);
+		base.transform.localScale = new Vector3(tween.CurrentValue, tween.CurrentValue, 0.1f);
 	}
 
 	private void Stretch()
 	{
-		Tween.a(this.fadeTween, 0.25f, 0f, 1.5f).A(new Action<Tween>(this.OnStretchUpdate)).a(new Action(this.Shrink));
+		Tween.Prepare(this.fadeTween, 0.25f, 0f, 1.5f).OnUpdate(new Action<Tween>(this.OnStretchUpdate)).OnComplete(new Action(this.Shrink));
 	}
 
 	private void OnStretchUpdate(Tween tween)
 	{
-		base.transform.localScale = new Vector3(base.transform.localScale.x, base.transform.localScale.y, 0.1f + tween.b());
+		base.transform.localScale = new Vector3(base.transform.localScale.x, base.transform.localScale.y, 0.1f + tween.CurrentValue);
 		// Spins 5 degrees per tween update, so spin speed depends on update rate, not time.
 		base.transform.RotateAround(base.transform.position, new Vector3(0f, 1f, 0f), 5f);
 	}
@@ -88,12 +88,12 @@ public class TeleporterEffect : MonoBehaviour
 		// IsOpen turns true at the start of the shrink, once fully stretched.
 		this.isOpen = true;
 		// Shrink reuses the stretch callback with values running from 1.6 down to 0.
-		Tween.a(this.fadeTween, 0.25f, 1.6f, 0f).A(new Action<Tween>(this.OnStretchUpdate)).a(new Action(this.Finish));
+		Tween.Prepare(this.fadeTween, 0.25f, 1.6f, 0f).OnUpdate(new Action<Tween>(this.OnStretchUpdate)).OnComplete(new Action(this.Finish));
 	}
 
 	private void Finish()
 	{
 		this.isFinished = true;
-		EffectUtility.A(this);
+		GameObjectUtils.DestroyComponentObject(this);
 	}
 }

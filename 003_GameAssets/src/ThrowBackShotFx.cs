@@ -1,20 +1,20 @@
 using System;
 using System.Collections.Generic;
-using a;
-using A;
-using B;
+using App;
+using Core;
+using Game;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
 public class ThrowBackShotFx : MonoBehaviour
 {
-	private ThrowTarget target;
+	private PositionTarget target;
 
 	private GameObject victim;
 
 	private Action onThrown;
 
-	public ThrowBackShotFx Setup(ThrowTarget target, GameObject victim, Action onThrown)
+	public ThrowBackShotFx Setup(PositionTarget target, GameObject victim, Action onThrown)
 	{
 		this.target = target;
 		this.victim = victim;
@@ -24,15 +24,15 @@ public class ThrowBackShotFx : MonoBehaviour
 
 	protected void Start()
 	{
-		new CoroutineRunner().A(this.PlaySequence(), true, false);
+		new CoroutineRunner().Start(this.PlaySequence(), true, false);
 	}
 
-	private IEnumerator<WaitInstruction> PlaySequence()
+	private IEnumerator<CoroutineYield> PlaySequence()
 	{
-		GameObject flashPrefab = ResourceLoader.A<GameObject>("FxPrefabs/ThrowBackShotFlash");
+		GameObject flashPrefab = BundleLoader.Load<GameObject>("FxPrefabs/ThrowBackShotFlash");
 		// The flash plays at the throw target for 0.5 s before the victim is thrown.
-		GameObject flashInstance = (GameObject)Object.Instantiate(flashPrefab, this.target.A(), Quaternion.identity);
-		yield return WaitInstruction.A(0.5f);
+		GameObject flashInstance = (GameObject)Object.Instantiate(flashPrefab, this.target.GetPositionOrZero(), Quaternion.identity);
+		yield return CoroutineYield.ForSeconds(0.5f);
 
 		if (this.onThrown != null)
 		{
@@ -43,14 +43,14 @@ public class ThrowBackShotFx : MonoBehaviour
 		{
 			Object.Destroy(flashInstance);
 		}
-		Vector3 targetPosition = this.target.A();
+		Vector3 targetPosition = this.target.GetPositionOrZero();
 		// Flash is placed 0.5 from the victim's chest height (1.1 up) toward the target.
 		Vector3 startPosition = this.victim.transform.position + Vector3.up * 1.1f;
-		GameObject targetFlashPrefab = ResourceLoader.A<GameObject>("FxPrefabs/ThrowBackShotTargetFlash");
+		GameObject targetFlashPrefab = BundleLoader.Load<GameObject>("FxPrefabs/ThrowBackShotTargetFlash");
 		GameObject targetFlashInstance = (GameObject)Object.Instantiate(targetFlashPrefab, startPosition + (targetPosition - startPosition).normalized * 0.5f, Quaternion.identity);
-		yield return WaitInstruction.A(0.1f);
+		yield return CoroutineYield.ForSeconds(0.1f);
 
-		yield return WaitInstruction.ai;
+		yield return CoroutineYield.WaitForUpdate;
 
 		if (targetFlashInstance != null)
 		{

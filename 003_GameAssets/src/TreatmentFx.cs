@@ -1,5 +1,5 @@
 using System;
-using a;
+using App;
 using GameAssets;
 using UnityEngine;
 using Object = UnityEngine.Object;
@@ -93,7 +93,7 @@ public class TreatmentFx : MonoBehaviour
 
 	private BubbleParticle CreateBubble()
 	{
-		SimpleSprite simpleSprite = EffectUtility.A<SimpleSprite>(base.gameObject, null).Initialize(this.material, this.atlas).SetSpriteName(FightUiSprites.HealthIconSmall());
+		SimpleSprite simpleSprite = GameObjectUtils.CreateChild<SimpleSprite>(base.gameObject, null).Initialize(this.material, this.atlas).SetSpriteName(FightUiSprites.HealthIconSmall());
 		BubbleParticle bubbleParticle = simpleSprite.gameObject.AddComponent<BubbleParticle>();
 		return bubbleParticle;
 	}

@@ -44,11 +44,11 @@ public class TreatmentHealerFx : MonoBehaviour {
 		// material untouched.
 		atlasMaterial = new Material(atlas.spriteMaterial);
 		
-		curveX = ParametersBook.a("treatment.healer.curveX");
-		curveY = ParametersBook.a("treatment.healer.curveY");
-		curveW = ParametersBook.a("treatment.healer.curveWidth");
-		curveAngle = ParametersBook.a("treatment.healer.angle");
-		particleLiveTime = ParametersBook.A("treatment.healer.duration", 0f);
+		curveX = ParametersBook.GetCurve("treatment.healer.curveX");
+		curveY = ParametersBook.GetCurve("treatment.healer.curveY");
+		curveW = ParametersBook.GetCurve("treatment.healer.curveWidth");
+		curveAngle = ParametersBook.GetCurve("treatment.healer.angle");
+		particleLiveTime = ParametersBook.GetFloat("treatment.healer.duration", 0f);
 	}
 	
 	void Start() {
@@ -112,8 +112,8 @@ public class TreatmentHealerFx : MonoBehaviour {
 			// adds a shared spin over their life.
 			float rot = i * Mathf.PI / 2.7f + Mathf.PI * 2f * curveAngle.Evaluate(t);
 
-			par.transform.localScale = Vector3.one * 0.13f * new a.KeyframeCurve(0f, 0.5f, 0.7f, 1.5f, 1f, 0.8f).A(t);
-			par.GetComponent<Renderer>().material.SetColor("_TintColor", new Color(1f, 1f, 1f, new a.KeyframeCurve(0f, 0f, 0.8f, 1f, 1f, 0f).A(t)));
+			par.transform.localScale = Vector3.one * 0.13f * new App.QuadraticRamp(0f, 0.5f, 0.7f, 1.5f, 1f, 0.8f).Evaluate(t);
+			par.GetComponent<Renderer>().material.SetColor("_TintColor", new Color(1f, 1f, 1f, new App.QuadraticRamp(0f, 0f, 0.8f, 1f, 1f, 0f).Evaluate(t)));
 			// The particle sits on the path point and is pushed out by curveW along a circle built
 			// from normalV and binormal, which forms a spiral tube.
 			par.transform.position = GetPosition(t) + 
@@ -141,7 +141,7 @@ public class TreatmentHealerFx : MonoBehaviour {
 	
 	TreatmentHealerParticle EmitParticle () {
 		
-		SimpleSprite s = a.EffectUtility.A<SimpleSprite>(gameObject, null).Initialize(atlasMaterial, atlas).SetSpriteName(FightUiSprites.HealthIconSmall());
+		SimpleSprite s = App.GameObjectUtils.CreateChild<SimpleSprite>(gameObject, null).Initialize(atlasMaterial, atlas).SetSpriteName(FightUiSprites.HealthIconSmall());
 		
 		TreatmentHealerParticle p = s.gameObject.AddComponent<TreatmentHealerParticle>();	
 		particleList.Add(p);
@@ -163,7 +163,7 @@ public class TreatmentHealerParticle : MonoBehaviour {
 			transform.rotation = Camera.main.transform.rotation;
 		}
 		
-		LiveTime += Time.fixedDeltaTime;
+		LiveTime += Time.deltaTime;
 	}
 
 }

@@ -1,8 +1,9 @@
 using System;
 using System.Collections.Generic;
-using a;
-using A;
-using B;
+using App;
+using Core;
+using Game;
+using GridCell = App.GridPoint;
 using UnityEngine;
 
 namespace MeshGeneration
@@ -100,32 +101,32 @@ namespace MeshGeneration
 			switch (type)
 			{
 			case Type.LeapfrogGrenade:
-				borderMaterial = ResourceLoader.Load<Material>("Materials/borders/LeapfrogGrenade");
+				borderMaterial = BundleLoader.Load<Material>("Materials/borders/LeapfrogGrenade");
 				break;
 			case Type.SupportFireArea:
-				borderMaterial = ResourceLoader.Load<Material>("Materials/borders/SupportFireArea");
+				borderMaterial = BundleLoader.Load<Material>("Materials/borders/SupportFireArea");
 				break;
 			case Type.KingOfTheCastle:
-				borderMaterial = ResourceLoader.Load<Material>("Materials/borders/KingOfTheCastle_BlueRed");
+				borderMaterial = BundleLoader.Load<Material>("Materials/borders/KingOfTheCastle_BlueRed");
 				break;
 			case Type.ActivationArea:
-				borderMaterial = ResourceLoader.Load<Material>("Materials/borders/ActivationArea");
+				borderMaterial = BundleLoader.Load<Material>("Materials/borders/ActivationArea");
 				break;
 			case Type.ShotArea:
-				borderMaterial = ResourceLoader.Load<Material>("Materials/borders/ShotArea");
+				borderMaterial = BundleLoader.Load<Material>("Materials/borders/ShotArea");
 				break;
 			case Type.MoveArea:
-				borderMaterial = ResourceLoader.Load<Material>("Materials/borders/MoveArea");
+				borderMaterial = BundleLoader.Load<Material>("Materials/borders/MoveArea");
 				break;
 			case Type.FireExtinguisher:
-				borderMaterial = ResourceLoader.Load<Material>("Materials/borders/FireExtinguisherArea");
+				borderMaterial = BundleLoader.Load<Material>("Materials/borders/FireExtinguisherArea");
 				break;
 			}
 		}
 
 		public void ClearBorder()
 		{
-			EffectUtility.SafeDestroy(borderObject);
+			GameObjectUtils.DestroyObject(borderObject);
 		}
 
 		public void BuildBorder(HashSet<GridCell> cells)
@@ -133,7 +134,7 @@ namespace MeshGeneration
 			// An empty or null set removes any existing border instead of leaving a stale one.
 			if (cells == null || cells.Count == 0)
 			{
-				EffectUtility.SafeDestroy(borderObject);
+				GameObjectUtils.DestroyObject(borderObject);
 				return;
 			}
 			List<Vector3> list = new List<Vector3>();
@@ -150,10 +151,10 @@ namespace MeshGeneration
 			// at 0 if none are present.
 			foreach (GridCell cell in cells)
 			{
-				CellInfo v = GridUtil.GetCellInfo(cell);
-				if (v.IsPresent && (!flag2 || v.TopPosition > borderHeight))
+				CoverCell v = GridPathfinder.GetCell(cell);
+				if (v.hasHeight && (!flag2 || v.height > borderHeight))
 				{
-					borderHeight = v.TopPosition;
+					borderHeight = v.height;
 					flag2 = true;
 				}
 			}
@@ -218,13 +219,13 @@ namespace MeshGeneration
 			bool downLeft = cells.Contains(position + new GridCell(1, -1));
 			// The same corner routine runs four times. Each call rotates the neighbour order and
 			// the geometry by 90 degrees, so the routine only has to handle one corner.
-			AddCorner(positions, uvs, triangles, position, inSet, left, upLeft, up, upRight, right, downRight, down, downLeft, new RotationMatrix(1, 0, 0, 1));
-			AddCorner(positions, uvs, triangles, position, inSet, up, upRight, right, downRight, down, downLeft, left, upLeft, new RotationMatrix(0, -1, 1, 0));
-			AddCorner(positions, uvs, triangles, position, inSet, right, downRight, down, downLeft, left, upLeft, up, upRight, new RotationMatrix(-1, 0, 0, -1));
-			AddCorner(positions, uvs, triangles, position, inSet, down, downLeft, left, upLeft, up, upRight, right, downRight, new RotationMatrix(0, 1, -1, 0));
+			AddCorner(positions, uvs, triangles, position, inSet, left, upLeft, up, upRight, right, downRight, down, downLeft, new Matrix2x2(1, 0, 0, 1));
+			AddCorner(positions, uvs, triangles, position, inSet, up, upRight, right, downRight, down, downLeft, left, upLeft, new Matrix2x2(0, -1, 1, 0));
+			AddCorner(positions, uvs, triangles, position, inSet, right, downRight, down, downLeft, left, upLeft, up, upRight, new Matrix2x2(-1, 0, 0, -1));
+			AddCorner(positions, uvs, triangles, position, inSet, down, downLeft, left, upLeft, up, upRight, right, downRight, new Matrix2x2(0, 1, -1, 0));
 		}
 
-		private void AddCorner(List<Vector3> positions, List<Vector2> uvs, List<int> triangles, GridCell position, bool inSet, bool left, bool upLeft, bool up, bool upRight, bool right, bool downRight, bool down, bool downLeft, RotationMatrix rotation)
+		private void AddCorner(List<Vector3> positions, List<Vector2> uvs, List<int> triangles, GridCell position, bool inSet, bool left, bool upLeft, bool up, bool upRight, bool right, bool downRight, bool down, bool downLeft, Matrix2x2 rotation)
 		{
 			Vector2 vector = new Vector2(UvPadding, UvPadding) + new Vector2(0f, 0.53125f);
 			Vector2 vector2 = new Vector2(UvPadding, UvPadding) + new Vector2(0.53125f, 0.53125f);
@@ -299,16 +300,16 @@ namespace MeshGeneration
 			}
 			if (flag)
 			{
-				float num5 = GridUtil.CellSize;
-				Vector3 vector9 = GridUtil.ToPosition(position);
+				float num5 = GridPathfinder.CellSize;
+				Vector3 vector9 = GridPathfinder.CellToWorld(position);
 				vector9.y = borderHeight;
 				int count = positions.Count;
 				// The pieces are raised 0.02 above borderHeight to avoid z-fighting with the
 				// ground.
-				positions.Add(vector9 + rotation.Rotate(new Vector3(num5 * num * 0.5f, 0.02f, num5 * num2 * 0.5f)));
-				positions.Add(vector9 + rotation.Rotate(new Vector3(num5 * num3 * 0.5f, 0.02f, num5 * num2 * 0.5f)));
-				positions.Add(vector9 + rotation.Rotate(new Vector3(num5 * num3 * 0.5f, 0.02f, num5 * num4 * 0.5f)));
-				positions.Add(vector9 + rotation.Rotate(new Vector3(num5 * num * 0.5f, 0.02f, num5 * num4 * 0.5f)));
+				positions.Add(vector9 + rotation.Transform(new Vector3(num5 * num * 0.5f, 0.02f, num5 * num2 * 0.5f)));
+				positions.Add(vector9 + rotation.Transform(new Vector3(num5 * num3 * 0.5f, 0.02f, num5 * num2 * 0.5f)));
+				positions.Add(vector9 + rotation.Transform(new Vector3(num5 * num3 * 0.5f, 0.02f, num5 * num4 * 0.5f)));
+				positions.Add(vector9 + rotation.Transform(new Vector3(num5 * num * 0.5f, 0.02f, num5 * num4 * 0.5f)));
 				uvs.Add(uv);
 				uvs.Add(uv2);
 				uvs.Add(uv3);
@@ -339,7 +340,7 @@ namespace MeshGeneration
 			mesh.RecalculateBounds();
 			// The old object is replaced on every build, so only one border object exists per
 			// drawer.
-			EffectUtility.SafeDestroy(borderObject);
+			GameObjectUtils.DestroyObject(borderObject);
 			borderObject = new GameObject("RoundBorderDrawer");
 			borderObject.transform.localPosition = Vector3.zero;
 			borderObject.AddComponent<MeshFilter>().sharedMesh = mesh;
@@ -359,15 +360,15 @@ namespace MeshGeneration
 				// material.
 				if (ourVotes > enemyVotes)
 				{
-					borderMaterial = ResourceLoader.Load<Material>("Materials/borders/KingOfTheCastle_Blue");
+					borderMaterial = BundleLoader.Load<Material>("Materials/borders/KingOfTheCastle_Blue");
 				}
 				else if (ourVotes < enemyVotes)
 				{
-					borderMaterial = ResourceLoader.Load<Material>("Materials/borders/KingOfTheCastle_Red");
+					borderMaterial = BundleLoader.Load<Material>("Materials/borders/KingOfTheCastle_Red");
 				}
 				else
 				{
-					borderMaterial = ResourceLoader.Load<Material>("Materials/borders/KingOfTheCastle_BlueRed");
+					borderMaterial = BundleLoader.Load<Material>("Materials/borders/KingOfTheCastle_BlueRed");
 				}
 				borderObject.GetComponent<MeshRenderer>().sharedMaterial = borderMaterial;
 			}

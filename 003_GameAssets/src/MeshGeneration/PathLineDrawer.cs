@@ -1,7 +1,8 @@
 using System;
 using System.Collections.Generic;
-using a;
-using B;
+using App;
+using Game;
+using GridCell = App.GridPoint;
 using UnityEngine;
 
 namespace MeshGeneration
@@ -31,7 +32,7 @@ namespace MeshGeneration
 			List<GridCell> list = new List<GridCell>();
 			for (int i = 0; i < positionsToMove.Count; i++)
 			{
-				GridCell cell = GridUtil.ToCell(positionsToMove[i]);
+				GridCell cell = GridPathfinder.WorldToCell(positionsToMove[i]);
 				if (list.Count == 0 || list[list.Count - 1] != cell)
 				{
 					list.Add(cell);
@@ -161,15 +162,15 @@ namespace MeshGeneration
 						}
 					}
 				}
-				Vector3 vector2 = GridUtil.ToPosition(cell2);
+				Vector3 vector2 = GridPathfinder.CellToWorld(cell2);
 				// Quad corners go top-left, top-right, bottom-right, bottom-left in world XZ and
 				// span one full cell.
 				Vector3[] array5 = array;
 				int num2 = j * 4;
-				array5[num2] = vector2 + new Vector3(-0.5f, 0f, 0.5f) * GridUtil.CellSize;
-				array5[num2 + 1] = vector2 + new Vector3(0.5f, 0f, 0.5f) * GridUtil.CellSize;
-				array5[num2 + 2] = vector2 + new Vector3(0.5f, 0f, -0.5f) * GridUtil.CellSize;
-				array5[num2 + 3] = vector2 + new Vector3(-0.5f, 0f, -0.5f) * GridUtil.CellSize;
+				array5[num2] = vector2 + new Vector3(-0.5f, 0f, 0.5f) * GridPathfinder.CellSize;
+				array5[num2 + 1] = vector2 + new Vector3(0.5f, 0f, 0.5f) * GridPathfinder.CellSize;
+				array5[num2 + 2] = vector2 + new Vector3(0.5f, 0f, -0.5f) * GridPathfinder.CellSize;
+				array5[num2 + 3] = vector2 + new Vector3(-0.5f, 0f, -0.5f) * GridPathfinder.CellSize;
 				Color[] array6 = array3;
 				int num3 = j * 4;
 				// Cells listed in supports get the deeper colour, and all other cells get the base
@@ -206,16 +207,16 @@ namespace MeshGeneration
 			Material material = new Material(Shader.Find("DorleVik Games/Unlit/Transparent/Path Colored"));
 			material.color = new Color32(byte.MaxValue, 0xc0, 0x0, byte.MaxValue);
 			material.SetColor("_OutlineColor", new Color32(0xc0, 0x0, 0x0, 0x5f));
-			material.mainTexture = ResourceLoader.Load<Texture>("Textures/path");
+			material.mainTexture = BundleLoader.Load<Texture>("Textures/path");
 			gameObject.AddComponent<MeshRenderer>().sharedMaterial = material;
 			// The line is lifted 0.1 above the cells to sit over the ground.
 			gameObject.transform.localPosition = Vector3.up * 0.1f;
 			GameObject gameObject2;
 			// The end-cell marker is only added on one specific location. It uses the raw last
 			// position, not the cell centre.
-			if (LevelLoader.CurrentLocation() == LocationsBook.CellHighlightLocation)
+			if (LevelLoader.GetLocationUid() == LocationsBook.TutorialLocation)
 			{
-				gameObject2 = ResourceLoader.Load<GameObject>("FxPrefabs/CellHilight");
+				gameObject2 = BundleLoader.Load<GameObject>("FxPrefabs/CellHilight");
 				GameObject gameObject3 = (GameObject)UnityEngine.Object.Instantiate(gameObject2);
 				gameObject3.transform.parent = LineRoot.transform;
 				gameObject3.transform.position = positionsToMove[positionsToMove.Count - 1] + Vector3.up * 0.1f;
