@@ -10,8 +10,14 @@ public class LayoutInfo
     public string File;
     public List<string> Items = new List<string>();
     public List<string> ItemLists = new List<string>();
+    /// <summary>
+    /// Optional init script, run only by a full relayout, before the arrange script. The entry's Lala
+    /// text is the arrange script, which also runs alone whenever a widget rearranges.
+    /// </summary>
+    public string InitLalaText;
     private string content;
     private ExpressionEvaluator parseResult;
+    private ExpressionEvaluator initParseResult;
 
     public LayoutInfo()
     {
@@ -43,5 +49,15 @@ public class LayoutInfo
     public void SetParseResult(ExpressionEvaluator result)
     {
         parseResult = result;
+    }
+
+    public ExpressionEvaluator GetInitParseResult()
+    {
+        return initParseResult;
+    }
+
+    public void SetInitParseResult(ExpressionEvaluator result)
+    {
+        initParseResult = result;
     }
 }

@@ -6,8 +6,6 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // TutorialScreen builds, but its Build sets a layout name, and the layout scripts are joined to IDepthable
-    // in issue 11: this file is left out of the build in Game.Tests.csproj until then.
     public class TutorialScreenTests
     {
         static UILabel PageLabel(TutorialScreen screen)

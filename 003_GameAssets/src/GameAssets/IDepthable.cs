@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using App.Expressions;
 using Game;
 using MeshGeneration;
 using UnityEngine;
@@ -12,7 +13,7 @@ namespace GameAssets
     /// and a list entry by its position. Depths read and written by scripts are relative to this
     /// container's own depth.
     /// </summary>
-    public class IDepthable : MonoBehaviour, ILayoutVisitor, ISpriteLookup, ILayoutNode
+    public class IDepthable : MonoBehaviour, ILayoutEditor, ISpriteLookup, ILayoutNode
     {
         // ----------------------------------------
         // Variable
@@ -199,12 +200,12 @@ namespace GameAssets
             {
                 mLalaTextFilePath = textFilePath;
 
-                mLayoutInfo = LayoutBook.A().A(mLalaTextFilePath);
+                mLayoutInfo = LayoutBook.GetInstance().GetInfo(mLalaTextFilePath);
 
                 // InitLalaText and LalaText are parsed with error logging on. A text that fails to
                 // parse leaves that phase without a binding.
-                mLayoutInfo.A(Get(mLayoutInfo.InitLalaText, mLayoutInfo.A(), true));
-                mLayoutInfo.a(Get(mLayoutInfo.LalaText, mLayoutInfo.a(), true));
+                mLayoutInfo.SetInitParseResult(Get(mLayoutInfo.InitLalaText, mLayoutInfo.GetInitParseResult(), true));
+                mLayoutInfo.SetParseResult(Get(mLayoutInfo.GetContent(), mLayoutInfo.GetParseResult(), true));
 
                 mWidgetSetDic = null;
                 // With a null path the dictionary stays null. The Register methods and
@@ -223,14 +224,14 @@ namespace GameAssets
         /// exists yet and the text is not empty. A parse failure yields null rather than a partial
         /// binding. The message is logged only when isDebug is set.
         /// </summary>
-        private LayoutTextBinding Get(string text, LayoutTextBinding lala, bool isDebug)
+        private ExpressionEvaluator Get(string text, ExpressionEvaluator lala, bool isDebug)
         {
             if (lala == null && !string.IsNullOrEmpty(text))
             {
-                lala = new LayoutTextBinding();
+                lala = new ExpressionEvaluator();
                 try
                 {
-                    LayoutBindingHub.A().A(text, lala);
+                    ExpressionParser.GetInstance().Parse(text, lala);
                 }
                 catch (Exception e)
                 {
@@ -385,8 +386,8 @@ namespace GameAssets
         {
             if (mLayoutInfo != null)
             {
-                mLayoutInfo.A(Get(mLayoutInfo.InitLalaText, mLayoutInfo.A(), false));
-                mLayoutInfo.a(Get(mLayoutInfo.LalaText, mLayoutInfo.a(), false));
+                mLayoutInfo.SetInitParseResult(Get(mLayoutInfo.InitLalaText, mLayoutInfo.GetInitParseResult(), false));
+                mLayoutInfo.SetParseResult(Get(mLayoutInfo.GetContent(), mLayoutInfo.GetParseResult(), false));
             }
 
             InitWidgets();
@@ -558,9 +559,9 @@ namespace GameAssets
         public void InitWidgets()
         {
             if (mLayoutInfo != null
-                && mLayoutInfo.A() != null)
+                && mLayoutInfo.GetInitParseResult() != null)
             {
-                mLayoutInfo.A().A(this);
+                mLayoutInfo.GetInitParseResult().Run(this);
             }
 
             if (LayoutInitWidgetsEnd != null)
@@ -571,9 +572,9 @@ namespace GameAssets
         public void ArrangeWidgets()
         {
             if (mLayoutInfo != null
-                && mLayoutInfo.a() != null)
+                && mLayoutInfo.GetParseResult() != null)
             {
-                mLayoutInfo.a().A(this);
+                mLayoutInfo.GetParseResult().Run(this);
             }
 
             if (LayoutArrangeEnd != null)
@@ -586,11 +587,11 @@ namespace GameAssets
         /// float sharing a list's name is written after the count. Lists never filled are written
         /// as 0 so scripts can still read them. Requires a loaded layout.
         /// </summary>
-        public void WriteValues(LayoutTextBinding lalaText)
+        public void ApplyLayout(ExpressionEvaluator lalaText)
         {
             for (int i = 0, iLen = mLayoutInfo.Items.Count; i < iLen; i++)
             {
-                lalaText.A(mLayoutInfo.Items[i]);
+                lalaText.LogMessage(mLayoutInfo.Items[i]);
             }
 
             for (int i = 0, iLen = mLayoutInfo.ItemLists.Count; i < iLen; i++)
@@ -600,11 +601,11 @@ namespace GameAssets
                 mWidgetSetSetDic.TryGetValue(key, out items);
                 if (items != null)
                 {
-                    lalaText.A(key, items.Count);
+                    lalaText.PushItem(key, items.Count);
                 }
                 else
                 {
-                    lalaText.A(key, 0f);
+                    lalaText.PushNumber(key, 0f);
                 }
             }
 
@@ -612,7 +613,7 @@ namespace GameAssets
             {
                 foreach (KeyValuePair<string, float> item in mValueDic)
                 {
-                    lalaText.A(item.Key, item.Value);
+                    lalaText.PushNumber(item.Key, item.Value);
                 }
             }
         }
@@ -620,7 +621,7 @@ namespace GameAssets
         /// With arrayIndex -1 a missing name gives an empty WidgetRef and returns false. For list
         /// entries an unknown name or an out-of-range index throws instead.
         /// </summary>
-        public bool HasWidget(string widgetName, int arrayIndex)
+        public bool HasElement(string widgetName, int arrayIndex)
         {
             WidgetRef item;
             if (arrayIndex == -1)
@@ -634,7 +635,7 @@ namespace GameAssets
             return item.HasTarget();
         }
         /// <summary>
-        /// Unlike HasWidget, a missing single entry throws KeyNotFoundException here.
+        /// Unlike HasElement, a missing single entry throws KeyNotFoundException here.
         /// </summary>
         public int GetFieldValue(string widgetName, int arrayIndex, LField field)
         {
@@ -988,7 +989,7 @@ namespace GameAssets
         /// Same lookup rules as GetFieldValue. A method that does not fit the entry's type does
         /// nothing.
         /// </summary>
-        public void InvokeMethod(string widgetName, int arrayIndex, LMethod method, int value1, int value2)
+        public void ApplyMethod(string widgetName, int arrayIndex, LMethod method, int value1, int value2)
         {
             WidgetRef item;
             if (arrayIndex == -1)
@@ -1032,7 +1033,7 @@ namespace GameAssets
         /// A UI widget implementing ISpriteLookup answers first, otherwise the nested container. An
         /// entry with neither returns 0.
         /// </summary>
-        public int QueryValue(string widgetName, int arrayIndex, string parameter, int value1, int value2)
+        public int ComputeOffset(string widgetName, int arrayIndex, string parameter, int value1, int value2)
         {
             WidgetRef item;
             if (arrayIndex == -1)
@@ -1062,7 +1063,7 @@ namespace GameAssets
         {
             return 0;
         }
-        public float GetFrameTime()
+        public float GetScale()
         {
             return DpiAssets.CurrentScale();
         }
@@ -1080,7 +1081,7 @@ namespace GameAssets
         }
         /// <summary>
         /// The dictionary is created on first write. These values are also written into the binding
-        /// by WriteValues.
+        /// by ApplyLayout.
         /// </summary>
         public void SetFloatValue(string name, float value)
         {

@@ -426,10 +426,10 @@ namespace App.Expressions
                         {
                             OperatorInfo top = OperatorInfo.ById[this.operatorStack.Peek().Data];
                             // Stop popping at '(' or at a lower-precedence top operator. A
-                            // flag-true operator also stops at an equal-precedence top; a
-                            // flag-false one keeps popping at equal precedence. So the flag-true
-                            // operators ('+', '*', '==' and the like) group from the right, and
-                            // '=' and ';' group from the left.
+                            // flag-true operator keeps popping at an equal-precedence top; a
+                            // flag-false one stops there. So the flag-true operators ('+', '*',
+                            // '==' and the like) group from the left, and '=' and ';' group from
+                            // the right.
                             if (
                                     (top.Code == 8) 
                                     || 
