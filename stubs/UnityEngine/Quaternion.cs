@@ -36,6 +36,14 @@ namespace UnityEngine
 
         public static Quaternion Euler(Vector3 euler) { return Euler(euler.x, euler.y, euler.z); }
 
+        // Degrees, about the (normalised) axis.
+        public static Quaternion AngleAxis(float angle, Vector3 axis)
+        {
+            float h = angle * Mathf.Deg2Rad * 0.5f;
+            Vector3 n = axis.normalized * (float)Math.Sin(h);
+            return new Quaternion(n.x, n.y, n.z, (float)Math.Cos(h));
+        }
+
         public Vector3 eulerAngles
         {
             get

@@ -213,6 +213,11 @@ namespace UnityEngine
             localRotationValue = localRotationValue * Quaternion.Euler(eulerAngles);
         }
 
+        public void Rotate(Vector3 axis, float angle)
+        {
+            localRotationValue = localRotationValue * Quaternion.AngleAxis(angle, axis);
+        }
+
         public void LookAt(Vector3 worldPosition)
         {
             Vector3 direction = worldPosition - position;

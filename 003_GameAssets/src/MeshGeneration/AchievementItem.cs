@@ -2,9 +2,9 @@ using System;
 
 using UnityEngine;
 
-using A;
-using B;
 using GameAssets;
+using App.Data;
+using Game;
 
 namespace MeshGeneration
 {
@@ -20,11 +20,11 @@ namespace MeshGeneration
         /// </summary>
         private Action<AchievementItem> onCellClick = OnCellClick;
         
-        public static readonly int ItemWidth = UiScale.A(600);
-        public static readonly int ItemHeight = UiScale.A(114);
+        public static readonly int ItemWidth = DpiScale.Scale(600);
+        public static readonly int ItemHeight = DpiScale.Scale(114);
         
-        private static readonly int CellBorderWidth = UiScale.A(20);
-        private static readonly int IconSpriteWidthHeight = UiScale.A(10);
+        private static readonly int CellBorderWidth = DpiScale.Scale(20);
+        private static readonly int IconSpriteWidthHeight = DpiScale.Scale(10);
         
         private AchievementInfo mAchievementInfo;
         
@@ -145,7 +145,7 @@ namespace MeshGeneration
         
         public override void Build()
         {
-            ((IDepthable)this).A(true);
+            SetClipping(true);
             // Text starts to the right of the square icon area. The icon occupies ItemHeight wide
             // after the border, plus 10 scaled units of gap.
             mTextOffset = CellBorderWidth + ItemHeight + IconSpriteWidthHeight;
@@ -153,7 +153,7 @@ namespace MeshGeneration
             mCollider = gameObject.AddComponent<BoxCollider>();
             // The collider is 10 scaled units taller than the row. Because the row pivots at its
             // top-left, the collider is centred at (width/2, -height/2).
-            mCollider.size = new Vector3(ItemWidth, ItemHeight + UiScale.A(10), 1);
+            mCollider.size = new Vector3(ItemWidth, ItemHeight + DpiScale.Scale(10), 1);
             mCollider.center = new Vector3(ItemWidth / 2f, -ItemHeight / 2f, 0);
             
             mBackgroundSprite = NGUITools.AddSprite(gameObject, CommonSprites.CommonAtlas(), CommonSprites.WindowBegeBack());
@@ -167,16 +167,16 @@ namespace MeshGeneration
             mIconSprite.type = UISprite.Type.Simple;
             mIconSprite.pivot = UIWidget.Pivot.Center;
             mIconSprite.atlas = MenuSprites.MenuAtlas();
-            mIconSprite.spriteName = MenuSprites.MiniButtonAchievements();
+            mIconSprite.spriteName = MenuSprites.MiniButtonAchievements;
             mIconSprite.depth = 3;
             // Centres the icon in a square of ItemHeight side placed after the left border.
             mIconSprite.transform.localPosition = new Vector3(ItemHeight / 2 + CellBorderWidth, -ItemHeight / 2, 0);
             mIconSprite.MakePixelPerfect();
             
             mTitleLabel = WidgetFactory.CreateWrappedLabel(gameObject);
-            Fonts.A(mTitleLabel, Fonts.a());
+            Fonts.ApplyTo(mTitleLabel, Fonts.GetMediumFont());
             mTitleLabel.pivot = UIWidget.Pivot.TopLeft;
-            mTitleLabel.color = Colors.f();
+            mTitleLabel.color = Colors.Maroon();
             mTitleLabel.effectStyle = UILabel.Effect.None;
             mTitleLabel.text = " ";
             mTitleLabel.transform.localPosition = new Vector3(mTextOffset, -CellBorderWidth, 0);
@@ -185,9 +185,9 @@ namespace MeshGeneration
             mTitleLabel.MakePixelPerfect();
             
             mCompletedDateLabel = WidgetFactory.CreateWrappedLabel(gameObject);
-            Fonts.A(mCompletedDateLabel, Fonts.a());
+            Fonts.ApplyTo(mCompletedDateLabel, Fonts.GetMediumFont());
             mCompletedDateLabel.pivot = UIWidget.Pivot.TopRight;
-            mCompletedDateLabel.color = Colors.f();
+            mCompletedDateLabel.color = Colors.Maroon();
             mCompletedDateLabel.effectStyle = UILabel.Effect.None;
             mCompletedDateLabel.transform.localPosition = new Vector3(ItemWidth - CellBorderWidth, -CellBorderWidth, 0);
             mCompletedDateLabel.depth = 1;
@@ -195,25 +195,25 @@ namespace MeshGeneration
             mCompletedDateLabel.MakePixelPerfect();
             
             mDonateBonusRewardIcon = NGUITools.AddSprite(gameObject, CommonSprites.CommonAtlas(), CommonSprites.PayBigDonateIcon());
-            mDonateBonusRewardIcon.width = UiScale.A(40);
-            mDonateBonusRewardIcon.height = UiScale.A(34);
+            mDonateBonusRewardIcon.width = DpiScale.Scale(40);
+            mDonateBonusRewardIcon.height = DpiScale.Scale(34);
             mDonateBonusRewardIcon.pivot = UIWidget.Pivot.TopRight;
-            mDonateBonusRewardIcon.transform.localPosition = new Vector3(ItemWidth - CellBorderWidth, -CellBorderWidth + UiScale.A(6), 0);
+            mDonateBonusRewardIcon.transform.localPosition = new Vector3(ItemWidth - CellBorderWidth, -CellBorderWidth + DpiScale.Scale(6), 0);
             
             mDonateBonusLabel = WidgetFactory.CreateWrappedLabel(gameObject);
-            Fonts.A(mDonateBonusLabel, Fonts.a());
+            Fonts.ApplyTo(mDonateBonusLabel, Fonts.GetMediumFont());
             mDonateBonusLabel.pivot = UIWidget.Pivot.TopRight;
-            mDonateBonusLabel.color = Colors.f();
+            mDonateBonusLabel.color = Colors.Maroon();
             mDonateBonusLabel.effectStyle = UILabel.Effect.None;
-            mDonateBonusLabel.transform.localPosition = mDonateBonusRewardIcon.transform.localPosition + new Vector3(-mDonateBonusRewardIcon.width - UiScale.A(2), -UiScale.A(6), 0);
+            mDonateBonusLabel.transform.localPosition = mDonateBonusRewardIcon.transform.localPosition + new Vector3(-mDonateBonusRewardIcon.width - DpiScale.Scale(2), -DpiScale.Scale(6), 0);
             mDonateBonusLabel.depth = 1;
             mDonateBonusLabel.overflowMethod = UILabel.Overflow.ResizeFreely;
             mDonateBonusLabel.MakePixelPerfect();
             
             mDescriptionLabel = WidgetFactory.CreateWrappedLabel(gameObject);
-            Fonts.A(mDescriptionLabel, Fonts.A());
+            Fonts.ApplyTo(mDescriptionLabel, Fonts.GetSmallFont);
             mDescriptionLabel.pivot = UIWidget.Pivot.TopLeft;
-            mDescriptionLabel.color = Colors.f();
+            mDescriptionLabel.color = Colors.Maroon();
             mDescriptionLabel.effectStyle = UILabel.Effect.None;
             // The description sits one border width below the title's printed height. It is
             // recalculated in ResetCellContent once the real title text is set.
@@ -223,31 +223,31 @@ namespace MeshGeneration
             mDescriptionLabel.overflowMethod = UILabel.Overflow.ResizeHeight;
             
             mProgressLabel = WidgetFactory.CreateWrappedLabel(gameObject);
-            Fonts.A(mProgressLabel, Fonts.a());
+            Fonts.ApplyTo(mProgressLabel, Fonts.GetMediumFont());
             mProgressLabel.pivot = UIWidget.Pivot.BottomRight;
-            mProgressLabel.color = Colors.f();
+            mProgressLabel.color = Colors.Maroon();
             mProgressLabel.effectStyle = UILabel.Effect.None;
-            mProgressLabel.transform.localPosition = new Vector3(ItemWidth - CellBorderWidth, -ItemHeight + CellBorderWidth - UiScale.A(5), 0);
+            mProgressLabel.transform.localPosition = new Vector3(ItemWidth - CellBorderWidth, -ItemHeight + CellBorderWidth - DpiScale.Scale(5), 0);
             mProgressLabel.depth = 1;
             mProgressLabel.overflowMethod = UILabel.Overflow.ResizeFreely;
             mProgressLabel.MakePixelPerfect();
             
             // The claim button shares the description's place and width, and only one of the two
             // is shown at a time, depending on ClaimCount.
-            mRewardButton = PaddedLabel.A(gameObject, CommonSprites.CommonAtlas(), CommonSprites.ButtonRedText(), "");
+            mRewardButton = PaddedLabel.GetButton(gameObject, CommonSprites.CommonAtlas(), CommonSprites.ButtonRedText(), "");
             mRewardButton.GetLabel().overflowMethod = UILabel.Overflow.ResizeFreely;
-            mRewardButton.SetFont(Fonts.a());
-            mRewardButton.GetLabel().color = Colors.C();
-            mRewardButton.A(CommonSprites.CommonAtlas(), CommonSprites.PayBigDonateIcon());
-            mRewardButton.SetHeight(UiScale.A(50));
+            mRewardButton.SetFont(Fonts.GetMediumFont());
+            mRewardButton.GetLabel().color = Colors.Yellow;
+            mRewardButton.SetBackground(CommonSprites.CommonAtlas(), CommonSprites.PayBigDonateIcon());
+            mRewardButton.SetHeight(DpiScale.Scale(50));
             mRewardButton.SetWidth(ItemWidth - mTextOffset - CellBorderWidth);
             mRewardButton.GetLabel().effectStyle = UILabel.Effect.Shadow;
-            mRewardButton.GetLabel().effectDistance = UiScale.A(new Vector2(0f, 3f));
-            mRewardButton.GetLabel().A(UiScale.A(Vector2.one));
-            mRewardButton.SetPadding(UiScale.A(new Vector4(0f, 15f, 0f, 10f)));
-            ((IDepthable)mRewardButton).c(4);
+            mRewardButton.GetLabel().effectDistance = DpiScale.Scale(new Vector2(0f, 3f));
+            mRewardButton.GetLabel().OutlineOffset = DpiScale.Scale(Vector2.one);
+            mRewardButton.SetPadding(DpiScale.Scale(new Vector4(0f, 15f, 0f, 10f)));
+            ((IDepthable)mRewardButton).OffsetDepth(4);
             ((ComponentBase<PaddedLabel>)mRewardButton).A(new Action<PaddedLabel>(OnRewardButtonClick));
-            ((IDepthable)mRewardButton).A(mDescriptionLabel.transform.localPosition + new Vector3(mRewardButton.GetWidth() / 2f, -mRewardButton.GetHeight() / 2f + UiScale.A(10), 0));
+            ((IDepthable)mRewardButton).SetLocalPosition(mDescriptionLabel.transform.localPosition + new Vector3(mRewardButton.GetWidth() / 2f, -mRewardButton.GetHeight() / 2f + DpiScale.Scale(10), 0));
             mRewardButton.GetBackgroundSprite().MakePixelPerfect();
         }
         
@@ -281,34 +281,34 @@ namespace MeshGeneration
             
             mDonateBonusLabel.text = mAchievementInfo.DonateReward + "";
             
-            mIconSprite.atlas = (mAchievementComplete ? LockIcons.A() : AtlasVariants.GetGrayscale(LockIcons.A()));
-            // A hidden achievement that is still locked shows the generic lock sprite and
+            mIconSprite.atlas = (mAchievementComplete ? LockIcons.Atlas : AtlasVariants.GetGrayscale(LockIcons.Atlas));
+            // A hidden achievement that is still locked shows the generic achievement sprite and
             // placeholder strings instead of its own icon and text.
-            mIconSprite.spriteName = (!IsUnlocked && IsHidden ? LockIcons.a() : (mAchievementComplete ? mAchievementInfo.IconUnlocked : mAchievementInfo.IconLocked));
+            mIconSprite.spriteName = (!IsUnlocked && IsHidden ? LockIcons.AchievementButton : (mAchievementComplete ? mAchievementInfo.IconUnlocked : mAchievementInfo.IconLocked));
             mIconSprite.MakePixelPerfect();
             
-            mTitleLabel.color = (mAchievementComplete ? Colors.f() : Colors.F());
-            mTitleLabel.text = (!IsUnlocked && IsHidden ? Strings.Cl() : AchievementText.C(mAchievementInfo.A()));
+            mTitleLabel.color = (mAchievementComplete ? Colors.Maroon() : Colors.Gray);
+            mTitleLabel.text = (!IsUnlocked && IsHidden ? LocalizedStrings.AchievementsSecretTitleText() : LocalizationManager.Translate(mAchievementInfo.GetNameKey()));
             // Forces the title to lay out now so its printed height is current when the
             // description is positioned below it.
             mTitleLabel.ProcessText(false);
-            mDescriptionLabel.color = (mAchievementComplete ? Colors.f() : Colors.F());
-            mDescriptionLabel.text = (!IsUnlocked && IsHidden ? Strings.CM() : AchievementText.C(mAchievementInfo.a()));
+            mDescriptionLabel.color = (mAchievementComplete ? Colors.Maroon() : Colors.Gray);
+            mDescriptionLabel.text = (!IsUnlocked && IsHidden ? LocalizedStrings.AchievementsSecretDescriptionText() : LocalizationManager.Translate(mAchievementInfo.GetDescriptionKey()));
             
             NGUITools.SetActive(mRewardButton.gameObject, mAchievementDonateBonus > 0);
             // With a claimable count of 1 or more, the claim button replaces the description, so
             // exactly one of them is active.
             NGUITools.SetActive(mDescriptionLabel.gameObject, mAchievementDonateBonus < 1);
-            mRewardButton.SetText(Strings.aH("" + mAchievementDonateBonus));
+            mRewardButton.SetText(LocalizedStrings.AchievementsRewardButtonText("" + mAchievementDonateBonus));
             // Moves the button's reward icon to just right of the label's printed text, 30 scaled
             // units past the text's half-width.
-            mRewardButton.GetBackgroundSprite().transform.localPosition = new Vector3(mRewardButton.GetLabel().printedSize.x / 2f + UiScale.A(20) + UiScale.A(10), 0);
-            mRewardButton.GetBackgroundSprite().width = UiScale.A(40);
-            mRewardButton.GetBackgroundSprite().height = UiScale.A(34);
+            mRewardButton.GetBackgroundSprite().transform.localPosition = new Vector3(mRewardButton.GetLabel().printedSize.x / 2f + DpiScale.Scale(20) + DpiScale.Scale(10), 0);
+            mRewardButton.GetBackgroundSprite().width = DpiScale.Scale(40);
+            mRewardButton.GetBackgroundSprite().height = DpiScale.Scale(34);
             
-            mProgressLabel.color = (mAchievementComplete ? Colors.f() : Colors.F());
+            mProgressLabel.color = (mAchievementComplete ? Colors.Maroon() : Colors.Gray);
             mProgressLabel.text = mAchievementProgress + "/" + mAchievementInfo.TargetCount;
-            mCompletedDateLabel.color = (mAchievementComplete ? Colors.f() : Colors.F());
+            mCompletedDateLabel.color = (mAchievementComplete ? Colors.Maroon() : Colors.Gray);
             mCompletedDateLabel.text = mAchievementCompleteTime.ToShortDateString();
             
             mDescriptionLabel.transform.localPosition = new Vector3(mTextOffset, mTitleLabel.transform.localPosition.y - CellBorderWidth - WidgetFactory.GetPrintedHeight(mTitleLabel));

@@ -3,10 +3,10 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using A;
-using B;
-using a;
 using GameAssets;
+using App;
+using Core;
+using Game;
 
 namespace MeshGeneration
 {
@@ -48,21 +48,21 @@ namespace MeshGeneration
                 if (anchor.side == UIAnchor.Side.Bottom)
                 {
                     var widget = ComponentBase<AchievementToast>.a(anchor.gameObject);
-                    widget.transform.localPosition = new Vector3(0, UiScale.A(124), 0);
+                    widget.transform.localPosition = new Vector3(0, DpiScale.Scale(124), 0);
                     widget.SetText(Queue[0].Text);
                     widget.SetIcon(Queue[0].IconName);
                     // Starts fully transparent so the fade-in tween controls its appearance from
                     // the first frame.
-                    widget.Tl.alpha = 0f;
-                    NGUITools.SetLayer(widget.gameObject, Layers.b());
+                    widget.UiPanel.alpha = 0f;
+                    NGUITools.SetLayer(widget.gameObject, GameLayers.GetPostPerspectiveUILayer());
                     // The entry is removed only after it has been applied to a pop-up, so Queue[0]
                     // above is always the entry being displayed.
                     Queue.RemoveAt(0);
                     
-                    Tween.a(new FadeTween(), 1f, 0f, 1f)
-                        .a(widget)
-                        .A(new Action<Tween>(OnFadeUpdate))
-                        .a(new Action<Tween>(OnFadeInCompleted));
+                    Tween.Prepare(new EmptyGeometryBase(), 1f, 0f, 1f)
+                        .SetUserData(widget)
+                        .OnUpdate(new Action<Tween>(OnFadeUpdate))
+                        .OnComplete(new Action<Tween>(OnFadeInCompleted));
                     // Only the first bottom anchor found gets a pop-up.
                     break;
                 }
@@ -71,7 +71,7 @@ namespace MeshGeneration
         
         private static void OnFadeOutCompleted(Tween tween)
         {
-            var holder = (AchievementToast)tween.A();
+            var holder = (AchievementToast)tween.UserData;
             if (holder != null)
             {
                 Destroy(holder.gameObject);
@@ -86,32 +86,32 @@ namespace MeshGeneration
         
         private static void OnHoldCompleted(Tween tween)
         {
-            var holder = (AchievementToast)tween.A();
-            Tween.a(new FadeTween(), 1f, 1f, 0f)
-                .a(holder)
-                .A(new Action<Tween>(OnFadeUpdate))
-                .a(new Action<Tween>(OnFadeOutCompleted));
+            var holder = (AchievementToast)tween.UserData;
+            Tween.Prepare(new EmptyGeometryBase(), 1f, 1f, 0f)
+                .SetUserData(holder)
+                .OnUpdate(new Action<Tween>(OnFadeUpdate))
+                .OnComplete(new Action<Tween>(OnFadeOutCompleted));
         }
         
         private static void OnFadeInCompleted(Tween tween)
         {
-            var holder = (AchievementToast)tween.A();
+            var holder = (AchievementToast)tween.UserData;
             // This 2s tween has no update callback, so alpha stays at 1 and the tween only serves
             // as a timer before the fade-out.
-            Tween.a(new FadeTween(), 2f, 0f, 1f)
-                .a(holder)
-                .a(new Action<Tween>(OnHoldCompleted));
+            Tween.Prepare(new EmptyGeometryBase(), 2f, 0f, 1f)
+                .SetUserData(holder)
+                .OnComplete(new Action<Tween>(OnHoldCompleted));
         }
         
         private static void OnFadeUpdate(Tween tween)
         {
-            var holder = (AchievementToast)tween.A();
-            holder.Tl.alpha = tween.b();
+            var holder = (AchievementToast)tween.UserData;
+            holder.UiPanel.alpha = tween.CurrentValue;
         }
         
         public void SetText(string curTitleName)
         {
-            mCurAchievementTitle.text = Strings.L(curTitleName + "");
+            mCurAchievementTitle.text = LocalizedStrings.AchievementsPopupText(curTitleName + "");
         }
         
         public void SetIcon(string curIconSpriteName)
@@ -120,18 +120,18 @@ namespace MeshGeneration
             mIconSprite.MakePixelPerfect();
             // Positions the icon 10 scaled units in from the background's left edge, centred
             // vertically. It is recomputed because a new sprite can have a different size.
-            mIconSprite.transform.localPosition = new Vector3(-mBackgroundSprite.width / 2f + UiScale.A(10) + mIconSprite.width / 2f, -mBackgroundSprite.height / 2f, 0);
+            mIconSprite.transform.localPosition = new Vector3(-mBackgroundSprite.width / 2f + DpiScale.Scale(10) + mIconSprite.width / 2f, -mBackgroundSprite.height / 2f, 0);
             mIconSprite.MakePixelPerfect();
             mCurAchievementTitle.transform.localPosition = new Vector3(mIconSprite.width / 2f, -mBackgroundSprite.height / 2f, 0);
             mCurAchievementTitle.overflowMethod = UILabel.Overflow.ResizeHeight;
             // The title fills the background width left over after the icon and 30 scaled units of
             // margin. For example, with a 456-wide background and a 64-wide icon it gets 362.
-            mCurAchievementTitle.width = mBackgroundSprite.width - UiScale.A(30) - mIconSprite.width;
+            mCurAchievementTitle.width = mBackgroundSprite.width - DpiScale.Scale(30) - mIconSprite.width;
         }
         
         public override void Build()
         {
-            C(1000000);
+            SetDepth(1000000);
             
             mBackgroundSprite = NGUITools.AddWidget<UISprite>(gameObject);
             mBackgroundSprite.type = UISprite.Type.Sliced;
@@ -139,32 +139,32 @@ namespace MeshGeneration
             mBackgroundSprite.atlas = CommonSprites.CommonAtlas();
             mBackgroundSprite.spriteName = CommonSprites.WindowBegeBack();
             mBackgroundSprite.depth = 0;
-            mBackgroundSprite.width = UiScale.A(456);
-            mBackgroundSprite.height = UiScale.A(114);
+            mBackgroundSprite.width = DpiScale.Scale(456);
+            mBackgroundSprite.height = DpiScale.Scale(114);
             mBackgroundSprite.transform.localPosition = Vector3.zero;
             mBackgroundSprite.MakePixelPerfect();
             
             mIconSprite = NGUITools.AddWidget<UISprite>(gameObject);
             mIconSprite.type = UISprite.Type.Simple;
             mIconSprite.pivot = UIWidget.Pivot.Center;
-            mIconSprite.atlas = LockIcons.A();
-            mIconSprite.spriteName = LockIcons.a();
+            mIconSprite.atlas = LockIcons.Atlas;
+            mIconSprite.spriteName = LockIcons.AchievementButton;
             mIconSprite.depth = 1;
             mIconSprite.MakePixelPerfect();
-            mIconSprite.transform.localPosition = new Vector3(-mBackgroundSprite.width / 2f + UiScale.A(10) + mIconSprite.width / 2f, -mBackgroundSprite.height / 2f, 0);
+            mIconSprite.transform.localPosition = new Vector3(-mBackgroundSprite.width / 2f + DpiScale.Scale(10) + mIconSprite.width / 2f, -mBackgroundSprite.height / 2f, 0);
             mIconSprite.MakePixelPerfect();
             
             mCurAchievementTitle = WidgetFactory.CreateWrappedLabel(gameObject);
             mCurAchievementTitle.depth = 1;
-            Fonts.A(mCurAchievementTitle, Fonts.a());
+            Fonts.ApplyTo(mCurAchievementTitle, Fonts.GetMediumFont());
             mCurAchievementTitle.pivot = UIWidget.Pivot.Center;
             mCurAchievementTitle.overflowMethod = UILabel.Overflow.ResizeHeight;
-            mCurAchievementTitle.width = mBackgroundSprite.width - UiScale.A(30) - mIconSprite.width;
+            mCurAchievementTitle.width = mBackgroundSprite.width - DpiScale.Scale(30) - mIconSprite.width;
             mCurAchievementTitle.text = "";
-            mCurAchievementTitle.color = Colors.f();
+            mCurAchievementTitle.color = Colors.Maroon();
             mCurAchievementTitle.effectStyle = UILabel.Effect.Shadow;
-            mCurAchievementTitle.effectColor = Colors.g();
-            mCurAchievementTitle.effectDistance = UiScale.A(Vector2.one);
+            mCurAchievementTitle.effectColor = Colors.TranslucentMist;
+            mCurAchievementTitle.effectDistance = DpiScale.Scale(Vector2.one);
             mCurAchievementTitle.transform.localPosition = new Vector3(mIconSprite.width / 2f, -mBackgroundSprite.height / 2f, 0);
         }
         

@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using GameAssets;
 using UnityEngine;
-using a;
-using B;
+using App;
+using Game;
 
 namespace MeshGeneration {
 
@@ -16,7 +16,7 @@ namespace MeshGeneration {
         const float TWEEN_TIME = 0.2f;
         static readonly float Buffer = 10f;
 
-        public int ContentOffset { get { return MenuItem.DefaultHeight + UiScale.Scale(20);} }
+        public int ContentOffset { get { return MenuItem.DefaultHeight + DpiScale.Scale(20);} }
 
         public override int Width { get { return Col.GetWidth(); } set {} }
 
@@ -39,16 +39,16 @@ namespace MeshGeneration {
         public bool IsOpen { get { return _isActive; } }
 
         public override void Build() {
-            _container = EffectUtility.AddChild(gameObject, "_menuContainer");
+            _container = GameObjectUtils.CreateChild(gameObject, "_menuContainer");
             _container.transform.localPosition = new Vector3(0, 0, 0);
 
             Col = new ScrollPanel(_container, "_scrollPanel", OnItemClicked);
 
-            _activeToggleButton = PaddedLabel.AddChild(gameObject, CommonSprites.CommonAtlas(), CommonSprites.DarkBackground, "");
+            _activeToggleButton = PaddedLabel.GetButton2(gameObject, CommonSprites.CommonAtlas(), CommonSprites.DarkBackground, "");
             _activeToggleButton.SetWidth(Screen.width);
             _activeToggleButton.SetHeight(Screen.height);
             _activeToggleButton.transform.localPosition = new Vector3(Screen.width / 2, Screen.height / 2);
-            _activeToggleButton.OnClick(OnBgClick);
+            _activeToggleButton.A(OnBgClick);
             // The fixed depth 160 keeps the full-screen catcher above the scroll panel at
             // base+150.
             _activeToggleButton.SetDepth(160);
@@ -56,34 +56,34 @@ namespace MeshGeneration {
 
 			UISprite bg = NGUITools.AddSprite(_container, CommonSprites.CommonAtlas(), CommonSprites.DarkBackground);
 			bg.width = Screen.width;
-            bg.height = MenuItem.DefaultHeight - UiScale.Scale(20);
+            bg.height = MenuItem.DefaultHeight - DpiScale.Scale(20);
 			bg.pivot = UIWidget.Pivot.BottomLeft;
 			bg.transform.localPosition = Vector3.down * ContentOffset;
 			bg.depth = 10;
 
-            _bgClear = PaddedLabel.Create(gameObject, CommonSprites.CommonAtlas(), CommonSprites.ButtonBigRed, Strings.Cleared).SetIcon(MainMenuIconSprites.MainMenuIconAtlas, MainMenuIconSprites.BigButtonIconMenu);
-            _bgClear.GetBackgroundSprite().transform.localPosition = UiScale.Scale(new Vector3(-3f, 6f));
-            _bgClear.SetWidth(UiScale.Scale(130));
-            _bgClear.SetHeight(UiScale.Scale(130));
-            _bgClear.GetLabel().color = Colors.Active;
+            _bgClear = PaddedLabel.GetButton(gameObject, CommonSprites.CommonAtlas(), CommonSprites.ButtonBigRed, LocalizedStrings.MapMenuButtonText()).SetBackground(MainMenuIconSprites.MainMenuIconAtlas, MainMenuIconSprites.BigButtonIconMenu);
+            _bgClear.GetBackgroundSprite().transform.localPosition = DpiScale.Scale(new Vector3(-3f, 6f));
+            _bgClear.SetWidth(DpiScale.Scale(130));
+            _bgClear.SetHeight(DpiScale.Scale(130));
+            _bgClear.GetLabel().color = Colors.Yellow;
             _bgClear.GetLabel().effectStyle = UILabel.Effect.Shadow;
-            _bgClear.GetLabel().effectDistance = UiScale.Scale(new Vector2(0f, 3f));
-            _bgClear.GetLabel().OutlineOffset = UiScale.Scale(Vector2.one);
+            _bgClear.GetLabel().effectDistance = DpiScale.Scale(new Vector2(0f, 3f));
+            _bgClear.GetLabel().OutlineOffset = DpiScale.Scale(Vector2.one);
             _bgClear.GetLabel().effectColor = Color.black;
-            _bgClear.GetLabel().transform.localPosition = new Vector3(0, -_bgClear.GetHeight() / 2 + UiScale.Scale(10));
+            _bgClear.GetLabel().transform.localPosition = new Vector3(0, -_bgClear.GetHeight() / 2 + DpiScale.Scale(10));
             _bgClear.SetDepth(GetDepth() + 1);
-            _bgClear.OnClick(OnBgClearClick);
-            _bgClear.transform.localPosition = new Vector3(Screen.width - _bgClear.GetWidth() / 2f - Buffer, _bgClear.GetHeight() / 2 + UiScale.Scale(5), 0);
+            _bgClear.A(OnBgClearClick);
+            _bgClear.transform.localPosition = new Vector3(Screen.width - _bgClear.GetWidth() / 2f - Buffer, _bgClear.GetHeight() / 2 + DpiScale.Scale(5), 0);
 
 			ApplyDepth();
 		}
 
         /// <summary>
-        /// The active parameter is not used. The isNew value is passed on as the item's selected
-        /// state.
+        /// The active value is passed on as the item's selected state. The isNew parameter is not
+        /// used.
         /// </summary>
         public MenuItem AddItem(bool active, UIAtlas atlas, string spriteName, string label, Action handler, bool isNew, string mark = null) {
-            return Col.AddItem(atlas, spriteName, label, handler, isNew, mark);
+            return Col.AddItem(atlas, spriteName, label, handler, active, mark);
 		}
 
 		public override void ApplyDepth()
@@ -101,7 +101,7 @@ namespace MeshGeneration {
         }
 
         static void OnItemClicked(MenuItem item) {
-            Action handler = (Action)item.GetData();
+            Action handler = (Action)item.TagObject;
             if (handler != null) {
 				handler();
 			}
@@ -134,16 +134,16 @@ namespace MeshGeneration {
             Tween.Kill(this, false);
             _tweenFrom = _containerY;
             if (!_isActive && _containerY != 0f) {
-                Tween.To(this, TWEEN_TIME * _containerY / ContentOffset, _tweenFrom, 0f).OnUpdate(OnTweenUpdate);
+                Tween.Create(this, TWEEN_TIME * _containerY / ContentOffset, _tweenFrom, 0f).OnUpdate(OnTweenUpdate);
             }
             else if (_isActive && _containerY != ContentOffset) {
-                Tween.To(this, TWEEN_TIME * (ContentOffset - _containerY) / ContentOffset, _tweenFrom, ContentOffset).OnUpdate(OnTweenUpdate);
+                Tween.Create(this, TWEEN_TIME * (ContentOffset - _containerY) / ContentOffset, _tweenFrom, ContentOffset).OnUpdate(OnTweenUpdate);
             }
         }
 
         void OnTweenUpdate(Tween tween) {
             // A null tween snaps the row back to the closed position.
-            _containerY = tween != null ? tween.Value : 0f;
+            _containerY = tween != null ? tween.CurrentValue : 0f;
             _container.transform.localPosition = Vector3.up * _containerY;
         }
 
@@ -192,8 +192,8 @@ namespace MeshGeneration {
                 _panel.clipping = UIDrawCall.Clipping.ConstrainButDontClip;
                 // The clip region is centred on half the screen width and sits just below the top,
                 // so it covers a row of items hanging down from y=0.
-                _panel.clipOffset = new Vector2(Screen.width / 2, -MenuItem.DefaultHeight / 2 - UiScale.Scale(20));
-                _panel.baseClipRegion = new Vector4(0, 0, Screen.width, MenuItem.DefaultHeight + UiScale.Scale(40));
+                _panel.clipOffset = new Vector2(Screen.width / 2, -MenuItem.DefaultHeight / 2 - DpiScale.Scale(20));
+                _panel.baseClipRegion = new Vector4(0, 0, Screen.width, MenuItem.DefaultHeight + DpiScale.Scale(40));
                 _scrollView.ResetPosition();
                 _container = _panel.gameObject;
                 _container.transform.localPosition = Vector3.zero;
@@ -241,10 +241,10 @@ namespace MeshGeneration {
 
             public MenuItem AddItem(UIAtlas atlas, string spriteName, string label, Action handler, bool selected, string badge)
             {
-                var elem = ComponentBase<MenuItem>.Create(_container).Create(atlas, spriteName, label, selected, badge);
+                var elem = ComponentBase<MenuItem>.A(_container).Create(atlas, spriteName, label, selected, badge);
                 elem.SetDepth(BaseDepth + 1);
-                elem.SetData(handler);
-                elem.OnClick(clickHandler);
+                elem.TagObject = handler;
+                elem.A(clickHandler);
                 _elements.Add(elem);
                 LayoutItems();
                 return elem;
@@ -257,7 +257,7 @@ namespace MeshGeneration {
             public void ClearItems() {
                 foreach (MenuItem elem in _elements) {
                     if (elem != null) {
-                        elem.RemoveOnClick(clickHandler);
+                        elem.a(clickHandler);
                         UnityEngine.Object.Destroy(elem.gameObject);
                     }
                 }

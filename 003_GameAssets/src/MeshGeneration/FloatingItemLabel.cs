@@ -1,7 +1,8 @@
 using System;
 using UnityEngine;
-using a;
 using GameAssets;
+using App;
+using Game;
 
 namespace MeshGeneration
 {
@@ -23,7 +24,7 @@ namespace MeshGeneration
 		{
 			startWorldPosition = worldPosition;
 			targetScreenPosition = targetPosition;
-			int iconSize = B.UiScale.A(0x39);
+			int iconSize = DpiScale.Scale(0x39);
 			iconSprite = NGUITools.AddSprite(base.gameObject,ItemSprites.ItemAtlas(),item.Icon);
 			iconSprite.width = iconSize;
 			iconSprite.height = iconSize;
@@ -32,12 +33,12 @@ namespace MeshGeneration
 			if(count > 1)
 			{
 				countLabel = WidgetFactory.CreateLabel(base.gameObject);
-				Fonts.A(countLabel,Fonts.B());
+				Fonts.ApplyTo(countLabel,Fonts.GetLargeFont());
 				countLabel.pivot = UIWidget.Pivot.Center;
 				countLabel.transform.localPosition = Vector3.zero;
 				countLabel.text = count.ToString();
 			}
-			Tween.A(this,2,0,1).A(new Action<Tween>(Animate)).a(new Action(OnComplete));
+			Tween.Create(this,2,0,1).OnUpdate(new Action<Tween>(Animate)).OnComplete(new Action(OnComplete));
 			return this;
 		}
 
@@ -55,8 +56,8 @@ namespace MeshGeneration
 			Vector3 to = targetScreenPosition - new Vector3(Screen.width * 0.5f,Screen.height * 0.5f,0);
 			// X follows a curve that stays slow until halfway and then catches up, while Y moves
 			// linearly, which bends the flight path.
-			base.transform.localPosition = new Vector3(Mathf.Lerp(from.x,to.x,new KeyframeCurve(0,0,0.5f,0.1f,1,1).A(tween.b())),Mathf.Lerp(from.y,to.y,tween.b()),0);
-			float alpha = 1 - tween.b();
+			base.transform.localPosition = new Vector3(Mathf.Lerp(from.x,to.x,new QuadraticRamp(0,0,0.5f,0.1f,1,1).Evaluate(tween.CurrentValue)),Mathf.Lerp(from.y,to.y,tween.CurrentValue),0);
+			float alpha = 1 - tween.CurrentValue;
 			iconSprite.alpha = alpha;
 			if(countLabel != (UnityEngine.Object)null)
 			{

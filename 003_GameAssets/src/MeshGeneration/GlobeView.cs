@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using GameAssets;
-using a;
-using A;
-using B;
+using App;
+using Core;
+using Game;
 
 namespace MeshGeneration
 {
@@ -39,7 +39,7 @@ namespace MeshGeneration
 
 		private Vector2 rotationTarget;
 
-		private readonly FadeTween rotationTween = new FadeTween();
+		private readonly EmptyGeometryBase rotationTween = new EmptyGeometryBase();
 
 		private readonly List<CityMarker> markers = new List<CityMarker>();
 
@@ -88,26 +88,26 @@ namespace MeshGeneration
 		public override void Build()
 		{
 			this.top = new GameObject("top");
-			this.top.layer = Layers.b();
+			this.top.layer = GameLayers.GetPostPerspectiveUILayer();
 			this.top.transform.parent = base.transform;
 			this.top.transform.localPosition = Vector3.zero;
 			this.top.transform.localScale = Vector3.one;
 			this.top.transform.localRotation = Quaternion.identity;
 			this.BackButton = WidgetFactory.CreateIconButton(base.gameObject);
 			this.BackButton.GetFrameSprite().spriteName = CommonSprites.WindowHeaderDark();
-			this.BackButton.GetFrameSprite().height = UiScale.A(80);
+			this.BackButton.GetFrameSprite().height = DpiScale.Scale(80);
 			this.BackButton.transform.localPosition = new Vector3((float)(-(float)Screen.width) / 2f, (float)(-(float)Screen.height)) + WidgetFactory.topRightOffset;
-			((IDepthable)this.BackButton).C(50);
-			NGUITools.SetLayer(this.BackButton.gameObject, Layers.b());
+			((IDepthable)this.BackButton).SetDepth(50);
+			NGUITools.SetLayer(this.BackButton.gameObject, GameLayers.GetPostPerspectiveUILayer());
 			this.CreatePlanet();
 			this.LayoutEdit += new Action(this.UpdateLayout);
 		}
 
 		private void CreatePlanet()
 		{
-			this.planetContainer = EffectUtility.A(base.gameObject, "_planetContainer");
-			this.earth = (GameObject)UnityEngine.Object.Instantiate(ResourceLoader.A<GameObject>("CityMesh/earth"));
-			NGUITools.SetLayer(this.earth, Layers.B());
+			this.planetContainer = GameObjectUtils.CreateChild(base.gameObject, "_planetContainer");
+			this.earth = (GameObject)UnityEngine.Object.Instantiate(BundleLoader.Load<GameObject>("CityMesh/earth"));
+			NGUITools.SetLayer(this.earth, GameLayers.GetPerspectiveUILayer());
 			this.earth.transform.parent = this.planetContainer.transform;
 			this.earth.transform.localPosition = new Vector3(0f, (float)Screen.height / -2f, -2f);
 			this.UpdateLayout();
@@ -118,8 +118,8 @@ namespace MeshGeneration
 			// Globe size follows screen height and the pinch scale, so zooming resizes the mesh
 			// itself.
 			this.earth.transform.localScale = Vector3.one * (float)Screen.height * 0.9f * 1.5f * this.scale;
-			this.planetContainer.transform.localRotation = Quaternion.Euler(ParametersBook.a("globe.rotationX").Evaluate(this.scale) * ParametersBook.A("globe.rotationXK", 0f), 0f, 0f);
-			this.planetContainer.transform.localPosition = new Vector3(0f, ParametersBook.a("globe.positionY").Evaluate(this.scale) * ParametersBook.A("globe.positionYK", 0f), 0f);
+			this.planetContainer.transform.localRotation = Quaternion.Euler(ParametersBook.GetCurve("globe.rotationX").Evaluate(this.scale) * ParametersBook.GetFloat("globe.rotationXK", 0f), 0f, 0f);
+			this.planetContainer.transform.localPosition = new Vector3(0f, ParametersBook.GetCurve("globe.positionY").Evaluate(this.scale) * ParametersBook.GetFloat("globe.positionYK", 0f), 0f);
 		}
 
 		public void ClearMarkers()
@@ -134,7 +134,7 @@ namespace MeshGeneration
 
 		public void SelectCity(CityInfo city)
 		{
-			this.RotateTo(city.a(), null);
+			this.RotateTo(city.GetMapPosition(), null);
 		}
 
 		private void RotateTo(Vector2 target, Action onComplete)
@@ -144,7 +144,7 @@ namespace MeshGeneration
 			Vector2 to = new Vector2(target.x, 90f - target.y);
 			// Each axis takes the angle between two unit vectors, which gives the wrapped
 			// difference rather than the raw difference of the angles.
-			Vector2 delta = new Vector2(global::a.aH.A(new Vector2(Mathf.Cos(from.x * 0.017453292f), Mathf.Sin(from.x * 0.017453292f)), new Vector2(Mathf.Cos(to.x * 0.017453292f), Mathf.Sin(to.x * 0.017453292f))) * 57.29578f, global::a.aH.A(new Vector2(Mathf.Cos(from.y * 0.017453292f), Mathf.Sin(from.y * 0.017453292f)), new Vector2(Mathf.Cos(to.y * 0.017453292f), Mathf.Sin(to.y * 0.017453292f))) * 57.29578f);
+			Vector2 delta = new Vector2(GeometryUtils.SignedAngle2D(new Vector2(Mathf.Cos(from.x * 0.017453292f), Mathf.Sin(from.x * 0.017453292f)), new Vector2(Mathf.Cos(to.x * 0.017453292f), Mathf.Sin(to.x * 0.017453292f))) * 57.29578f, GeometryUtils.SignedAngle2D(new Vector2(Mathf.Cos(from.y * 0.017453292f), Mathf.Sin(from.y * 0.017453292f)), new Vector2(Mathf.Cos(to.y * 0.017453292f), Mathf.Sin(to.y * 0.017453292f))) * 57.29578f);
 			this.rotationStart = from;
 			this.rotationTarget = from + delta;
 			// Clamping the target keeps the tween inside the same latitude band that Rotate
@@ -159,12 +159,12 @@ namespace MeshGeneration
 			}
 			// Duration grows with angular distance at 20 degrees per second, e.g. 60 degrees takes
 			// 3 seconds.
-			Tween.a(this.rotationTween, delta.magnitude / RotationSpeed, 0f, 1f).A(new Action<Tween>(this.OnRotationStep)).a(new Action<Tween>(tween => this.OnRotationComplete(tween, onComplete))).A(new Tween.b(Tween.B));
+			Tween.Prepare(this.rotationTween, delta.magnitude / RotationSpeed, 0f, 1f).OnUpdate(new Action<Tween>(this.OnRotationStep)).OnComplete(new Action<Tween>(tween => this.OnRotationComplete(tween, onComplete))).SetEase(new Tween.EaseFunction(Tween.EaseInOutCubic));
 		}
 
 		private void OnRotationStep(Tween tween)
 		{
-			this.rotation = Vector2.Lerp(this.rotationStart, this.rotationTarget, tween.b());
+			this.rotation = Vector2.Lerp(this.rotationStart, this.rotationTarget, tween.CurrentValue);
 			// A zero step reapplies the tweened rotation to the earth, clamping without moving.
 			this.Rotate(Vector2.zero);
 		}
@@ -179,7 +179,7 @@ namespace MeshGeneration
 
 		private void StopRotation()
 		{
-			Tween.A(this.rotationTween, false);
+			Tween.Kill(this.rotationTween, false);
 		}
 
 		public void LoadCities(bool showAll, Func<string, bool> primaryFilter, Func<string, bool> secondaryFilter)
@@ -191,13 +191,13 @@ namespace MeshGeneration
 			List<CityInfo> list = new List<CityInfo>();
 			if (showAll)
 			{
-				list = CityBook.A().Items;
+				list = CityBook.Instance().Items;
 			}
 			else
 			{
 				// Without showAll only the linked chain of cities starting from the book's first
 				// entry is shown.
-				for (CityInfo cityInfo = CityBook.A().a(); cityInfo != null; cityInfo = cityInfo.B())
+				for (CityInfo cityInfo = CityBook.Instance().StartCity(); cityInfo != null; cityInfo = cityInfo.GetPrimaryLink())
 				{
 					list.Add(cityInfo);
 				}
@@ -205,9 +205,9 @@ namespace MeshGeneration
 			foreach (CityInfo current in list)
 			{
 				CityMarker marker = ComponentBase<CityMarker>.a(this.top);
-				marker.A(current, this.earth);
-				marker.A(primaryFilter(current.Type), secondaryFilter(current.Type));
-				((ComponentBase<CityMarker>)marker).A((object)current);
+				marker.Place(current, this.earth);
+				marker.SetFilters(primaryFilter(current.Type), secondaryFilter(current.Type));
+				marker.TagObject = current;
 				marker.A(new Action<CityMarker>(this.OnMarkerClicked));
 				this.markers.Add(marker);
 				dictionary[current] = marker;
@@ -217,9 +217,9 @@ namespace MeshGeneration
 			// are skipped.
 			foreach (CityInfo current2 in list)
 			{
-				if (current2.b() != null && dictionary.ContainsKey(current2.b()))
+				if (current2.GetSecondaryLink() != null && dictionary.ContainsKey(current2.GetSecondaryLink()))
 				{
-					dictionary[current2].A(dictionary[current2.b()]);
+					dictionary[current2].Link(dictionary[current2.GetSecondaryLink()]);
 				}
 			}
 		}
@@ -228,12 +228,12 @@ namespace MeshGeneration
 		{
 			if (this.sortedMarkers != null)
 			{
-				global::A.Z.A<CityMarker>(this.sortedMarkers, new Comparison<CityMarker>(this.CompareDepth));
+				SequenceOps.InsertionSort<CityMarker>(this.sortedMarkers, new Comparison<CityMarker>(this.CompareDepth));
 				int i = 0;
 				int count = this.sortedMarkers.Count;
 				while (i < count)
 				{
-					this.sortedMarkers[i].C(i);
+					this.sortedMarkers[i].SetDepth(i);
 					i++;
 				}
 			}
@@ -243,8 +243,8 @@ namespace MeshGeneration
 		{
 			// A marker's surface point is put into world space so the comparer can order markers
 			// by z.
-			Vector3 vector = this.earth.transform.TransformPoint(Quaternion.Euler(-first.d().y, -first.d().x, 0f) * new Vector3(0f, 1f));
-			Vector3 vector2 = this.earth.transform.TransformPoint(Quaternion.Euler(-second.d().y, -second.d().x, 0f) * new Vector3(0f, 1f));
+			Vector3 vector = this.earth.transform.TransformPoint(Quaternion.Euler(-first.GetAngles().y, -first.GetAngles().x, 0f) * new Vector3(0f, 1f));
+			Vector3 vector2 = this.earth.transform.TransformPoint(Quaternion.Euler(-second.GetAngles().y, -second.GetAngles().x, 0f) * new Vector3(0f, 1f));
 			// Depth difference is scaled by 100 before truncating, so gaps under 0.01 count as
 			// equal.
 			return (int)((vector2.z - vector.z) * 100f);
@@ -254,8 +254,8 @@ namespace MeshGeneration
 		{
 			foreach (CityMarker current in this.markers)
 			{
-				string type = ((CityInfo)current.A()).Type;
-				current.A(this.primaryFilter(type), this.secondaryFilter(type));
+				string type = ((CityInfo)current.TagObject).Type;
+				current.SetFilters(this.primaryFilter(type), this.secondaryFilter(type));
 			}
 		}
 
@@ -263,27 +263,27 @@ namespace MeshGeneration
 		{
 			if (this.cityActivated != null)
 			{
-				this.cityActivated((CityInfo)marker.A());
+				this.cityActivated((CityInfo)marker.TagObject);
 			}
 			// Activation fires at once; selection fires only after the turn to the city completes.
-			this.RotateTo(marker.e(), new Action(() =>
+			this.RotateTo(marker.GetRotationTarget(), new Action(() =>
 			{
 				if (this.citySelected != null)
 				{
-					this.citySelected((CityInfo)marker.A());
+					this.citySelected((CityInfo)marker.TagObject);
 				}
 			}));
 		}
 
 		protected void FixedUpdate()
 		{
-			global::a.aU gestures = GesturesHandler.C().c();
+			GestureState gestures = GesturesHandler.Instance.Gesture;
 			bool canRotate = true;
 			// A running tween blocks dragging unless the gesture flag stops it, giving control
 			// back to the user.
-			if (Tween.A(this.rotationTween))
+			if (Tween.IsRunning(this.rotationTween))
 			{
-				if (gestures.FU)
+				if (gestures.Pressed)
 				{
 					this.StopRotation();
 				}
@@ -294,10 +294,10 @@ namespace MeshGeneration
 			}
 			if (canRotate)
 			{
-				if (gestures.Ft)
+				if (gestures.DragActive)
 				{
-					this.dragVelocity.x = gestures.Fv.x * this.horizontalDragFactor;
-					this.dragVelocity.y = gestures.Fv.y * this.verticalDragFactor;
+					this.dragVelocity.x = gestures.DragDelta.x * this.horizontalDragFactor;
+					this.dragVelocity.y = gestures.DragDelta.y * this.verticalDragFactor;
 					this.Rotate(this.dragVelocity);
 				}
 				else
@@ -321,7 +321,7 @@ namespace MeshGeneration
 					}
 				}
 			}
-			if (GesturesHandler.C().D().FZ)
+			if (GesturesHandler.Instance.Pinch.Started)
 			{
 				// At the start of a pinch the current scale is stored so the pinch factor
 				// multiplies from it.
@@ -330,10 +330,10 @@ namespace MeshGeneration
 			else
 			{
 				float? pinch;
-				if ((pinch = GesturesHandler.C().D().Fz) != null)
+				if ((pinch = GesturesHandler.Instance.Pinch.Scale) != null)
 				{
-					this.scale = Mathf.Clamp(this.pinchStartScale * GesturesHandler.C().D().Fz.Value, ParametersBook.A("globe.minScale", 0f), ParametersBook.A("globe.maxScale", 0f));
-					CityMarker.ps = this.scale;
+					this.scale = Mathf.Clamp(this.pinchStartScale * GesturesHandler.Instance.Pinch.Scale.Value, ParametersBook.GetFloat("globe.minScale", 0f), ParametersBook.GetFloat("globe.maxScale", 0f));
+					CityMarker.Scale = this.scale;
 				}
 			}
 			this.UpdateLayout();

@@ -3,8 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using GameAssets;
-using a;
-using B;
+using App;
+using Core;
+using Game;
 
 namespace MeshGeneration
 {
@@ -14,7 +15,7 @@ namespace MeshGeneration
 	/// </summary>
 	public class ItemListPanel : ComponentBase<ItemListPanel>
 	{
-		private static readonly float ItemSpacing = UiScale.A(10);
+		private static readonly float ItemSpacing = DpiScale.Scale(10);
 
 		private UISprite listBackground;
 
@@ -120,7 +121,7 @@ namespace MeshGeneration
 				item.transform.localRotation = Quaternion.identity;
 				((ComponentBase<AchievementItem>)item).A(new Action<AchievementItem>(this.OnItemSelected));
 				item.AddChangedHandler(new Action<AchievementItem>(this.OnItemActivated));
-				((ComponentBase<AchievementItem>)item).A(current);
+				item.TagObject = current;
 				// onCreated runs after the item is hooked and given its data but before it joins
 				// the list.
 				onCreated(item);
@@ -141,39 +142,39 @@ namespace MeshGeneration
 			this.itemWidth = AchievementItem.ItemWidth;
 			// The visible scroll height is the screen metric less 150 scaled units reserved for
 			// header and footer.
-			this.viewHeight = ScreenMetrics.B() - UiScale.A(150);
+			this.viewHeight = ScreenSize.GetScreenHeight() - DpiScale.Scale(150);
 			UISprite footerSprite = NGUITools.AddSprite(base.gameObject, CommonSprites.CommonAtlas(), CommonSprites.WindowHeaderDark());
 			footerSprite.pivot = UIWidget.Pivot.TopLeft;
-			footerSprite.transform.localPosition = new Vector3((float)(-Screen.width / 2 - UiScale.A(10)), (float)(-Screen.height + UiScale.A(90)));
-			footerSprite.width = Screen.width + UiScale.A(20);
-			footerSprite.height = UiScale.A(100);
+			footerSprite.transform.localPosition = new Vector3((float)(-Screen.width / 2 - DpiScale.Scale(10)), (float)(-Screen.height + DpiScale.Scale(90)));
+			footerSprite.width = Screen.width + DpiScale.Scale(20);
+			footerSprite.height = DpiScale.Scale(100);
 			footerSprite.depth = 0;
 			this.listBackground = NGUITools.AddSprite(base.gameObject, CommonSprites.CommonAtlas(), CommonSprites.WindowHeaderBackBlue());
 			this.listBackground.pivot = UIWidget.Pivot.TopLeft;
-			this.listBackground.width = this.itemWidth + UiScale.A(100);
-			this.listBackground.height = ScreenMetrics.B() - UiScale.A(142);
-			this.listBackground.transform.localPosition = new Vector3((float)(-this.listBackground.width / 2), (float)(-UiScale.A(53)));
+			this.listBackground.width = this.itemWidth + DpiScale.Scale(100);
+			this.listBackground.height = ScreenSize.GetScreenHeight() - DpiScale.Scale(142);
+			this.listBackground.transform.localPosition = new Vector3((float)(-this.listBackground.width / 2), (float)(-DpiScale.Scale(53)));
 			this.titleLabel = WidgetFactory.CreateWrappedLabel(base.gameObject);
-			Fonts.A(this.titleLabel, Fonts.B());
+			Fonts.ApplyTo(this.titleLabel, Fonts.GetLargeFont());
 			this.titleLabel.overflowMethod = UILabel.Overflow.ResizeHeight;
-			this.titleLabel.text = Strings.BI();
+			this.titleLabel.text = LocalizedStrings.AchievementsCaptionText();
 			this.titleLabel.effectStyle = UILabel.Effect.Outline;
-			this.titleLabel.effectColor = Colors.h();
-			this.titleLabel.effectDistance = UiScale.A(Vector2.one);
+			this.titleLabel.effectColor = Colors.DarkBrown;
+			this.titleLabel.effectDistance = DpiScale.Scale(Vector2.one);
 			this.titleLabel.depth = 2;
 			this.titleLabel.pivot = UIWidget.Pivot.Left;
 			this.titleLabel.MakePixelPerfect();
-			this.titleLabel.transform.localPosition = new Vector3((float)(-Screen.width / 2 + UiScale.A(40)), (float)(-UiScale.A(25)));
+			this.titleLabel.transform.localPosition = new Vector3((float)(-Screen.width / 2 + DpiScale.Scale(40)), (float)(-DpiScale.Scale(25)));
 			this.headerSprite = NGUITools.AddSprite(base.gameObject, CommonSprites.CommonAtlas(), CommonSprites.WindowHeaderDark());
 			this.headerSprite.pivot = UIWidget.Pivot.Top;
-			this.headerSprite.transform.localPosition = new Vector3(0f, (float)UiScale.A(5));
-			this.headerSprite.width = ScreenMetrics.a() + UiScale.A(20);
-			this.headerSprite.height = UiScale.A(60);
+			this.headerSprite.transform.localPosition = new Vector3(0f, (float)DpiScale.Scale(5));
+			this.headerSprite.width = ScreenSize.GetScreenWidth() + DpiScale.Scale(20);
+			this.headerSprite.height = DpiScale.Scale(60);
 			this.headerSprite.depth = 1;
 			this.scrollPanel = WidgetFactory.CreatePanel("_scrollPanel", base.transform).GetComponent<UIPanel>();
 			this.scrollPanel.transform.localScale = Vector3.one;
 			this.scrollPanel.transform.localRotation = Quaternion.identity;
-			this.scrollPanel.transform.localPosition = new Vector3(0f, (float)(-(float)UiScale.A(58)), 0f);
+			this.scrollPanel.transform.localPosition = new Vector3(0f, (float)(-(float)DpiScale.Scale(58)), 0f);
 			this.scrollPanel.depth = 1;
 			this.scrollPanel.clipping = UIDrawCall.Clipping.SoftClip;
 			this.scrollPanel.clipSoftness = Vector2.zero;
@@ -181,15 +182,15 @@ namespace MeshGeneration
 			// panel origin where the first item starts.
 			this.scrollPanel.baseClipRegion = new Vector4(0f, (float)(-(float)this.viewHeight / 2), (float)this.itemWidth, (float)this.viewHeight);
 			this.scrollBar = ComponentBase<ProgressBar>.a(base.gameObject);
-			this.scrollBar.A(UiScale.A(200));
+			this.scrollBar.SetWidth(DpiScale.Scale(200));
 			// The bar sits just right of the item column and is rotated -90 degrees, so its length
 			// runs down the screen.
-			this.scrollBar.transform.localPosition = new Vector3((float)this.itemWidth / 2f + UiScale.A(10), (float)(-(float)UiScale.A(58)) + this.scrollBar.LeftIndent, 0f);
+			this.scrollBar.transform.localPosition = new Vector3((float)this.itemWidth / 2f + DpiScale.Scale(10), (float)(-(float)DpiScale.Scale(58)) + this.scrollBar.LeftIndent, 0f);
 			this.scrollBar.transform.localRotation = Quaternion.Euler(0f, 0f, -90f);
 			// Bar length covers the view height plus both indents, so the fill track itself
 			// matches the visible area.
-			this.scrollBar.A(this.viewHeight + this.scrollBar.LeftIndent + this.scrollBar.RightIndent);
-			this.scrollBar.C(2);
+			this.scrollBar.SetWidth(this.viewHeight + this.scrollBar.LeftIndent + this.scrollBar.RightIndent);
+			this.scrollBar.SetDepth(2);
 			this.scrollView = this.scrollPanel.gameObject.AddComponent<UIScrollView>();
 			this.scrollView.movement = UIScrollView.Movement.Vertical;
 			this.scrollView.restrictWithinPanel = true;
@@ -197,46 +198,46 @@ namespace MeshGeneration
 			// Dragging is disabled when all items fit inside the clip region.
 			this.scrollView.disableDragIfFits = true;
 			this.backButton = WidgetFactory.CreateIconButton(base.gameObject);
-			this.backButton.transform.localPosition = new Vector3(-ScreenMetrics.a() / 2f, (float)(-ScreenMetrics.B())) + WidgetFactory.topRightOffset;
+			this.backButton.transform.localPosition = new Vector3(-ScreenSize.GetScreenWidth() / 2f, (float)(-ScreenSize.GetScreenHeight())) + WidgetFactory.topRightOffset;
 			((ComponentBase<PaddedLabel>)this.backButton).A(new Action<PaddedLabel>(this.OnButtonSelected));
-			((IDepthable)this.backButton).C(3);
+			((IDepthable)this.backButton).SetDepth(3);
 			this.backButton.Tag = "back";
 			// The first service check wins the button text; the button is only created when at
 			// least one check passes, so servicesButton may stay null.
-			if (global::A.R.a() || global::A.p.B())
+			if (GamesServiceLocator.IsAvailable() || GameCenter.IsSocialAvailable)
 			{
 				string buttonText = "";
-				if (global::A.R.a())
+				if (GamesServiceLocator.IsAvailable())
 				{
-					buttonText = Strings.em();
+					buttonText = LocalizedStrings.AchievementsShowInGooglePlayText();
 				}
 				else
 				{
-					if (global::A.p.B())
+					if (GameCenter.IsSocialAvailable)
 					{
-						buttonText = Strings.eN();
+						buttonText = LocalizedStrings.AchievementsShowInGameCenterText();
 					}
 				}
-				this.servicesButton = PaddedLabel.A(base.gameObject, CommonSprites.CommonAtlas(), CommonSprites.ButtonRedText(), buttonText);
+				this.servicesButton = PaddedLabel.GetButton(base.gameObject, CommonSprites.CommonAtlas(), CommonSprites.ButtonRedText(), buttonText);
 				this.servicesButton.GetLabel().overflowMethod = UILabel.Overflow.ResizeFreely;
-				this.servicesButton.SetFont(Fonts.a());
-				this.servicesButton.GetLabel().color = Colors.C();
-				this.servicesButton.A(CommonSprites.CommonAtlas(), CommonSprites.GameServicesIcon());
-				this.servicesButton.SetHeight(UiScale.A(57));
+				this.servicesButton.SetFont(Fonts.GetMediumFont());
+				this.servicesButton.GetLabel().color = Colors.Yellow;
+				this.servicesButton.SetBackground(CommonSprites.CommonAtlas(), CommonSprites.GameServicesIcon);
+				this.servicesButton.SetHeight(DpiScale.Scale(57));
 				this.servicesButton.GetLabel().effectStyle = UILabel.Effect.Shadow;
-				this.servicesButton.GetLabel().effectDistance = UiScale.A(new Vector2(0f, 3f));
-				this.servicesButton.GetLabel().A(UiScale.A(Vector2.one));
-				this.servicesButton.SetPadding(UiScale.A(new Vector4(0f, 15f, 0f, 10f)));
-				((IDepthable)this.servicesButton).c(4);
+				this.servicesButton.GetLabel().effectDistance = DpiScale.Scale(new Vector2(0f, 3f));
+				this.servicesButton.GetLabel().OutlineOffset = DpiScale.Scale(Vector2.one);
+				this.servicesButton.SetPadding(DpiScale.Scale(new Vector4(0f, 15f, 0f, 10f)));
+				((IDepthable)this.servicesButton).OffsetDepth(4);
 				((ComponentBase<PaddedLabel>)this.servicesButton).A(new Action<PaddedLabel>(this.OnButtonActivated));
-				((IDepthable)this.servicesButton).A(new Vector3(0f, (float)(-ScreenMetrics.B()) + WidgetFactory.topRightOffset.y, 0f));
+				((IDepthable)this.servicesButton).SetLocalPosition(new Vector3(0f, (float)(-ScreenSize.GetScreenHeight()) + WidgetFactory.topRightOffset.y, 0f));
 				// Width is label width plus the icon width plus scaled margins, so it depends on
 				// printedSize from the text set above.
-				this.servicesButton.SetWidth((int)(UiScale.A(40) + this.servicesButton.GetLabel().printedSize.x) + this.servicesButton.GetBackgroundSprite().width + UiScale.A(10));
+				this.servicesButton.SetWidth((int)(DpiScale.Scale(40) + this.servicesButton.GetLabel().printedSize.x) + this.servicesButton.GetBackgroundSprite().width + DpiScale.Scale(10));
 				this.servicesButton.GetLabel().transform.localPosition = new Vector3((float)this.servicesButton.GetBackgroundSprite().width / 2f, 0f, 0f);
 				// The icon is placed left of the centred label, 10 scaled units beyond its left
 				// edge.
-				this.servicesButton.GetBackgroundSprite().transform.localPosition = new Vector3(-this.servicesButton.GetLabel().printedSize.x / 2f - UiScale.A(10), 0f);
+				this.servicesButton.GetBackgroundSprite().transform.localPosition = new Vector3(-this.servicesButton.GetLabel().printedSize.x / 2f - DpiScale.Scale(10), 0f);
 				this.servicesButton.GetBackgroundSprite().MakePixelPerfect();
 			}
 		}
@@ -289,9 +290,14 @@ namespace MeshGeneration
 		{
 			Bounds bounds = this.scrollView.bounds;
 			float contentHeight = bounds.size.y;
-			// Fraction scrolled, with a 100-unit offset; when content height equals viewHeight the
-			// divisor is zero.
-			float position = (this.scrollPanel.transform.localPosition.y + UiScale.A(100)) / (contentHeight - (float)this.viewHeight);
+			// With nothing to scroll (no items, or all of them fit) the bar is hidden.
+			if (contentHeight <= (float)this.viewHeight)
+			{
+				this.scrollBar.Hide();
+				return;
+			}
+			// Fraction scrolled, with a 100-unit offset.
+			float position = (this.scrollPanel.transform.localPosition.y + DpiScale.Scale(100)) / (contentHeight - (float)this.viewHeight);
 			// The thumb length is the visible share of the content scaled to the view, e.g. 500 /
 			// 1000 × 500 = 250.
 			this.scrollBar.UpdateFill(position, (float)Mathf.RoundToInt((float)this.viewHeight / contentHeight * (float)this.viewHeight));

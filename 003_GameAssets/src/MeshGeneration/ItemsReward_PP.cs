@@ -1,8 +1,8 @@
-using a;
-using A;
-using B;
 using GameAssets;
 using UnityEngine;
+using App;
+using Core;
+using Game;
 
 namespace MeshGeneration
 {
@@ -17,34 +17,34 @@ namespace MeshGeneration
 			return _collider;
 		}
 
-		public override void b()
+		public override void Build()
 		{
-			base.gameObject.layer = Layers.a();
+			base.gameObject.layer = GameLayers.GetUILayer();
 			_collider = base.gameObject.AddComponent<BoxCollider>();
 		}
 
-		public override int C()
+		public override int GetWidth()
 		{
-			return base.C();
+			return base.GetWidth();
 		}
 
-		public override void A(int value)
+		public override void SetWidth(int value)
 		{
-			base.A(value);
+			base.SetWidth(value);
 			// Width and height both go into the collider on each resize; depth stays 1 so the box
 			// has volume for ray hits.
-			_collider.size = new Vector3((float)C(), (float)base.c(), 1f);
+			_collider.size = new Vector3((float)GetWidth(), (float)base.GetHeight(), 1f);
 		}
 
-		public override int c()
+		public override int GetHeight()
 		{
-			return base.c();
+			return base.GetHeight();
 		}
 
-		public override void a(int value)
+		public override void SetHeight(int value)
 		{
-			base.a(value);
-			_collider.size = new Vector3((float)C(), (float)base.c(), 1f);
+			base.SetHeight(value);
+			_collider.size = new Vector3((float)GetWidth(), (float)base.GetHeight(), 1f);
 		}
 
 		public BoxCollider _collider;
@@ -56,29 +56,29 @@ namespace MeshGeneration
 	/// </summary>
 	public class CaptionWidget : ComponentBase<CaptionWidget>
 	{
-		public override void b()
+		public override void Build()
 		{
 			_background = NGUITools.AddSprite(base.gameObject, CommonSprites.CommonAtlas(), CommonSprites.WindowHeaderDark());
 			_background.pivot = UIWidget.Pivot.Left;
 			// Shifted left and down so the strip starts a little past the left edge; the extra 20
 			// in width covers that offset.
-			_background.transform.localPosition = new Vector3((float)(-(float)UiScale.A(10)), (float)(-(float)UiScale.A(25)));
+			_background.transform.localPosition = new Vector3((float)(-(float)DpiScale.Scale(10)), (float)(-(float)DpiScale.Scale(25)));
 			_background.height = BackgroundHeight;
-			_background.width = ScreenMetrics.a() + UiScale.A(20);
+			_background.width = ScreenSize.GetScreenWidth() + DpiScale.Scale(20);
 			_label = WidgetFactory.CreateWrappedLabel(_background.gameObject);
 			_label.pivot = UIWidget.Pivot.Left;
-			Fonts.A(_label, Fonts.B());
+			Fonts.ApplyTo(_label, Fonts.GetLargeFont());
 			_label.color = Color.white;
 			_label.overflowMethod = UILabel.Overflow.ResizeFreely;
-			_label.transform.localPosition = Vector3.right * (float)UiScale.A(60);
+			_label.transform.localPosition = Vector3.right * (float)DpiScale.Scale(60);
 		}
 
-		public override void D()
+		public override void ApplyDepth()
 		{
-			base.D();
-			_background.depth = f();
+			base.ApplyDepth();
+			_background.depth = GetDepth();
 			// Label sits one depth above its background so it is never hidden behind it.
-			_label.depth = f() + 1;
+			_label.depth = GetDepth() + 1;
 		}
 
 		public void SetText(string text)
@@ -91,7 +91,7 @@ namespace MeshGeneration
 
 		private UILabel _label;
 
-		private static readonly int BackgroundHeight = UiScale.A(60);
+		private static readonly int BackgroundHeight = DpiScale.Scale(60);
 	}
 
 	/// <summary>
@@ -100,16 +100,16 @@ namespace MeshGeneration
 	/// </summary>
 	public class ProgressBar : ComponentBase<ProgressBar>
 	{
-		public override int c()
+		public override int GetHeight()
 		{
-			return UiScale.A(18);
+			return DpiScale.Scale(18);
 		}
 
-		public override void a(int value)
+		public override void SetHeight(int value)
 		{
 		}
 
-		public override void b()
+		public override void Build()
 		{
 			_root = NGUITools.AddChild(base.gameObject);
 			_background = NGUITools.AddSprite(_root, CommonSprites.CommonAtlas(), CommonSprites.ScrollBarEmpty());
@@ -118,29 +118,29 @@ namespace MeshGeneration
 			// Background is wider than the screen by the side indents, so it keeps overhanging
 			// once the fill is placed.
 			_background.width = Screen.width + RightIndent + LeftIndent;
-			_background.height = c();
+			_background.height = GetHeight();
 			_fill = NGUITools.AddSprite(_root, CommonSprites.CommonAtlas(), CommonSprites.ScrollBarSlider());
 			_fill.pivot = UIWidget.Pivot.BottomLeft;
 			_fill.transform.localPosition = Vector3.zero;
 			_fill.width = Screen.width;
-			_fill.height = c();
+			_fill.height = GetHeight();
 			// Starts hidden; the first UpdateFill call shows it.
 			NGUITools.SetActive(_root, false);
 		}
 
-		public override void D()
+		public override void ApplyDepth()
 		{
-			base.D();
-			_background.depth = f();
-			_fill.depth = f() + 1;
+			base.ApplyDepth();
+			_background.depth = GetDepth();
+			_fill.depth = GetDepth() + 1;
 		}
 
-		public override int C()
+		public override int GetWidth()
 		{
 			return _background.width;
 		}
 
-		public override void A(int value)
+		public override void SetWidth(int value)
 		{
 			_background.width = value;
 		}
@@ -157,16 +157,16 @@ namespace MeshGeneration
 			float num = length;
 			if (position > 1f)
 			{
-				length = Mathf.Max(length - (position * ((float)_background.width - length) + length - (float)_background.width), (float)c());
+				length = Mathf.Max(length - (position * ((float)_background.width - length) + length - (float)_background.width), (float)GetHeight());
 			}
 			if (position < 0f)
 			{
-				length = Mathf.Max(length - -position * ((float)_background.width - length), (float)c());
+				length = Mathf.Max(length - -position * ((float)_background.width - length), (float)GetHeight());
 			}
 			_fill.width = Mathf.RoundToInt(length);
 			// Clamped so the fill never starts left of zero or later than one bar height from the
 			// right end.
-			_fill.transform.localPosition = Vector3.right * Mathf.Clamp(position * ((float)_background.width - num), 0f, (float)(_background.width - c()));
+			_fill.transform.localPosition = Vector3.right * Mathf.Clamp(position * ((float)_background.width - num), 0f, (float)(_background.width - GetHeight()));
 		}
 
 		public void Hide()
@@ -177,13 +177,13 @@ namespace MeshGeneration
 			}
 		}
 
-		public int BottomIndent = UiScale.A(6);
+		public int BottomIndent = DpiScale.Scale(6);
 
-		public int TopIndent = UiScale.A(7);
+		public int TopIndent = DpiScale.Scale(7);
 
-		public int LeftIndent = UiScale.A(6);
+		public int LeftIndent = DpiScale.Scale(6);
 
-		public int RightIndent = UiScale.A(5);
+		public int RightIndent = DpiScale.Scale(5);
 
 		private GameObject _root;
 

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using GameAssets;
-using B;
+using Game;
 
 namespace MeshGeneration
 {
@@ -138,16 +138,16 @@ namespace MeshGeneration
 			// so GetHeight grows with the layout.
 			if (!large)
 			{
-				rowHeight = UiScale.A(40);
-				width = UiScale.A(620);
+				rowHeight = DpiScale.Scale(40);
+				width = DpiScale.Scale(620);
 			}
 			else
 			{
-				rowHeight = UiScale.A(100);
-				width = UiScale.A(800);
+				rowHeight = DpiScale.Scale(100);
+				width = DpiScale.Scale(800);
 			}
 			baseTitle = CreateRowLabel();
-			baseTitle.text = Strings.dP();
+			baseTitle.text = LocalizedStrings.ArenaFightRewardWinText();
 			baseValue = CreateRowLabel();
 			// The base row always counts one point, matching the leading 1 in UpdateValues' total.
 			baseValue.text = "1";
@@ -155,61 +155,61 @@ namespace MeshGeneration
 			if (showFacebook)
 			{
 				facebookTitle = CreateRowLabel();
-				facebookTitle.text = Strings.dp();
+				facebookTitle.text = LocalizedStrings.ArenaFightRewardFacebookText();
 				facebookValue = CreateRowLabel();
 				facebookIcon = WidgetFactory.AddSpriteAt(base.gameObject, CommonSprites.CommonAtlas(), CommonSprites.RedDiamond(), 1, 1, 10, Vector3.zero);
 				if (large)
 				{
-					facebookButton = PaddedLabel.a(base.gameObject, MenuSprites.MenuAtlas(), MenuSprites.FacebookConnectButton(), Strings.dQ());
+					facebookButton = PaddedLabel.GetButton2(base.gameObject, MenuSprites.MenuAtlas(), MenuSprites.FacebookConnectButton, LocalizedStrings.ArenaFightFacebookSignInButtonText());
 					facebookButton.GetLabel().effectStyle = UILabel.Effect.None;
 					facebookButton.GetLabel().overflowMethod = UILabel.Overflow.ResizeFreely;
-					Fonts.A(facebookButton.GetLabel(), Fonts.B());
+					Fonts.ApplyTo(facebookButton.GetLabel(), Fonts.GetLargeFont());
 					// FitToSprite runs after the font and ResizeFreely overflow are set so the
 					// button is sized to its final text.
 					facebookButton.FitToSprite();
 					facebookButton.A(new System.Action<PaddedLabel>(OnThirdToggled));
 				}
 				facebookStatus = CreateRowLabel();
-				facebookStatus.text = Strings.dq();
+				facebookStatus.text = LocalizedStrings.ArenaFightFacebookStatusOnText();
 				facebookStatus.pivot = UIWidget.Pivot.Top;
 			}
 			if (showGameCenter)
 			{
 				gameCenterTitle = CreateRowLabel();
-				gameCenterTitle.text = Strings.dR();
+				gameCenterTitle.text = LocalizedStrings.ArenaFightRewardIosGameCenterText();
 				gameCenterValue = CreateRowLabel();
 				gameCenterIcon = WidgetFactory.AddSpriteAt(base.gameObject, CommonSprites.CommonAtlas(), CommonSprites.RedDiamond(), 1, 1, 10, Vector3.zero);
 				if (large)
 				{
-					gameCenterButton = PaddedLabel.a(base.gameObject, MenuSprites.MenuAtlas(), MenuSprites.IosGameCenterButton(), Strings.dr());
+					gameCenterButton = PaddedLabel.GetButton2(base.gameObject, MenuSprites.MenuAtlas(), MenuSprites.IosGameCenterButton, LocalizedStrings.ArenaFightIosGameCenterSignInButtonText());
 					gameCenterButton.GetLabel().effectStyle = UILabel.Effect.None;
-					Fonts.A(gameCenterButton.GetLabel(), Fonts.B());
+					Fonts.ApplyTo(gameCenterButton.GetLabel(), Fonts.GetLargeFont());
 					gameCenterButton.GetLabel().overflowMethod = UILabel.Overflow.ResizeFreely;
 					gameCenterButton.FitToSprite();
-					gameCenterButton.GetLabel().color = Colors.a();
+					gameCenterButton.GetLabel().color = Colors.Teal;
 					gameCenterButton.A(new System.Action<PaddedLabel>(OnSecondToggled));
 				}
 				gameCenterStatus = CreateRowLabel();
-				gameCenterStatus.text = Strings.dS();
+				gameCenterStatus.text = LocalizedStrings.ArenaFightIosGameCenterStatusOnText();
 				gameCenterStatus.pivot = UIWidget.Pivot.Top;
 			}
 			if (showGooglePlus)
 			{
 				googlePlusTitle = CreateRowLabel();
-				googlePlusTitle.text = Strings.dt();
+				googlePlusTitle.text = LocalizedStrings.ArenaFightRewardGooglePlusText();
 				googlePlusValue = CreateRowLabel();
 				googlePlusIcon = WidgetFactory.AddSpriteAt(base.gameObject, CommonSprites.CommonAtlas(), CommonSprites.RedDiamond(), 1, 1, 10, Vector3.zero);
 				if (large)
 				{
-					googlePlusButton = PaddedLabel.a(base.gameObject, MenuSprites.MenuAtlas(), MenuSprites.GooglePlusButton(), Strings.ds());
+					googlePlusButton = PaddedLabel.GetButton2(base.gameObject, MenuSprites.MenuAtlas(), MenuSprites.GooglePlusButton, LocalizedStrings.ArenaFightGooglePlusSignInButtonText());
 					googlePlusButton.GetLabel().effectStyle = UILabel.Effect.None;
-					Fonts.A(googlePlusButton.GetLabel(), Fonts.B());
+					Fonts.ApplyTo(googlePlusButton.GetLabel(), Fonts.GetLargeFont());
 					googlePlusButton.GetLabel().overflowMethod = UILabel.Overflow.ResizeFreely;
 					googlePlusButton.FitToSprite();
 					googlePlusButton.A(new System.Action<PaddedLabel>(OnFirstToggled));
 				}
 				googlePlusStatus = CreateRowLabel();
-				googlePlusStatus.text = Strings.dT();
+				googlePlusStatus.text = LocalizedStrings.ArenaFightGooglePlusStatusOnText();
 				googlePlusStatus.pivot = UIWidget.Pivot.Top;
 			}
 			// The divider and total row are built only when a service row exists, so with all
@@ -217,10 +217,10 @@ namespace MeshGeneration
 			if (showGameCenter || showGooglePlus || showFacebook)
 			{
 				divider = NGUITools.AddSprite(base.gameObject, CommonSprites.CommonAtlas(), CommonSprites.DividerBackground());
-				divider.height = UiScale.A(2);
+				divider.height = DpiScale.Scale(2);
 				divider.pivot = UIWidget.Pivot.TopLeft;
 				totalTitle = CreateRowLabel();
-				totalTitle.text = Strings.dU();
+				totalTitle.text = LocalizedStrings.ArenaFightTotalText();
 				totalValue = CreateRowLabel();
 				totalIcon = WidgetFactory.AddSpriteAt(base.gameObject, CommonSprites.CommonAtlas(), CommonSprites.RedDiamond(), 1, 1, 10, Vector3.zero);
 			}
@@ -230,7 +230,7 @@ namespace MeshGeneration
 
 		private UILabel CreateRowLabel()
 		{
-			UILabel uILabel = WidgetFactory.CreateStyledLabelAt(base.gameObject, Vector3.zero, (!large) ? Fonts.a() : Fonts.B());
+			UILabel uILabel = WidgetFactory.CreateStyledLabelAt(base.gameObject, Vector3.zero, (!large) ? Fonts.GetMediumFont() : Fonts.GetLargeFont());
 			return uILabel;
 		}
 
@@ -274,7 +274,7 @@ namespace MeshGeneration
 				}
 				else
 				{
-					facebookStatus.text = ((!facebookEnabled) ? Strings.du() : Strings.dq());
+					facebookStatus.text = ((!facebookEnabled) ? LocalizedStrings.ArenaFightFacebookStatusOffText() : LocalizedStrings.ArenaFightFacebookStatusOnText());
 				}
 			}
 			if (showGameCenter)
@@ -287,7 +287,7 @@ namespace MeshGeneration
 				}
 				else
 				{
-					gameCenterStatus.text = ((!gameCenterEnabled) ? Strings.dv() : Strings.dS());
+					gameCenterStatus.text = ((!gameCenterEnabled) ? LocalizedStrings.ArenaFightIosGameCenterStatusOffText() : LocalizedStrings.ArenaFightIosGameCenterStatusOnText());
 				}
 			}
 			if (showGooglePlus)
@@ -300,7 +300,7 @@ namespace MeshGeneration
 				}
 				else
 				{
-					googlePlusStatus.text = ((!googlePlusEnabled) ? Strings.dV() : Strings.dT());
+					googlePlusStatus.text = ((!googlePlusEnabled) ? LocalizedStrings.ArenaFightGooglePlusStatusOffText() : LocalizedStrings.ArenaFightGooglePlusStatusOnText());
 				}
 			}
 			// Counts every enabled flag even for hidden services, e.g. base 1 plus Facebook and
@@ -339,7 +339,7 @@ namespace MeshGeneration
 			// One row per shown service plus the total row when any is shown, plus 80 scaled units
 			// of padding; e.g. two services in the large layout give 3 * 100 + 80 = 380 scaled
 			// units.
-			return (((!showGameCenter) ? 0 : 1) + ((!showGooglePlus) ? 0 : 1) + ((!showFacebook) ? 0 : 1) + ((!showGameCenter && !showGooglePlus && !showFacebook) ? 0 : 1)) * rowHeight + UiScale.A(80);
+			return (((!showGameCenter) ? 0 : 1) + ((!showGooglePlus) ? 0 : 1) + ((!showFacebook) ? 0 : 1) + ((!showGameCenter && !showGooglePlus && !showFacebook) ? 0 : 1)) * rowHeight + DpiScale.Scale(80);
 		}
 
 		[System.Runtime.CompilerServices.SpecialName]
@@ -354,61 +354,61 @@ namespace MeshGeneration
 		private void UpdateLayout()
 		{
 			int num = width / 2;
-			int num2 = num + UiScale.A(20);
+			int num2 = num + DpiScale.Scale(20);
 			int num3 = 0;
-			int num4 = UiScale.A(5);
-			baseTitle.transform.localPosition = new Vector3(UiScale.A(0), num3);
+			int num4 = DpiScale.Scale(5);
+			baseTitle.transform.localPosition = new Vector3(DpiScale.Scale(0), num3);
 			baseValue.transform.localPosition = new Vector3(num, num3);
 			baseIcon.transform.localPosition = new Vector3(num2, num3 + num4);
 			num3 -= rowHeight;
 			if (showFacebook)
 			{
-				facebookTitle.transform.localPosition = new Vector3(UiScale.A(0), num3);
+				facebookTitle.transform.localPosition = new Vector3(DpiScale.Scale(0), num3);
 				facebookValue.transform.localPosition = new Vector3(num, num3);
 				facebookIcon.transform.localPosition = new Vector3(num2, num3 + num4);
 				if (facebookButton != null)
 				{
 					// The button sits 10 scaled units below its row and shares the status label's
 					// x, since only one of the two is active at a time.
-					facebookButton.transform.localPosition = new Vector3(width - UiScale.A(110), num3 - UiScale.A(10));
+					facebookButton.transform.localPosition = new Vector3(width - DpiScale.Scale(110), num3 - DpiScale.Scale(10));
 				}
-				facebookStatus.transform.localPosition = new Vector3(width - UiScale.A(110), num3);
+				facebookStatus.transform.localPosition = new Vector3(width - DpiScale.Scale(110), num3);
 				num3 -= rowHeight;
 			}
 			if (showGameCenter)
 			{
-				gameCenterTitle.transform.localPosition = new Vector3(UiScale.A(0), num3);
+				gameCenterTitle.transform.localPosition = new Vector3(DpiScale.Scale(0), num3);
 				gameCenterValue.transform.localPosition = new Vector3(num, num3);
 				gameCenterIcon.transform.localPosition = new Vector3(num2, num3 + num4);
 				if (gameCenterButton != null)
 				{
-					gameCenterButton.transform.localPosition = new Vector3(width - UiScale.A(110), num3 - UiScale.A(10));
+					gameCenterButton.transform.localPosition = new Vector3(width - DpiScale.Scale(110), num3 - DpiScale.Scale(10));
 				}
-				gameCenterStatus.transform.localPosition = new Vector3(width - UiScale.A(110), num3);
+				gameCenterStatus.transform.localPosition = new Vector3(width - DpiScale.Scale(110), num3);
 				num3 -= rowHeight;
 			}
 			if (showGooglePlus)
 			{
-				googlePlusTitle.transform.localPosition = new Vector3(UiScale.A(0), num3);
+				googlePlusTitle.transform.localPosition = new Vector3(DpiScale.Scale(0), num3);
 				googlePlusValue.transform.localPosition = new Vector3(num, num3);
 				googlePlusIcon.transform.localPosition = new Vector3(num2, num3 + num4);
 				if (googlePlusButton != null)
 				{
-					googlePlusButton.transform.localPosition = new Vector3(width - UiScale.A(110), num3 - UiScale.A(10));
+					googlePlusButton.transform.localPosition = new Vector3(width - DpiScale.Scale(110), num3 - DpiScale.Scale(10));
 				}
-				googlePlusStatus.transform.localPosition = new Vector3(width - UiScale.A(110), num3);
+				googlePlusStatus.transform.localPosition = new Vector3(width - DpiScale.Scale(110), num3);
 				num3 -= rowHeight;
 			}
 			if (showGameCenter || showGooglePlus || showFacebook)
 			{
 				// The divider is raised above the total row, by 10 or 20 scaled units depending on
 				// layout, so it sits between the last service row and the total.
-				divider.transform.localPosition = new Vector3(UiScale.A(0), num3 + ((!large) ? UiScale.A(10) : UiScale.A(20)));
+				divider.transform.localPosition = new Vector3(DpiScale.Scale(0), num3 + ((!large) ? DpiScale.Scale(10) : DpiScale.Scale(20)));
 				divider.width = width;
 				totalIcon.transform.localPosition = new Vector3(num2, num3 + num4);
-				totalTitle.transform.localPosition = new Vector3(UiScale.A(0), num3);
+				totalTitle.transform.localPosition = new Vector3(DpiScale.Scale(0), num3);
 				totalValue.transform.localPosition = new Vector3(num, num3);
-				num3 -= UiScale.A(20);
+				num3 -= DpiScale.Scale(20);
 			}
 		}
 
@@ -421,91 +421,91 @@ namespace MeshGeneration
 			base.ApplyDepth();
 			if (baseTitle != null)
 			{
-				baseTitle.depth = f() + 1;
+				baseTitle.depth = GetDepth() + 1;
 			}
 			if (baseValue != null)
 			{
-				baseValue.depth = f() + 1;
+				baseValue.depth = GetDepth() + 1;
 			}
 			if (baseIcon != null)
 			{
-				baseIcon.depth = f() + 1;
+				baseIcon.depth = GetDepth() + 1;
 			}
 			if (facebookTitle != null)
 			{
-				facebookTitle.depth = f() + 1;
+				facebookTitle.depth = GetDepth() + 1;
 			}
 			if (facebookValue != null)
 			{
-				facebookValue.depth = f() + 1;
+				facebookValue.depth = GetDepth() + 1;
 			}
 			if (facebookIcon != null)
 			{
-				facebookIcon.depth = f() + 1;
+				facebookIcon.depth = GetDepth() + 1;
 			}
 			if (facebookButton != null)
 			{
-				((IDepthable)facebookButton).C(f() + 1);
+				((IDepthable)facebookButton).SetDepth(GetDepth() + 1);
 			}
 			if (facebookStatus != null)
 			{
-				facebookStatus.depth = f() + 1;
+				facebookStatus.depth = GetDepth() + 1;
 			}
 			if (gameCenterTitle != null)
 			{
-				gameCenterTitle.depth = f() + 1;
+				gameCenterTitle.depth = GetDepth() + 1;
 			}
 			if (gameCenterValue != null)
 			{
-				gameCenterValue.depth = f() + 1;
+				gameCenterValue.depth = GetDepth() + 1;
 			}
 			if (gameCenterButton != null)
 			{
-				((IDepthable)gameCenterButton).C(f() + 1);
+				((IDepthable)gameCenterButton).SetDepth(GetDepth() + 1);
 			}
 			if (gameCenterStatus != null)
 			{
-				gameCenterStatus.depth = f() + 1;
+				gameCenterStatus.depth = GetDepth() + 1;
 			}
 			if (gameCenterIcon != null)
 			{
-				gameCenterIcon.depth = f() + 1;
+				gameCenterIcon.depth = GetDepth() + 1;
 			}
 			if (googlePlusTitle != null)
 			{
-				googlePlusTitle.depth = f() + 1;
+				googlePlusTitle.depth = GetDepth() + 1;
 			}
 			if (googlePlusValue != null)
 			{
-				googlePlusValue.depth = f() + 1;
+				googlePlusValue.depth = GetDepth() + 1;
 			}
 			if (googlePlusButton != null)
 			{
-				((IDepthable)googlePlusButton).C(f() + 1);
+				((IDepthable)googlePlusButton).SetDepth(GetDepth() + 1);
 			}
 			if (googlePlusStatus != null)
 			{
-				googlePlusStatus.depth = f() + 1;
+				googlePlusStatus.depth = GetDepth() + 1;
 			}
 			if (googlePlusIcon != null)
 			{
-				googlePlusIcon.depth = f() + 1;
+				googlePlusIcon.depth = GetDepth() + 1;
 			}
 			if (divider != null)
 			{
-				divider.depth = f() + 1;
+				divider.depth = GetDepth() + 1;
 			}
 			if (totalTitle != null)
 			{
-				totalTitle.depth = f() + 1;
+				totalTitle.depth = GetDepth() + 1;
 			}
 			if (totalValue != null)
 			{
-				totalValue.depth = f() + 1;
+				totalValue.depth = GetDepth() + 1;
 			}
 			if (totalIcon != null)
 			{
-				totalIcon.depth = f() + 1;
+				totalIcon.depth = GetDepth() + 1;
 			}
 		}
 	}

@@ -1,6 +1,6 @@
-using B;
 using GameAssets;
 using UnityEngine;
+using Game;
 
 namespace MeshGeneration
 {
@@ -72,40 +72,47 @@ namespace MeshGeneration
 		public void Present(bool showBackground, string text)
 		{
 			// A very high depth and a full-screen collider block taps on everything beneath while
-			// it is shown.
+			// it is shown. The widgets are made by the first Show; a later Show reuses them.
 			SetDepth(99999);
-			BoxCollider boxCollider = gameObject.AddComponent<BoxCollider>();
-			boxCollider.size = new Vector3(Screen.width, Screen.height, 1f);
-			boxCollider.center = Vector3.zero;
-			_background = NGUITools.AddWidget<UISprite>(gameObject);
-			_background.type = UIBasicSprite.Type.Sliced;
-			_background.pivot = UIWidget.Pivot.Center;
-			_background.atlas = CommonSprites.CommonAtlas();
-			_background.spriteName = CommonSprites.DarkBackground();
-			_background.width = Screen.width;
-			_background.height = Screen.height;
-			_background.depth = 0;
-			_background.transform.localPosition = Vector3.zero;
+			if (_spinner == null)
+			{
+				BoxCollider boxCollider = gameObject.AddComponent<BoxCollider>();
+				boxCollider.size = new Vector3(Screen.width, Screen.height, 1f);
+				boxCollider.center = Vector3.zero;
+				_background = NGUITools.AddWidget<UISprite>(gameObject);
+				_background.type = UIBasicSprite.Type.Sliced;
+				_background.pivot = UIWidget.Pivot.Center;
+				_background.atlas = CommonSprites.CommonAtlas();
+				_background.spriteName = CommonSprites.DarkBackground;
+				_background.width = Screen.width;
+				_background.height = Screen.height;
+				_background.depth = 0;
+				_background.transform.localPosition = Vector3.zero;
+				_spinner = NGUITools.AddWidget<UISprite>(gameObject);
+				_spinner.type = UIBasicSprite.Type.Simple;
+				_spinner.pivot = UIWidget.Pivot.Center;
+				_spinner.atlas = FightUiSprites.FightUiAtlas();
+				_spinner.spriteName = FightUiSprites.ButtonOptionsIcon;
+				_spinner.depth = 1;
+				_spinner.transform.localPosition = Vector3.zero;
+				_spinner.MakePixelPerfect();
+			}
 			_background.gameObject.SetActive(showBackground);
-			_spinner = NGUITools.AddWidget<UISprite>(gameObject);
-			_spinner.type = UIBasicSprite.Type.Simple;
-			_spinner.pivot = UIWidget.Pivot.Center;
-			_spinner.atlas = FightUiSprites.FightUiAtlas();
-			_spinner.spriteName = FightUiSprites.ButtonOptionsIcon();
-			_spinner.depth = 1;
-			_spinner.transform.localPosition = Vector3.zero;
-			_spinner.MakePixelPerfect();
-			// The label is created only for non-null text. It is placed 35 scaled units below
-			// centre, under the spinner.
-			if (text != null)
+			// The label is created for the first non-null text and hidden while the text is null.
+			// It is placed 35 scaled units below centre, under the spinner.
+			if (text != null && _label == null)
 			{
 				_label = NGUITools.AddWidget<UILabel>(gameObject);
 				_label.pivot = UIWidget.Pivot.Top;
 				_label.overflowMethod = UILabel.Overflow.ResizeHeight;
 				Fonts.ApplyTo(_label, Fonts.GetMediumFont());
+				_label.width = DpiScale.Scale(500);
+				_label.transform.localPosition = new Vector3(0f, -DpiScale.Scale(35));
+			}
+			if (_label != null)
+			{
 				_label.text = text;
-				_label.width = UiScale.A(500);
-				_label.transform.localPosition = new Vector3(0f, -UiScale.A(35));
+				NGUITools.SetActive(_label.gameObject, text != null);
 			}
 			_angle = 0f;
 		}

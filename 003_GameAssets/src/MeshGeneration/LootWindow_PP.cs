@@ -1,9 +1,9 @@
 using System;
-using a;
-using A;
-using B;
 using GameAssets;
 using UnityEngine;
+using App;
+using App.Data;
+using Game;
 
 namespace MeshGeneration
 {
@@ -17,9 +17,9 @@ namespace MeshGeneration
 		{
 			_target = start;
 			_onEnd = onEnd;
-			int num = UiScale.A(30);
-			int num2 = UiScale.A(30);
-			int num3 = UiScale.A(114);
+			int num = DpiScale.Scale(30);
+			int num2 = DpiScale.Scale(30);
+			int num3 = DpiScale.Scale(114);
 			_background = NGUITools.AddSprite(base.gameObject, CommonSprites.CommonAtlas(), CommonSprites.WindowBegeBack());
 			// Height is the icon box plus one top margin and three side margins, which leaves room
 			// for the name above the icon.
@@ -28,11 +28,11 @@ namespace MeshGeneration
 			_icon = NGUITools.AddSprite(base.gameObject, ItemSprites.ItemAtlas(), item.Icon);
 			_icon.MakePixelPerfect();
 			_nameLabel = WidgetFactory.CreateLabel(base.gameObject);
-			Fonts.A(_nameLabel, Fonts.B());
+			Fonts.ApplyTo(_nameLabel, Fonts.GetLargeFont());
 			_nameLabel.pivot = UIWidget.Pivot.Center;
 			// Name sits above the icon, level with the extra top space of the background.
 			_nameLabel.transform.localPosition = new Vector3(0f, (float)(num2 + num3 / 2 + num / 2), 0f);
-			_nameLabel.text = AchievementText.C(item.A().ToString());
+			_nameLabel.text = LocalizationManager.Translate(item.GetNameKey());
 			_nameLabel.MakePixelPerfect();
 			// Width fits the wider of icon box and name text, plus a margin on each side.
 			_background.width = Mathf.RoundToInt(Mathf.Max((float)num3, WidgetFactory.GetPrintedWidth(_nameLabel)) + (float)num2 * 2f);
@@ -45,14 +45,14 @@ namespace MeshGeneration
 			if (count > 1)
 			{
 				_countLabel = WidgetFactory.CreateLabel(base.gameObject);
-				Fonts.A(_countLabel, Fonts.B());
+				Fonts.ApplyTo(_countLabel, Fonts.GetLargeFont());
 				_countLabel.pivot = UIWidget.Pivot.BottomRight;
-				_countLabel.transform.localPosition = new Vector3((float)UiScale.A(55), (float)(-(float)UiScale.A(55)), 0f);
+				_countLabel.transform.localPosition = new Vector3((float)DpiScale.Scale(55), (float)(-(float)DpiScale.Scale(55)), 0f);
 				_countLabel.text = count.ToString();
 			}
 			// Total run is two moves plus the pause; callbacks get normalized progress 0..1
 			// through the tween.
-			Tween.A(this, this._moveTime * 2f + this._pauseTime, 0f, 1f).A(new Action<Tween>(this.OnTweenUpdate)).a(new Action(this.OnTweenEnd));
+			Tween.Create(this, this._moveTime * 2f + this._pauseTime, 0f, 1f).OnUpdate(new Action<Tween>(this.OnTweenUpdate)).OnComplete(new Action(this.OnTweenEnd));
 			base.A(new Action<LootPopup>(this.OnClick));
 			return this;
 		}
@@ -65,20 +65,20 @@ namespace MeshGeneration
 			{
 				return;
 			}
-			float num = ParametersBook.a("loot.tweenK").Evaluate(tween.b());
+			float num = ParametersBook.GetCurve("loot.tweenK").Evaluate(tween.CurrentValue);
 			// Target relative to screen centre, so the final move ends at the start point.
 			Vector3 vector = _target - new Vector3((float)Screen.width * 0.5f, (float)Screen.height * 0.5f, 0f);
 			if (num < 0.5f)
 			{
 				// First half comes in from the right half-screen to the centre, where it rests.
-				base.transform.localPosition = new Vector3(new KeyframeCurve(0f, (float)Screen.width * 0.5f, 0.25f, 0f, 0.5f, 0f).A(num), 0f, 0f);
+				base.transform.localPosition = new Vector3(new QuadraticRamp(0f, (float)Screen.width * 0.5f, 0.25f, 0f, 0.5f, 0f).Evaluate(num), 0f, 0f);
 			}
 			else
 			{
 				// Second half holds at centre, then moves to the target.
-				base.transform.localPosition = new Vector3(new KeyframeCurve(0.5f, 0f, 0.75f, 0f, 1f, vector.x).A(num), new KeyframeCurve(0.5f, 0f, 0.75f, 0f, 1f, vector.y).A(num), 0f);
+				base.transform.localPosition = new Vector3(new QuadraticRamp(0.5f, 0f, 0.75f, 0f, 1f, vector.x).Evaluate(num), new QuadraticRamp(0.5f, 0f, 0.75f, 0f, 1f, vector.y).Evaluate(num), 0f);
 			}
-			float num2 = ParametersBook.a("loot.alpha").Evaluate(tween.b());
+			float num2 = ParametersBook.GetCurve("loot.alpha").Evaluate(tween.CurrentValue);
 			_background.alpha = num2;
 			_icon.alpha = num2;
 			// Count label may be missing, see Show; the name label keeps full alpha.
@@ -105,9 +105,9 @@ namespace MeshGeneration
 		private void OnClick(LootPopup popup)
 		{
 			// Ends the tween early; OnTweenEnd then runs the cleanup.
-			Tween.A(this, true);
+			Tween.Kill(this, true);
 			// Marks the touch as consumed so other gesture handlers ignore this tap.
-			GesturesHandler.C().IsUnhandledTouch = false;
+			GesturesHandler.Instance.IsUnhandledTouch = false;
 		}
 
 		private float _pauseTime = 1f;
@@ -137,11 +137,11 @@ namespace MeshGeneration
 	{
 		public ItemSlot Show(ItemWithCount itemWithCount, bool withName)
 		{
-			ItemInfo itemInfo = ItemsBook.A(itemWithCount.ItemType);
+			ItemInfo itemInfo = ItemsBook.GetByType(itemWithCount.ItemType);
 			_frame = NGUITools.AddSprite(base.gameObject, CommonSprites.CommonAtlas(), CommonSprites.WindowHeaderBackBlue());
 			_frame.type = UISprite.Type.Sliced;
-			_frame.width = UiScale.A(126);
-			_frame.height = UiScale.A(126);
+			_frame.width = DpiScale.Scale(126);
+			_frame.height = DpiScale.Scale(126);
 			_frame.MakePixelPerfect();
 			_icon = NGUITools.AddSprite(base.gameObject, ItemSprites.ItemAtlas(), itemInfo.Icon);
 			_icon.MakePixelPerfect();
@@ -149,7 +149,7 @@ namespace MeshGeneration
 			{
 				_countLabel = WidgetFactory.CreateLabel(base.gameObject);
 				_countLabel.pivot = UIWidget.Pivot.BottomRight;
-				_countLabel.transform.localPosition = new Vector3((float)UiScale.A(55), (float)(-(float)UiScale.A(55)), 0f);
+				_countLabel.transform.localPosition = new Vector3((float)DpiScale.Scale(55), (float)(-(float)DpiScale.Scale(55)), 0f);
 				_countLabel.text = itemWithCount.Count.ToString();
 			}
 			if (withName)
@@ -160,11 +160,11 @@ namespace MeshGeneration
 				_nameLabel.overflowMethod = UILabel.Overflow.ResizeHeight;
 				// Name comes from a second lookup that may return null; in that case the label
 				// stays empty at its default place.
-				ItemInfo itemInfo2 = ItemsBook.B().a(itemWithCount.ItemType);
+				ItemInfo itemInfo2 = ItemsBook.Instance().FindByType(itemWithCount.ItemType);
 				if (itemInfo2 != null)
 				{
-					_nameLabel.text = AchievementText.C(itemInfo2.A());
-					_nameLabel.transform.localPosition = new Vector3(0f, (float)(-(float)UiScale.A(94)), 0f);
+					_nameLabel.text = LocalizationManager.Translate(itemInfo2.GetNameKey());
+					_nameLabel.transform.localPosition = new Vector3(0f, (float)(-(float)DpiScale.Scale(94)), 0f);
 				}
 			}
 			BoxCollider boxCollider = base.gameObject.AddComponent<BoxCollider>();
@@ -172,31 +172,31 @@ namespace MeshGeneration
 			{
 				// With a name the hit box is taller and shifted down to take in the label below
 				// the icon.
-				boxCollider.center = new Vector3(0f, (float)(-(float)UiScale.A(30)));
-				boxCollider.size = new Vector3((float)SlotWidth(), (float)UiScale.A(190));
+				boxCollider.center = new Vector3(0f, (float)(-(float)DpiScale.Scale(30)));
+				boxCollider.size = new Vector3((float)SlotWidth(), (float)DpiScale.Scale(190));
 			}
 			else
 			{
 				boxCollider.center = new Vector3(0f, 0f);
-				boxCollider.size = new Vector3((float)SlotWidth(), (float)UiScale.A(130));
+				boxCollider.size = new Vector3((float)SlotWidth(), (float)DpiScale.Scale(130));
 			}
 			return this;
 		}
 
-		public override void D()
+		public override void ApplyDepth()
 		{
-			base.D();
-			_frame.depth = f();
-			_icon.depth = f() + 1;
+			base.ApplyDepth();
+			_frame.depth = GetDepth();
+			_icon.depth = GetDepth() + 1;
 			if (_nameLabel != null)
 			{
-				_nameLabel.depth = f() + 2;
+				_nameLabel.depth = GetDepth() + 2;
 			}
 			if (_countLabel != null)
 			{
 				// Count and name share a depth; they sit at different spots so they do not
 				// overlap.
-				_countLabel.depth = f() + 2;
+				_countLabel.depth = GetDepth() + 2;
 			}
 		}
 
@@ -205,7 +205,7 @@ namespace MeshGeneration
 		/// </summary>
 		public static int SlotWidth()
 		{
-			return UiScale.A(181);
+			return DpiScale.Scale(181);
 		}
 
 		private UISprite _frame;
@@ -222,38 +222,38 @@ namespace MeshGeneration
 	/// </summary>
 	public class TiledBar : ComponentBase<TiledBar>
 	{
-		public override int c()
+		public override int GetHeight()
 		{
 			return _tile.height;
 		}
 
-		public override void a(int value)
+		public override void SetHeight(int value)
 		{
 		}
 
-		public override void b()
+		public override void Build()
 		{
 			_root = NGUITools.AddChild(base.gameObject);
-			_background = NGUITools.AddSprite(_root, CommonSprites.CommonAtlas(), CommonSprites.PaginatorOff());
+			_background = NGUITools.AddSprite(_root, CommonSprites.CommonAtlas(), CommonSprites.PaginatorOff);
 			_background.type = UISprite.Type.Tiled;
 			_background.pivot = UIWidget.Pivot.BottomLeft;
 			_background.transform.localPosition = Vector3.zero;
-			_fill = NGUITools.AddSprite(_root, CommonSprites.CommonAtlas(), CommonSprites.PaginatorOn());
+			_fill = NGUITools.AddSprite(_root, CommonSprites.CommonAtlas(), CommonSprites.PaginatorOn);
 			// Tile size comes from the fill sprite; height and snapping both use it, so b() must
 			// run before the other members.
 			_tile = _fill.GetAtlasSprite();
 			_fill.pivot = UIWidget.Pivot.BottomLeft;
 			_fill.type = UISprite.Type.Tiled;
 			_fill.transform.localPosition = Vector3.zero;
-			_fill.height = c();
-			_background.height = c();
+			_fill.height = GetHeight();
+			_background.height = GetHeight();
 		}
 
-		public override void D()
+		public override void ApplyDepth()
 		{
-			base.D();
-			_background.depth = f();
-			_fill.depth = f() + 1;
+			base.ApplyDepth();
+			_background.depth = GetDepth();
+			_fill.depth = GetDepth() + 1;
 		}
 
 		public int SpriteWidth()
@@ -261,12 +261,12 @@ namespace MeshGeneration
 			return _tile.width;
 		}
 
-		public override int C()
+		public override int GetWidth()
 		{
 			return _background.width;
 		}
 
-		public override void A(int value)
+		public override void SetWidth(int value)
 		{
 		}
 
@@ -292,23 +292,23 @@ namespace MeshGeneration
 			float num = length;
 			if (position > 1f)
 			{
-				length = Mathf.Max(length - (position * ((float)_background.width - length) + length - (float)_background.width), (float)c());
+				length = Mathf.Max(length - (position * ((float)_background.width - length) + length - (float)_background.width), (float)GetHeight());
 			}
 			if (position < 0f)
 			{
-				length = Mathf.Max(length - -position * ((float)_background.width - length), (float)c());
+				length = Mathf.Max(length - -position * ((float)_background.width - length), (float)GetHeight());
 			}
 			_fill.width = Snap((int)length);
-			_fill.transform.localPosition = Vector3.right * (float)Snap((int)Mathf.Clamp(position * ((float)_background.width - num), 0f, (float)(_background.width - c())));
+			_fill.transform.localPosition = Vector3.right * (float)Snap((int)Mathf.Clamp(position * ((float)_background.width - num), 0f, (float)(_background.width - GetHeight())));
 		}
 
-		public int BottomIndent = UiScale.A(0);
+		public int BottomIndent = DpiScale.Scale(0);
 
-		public int TopIndent = UiScale.A(0);
+		public int TopIndent = DpiScale.Scale(0);
 
-		public int LeftIndent = UiScale.A(0);
+		public int LeftIndent = DpiScale.Scale(0);
 
-		public int RightIndent = UiScale.A(0);
+		public int RightIndent = DpiScale.Scale(0);
 
 		private GameObject _root;
 
@@ -327,23 +327,23 @@ namespace MeshGeneration
 	{
 		public static int PanelWidth()
 		{
-			return UiScale.A(200);
+			return DpiScale.Scale(200);
 		}
 
 		public static int PanelHeight()
 		{
-			return UiScale.A(200);
+			return DpiScale.Scale(200);
 		}
 
-		public override void b()
+		public override void Build()
 		{
 			// Every child is placed from this centre, half a panel across and 70 down.
-			this._center = new Vector3((float)(LootRuleRow.PanelWidth() / 2), (float)(-(float)UiScale.A(70)));
+			this._center = new Vector3((float)(LootRuleRow.PanelWidth() / 2), (float)(-(float)DpiScale.Scale(70)));
 			_frame = NGUITools.AddSprite(base.gameObject, CommonSprites.CommonAtlas(), CommonSprites.WindowHeaderBackBlue());
 			_frame.type = UISprite.Type.Simple;
 			_frame.transform.localPosition = this._center;
 			UISprite uisprite = _frame;
-			int height = UiScale.A(120);
+			int height = DpiScale.Scale(120);
 			_frame.height = height;
 			uisprite.width = height;
 			_icon = NGUITools.AddChild<UISprite>(base.gameObject);
@@ -356,34 +356,34 @@ namespace MeshGeneration
 			_nameLabel.overflowMethod = UILabel.Overflow.ResizeHeight;
 			// Y adds _center.y again, so the name sits twice as far down as the centre, below the
 			// frame.
-			_nameLabel.transform.localPosition = this._center + new Vector3(0f, this._center.y - (float)UiScale.A(20));
-			_nameLabel.width = LootRuleRow.PanelWidth() - UiScale.A(10);
+			_nameLabel.transform.localPosition = this._center + new Vector3(0f, this._center.y - (float)DpiScale.Scale(20));
+			_nameLabel.width = LootRuleRow.PanelWidth() - DpiScale.Scale(10);
 			_nameLabel.MakePixelPerfect();
 			_chanceLabel = WidgetFactory.CreateLabel(base.gameObject);
 			_chanceLabel.pivot = UIWidget.Pivot.TopRight;
 			_chanceLabel.transform.localPosition = this._center + new Vector3((float)(_frame.width / 2), (float)(_frame.height / 2));
 			// Chance label is only visible when the game option allows it; its text is still set
 			// either way.
-			_chanceLabel.gameObject.SetActive(GameOptions.b());
+			_chanceLabel.gameObject.SetActive(GameConfig.IsDebugBuildCached());
 			// Depth is set here so children stack correctly before the first external refresh.
-			this.D();
+			this.ApplyDepth();
 		}
 
-		public override void D()
+		public override void ApplyDepth()
 		{
-			base.D();
-			_frame.depth = f();
-			_icon.depth = f() + 1;
-			_nameLabel.depth = f() + 2;
-			_chanceLabel.depth = f() + 2;
+			base.ApplyDepth();
+			_frame.depth = GetDepth();
+			_icon.depth = GetDepth() + 1;
+			_nameLabel.depth = GetDepth() + 2;
+			_chanceLabel.depth = GetDepth() + 2;
 		}
 
 		public void SetRule(LootRule rule)
 		{
-			ItemInfo itemInfo = ItemsBook.A(rule.ItemType);
+			ItemInfo itemInfo = ItemsBook.GetByType(rule.ItemType);
 			_icon.spriteName = itemInfo.Icon;
 			_icon.MakePixelPerfect();
-			_nameLabel.text = AchievementText.C(itemInfo.A());
+			_nameLabel.text = LocalizationManager.Translate(itemInfo.GetNameKey());
 			// Shown as a raw number plus a percent sign; no rounding or range check.
 			_chanceLabel.text = rule.Chance + "%";
 		}

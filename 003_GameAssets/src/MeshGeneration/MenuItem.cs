@@ -1,7 +1,7 @@
 using UnityEngine;
 using GameAssets;
-using a;
-using B;
+using App;
+using Game;
 
 namespace MeshGeneration
 {
@@ -13,8 +13,8 @@ namespace MeshGeneration
     public class MenuItem : ComponentBase<MenuItem>
     {
 
-        public static int DefaultWidth { get { return UiScale.Scale(226); } }
-        public static int DefaultHeight { get { return UiScale.Scale(218); } }
+        public static int DefaultWidth { get { return DpiScale.Scale(226); } }
+        public static int DefaultHeight { get { return DpiScale.Scale(218); } }
 
         /// <summary>
         /// The size is fixed, so the setters ignore any value they are given.
@@ -35,33 +35,33 @@ namespace MeshGeneration
         public MenuItem Create(UIAtlas atlas, string label, string gbname, bool start, string newBtnLabel)
         {
             gui = atlas;
-            Button = PaddedLabel.Create(gameObject, MainMenuIconSprites.MainMenuIconAtlas, MainMenuIconSprites.ButtonWhiteBig, gbname).SetBackground(gui, label, UiScale.Scale(new Vector3(-3f, 6f)));
+            Button = PaddedLabel.GetButton(gameObject, MainMenuIconSprites.MainMenuIconAtlas, MainMenuIconSprites.ButtonWhiteBig, gbname).SetBackground(gui, label, DpiScale.Scale(new Vector3(-3f, 6f)));
             Button.SetColor(Color.white);
             Button.GetComponentInChildren<UILabel>().effectStyle = UILabel.Effect.None;
             Button.SetWidth(DefaultWidth);
             Button.SetHeight(DefaultHeight);
-            Button.OnClick(ChangeState);
+            Button.A(ChangeState);
             Button.gameObject.AddComponent<UIDragScrollView>();
             button_label = Button.GetLabel();
-            Fonts.Apply(button_label, Fonts.Normal);
+            Fonts.ApplyTo(button_label, Fonts.GetSmallFont);
             button_label.effectStyle = UILabel.Effect.Shadow;
-            button_label.effectDistance = UiScale.Scale(new Vector2(0f, 3f));
+            button_label.effectDistance = DpiScale.Scale(new Vector2(0f, 3f));
             button_label.effectColor = Color.black;
-            button_label.OutlineOffset = UiScale.Scale(Vector2.one);
+            button_label.OutlineOffset = DpiScale.Scale(Vector2.one);
             button_label.pivot = UIWidget.Pivot.Center;
             button_label.overflowMethod = UILabel.Overflow.ResizeFreely;
-            button_label.transform.localPosition = new Vector3(0, -DefaultHeight / 2 + UiScale.Scale(10));
+            button_label.transform.localPosition = new Vector3(0, -DefaultHeight / 2 + DpiScale.Scale(10));
             if (newBtnLabel != null)
             {
-                new_label = WidgetFactory.CreateLabelStyled(Button.gameObject, Fonts.Normal);
-                new_label.color = Colors.Accent;
+                new_label = WidgetFactory.CreateLabelStyled(Button.gameObject, Fonts.GetSmallFont);
+                new_label.color = Colors.Red;
                 new_label.effectStyle = UILabel.Effect.Outline;
                 new_label.effectColor = Color.white;
                 new_label.pivot = UIWidget.Pivot.Center;
                 new_label.overflowMethod = UILabel.Overflow.ResizeHeight;
-                new_label.width = UiScale.Scale(250);
+                new_label.width = DpiScale.Scale(250);
                 new_label.transform.localRotation = Quaternion.Euler(0, 0, 20f);
-                new_label.transform.localPosition = UiScale.Scale(new Vector3(-4, 3));
+                new_label.transform.localPosition = DpiScale.Scale(new Vector3(-4, 3));
                 new_label.text = newBtnLabel;
             }
             SetSelected(start);
@@ -71,7 +71,7 @@ namespace MeshGeneration
         {
             Button.GetFrameSprite().atlas = AtlasVariants.GetGrayscaleIf(MainMenuIconSprites.MainMenuIconAtlas, !value);
             Button.GetBackgroundSprite().atlas = AtlasVariants.GetGrayscaleIf(gui, !value);
-            button_label.color = !value ? Colors.Inactive : Colors.Active;
+            button_label.color = !value ? Colors.Gray : Colors.Yellow;
             // The extra label is shown only while the button is not selected.
             if (new_label != null) new_label.gameObject.SetActive(!value);
         }
@@ -125,8 +125,8 @@ namespace MeshGeneration
                         {
                             mark = WidgetFactory.CreateWrappedLabel(gameObject);
                             mark.pivot = UIWidget.Pivot.TopRight;
-                            Fonts.Apply(mark, Fonts.Normal);
-                            mark.transform.localPosition = new Vector3(Button.GetWidth()/2 - UiScale.Scale(4), Button.GetHeight()/2 + UiScale.Scale(2), 1);
+                            Fonts.ApplyTo(mark, Fonts.GetSmallFont);
+                            mark.transform.localPosition = new Vector3(Button.GetWidth()/2 - DpiScale.Scale(4), Button.GetHeight()/2 + DpiScale.Scale(2), 1);
                             mark.MakePixelPerfect();
                         }
                         mark.text = value;
@@ -137,11 +137,11 @@ namespace MeshGeneration
                         New_bg.transform.localPosition = markPos + new Vector3(-markSize.x * 0.5f, - markSize.y * 0.5f, 0f);
                         // The background is at least as wide as its sprite, so short text still
                         // gets the full badge shape.
-                        New_bg.width = Mathf.Max(Mathf.RoundToInt(markSize.x + UiScale.Scale(16)), New_bg.GetAtlasSprite().width);
+                        New_bg.width = Mathf.Max(Mathf.RoundToInt(markSize.x + DpiScale.Scale(16)), New_bg.GetAtlasSprite().width);
                         ApplyDepth();
                     }else{
-                        EffectUtility.DestroyNow(New_bg);
-                        EffectUtility.DestroyNow(mark);
+                        GameObjectUtils.DestroyComponentObject(New_bg);
+                        GameObjectUtils.DestroyComponentObject(mark);
                     }
                 }
             }

@@ -1,8 +1,8 @@
 using System;
-using A;
-using B;
 using GameAssets;
 using UnityEngine;
+using App.Data;
+using Game;
 
 namespace MeshGeneration
 {
@@ -42,7 +42,7 @@ namespace MeshGeneration
 
 		private bool _selected = false;
 
-		public override void Setup()
+		public override void Build()
 		{
 			SetLayoutName("ItemBonusSlotView");
 			RegisterLayout("self", this);
@@ -63,23 +63,23 @@ namespace MeshGeneration
 			_itemAtlas = ItemSprites.ItemAtlas();
 			_icon = NGUITools.AddWidget<UISprite>(_background.gameObject);
 			_icon.atlas = _itemAtlas;
-			_icon.width = UiScale.A(100);
-			_icon.height = UiScale.A(100);
+			_icon.width = DpiScale.Scale(100);
+			_icon.height = DpiScale.Scale(100);
 			RegisterWidget("_icon", _icon);
-			_activateButton = PaddedLabel.A(_background.gameObject, FightUiSprites.FightUiAtlas(), FightUiSprites.ButtonSelectedBack(), Strings.dA());
+			_activateButton = PaddedLabel.GetButton(_background.gameObject, FightUiSprites.FightUiAtlas(), FightUiSprites.ButtonSelectedBack(), LocalizedStrings.MissionBonusSelectActivateButtonText());
 			_activateButton.SetDepth(2);
 			_activateButton.A(OnActivateClicked);
 			RegisterLayout("_activate", _activateButton);
-			_deactivateButton = PaddedLabel.A(_background.gameObject, FightUiSprites.FightUiAtlas(), FightUiSprites.ButtonUnselectedBack(), Strings.da());
+			_deactivateButton = PaddedLabel.GetButton(_background.gameObject, FightUiSprites.FightUiAtlas(), FightUiSprites.ButtonUnselectedBack(), LocalizedStrings.MissionBonusSelectDeactivateButtonText());
 			_deactivateButton.SetDepth(2);
 			_deactivateButton.A(OnDeactivateClicked);
 			RegisterLayout("_deactivate", _deactivateButton);
-			_donateButton = PaddedLabel.A(_background.gameObject, CommonSprites.CommonAtlas(), CommonSprites.ButtonRedText(), "");
-			_donateButton.SetFont(Fonts.GetHugeFont());
+			_donateButton = PaddedLabel.GetButton(_background.gameObject, CommonSprites.CommonAtlas(), CommonSprites.ButtonRedText(), "");
+			_donateButton.SetFont(Fonts.GetHugeFont);
 			_donateButton.SetBackground(CommonSprites.CommonAtlas(), CommonSprites.PayBigDonateIcon());
 			((IDepthable)_donateButton).SetDepth(1);
 			_donateButton.A(OnDonateClicked);
-			_donateButton.SetHeight(UiScale.A(70));
+			_donateButton.SetHeight(DpiScale.Scale(70));
 			RegisterLayout("_donateButton", _donateButton);
 			// Hidden until Refresh decides that a donation applies.
 			NGUITools.SetActive(_donateButton.gameObject, false);
@@ -183,10 +183,10 @@ namespace MeshGeneration
 		{
 			if (_info != null)
 			{
-				ItemInfo itemInfo = ItemsBook.A(_info.ItemType);
+				ItemInfo itemInfo = ItemsBook.GetByType(_info.ItemType);
 				_icon.spriteName = itemInfo?.Icon;
-				_title.text = AchievementText.C(itemInfo.A());
-				_description.text = AchievementText.C(itemInfo.a());
+				_title.text = LocalizationManager.Translate(itemInfo.GetNameKey());
+				_description.text = LocalizationManager.Translate(itemInfo.GetDescriptionKey());
 			}
 			else
 			{
@@ -201,25 +201,25 @@ namespace MeshGeneration
 			NGUITools.SetActive(_deactivateButton.gameObject, _selected);
 			_icon.atlas = AtlasVariants.GetGrayscaleIf(_itemAtlas, !flag);
 			_background.atlas = AtlasVariants.GetGrayscaleIf(CommonSprites.CommonAtlas(), !flag);
-			_title.color = ((!flag) ? Colors.Gray() : Colors.Maroon());
-			_description.color = ((!flag) ? Colors.Gray() : Colors.Maroon());
+			_title.color = ((!flag) ? Colors.Gray : Colors.Maroon());
+			_description.color = ((!flag) ? Colors.Gray : Colors.Maroon());
 			// Count label priority: donation text, then owned count (or the selected text), then
 			// the given reason, then the default red message.
 			if (_canDonate)
 			{
 				_countLabel.color = Colors.Maroon();
-				_countLabel.text = Strings.EX();
+				_countLabel.text = LocalizedStrings.MissionBonusSelectFreeText();
 			}
 			else if (_count > 0)
 			{
 				_countLabel.color = Colors.Maroon();
 				if (_selected)
 				{
-					_countLabel.text = Strings.dB();
+					_countLabel.text = LocalizedStrings.MissionBonusSelectActivatedText();
 				}
 				else
 				{
-					_countLabel.text = Strings.ab(_count + "");
+					_countLabel.text = LocalizedStrings.MissionBonusSelectCountText(_count + "");
 				}
 			}
 			else if (_reason != null)
@@ -230,11 +230,11 @@ namespace MeshGeneration
 			else
 			{
 				_countLabel.color = Color.red;
-				_countLabel.text = Strings.db();
+				_countLabel.text = LocalizedStrings.MissionBonusSelectNoneText();
 			}
-			// The donate button appears only when _bonus.A() holds and none are owned. Its frame
+			// The donate button appears only when _bonus.CanBuy() holds and none are owned. Its frame
 			// greys out when a reason is set.
-			bool flag2 = _bonus.A() && _count == 0;
+			bool flag2 = _bonus.CanBuy() && _count == 0;
 			bool flag3 = _reason == null;
 			bool flag4 = true;
 			NGUITools.SetActive(_donateButton.gameObject, flag2);
@@ -245,9 +245,9 @@ namespace MeshGeneration
 				_donateButton.SetWidth(Width / 2);
 				// Half the slot wide, centred horizontally, with its centre 35 scaled units above
 				// the bottom edge.
-				_donateButton.transform.localPosition = new Vector3(Width / 2, -Height + UiScale.A(35));
-				_donateButton.SetText("" + _bonus.Lv);
-				_donateButton.GetBackgroundSprite().spriteName = _bonus.b();
+				_donateButton.transform.localPosition = new Vector3(Width / 2, -Height + DpiScale.Scale(35));
+				_donateButton.SetText("" + _bonus.Price);
+				_donateButton.GetBackgroundSprite().spriteName = _bonus.PriceIcon;
 				_donateButton.GetBackgroundSprite().MakePixelPerfect();
 				_donateButton.GetBackgroundSprite().transform.localPosition = new Vector3(-_donateButton.GetWidth() / 2, 0f);
 				// With the donate button shown, the count label stays visible only when a reason

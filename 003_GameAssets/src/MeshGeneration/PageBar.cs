@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using GameAssets;
 using UnityEngine;
-using a;
 using System;
-using B;
+using App;
+using Game;
 
 namespace MeshGeneration {
 
@@ -42,7 +42,7 @@ namespace MeshGeneration {
         public PageBar Initialize(int width, int height) {
             panelWidth = width;
             panelHeight = height;
-            scroller = NGUITools.AddSprite(gameObject, LoadScreenAssets.Atlas, LoadScreenAssets.Background);
+            scroller = NGUITools.AddSprite(gameObject, LoadScreenAssets.Atlas, LoadScreenAssets.BackgroundName);
             scroller.type = UISprite.Type.Sliced;
             scroller.pivot = UIWidget.Pivot.TopLeft;
             scroller.width = panelWidth;
@@ -54,19 +54,19 @@ namespace MeshGeneration {
             darkBackground.type = UISprite.Type.Sliced;
             darkBackground.atlas = CommonSprites.CommonAtlas();
             darkBackground.spriteName = CommonSprites.WindowHeaderDark();
-            darkBackground.transform.localPosition = new Vector3(-UiScale.Scale(10), UiScale.Scale(5));
-            darkBackground.width = panelWidth + UiScale.Scale(20);
+            darkBackground.transform.localPosition = new Vector3(-DpiScale.Scale(10), DpiScale.Scale(5));
+            darkBackground.width = panelWidth + DpiScale.Scale(20);
             darkBackground.depth = 1;
-            darkBackground.height = UiScale.Scale(60);
+            darkBackground.height = DpiScale.Scale(60);
 
             label = WidgetFactory.CreateWrappedLabel(gameObject);
             label.depth = 2;
-            Fonts.Apply(label, Fonts.Title);
+            Fonts.ApplyTo(label, Fonts.GetLargeFont());
             label.pivot = UIWidget.Pivot.Center;
             label.color = Color.white;
             label.effectStyle = UILabel.Effect.Outline;
             label.effectColor = Color.black;
-            label.effectDistance = UiScale.Scale(Vector2.one);
+            label.effectDistance = DpiScale.Scale(Vector2.one);
             label.overflowMethod = UILabel.Overflow.ResizeFreely;
             // Centres the title on the header strip, e.g. with Scale(10)=10 and a 400 wide panel,
             // the header starts at x=-10, so the title sits at x=200.
@@ -78,16 +78,16 @@ namespace MeshGeneration {
             scrollPanel.type = UISprite.Type.Sliced;
             scrollPanel.atlas = CommonSprites.CommonAtlas();
             scrollPanel.spriteName = CommonSprites.WindowHeaderDark();
-            scrollPanel.transform.localPosition = new Vector3(-UiScale.Scale(10), -panelHeight + UiScale.Scale(90));
-            scrollPanel.width = panelWidth + UiScale.Scale(20);
+            scrollPanel.transform.localPosition = new Vector3(-DpiScale.Scale(10), -panelHeight + DpiScale.Scale(90));
+            scrollPanel.width = panelWidth + DpiScale.Scale(20);
             scrollPanel.depth = 1;
-            scrollPanel.height = UiScale.Scale(100);
+            scrollPanel.height = DpiScale.Scale(100);
             // rightButton
 
-            rightButton = ComponentBase<SpriteFrame>.AddChild(gameObject).SetSprites(CommonSprites.CommonAtlas(), CommonSprites.MiniButtonBackIcon, null, null);
+            rightButton = ComponentBase<SpriteFrame>.a(gameObject).SetSprites(CommonSprites.CommonAtlas(), CommonSprites.MiniButtonBackIcon, null, null);
             rightButton.Tag = "back";
-            rightButton.OnClick(OnRightButtonClick);
-            rightButton.transform.localPosition = new Vector3(UiScale.Scale(20), -panelHeight + UiScale.Scale(60));
+            rightButton.A(OnRightButtonClick);
+            rightButton.transform.localPosition = new Vector3(DpiScale.Scale(20), -panelHeight + DpiScale.Scale(60));
             rightButton.SetDepth(2);
             // collider for the scroller container
 
@@ -98,13 +98,13 @@ namespace MeshGeneration {
             boxCollider.center = new Vector3(panelWidth*0.5f, -panelHeight* 0.5f);
 
             items = new List<PageItem>();
-            ContentWidth = panelWidth - UiScale.Scale(20);
+            ContentWidth = panelWidth - DpiScale.Scale(20);
             // Height left for page content after the header, the tab strip and the margins, e.g.
             // 600 - 55 - 100 - 20 = 425 at scale 1.
-            ContentHeight = panelHeight - UiScale.Scale(55) - UiScale.Scale(100) - UiScale.Scale(20);
-            Container = EffectUtility.AddChild(gameObject, null);
+            ContentHeight = panelHeight - DpiScale.Scale(55) - DpiScale.Scale(100) - DpiScale.Scale(20);
+            Container = GameObjectUtils.CreateChild(gameObject, null);
             Container.name = "PageContainer";
-            Container.transform.localPosition = UiScale.Scale(new Vector3(10f, -65f, 0f));
+            Container.transform.localPosition = DpiScale.Scale(new Vector3(10f, -65f, 0f));
             ApplyDepth();
             return this;
         }
@@ -139,11 +139,11 @@ namespace MeshGeneration {
             {
                 return;
             }
-            var menuItem = PaddedLabel.AddChild(gameObject, CommonSprites.CommonAtlas(), CommonSprites.TabUnselected, item.Title);
-            menuItem.SetFont(Fonts.Default);
-            menuItem.SetWidth(UiScale.Scale(88));
-            menuItem.SetData(item);
-            menuItem.OnClick(OnMenuItemClick);
+            var menuItem = PaddedLabel.GetButton2(gameObject, CommonSprites.CommonAtlas(), CommonSprites.TabUnselected, item.Title);
+            menuItem.SetFont(Fonts.GetMediumFont());
+            menuItem.SetWidth(DpiScale.Scale(88));
+            menuItem.TagObject = item;
+            menuItem.A(OnMenuItemClick);
             menuItem.GetComponentInChildren<UILabel>().effectColor = Color.black;
             menuItem.SetDepth(GetDepth() + 5);
             item.tab = menuItem;
@@ -177,7 +177,7 @@ namespace MeshGeneration {
                 {
                     selectedIndex = i;
                 }
-                tab.SetColor(!isSelected ? Colors.TabInactive : Colors.TabActive);
+                tab.SetColor(!isSelected ? Colors.Gray : Colors.Yellow);
                 tab.GetFrameSprite().spriteName = !isSelected ? CommonSprites.TabUnselected : CommonSprites.TabSelected;
             }
             // -1 means nothing is selected, so depths are left as they are.
@@ -206,23 +206,23 @@ namespace MeshGeneration {
             {
                 return;
             }
-            int buttonOffset = UiScale.Scale(140);
-            int buttonPos = -panelHeight + UiScale.Scale(88) / 2 + UiScale.Scale(2);
-            int totalWidth = UiScale.Scale(100);
-            int itemWidth = UiScale.Scale(158);
+            int buttonOffset = DpiScale.Scale(140);
+            int buttonPos = -panelHeight + DpiScale.Scale(88) / 2 + DpiScale.Scale(2);
+            int totalWidth = DpiScale.Scale(100);
+            int itemWidth = DpiScale.Scale(158);
             for (int i = 0; i < items.Count - 1; i++)
             {
                 var item = items[i].tab;
                 item.SetWidth(itemWidth);
-                item.GetLabel().width = UiScale.Scale(125);
+                item.GetLabel().width = DpiScale.Scale(125);
                 item.transform.localPosition = new Vector3(totalWidth + item.GetWidth() / 2, buttonPos);
                 totalWidth += buttonOffset;
             }
             var lastBtnItem = items[items.Count - 1].tab;
             // For example, with width 800 and three tabs, totalWidth reaches 100+2*140=380, so the
             // last tab is 800-380+100=520 wide.
-            lastBtnItem.SetWidth(panelWidth - totalWidth + UiScale.Scale(100));
-            lastBtnItem.GetLabel().width = UiScale.Scale(125);
+            lastBtnItem.SetWidth(panelWidth - totalWidth + DpiScale.Scale(100));
+            lastBtnItem.GetLabel().width = DpiScale.Scale(125);
             lastBtnItem.transform.localPosition = new Vector3(totalWidth + lastBtnItem.GetWidth() / 2, buttonPos);
             foreach (var item in items)
             {
@@ -235,7 +235,7 @@ namespace MeshGeneration {
                 {
                     // The selected tab is raised by 2 scaled pixels. This runs after the positions
                     // are reset above, so the offset does not accumulate.
-                    button.transform.localPosition += new Vector3(0, UiScale.Scale(2));
+                    button.transform.localPosition += new Vector3(0, DpiScale.Scale(2));
                 }
             }
         }
@@ -264,7 +264,7 @@ namespace MeshGeneration {
 
         void OnMenuItemClick(PaddedLabel item)
         {
-            SelectedItem = item.GetData() as PageItem;
+            SelectedItem = item.TagObject as PageItem;
         }
 
         /// <summary>
@@ -287,7 +287,7 @@ namespace MeshGeneration {
                     _selectedItem = value;
                     if (_selectedItem != null)
                     {
-                        label.text = Strings.Name + " : " + _selectedItem.Title;
+                        label.text = LocalizedStrings.OptionsCaptionText() + " : " + _selectedItem.Title;
                         _selectedItem.Attach(this);
                         _selectedItem.Activate();
                     }

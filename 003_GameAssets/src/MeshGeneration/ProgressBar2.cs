@@ -1,7 +1,6 @@
-using A;
-using B;
 using GameAssets;
 using UnityEngine;
+using Game;
 
 namespace MeshGeneration
 {
@@ -23,10 +22,10 @@ namespace MeshGeneration
 
 		private int _height;
 
-		public override void Setup()
+		public override void Build()
 		{
-			_width = UiScale.A(190);
-			_height = UiScale.A(170);
+			_width = DpiScale.Scale(190);
+			_height = DpiScale.Scale(170);
 			_background = NGUITools.AddSprite(gameObject, CommonSprites.CommonAtlas(), CommonSprites.WindowBegeBack());
 			_background.pivot = UIWidget.Pivot.TopLeft;
 			_background.transform.localPosition = new Vector3(0f, 0f);
@@ -34,14 +33,14 @@ namespace MeshGeneration
 			_icon.pivot = UIWidget.Pivot.Center;
 			_icon.type = UIBasicSprite.Type.Simple;
 			_icon.atlas = CommonSprites.CommonAtlas();
-			_icon.spriteName = CommonSprites.PlusDonate();
+			_icon.spriteName = CommonSprites.PlusDonate;
 			_icon.MakePixelPerfect();
 			_label = WidgetFactory.CreateWrappedLabel(gameObject);
 			_label.overflowMethod = UILabel.Overflow.ResizeHeight;
-			_label.width = Width - UiScale.A(10);
+			_label.width = Width - DpiScale.Scale(10);
 			Fonts.ApplyTo(_label, Fonts.GetMediumFont());
 			LabelExtensions.SetDimmed(_label, false);
-			_label.text = Strings.Ev();
+			_label.text = LocalizedStrings.MissionUnitsHireMoreButtonText();
 			_label.MakePixelPerfect();
 			_collider = gameObject.AddComponent<BoxCollider>();
 			// These run last because both touch every widget and the collider created above.
@@ -96,7 +95,7 @@ namespace MeshGeneration
 			// With the top-left pivot, y runs downward as negative values. At an unscaled 190x170,
 			// the icon centre sits at (95, -85).
 			_icon.transform.localPosition = new Vector3(Width / 2, -Height / 2);
-			_label.transform.localPosition = new Vector3(Width / 2, -Height + UiScale.A(30));
+			_label.transform.localPosition = new Vector3(Width / 2, -Height + DpiScale.Scale(30));
 			_collider.size = new Vector3(Width, Height, 1f);
 			_collider.center = new Vector3(Width / 2, -Height / 2);
 		}

@@ -1,8 +1,7 @@
 using System;
 using UnityEngine;
-using a;
-using B;
 using GameAssets;
+using Game;
 
 namespace MeshGeneration
 {
@@ -22,7 +21,7 @@ namespace MeshGeneration
         /// <summary>
         /// Ширина полосы
         /// </summary>
-        private int width = UiScale.A(200);
+        private int width = DpiScale.Scale(200);
         /// <summary>
         /// Текущее значение
         /// </summary>
@@ -98,7 +97,7 @@ namespace MeshGeneration
 
             this.handle = NGUITools.AddChild<UISprite>(this.gameObject);
             this.handle.atlas = CommonSprites.CommonAtlas();
-            this.handle.spriteName = CommonSprites.SliderIcon();
+            this.handle.spriteName = CommonSprites.SliderIcon;
             this.handle.pivot = UIWidget.Pivot.Center;
             this.handle.MakePixelPerfect();
             this.handle.transform.localPosition = Vector3.zero;
@@ -106,18 +105,18 @@ namespace MeshGeneration
             var dragZone = this.handle.gameObject.AddComponent<BoxCollider>();
             // NGUI sends drag events only to objects with a collider; this sets the touch area
             // around the handle.
-            dragZone.size = new Vector3(UiScale.A(114), UiScale.A(114), 0);
+            dragZone.size = new Vector3(DpiScale.Scale(114), DpiScale.Scale(114), 0);
 
             var dragEvents = UIEventListener.Get(this.handle.gameObject);
             dragEvents.onDrag += this.OnHandleDrag;
 
-            this.UpdateDepth();
+            this.ApplyDepth();
             this.UpdateAtlases();
         }
 
-        public override void UpdateDepth()
+        public override void ApplyDepth()
         {
-            base.UpdateDepth();
+            base.ApplyDepth();
 
             // Rising depths draw background, then fill, then handle on top.
             this.background.depth = this.GetDepth() + 1;

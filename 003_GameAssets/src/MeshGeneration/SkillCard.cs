@@ -1,7 +1,8 @@
 using System;
 using UnityEngine;
 using GameAssets;
-using B;
+using App.Data;
+using Game;
 
 namespace MeshGeneration
 {
@@ -33,7 +34,7 @@ namespace MeshGeneration
 		/// </summary>
 		private int height = GetDefaultHeight();
 
-		private int width = UiScale.A(345);
+		private int width = DpiScale.Scale(345);
 
 		private bool centeredLayout = true;
 
@@ -48,7 +49,7 @@ namespace MeshGeneration
 		[System.Runtime.CompilerServices.SpecialName]
 		public static int GetDefaultHeight()
 		{
-			return UiScale.A(140);
+			return DpiScale.Scale(140);
 		}
 
 		[System.Runtime.CompilerServices.SpecialName]
@@ -56,7 +57,7 @@ namespace MeshGeneration
 		{
 			// A locked card collapses to 50 scaled units whatever height was set, and the collider
 			// follows through UpdateCollider.
-			return (!locked) ? height : UiScale.A(50);
+			return (!locked) ? height : DpiScale.Scale(50);
 		}
 
 		[System.Runtime.CompilerServices.SpecialName]
@@ -81,30 +82,30 @@ namespace MeshGeneration
 		/// <summary>
 		/// Layout, depth and collider are applied last because each reads widgets created above.
 		/// </summary>
-		public override void BuildChildren()
+		public override void Build()
 		{
-			lockedBackground = NGUITools.AddSprite(base.gameObject, CommonSprites.CommonAtlas(), CommonSprites.ButtonTextUnselectedBack());
+			lockedBackground = NGUITools.AddSprite(base.gameObject, CommonSprites.CommonAtlas(), CommonSprites.ButtonTextUnselectedBack);
 			lockedBackground.type = UISprite.Type.Sliced;
-			lockedBackground.width = UiScale.A(340);
-			lockedBackground.height = UiScale.A(50);
+			lockedBackground.width = DpiScale.Scale(340);
+			lockedBackground.height = DpiScale.Scale(50);
 			NGUITools.SetActive(lockedBackground.gameObject, false);
 			divider = NGUITools.AddSprite(base.gameObject, CommonSprites.CommonAtlas(), CommonSprites.DividerBackground());
-			divider.height = UiScale.A(2);
+			divider.height = DpiScale.Scale(2);
 			divider.pivot = UIWidget.Pivot.TopLeft;
 			divider.MakePixelPerfect();
-			icon = NGUITools.AddSprite(base.gameObject, IconAtlas.A(), null);
+			icon = NGUITools.AddSprite(base.gameObject, IconAtlas.Atlas, null);
 			titleLabel = WidgetFactory.CreateLabel(base.gameObject);
 			titleLabel.pivot = UIWidget.Pivot.Left;
 			descriptionLabel = WidgetFactory.CreateLabel(base.gameObject);
-			Fonts.A(descriptionLabel, Fonts.A());
+			Fonts.ApplyTo(descriptionLabel, Fonts.GetSmallFont);
 			descriptionLabel.pivot = UIWidget.Pivot.Left;
 			descriptionLabel.overflowMethod = UILabel.Overflow.ResizeHeight;
 			stats = ComponentBase<StatsTable>.a(base.gameObject);
 			stats.gameObject.name = "_stats";
 			costLabel = WidgetFactory.CreateWrappedLabel(base.gameObject);
 			costLabel.pivot = UIWidget.Pivot.Right;
-			costLabel.color = Colors.f();
-			Fonts.A(costLabel, Fonts.a());
+			costLabel.color = Colors.Maroon();
+			Fonts.ApplyTo(costLabel, Fonts.GetMediumFont());
 			costLabel.overflowMethod = UILabel.Overflow.ResizeFreely;
 			costLabel.MakePixelPerfect();
 			boxCollider = base.gameObject.AddComponent<BoxCollider>();
@@ -116,13 +117,13 @@ namespace MeshGeneration
 		public override void ApplyDepth()
 		{
 			base.ApplyDepth();
-			lockedBackground.depth = base.f() + 1;
-			divider.depth = base.f() + 1;
-			icon.depth = base.f() + 2;
-			titleLabel.depth = base.f() + 2;
-			descriptionLabel.depth = base.f() + 2;
-			((IDepthable)stats).C(base.f() + 1);
-			costLabel.depth = base.f() + 1;
+			lockedBackground.depth = GetDepth() + 1;
+			divider.depth = GetDepth() + 1;
+			icon.depth = GetDepth() + 2;
+			titleLabel.depth = GetDepth() + 2;
+			descriptionLabel.depth = GetDepth() + 2;
+			((IDepthable)stats).SetDepth(GetDepth() + 1);
+			costLabel.depth = GetDepth() + 1;
 		}
 
 		[System.Runtime.CompilerServices.SpecialName]
@@ -175,29 +176,31 @@ namespace MeshGeneration
 		public void ShowAction(ActionType type, float dist, bool ignore_hitpoints, int currentHitpoints, bool ignore_action_points)
 		{
 			hideDivider = ignore_hitpoints;
-			action = SkillBook.A(type);
+			action = SkillBook.FindAction(type);
 			if (action == null)
 			{
 				return;
 			}
+			perk = null;
 			icon.spriteName = action.Icon;
 			icon.MakePixelPerfect();
-			titleLabel.text = global::A.AchievementText.C(action.A());
+			titleLabel.text = LocalizationManager.Translate(action.GetNameKey());
 			UpdateStats(dist, currentHitpoints, ignore_action_points);
 			UpdateDividerVisibility();
 		}
 
 		public void ShowPerk(PerkType type, float target_dist, int current_hitpoints, bool ignore_action_points)
 		{
-			perk = SkillBook.A().A(type);
+			perk = SkillBook.GetInstance().FindPerk(type);
 			if (perk == null)
 			{
 				return;
 			}
+			action = null;
 			icon.spriteName = perk.Icon;
 			icon.MakePixelPerfect();
-			titleLabel.text = global::A.AchievementText.C(perk.A());
-			descriptionLabel.text = global::A.AchievementText.C(perk.a());
+			titleLabel.text = LocalizationManager.Translate(perk.GetNameKey());
+			descriptionLabel.text = LocalizationManager.Translate(perk.GetDescriptionKey());
 			UpdateStats(target_dist, current_hitpoints, ignore_action_points);
 		}
 
@@ -216,11 +219,11 @@ namespace MeshGeneration
 			{
 				if (action.ShowStats)
 				{
-					stats.C(2);
-					if (action.Type == ActionType.SELF_SOLDIER_REPAIR)
+					stats.Clear(2);
+					if (action.Type == ActionType.Medkit)
 					{
-						stats.A(CommonSprites.HpIcon(), "" + action.RecoverHitpoints, true);
-						stats.A(CommonSprites.MaxDistanceIcon(), "" + action.MaxDistance, true);
+						stats.AddCell(CommonSprites.HpIcon, "" + action.RecoverHitpoints, true);
+						stats.AddCell(CommonSprites.MaxDistanceIcon(), "" + action.MaxDistance, true);
 					}
 					else
 					{
@@ -229,11 +232,11 @@ namespace MeshGeneration
 						string value = "" + Mathf.CeilToInt(action.Damage * distance);
 						// The red tags are NGUI colour markup; [-] ends the colour so later text
 						// is unaffected.
-						stats.A(CommonSprites.DamageIcon(), (!ignore_action_points) ? value : ("[FF0000]" + value + "[-]"), true);
-						stats.A(CommonSprites.MaxDistanceIcon(), "" + action.MaxDistance, true);
+						stats.AddCell(CommonSprites.DamageIcon, (!ignore_action_points) ? value : ("[FF0000]" + value + "[-]"), true);
+						stats.AddCell(CommonSprites.MaxDistanceIcon(), "" + action.MaxDistance, true);
 						if (action.DamageRadius > 0f)
 						{
-							stats.A(CommonSprites.SplashDamageIcon(), "" + action.DamageRadius, true);
+							stats.AddCell(CommonSprites.SplashDamageIcon, "" + action.DamageRadius, true);
 						}
 						if (!string.IsNullOrEmpty(action.EffectIcon))
 						{
@@ -244,19 +247,19 @@ namespace MeshGeneration
 							{
 								value2 = "" + action.EffectTurnDamage;
 							}
-							if (action.Type == ActionType.SELF_ENEMY_FREEZE)
+							if (action.Type == ActionType.StunningGrenade)
 							{
 								value2 = "" + action.EffectAPPercents + "%";
 							}
-							if (action.Type == ActionType.TARGET_SOLDIER_SLOW_DOWN)
+							if (action.Type == ActionType.GasGrenade)
 							{
 								value2 = "" + action.SlowDownFactor;
 							}
-							if (action.Type == ActionType.TARGET_BARRICADE_DAMAGE)
+							if (action.Type == ActionType.OilDrum)
 							{
 								value2 = "" + action.Damage;
 							}
-							stats.A(action.EffectIcon, value2, true);
+							stats.AddCell(action.EffectIcon, value2, true);
 						}
 					}
 					descriptionLabel.text = "";
@@ -264,7 +267,7 @@ namespace MeshGeneration
 				}
 				else
 				{
-					descriptionLabel.text = global::A.AchievementText.C(action.a());
+					descriptionLabel.text = LocalizationManager.Translate(action.GetDescriptionKey());
 				}
 				flag = action.FreeWorkLevel;
 			}
@@ -272,12 +275,12 @@ namespace MeshGeneration
 			{
 				flag = perk.FreeWorkLevel;
 			}
-			costLabel.color = ((!ignore_action_points) ? (Color)Colors.f() : Color.red);
+			costLabel.color = ((!ignore_action_points) ? (Color)Colors.Maroon() : Color.red);
 			// A cost appears only for a non-zero value on records not marked FreeWorkLevel; with
 			// no record found earlier, flag stays true and the cost is cleared.
 			if (current_hitpoints != 0 && !flag)
 			{
-				costLabel.text = Strings.aG("" + current_hitpoints);
+				costLabel.text = LocalizedStrings.SkillsIncreaseSkillLevelShortText("" + current_hitpoints);
 			}
 			else
 			{
@@ -293,29 +296,29 @@ namespace MeshGeneration
 
 		private void UpdateLayout()
 		{
-			int num = UiScale.A(50);
+			int num = DpiScale.Scale(50);
 			divider.transform.localPosition = new Vector3(0f, 0f);
-			lockedBackground.transform.localPosition = new Vector3((float)(GetWidth() / 2), (float)(-UiScale.A(15)));
+			lockedBackground.transform.localPosition = new Vector3((float)(GetWidth() / 2), (float)(-DpiScale.Scale(15)));
 			divider.width = GetWidth();
 			if (centeredLayout)
 			{
 				// The centred layout puts the icon in the middle of the area below a 30-unit title
 				// strip, e.g. height 140 gives y = -30 - 55 = -85 scaled units.
-				icon.transform.localPosition = new Vector3((float)(UiScale.A(5) + num), (float)(-UiScale.A(30) - (height - UiScale.A(30)) / 2));
-				titleLabel.transform.localPosition = new Vector3((float)UiScale.A(15), (float)(-UiScale.A(15)));
-				stats.transform.localPosition = new Vector3((float)(num * 2 + UiScale.A(15)), (float)(-UiScale.A(30) - (height - UiScale.A(30)) / 2 + UiScale.A(50)));
+				icon.transform.localPosition = new Vector3((float)(DpiScale.Scale(5) + num), (float)(-DpiScale.Scale(30) - (height - DpiScale.Scale(30)) / 2));
+				titleLabel.transform.localPosition = new Vector3((float)DpiScale.Scale(15), (float)(-DpiScale.Scale(15)));
+				stats.transform.localPosition = new Vector3((float)(num * 2 + DpiScale.Scale(15)), (float)(-DpiScale.Scale(30) - (height - DpiScale.Scale(30)) / 2 + DpiScale.Scale(50)));
 			}
 			else
 			{
-				icon.transform.localPosition = new Vector3((float)(UiScale.A(5) + num), (float)(-height / 2));
-				titleLabel.transform.localPosition = new Vector3((float)(num * 2 + UiScale.A(15)), (float)(-UiScale.A(15)));
+				icon.transform.localPosition = new Vector3((float)(DpiScale.Scale(5) + num), (float)(-height / 2));
+				titleLabel.transform.localPosition = new Vector3((float)(num * 2 + DpiScale.Scale(15)), (float)(-DpiScale.Scale(15)));
 				// Stats are centred between the icon column and the right edge using the table's
 				// own width.
-				stats.transform.localPosition = new Vector3((float)((num * 2 + GetWidth()) / 2 - stats.C() / 2), (float)(-UiScale.A(30) - (height - UiScale.A(30)) / 2 + UiScale.A(50)));
+				stats.transform.localPosition = new Vector3((float)((num * 2 + GetWidth()) / 2 - stats.GetWidth() / 2), (float)(-DpiScale.Scale(30) - (height - DpiScale.Scale(30)) / 2 + DpiScale.Scale(50)));
 			}
-			descriptionLabel.transform.localPosition = new Vector3((float)(num * 2 + UiScale.A(15)), (float)(-UiScale.A(30) - (height - UiScale.A(30)) / 2));
-			descriptionLabel.width = GetWidth() - num * 2 - UiScale.A(30);
-			costLabel.transform.localPosition = new Vector3((float)(GetWidth() - UiScale.A(15)), (float)(-UiScale.A(15)));
+			descriptionLabel.transform.localPosition = new Vector3((float)(num * 2 + DpiScale.Scale(15)), (float)(-DpiScale.Scale(30) - (height - DpiScale.Scale(30)) / 2));
+			descriptionLabel.width = GetWidth() - num * 2 - DpiScale.Scale(30);
+			costLabel.transform.localPosition = new Vector3((float)(GetWidth() - DpiScale.Scale(15)), (float)(-DpiScale.Scale(15)));
 		}
 	}
 }

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Game;
 
 namespace MeshGeneration
 {
@@ -21,7 +22,7 @@ public class TimeText
     public static string FormatDuration(int seconds, string delimiter = ":", string postfixDays = null)
     {
 		// If no suffix is given, the localized day word is used, followed by a space.
-		postfixDays = postfixDays ?? (B.Strings.CQ() + " ");
+		postfixDays = postfixDays ?? (LocalizedStrings.DateShortDaysText() + " ");
         string timeStr = "";
 
         // Days are shown only when nonzero. Once shown, the hours are forced to appear as well, so
@@ -59,23 +60,23 @@ public class TimeText
 		// A negative value gets a leading localized word and is then formatted as its absolute
 		// value.
 		if (startTime < 0) {
-			str += B.Strings.CS() + " ";
+			str += LocalizedStrings.DateMinusText() + " ";
 			startTime = -startTime;
 		}
         int tt = Mathf.FloorToInt(startTime / 3600f);
         if (tt > 0) {
-            str += tt + " " + B.Strings.Cq() + " ";
+            str += tt + " " + LocalizedStrings.DateShortHoursText() + " ";
         }
         startTime -= 3600 * tt;
         tt = Mathf.FloorToInt(startTime / 60f);
         if (tt > 0)
         {
-            str += tt + " " + B.Strings.CR() + " ";
+            str += tt + " " + LocalizedStrings.DateShortMinutesText() + " ";
         }
         startTime -= 60 * tt;
         if (startTime > 0)
         {
-            str += startTime + " " + B.Strings.Cr() + " ";
+            str += startTime + " " + LocalizedStrings.DateShortSecondsText() + " ";
         }
         return str;
     }

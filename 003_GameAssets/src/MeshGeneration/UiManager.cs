@@ -1,8 +1,9 @@
 using System;
 
-using A;
 
 using UnityEngine;
+using App;
+using Core;
 
 namespace MeshGeneration
 {
@@ -42,12 +43,12 @@ namespace MeshGeneration
 			// draw them. Camera.main must exist at this point.
 			var hiddenLayers = new[]
 			{
-				Layers.a(), 
-				Layers.B(), 
-				Layers.b(), 
-				Layers.c(), 
-				Layers.E(), 
-				Layers.e()
+				GameLayers.GetUILayer(), 
+				GameLayers.GetPerspectiveUILayer(), 
+				GameLayers.GetPostPerspectiveUILayer(), 
+				GameLayers.GetEditorOnlyLayer(), 
+				GameLayers.GetMenuGameViewLayer(), 
+				GameLayers.GetInvisibleLayer()
 			};
 			
 			for (var i = 0; i < hiddenLayers.Length; i++)
@@ -65,11 +66,11 @@ namespace MeshGeneration
 			rootComponent.maximumHeight = 4000;
 			var cameraObject = new GameObject("UICamera");
 			this.SetMainCamera(cameraObject.AddComponent<Camera>());
-			this.MainCamera().gameObject.layer = Layers.a();
+			this.MainCamera().gameObject.layer = GameLayers.GetUILayer();
 			// Clearing only depth keeps the scene image underneath. Depth 1 draws this camera
 			// after cameras with a lower depth.
 			this.MainCamera().clearFlags = CameraClearFlags.Depth;
-			this.MainCamera().cullingMask = 1 << Layers.a();
+			this.MainCamera().cullingMask = 1 << GameLayers.GetUILayer();
 			this.MainCamera().orthographic = true;
 			// A near plane of -2 and a far plane of 2 take in widgets on both sides of the camera
 			// plane.
@@ -81,18 +82,16 @@ namespace MeshGeneration
 			UiManager.SetUiCamera(cameraObject.AddComponent<UICamera>());
 			UiManager.SetUiRoot(new GameObject("UIRoot3D").AddComponent<UIRoot>());
 			// CreateAnchor parents to MainCamera, so MainCamera must already be set. Each getter
-			// returns whatever its setter stored here, whatever side that anchor follows. For
-			// example, TopLeftAnchor() holds the Center-side anchor and RightAnchor() holds the
-			// Top-side one.
-			this.SetTopLeftAnchor(this.CreateAnchor(UIAnchor.Side.Center));
-			this.SetRightAnchor(this.CreateAnchor(UIAnchor.Side.Top));
-			this.SetBottomRightAnchor(this.CreateAnchor(UIAnchor.Side.Bottom));
-			this.SetLeftAnchor(this.CreateAnchor(UIAnchor.Side.TopLeft));
-			this.SetBottomAnchor(this.CreateAnchor(UIAnchor.Side.TopRight));
+			// returns the anchor that follows its own side.
+			this.SetTopLeftAnchor(this.CreateAnchor(UIAnchor.Side.TopLeft));
+			this.SetRightAnchor(this.CreateAnchor(UIAnchor.Side.Right));
+			this.SetBottomRightAnchor(this.CreateAnchor(UIAnchor.Side.BottomRight));
+			this.SetLeftAnchor(this.CreateAnchor(UIAnchor.Side.Left));
+			this.SetBottomAnchor(this.CreateAnchor(UIAnchor.Side.Bottom));
 			this.SetBottomLeftAnchor(this.CreateAnchor(UIAnchor.Side.BottomLeft));
-			this.SetCenterAnchor(this.CreateAnchor(UIAnchor.Side.BottomRight));
-			this.SetTopAnchor(this.CreateAnchor(UIAnchor.Side.Left));
-			this.SetTopRightAnchor(this.CreateAnchor(UIAnchor.Side.Right));
+			this.SetCenterAnchor(this.CreateAnchor(UIAnchor.Side.Center));
+			this.SetTopAnchor(this.CreateAnchor(UIAnchor.Side.Top));
+			this.SetTopRightAnchor(this.CreateAnchor(UIAnchor.Side.TopRight));
 		}
 		
 		public Camera MainCamera()
@@ -259,14 +258,14 @@ namespace MeshGeneration
 			var distance = Screen.height / ((mode != PerspectiveCameraMode.Front) ? 2.4f : 2f) / Mathf.Tan(((float)Math.PI) / 12f);
 			// The option value is in degrees and is converted to radians. Front keeps the camera
 			// level.
-			var pitch = (mode != PerspectiveCameraMode.Front) ? (GameOptions.A("HighlightMinPitchAngle", 0) * ((float)Math.PI / 180f)) : 0f;
+			var pitch = (mode != PerspectiveCameraMode.Front) ? (GameConfig.HighlightMinPitchAngle() * ((float)Math.PI / 180f)) : 0f;
 			var height = distance * Mathf.Sin(pitch);
 			var depth = distance * Mathf.Cos(pitch);
 			var cameraObject = new GameObject("PerspectiveUICamera");
 			this.SetPerspectiveCamera(cameraObject.AddComponent<Camera>());
-			this.PerspectiveCamera().gameObject.layer = Layers.B();
+			this.PerspectiveCamera().gameObject.layer = GameLayers.GetPerspectiveUILayer();
 			this.PerspectiveCamera().clearFlags = CameraClearFlags.Depth;
-			this.PerspectiveCamera().cullingMask = 1 << Layers.B();
+			this.PerspectiveCamera().cullingMask = 1 << GameLayers.GetPerspectiveUILayer();
 			this.PerspectiveCamera().orthographic = false;
 			this.PerspectiveCamera().fieldOfView = 30f;
 			this.PerspectiveCamera().nearClipPlane = 0.3f;
@@ -294,9 +293,9 @@ namespace MeshGeneration
 			
 			var cameraObject = new GameObject("PostPerspectiveUICamera");
 			this.SetPostCamera(cameraObject.AddComponent<Camera>());
-			this.PostCamera().gameObject.layer = Layers.b();
+			this.PostCamera().gameObject.layer = GameLayers.GetPostPerspectiveUILayer();
 			this.PostCamera().clearFlags = CameraClearFlags.Depth;
-			this.PostCamera().cullingMask = 1 << Layers.b();
+			this.PostCamera().cullingMask = 1 << GameLayers.GetPostPerspectiveUILayer();
 			this.PostCamera().orthographic = true;
 			this.PostCamera().nearClipPlane = -2f;
 			this.PostCamera().farClipPlane = 2f;
@@ -321,14 +320,14 @@ namespace MeshGeneration
 			// Same framing as CreatePerspectiveCamera. Only the layer, the object name and depth 4
 			// differ.
 			var distance = Screen.height / ((mode != PerspectiveCameraMode.Front) ? 2.4f : 2f) / Mathf.Tan(((float)Math.PI) / 12f);
-			var pitch = (mode != PerspectiveCameraMode.Front) ? (GameOptions.A("HighlightMinPitchAngle", 0) * ((float)Math.PI / 180f)) : 0f;
+			var pitch = (mode != PerspectiveCameraMode.Front) ? (GameConfig.HighlightMinPitchAngle() * ((float)Math.PI / 180f)) : 0f;
 			var height = distance * Mathf.Sin(pitch);
 			var depth = distance * Mathf.Cos(pitch);
 			var cameraObject = new GameObject("PostPostPerspectiveCamera");
 			this.SetPostPerspectiveCamera(cameraObject.AddComponent<Camera>());
-			this.PostPerspectiveCamera().gameObject.layer = Layers.C();
+			this.PostPerspectiveCamera().gameObject.layer = GameLayers.GetPostPostPerspectiveLayer();
 			this.PostPerspectiveCamera().clearFlags = CameraClearFlags.Depth;
-			this.PostPerspectiveCamera().cullingMask = 1 << Layers.C();
+			this.PostPerspectiveCamera().cullingMask = 1 << GameLayers.GetPostPostPerspectiveLayer();
 			this.PostPerspectiveCamera().orthographic = false;
 			this.PostPerspectiveCamera().fieldOfView = 30f;
 			this.PostPerspectiveCamera().nearClipPlane = 0.3f;
@@ -346,7 +345,7 @@ namespace MeshGeneration
 			var anchorObject = NGUITools.AddChild<UIAnchor>(this.MainCamera().gameObject).gameObject;
 			var anchor = anchorObject.GetComponent<UIAnchor>();
 			anchorObject.name = side.ToString();
-			anchorObject.layer = Layers.a();
+			anchorObject.layer = GameLayers.GetUILayer();
 			anchor.uiCamera = this.MainCamera();
 			anchor.side = side;
 			
@@ -402,7 +401,7 @@ namespace MeshGeneration
 			var hits = Physics.RaycastAll(
 				ray, 
 				float.PositiveInfinity, 
-				(1 << Layers.a()) ^ (1 << Layers.b()));
+				(1 << GameLayers.GetUILayer()) ^ (1 << GameLayers.GetPostPerspectiveUILayer()));
 			
 			return hits != null && hits.Length > 0;
 		}
@@ -418,7 +417,7 @@ namespace MeshGeneration
 			var ray = camera.ScreenPointToRay(screenPoint);
 			// RaycastAll returns hits in no set order, so the nearest hit is chosen by distance.
 			// On a tie, the earlier hit is kept.
-			var hits = Physics.RaycastAll(ray, float.PositiveInfinity, 1 << Layers.a());
+			var hits = Physics.RaycastAll(ray, float.PositiveInfinity, 1 << GameLayers.GetUILayer());
 			RaycastHit? closest = null;
 			
 			for (var i = 0; i < hits.Length; i++)
@@ -456,7 +455,7 @@ namespace MeshGeneration
 			var camera = UiManager.UiCamera().camera;
 			var ray = camera.ScreenPointToRay(screenPoint);
 			// This ray is limited to 100 units, unlike the unlimited rays above.
-			var hits = Physics.RaycastAll(ray, 100f, 1 << Layers.a());
+			var hits = Physics.RaycastAll(ray, 100f, 1 << GameLayers.GetUILayer());
 			var candidates = hits;
 			
 			for (var i = 0; i < candidates.Length; i++)

@@ -1,6 +1,6 @@
 using UnityEngine;
 using GameAssets;
-using B;
+using Game;
 
 namespace MeshGeneration
 {
@@ -25,17 +25,17 @@ namespace MeshGeneration
 			background = NGUITools.AddSprite(base.gameObject, CommonSprites.CommonAtlas(), CommonSprites.WindowHeaderBackBlue());
 			background.width = GetWidth();
 			background.height = GetHeight();
-			int num = UiScale.A(10);
-			int num2 = UiScale.A(128);
+			int num = DpiScale.Scale(10);
+			int num2 = DpiScale.Scale(128);
 			portrait = NGUITools.AddChild<UISprite>(base.gameObject);
 			portrait.atlas = CharacterPortraits.Atlas();
 			portrait.spriteName = icon;
-			portrait.transform.localPosition = Vector3.up * (float)(GetHeight() / 2 - num2 / 2 + UiScale.A(3));
+			portrait.transform.localPosition = Vector3.up * (float)(GetHeight() / 2 - num2 / 2 + DpiScale.Scale(3));
 			portrait.MakePixelPerfect();
 			divider = NGUITools.AddSprite(background.gameObject, CommonSprites.CommonAtlas(), CommonSprites.DividerBackground());
-			divider.width = background.width - UiScale.A(10);
-			divider.height = UiScale.A(2);
-			divider.transform.localPosition = new Vector3(0f, (float)(-background.height / 2 + UiScale.A(56)));
+			divider.width = background.width - DpiScale.Scale(10);
+			divider.height = DpiScale.Scale(2);
+			divider.transform.localPosition = new Vector3(0f, (float)(-background.height / 2 + DpiScale.Scale(56)));
 			valueLabel = WidgetFactory.CreateLabel(base.gameObject);
 			valueLabel.overflowMethod = UILabel.Overflow.ResizeHeight;
 			// A positive value is shown only when enough AP is available; otherwise the AP message
@@ -48,25 +48,25 @@ namespace MeshGeneration
 			{
 				if (has_enough_ap)
 				{
-					valueLabel.text = ((!is_enemy) ? Strings.cj() : Strings.cJ());
+					valueLabel.text = ((!is_enemy) ? LocalizedStrings.MissionCompletedUnitAliveText() : LocalizedStrings.MissionCompletedUnitWoundedText());
 				}
 				else
 				{
-					valueLabel.text = Strings.DI();
+					valueLabel.text = LocalizedStrings.MissionCompletedWeaponObsoleteText();
 				}
-				valueLabel.color = ((!has_enough_ap) ? Color.red : (Color)Colors.f());
+				valueLabel.color = ((!has_enough_ap) ? Color.red : (Color)Colors.Maroon());
 			}
 			else
 			{
-				valueLabel.text = Strings.BQ();
+				valueLabel.text = LocalizedStrings.MissionCompletedUnitDownText();
 			}
 			valueLabel.MakePixelPerfect();
 			// Centres the label in the space under the 128-unit portrait and padding, then shifts
 			// it down by 13 scaled units.
-			int num3 = Mathf.RoundToInt((float)(-GetHeight() / 2 + num + (GetHeight() - num2 - num * 3) / 2)) + UiScale.A(13);
+			int num3 = Mathf.RoundToInt((float)(-GetHeight() / 2 + num + (GetHeight() - num2 - num * 3) / 2)) + DpiScale.Scale(13);
 			if (health > 0 && has_enough_ap != false)
 			{
-				xpIcon = NGUITools.AddSprite(base.gameObject, CommonSprites.CommonAtlas(), CommonSprites.XpIcon());
+				xpIcon = NGUITools.AddSprite(base.gameObject, CommonSprites.CommonAtlas(), CommonSprites.XpIcon);
 				xpIcon.pivot = UIWidget.Pivot.Left;
 				xpIcon.MakePixelPerfect();
 				float num4 = WidgetFactory.GetPrintedWidth(valueLabel);
@@ -82,33 +82,33 @@ namespace MeshGeneration
 				valueLabel.pivot = UIWidget.Pivot.Center;
 				valueLabel.transform.localPosition = new Vector3(0f, (float)num3);
 			}
-			valueLabel.width = UiScale.A(150);
+			valueLabel.width = DpiScale.Scale(150);
 			return this;
 		}
 
 		public override void ApplyDepth()
 		{
 			base.ApplyDepth();
-			background.depth = base.f();
-			portrait.depth = base.f() + 1;
-			valueLabel.depth = base.f() + 1;
-			divider.depth = base.f() + 2;
+			background.depth = GetDepth();
+			portrait.depth = GetDepth() + 1;
+			valueLabel.depth = GetDepth() + 1;
+			divider.depth = GetDepth() + 2;
 			if (xpIcon != null)
 			{
-				xpIcon.depth = base.f() + 1;
+				xpIcon.depth = GetDepth() + 1;
 			}
 		}
 
 		[System.Runtime.CompilerServices.SpecialName]
 		public static int GetWidth()
 		{
-			return UiScale.A(140);
+			return DpiScale.Scale(140);
 		}
 
 		[System.Runtime.CompilerServices.SpecialName]
 		public static int GetHeight()
 		{
-			return UiScale.A(170);
+			return DpiScale.Scale(170);
 		}
 	}
 }

@@ -1,6 +1,6 @@
 using UnityEngine;
 using GameAssets;
-using B;
+using Game;
 
 namespace MeshGeneration
 {
@@ -11,20 +11,20 @@ namespace MeshGeneration
 		private UILabel descriptionLabel;
 
 		/// <summary>
-		/// Names the panel, builds the dark background with its wrapped text, then calls h and
-		/// c(100) after all children exist.
+		/// Names the panel, builds the dark background with its wrapped text, then calls Relayout and
+		/// OffsetDepth(100) after all children exist.
 		/// </summary>
-		public override void BuildContent()
+		public override void Build()
 		{
-			((IDepthable)this).A("WaitPanel");
+			SetLayoutName("WaitPanel");
 			background = NGUITools.AddSprite(base.gameObject, CommonSprites.CommonAtlas(), CommonSprites.WindowHeaderDark());
-			A("_bg", background);
+			RegisterSprite("_bg", background);
 			descriptionLabel = WidgetFactory.CreateWrappedLabel(background.gameObject);
-			Fonts.A(descriptionLabel, Fonts.a());
-			descriptionLabel.text = Strings.cK();
-			A("_desc", descriptionLabel);
-			h();
-			c(100);
+			Fonts.ApplyTo(descriptionLabel, Fonts.GetMediumFont());
+			descriptionLabel.text = LocalizedStrings.WaitPleaseText();
+			RegisterLabel("_desc", descriptionLabel);
+			Relayout();
+			OffsetDepth(100);
 		}
 	}
 }

@@ -1,7 +1,8 @@
-using A;
-using B;
 using GameAssets;
 using UnityEngine;
+using App.Data;
+using Core;
+using Game;
 
 namespace MeshGeneration
 {
@@ -86,14 +87,14 @@ namespace MeshGeneration
 				// its lower-case name, so each needs a matching sprite in the common atlas.
 				_weatherIcon.atlas = ((_mode != 0) ? CommonSprites.CommonAtlas() : HudSprites.Atlas());
 				_weatherIcon.spriteName = ((_mode != 0) ? ("weathericon_" + _mode.ToString().ToLowerInvariant()) : HudSprites.Warning());
-				_weatherLabel.text = AchievementText.C(WeatherNames.A(_mode));
+				_weatherLabel.text = LocalizationManager.Translate(LightModeExtensions.GetLightModeNameKey(_mode));
 			}
 		}
 
-		public override void Setup()
+		public override void Build()
 		{
 			SetClipping(true);
-			_nameBack = NGUITools.AddSprite(base.gameObject, MenuSprites.MenuAtlas(), MenuSprites.LocationNameBlue());
+			_nameBack = NGUITools.AddSprite(base.gameObject, MenuSprites.MenuAtlas(), MenuSprites.LocationNameBlue);
 			_nameBack.pivot = UIWidget.Pivot.Center;
 			_nameBack.height = _nameBack.GetAtlasSprite().height;
 			// The name plate is its own tap target with a separate collider. Tapping it calls
@@ -105,22 +106,22 @@ namespace MeshGeneration
 			_textLabel.pivot = UIWidget.Pivot.Center;
 			_weatherLabel = WidgetFactory.CreateShadowLabelWithStyle(base.gameObject, Fonts.GetMediumFont());
 			_weatherLabel.pivot = UIWidget.Pivot.Center;
-			_weatherLabel.color = Colors.Gold();
-			_labelBack = NGUITools.AddSprite(base.gameObject, MenuSprites.MenuAtlas(), MenuSprites.LocationButtonBlue());
+			_weatherLabel.color = Colors.Gold;
+			_labelBack = NGUITools.AddSprite(base.gameObject, MenuSprites.MenuAtlas(), MenuSprites.LocationButtonBlue);
 			_labelBack.pivot = UIWidget.Pivot.Bottom;
 			_labelBack.MakePixelPerfect();
-			_highlight = NGUITools.AddSprite(base.gameObject, CommonSprites.CommonAtlas(), CommonSprites.ButtonWhiteSmall());
+			_highlight = NGUITools.AddSprite(base.gameObject, CommonSprites.CommonAtlas(), CommonSprites.ButtonWhiteSmall);
 			_highlight.MakePixelPerfect();
 			NGUITools.SetActive(_highlight.gameObject, false);
-			_notifyIcon = NGUITools.AddSprite(base.gameObject, CommonSprites.CommonAtlas(), CommonSprites.NotifyBack());
+			_notifyIcon = NGUITools.AddSprite(base.gameObject, CommonSprites.CommonAtlas(), CommonSprites.NotifyBack);
 			_notifyIcon.MakePixelPerfect();
 			_notifyIcon.gameObject.SetActive(false);
-			_weatherIcon = NGUITools.AddSprite(base.gameObject, CommonSprites.CommonAtlas(), CommonSprites.WeatherIconDay());
+			_weatherIcon = NGUITools.AddSprite(base.gameObject, CommonSprites.CommonAtlas(), CommonSprites.WeatherIconDay);
 			_weatherIcon.MakePixelPerfect();
 			// Positions and collider sizes are applied only in UpdateLayout, which runs only from
 			// the Text setter.
 			_weatherIcon.gameObject.SetActive(false);
-			_disabledBack = NGUITools.AddSprite(base.gameObject, MenuSprites.MenuAtlas(), MenuSprites.LocationButtonDisabled());
+			_disabledBack = NGUITools.AddSprite(base.gameObject, MenuSprites.MenuAtlas(), MenuSprites.LocationButtonDisabled);
 			_disabledBack.pivot = UIWidget.Pivot.Bottom;
 			_disabledBack.MakePixelPerfect();
 			NGUITools.SetActive(_disabledBack.gameObject, false);
@@ -131,24 +132,22 @@ namespace MeshGeneration
 		private void UpdateLayout()
 		{
 			// The name plate is 25 scaled units wider than the printed text.
-			_nameBack.width = (int)WidgetFactory.GetPrintedWidth(_textLabel) + UiScale.A(25);
+			_nameBack.width = (int)WidgetFactory.GetPrintedWidth(_textLabel) + DpiScale.Scale(25);
 			_nameCollider.size = new Vector2(_nameBack.width, _nameBack.height);
-			_collider.size = UiScale.A(new Vector3(114f, 114f, 1f));
+			_collider.size = DpiScale.Scale(new Vector3(114f, 114f, 1f));
 			// Raising the centre by half the height puts the collider's bottom at the origin. At
 			// an unscaled 114, the centre y is 57.
 			_collider.center = new Vector3(0f, _collider.size.y / 2f);
-			_labelBack.transform.localPosition = UiScale.A(new Vector3(0f, -20f));
-			_highlight.transform.localPosition = UiScale.A(new Vector3(0f, 66f));
-			// The collider lives on this object, so this sets the whole view's local position.
-			_collider.transform.localPosition = UiScale.A(new Vector3(0f, 56f));
-			_nameBack.transform.localPosition = UiScale.A(new Vector3(0f, 0f));
-			_weatherLabel.transform.localPosition = UiScale.A(new Vector3(0f, -35f));
-			_textLabel.transform.localPosition = UiScale.A(new Vector3(0f, 0f));
-			_notifyIcon.transform.localPosition = UiScale.A(new Vector3(-49f, 86f));
-			_weatherIcon.transform.transform.localPosition = UiScale.A(new Vector3(-2f, 66f));
-			_weatherIcon.width = UiScale.A(70);
-			_weatherIcon.height = UiScale.A(70);
-			_disabledBack.transform.localPosition = UiScale.A(new Vector3(0f, -60f));
+			_labelBack.transform.localPosition = DpiScale.Scale(new Vector3(0f, -20f));
+			_highlight.transform.localPosition = DpiScale.Scale(new Vector3(0f, 66f));
+			_nameBack.transform.localPosition = DpiScale.Scale(new Vector3(0f, 0f));
+			_weatherLabel.transform.localPosition = DpiScale.Scale(new Vector3(0f, -35f));
+			_textLabel.transform.localPosition = DpiScale.Scale(new Vector3(0f, 0f));
+			_notifyIcon.transform.localPosition = DpiScale.Scale(new Vector3(-49f, 86f));
+			_weatherIcon.transform.transform.localPosition = DpiScale.Scale(new Vector3(-2f, 66f));
+			_weatherIcon.width = DpiScale.Scale(70);
+			_weatherIcon.height = DpiScale.Scale(70);
+			_disabledBack.transform.localPosition = DpiScale.Scale(new Vector3(0f, -60f));
 		}
 
 		/// <summary>
