@@ -185,5 +185,294 @@ namespace Game.Tests
             Assert.Equal(text == null ? "25" : (string)typeof(LocalizedStrings).GetMethod(text).Invoke(null, null), shown);
             Assert.Equal(text == null, card.GetComponentsInChildren<UISprite>().Any(s => s.spriteName == "xp_icon"));
         }
+
+        private static ItemListPanel AchievementsScreen()
+        {
+            GameObject root = WidgetTests.UiRoot();
+            App.ScreenSize.CacheScreenSize();
+            return ComponentBase<ItemListPanel>.A(root);
+        }
+
+        [Fact]
+        public void TheAchievementsListShowsEachRowsStateAndHandsOnAClaim()
+        {
+            ItemListPanel panel = AchievementsScreen();
+            AchievementInfo won = new AchievementInfo { Type = "win_10", IconUnlocked = "symbol_locked", TargetCount = 10, DonateReward = 5 };
+            AchievementInfo secret = new AchievementInfo { Type = "secret", TargetCount = 1, IsSecret = true };
+            AchievementItem claimed = null;
+            panel.AddButtonActivated((AchievementItem item) => claimed = item);
+            panel.AddItems(new object[] { won, secret }, item =>
+            {
+                item.Achievement = (AchievementInfo)item.TagObject;
+                item.IsHidden = item.Achievement.IsSecret;
+                if (item.Achievement == won)
+                {
+                    item.Progress = 12;
+                    item.IsUnlocked = true;
+                    item.UnlockDate = new DateTime(2024, 5, 1);
+                    item.ClaimCount = 2;
+                }
+            });
+
+            AchievementItem[] rows = panel.GetComponentsInChildren<AchievementItem>();
+            Assert.Equal(-(AchievementItem.ItemHeight + DpiScale.Scale(10)), rows[1].transform.localPosition.y);
+            string[] first = rows[0].GetComponentsInChildren<UILabel>().Select(l => l.text).ToArray();
+            Assert.Equal(10, rows[0].Progress);
+            Assert.Contains("10/10", first);
+            Assert.Contains(new DateTime(2024, 5, 1).ToShortDateString(), first);
+            Assert.Contains("[achievements.win_10_name]", first);
+            Assert.Equal(LocalizedStrings.AchievementsRewardButtonText("2"), rows[0].ClaimButton.GetText());
+            string[] second = rows[1].GetComponentsInChildren<UILabel>().Select(l => l.text).ToArray();
+            Assert.Equal(new[] { LocalizedStrings.AchievementsSecretTitleText(), LocalizedStrings.AchievementsSecretDescriptionText() }, second);
+            Assert.False(rows[1].ClaimButton.gameObject.activeSelf);
+
+            UICamera.Notify(rows[0].ClaimButton.gameObject, "OnClick", null);
+            Assert.Same(rows[0], claimed);
+            // The games service's Java side is there, so the list offers its store page.
+            Assert.Contains(panel.GetComponentsInChildren<PaddedLabel>(), b => b.GetText() == LocalizedStrings.AchievementsShowInGooglePlayText());
+        }
+
+        [Fact]
+        public void WithoutAGamesServiceTheListOffersNoStorePage()
+        {
+            System.Reflection.FieldInfo available = typeof(GamesServiceLocator).GetField("available", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            available.SetValue(null, false);
+            try
+            {
+                ItemListPanel panel = AchievementsScreen();
+                Assert.Equal(new[] { "" }, panel.GetComponentsInChildren<PaddedLabel>().Select(b => b.GetText()));
+            }
+            finally
+            {
+                available.SetValue(null, null);
+            }
+        }
+
+        [Fact]
+        public void TheScrollBarHidesWhileTheListFitsAndFollowsALongOne()
+        {
+            ItemListPanel panel = AchievementsScreen();
+            panel.AddItems(new object[0], item => { });
+            PlayerLoop.RunFrame();
+            ProgressBar bar = panel.GetComponentInChildren<ProgressBar>();
+            Assert.Empty(bar.GetComponentsInChildren<UISprite>());
+
+            AchievementInfo info = new AchievementInfo { Type = "win", TargetCount = 1 };
+            panel.AddItems(Enumerable.Repeat((object)info, 12), item => item.Achievement = info);
+            PlayerLoop.RunFrame();
+            UISprite[] parts = bar.GetComponentsInChildren<UISprite>();
+            Assert.Equal(2, parts.Length);
+            Assert.InRange(parts[1].width, bar.GetHeight(), parts[0].width);
+        }
+
+        [Fact]
+        public void AchievementToastsFadeInHoldAndFadeOutOneAfterAnother()
+        {
+            Rig();
+            AchievementToast.Enqueue("First blood", "symbol_locked");
+            AchievementToast.Enqueue("Sharpshooter", "button_achievements");
+            AchievementToast toast = UnityEngine.Object.FindObjectOfType<AchievementToast>();
+            Assert.Equal(UIAnchor.Side.Bottom, toast.transform.parent.GetComponent<UIAnchor>().side);
+            Assert.Equal(LocalizedStrings.AchievementsPopupText("First blood"), toast.GetComponentInChildren<UILabel>().text);
+            Assert.Equal(0f, toast.UiPanel.alpha);
+
+            Func<int, AchievementToast[]> after = frames =>
+            {
+                for (int i = 0; i < frames; i++) PlayerLoop.RunFrame();
+                return UnityEngine.Object.FindObjectsOfType<AchievementToast>();
+            };
+            Assert.Equal(1f, after(90)[0].UiPanel.alpha);
+            Assert.Same(toast, after(60).Single());
+            AchievementToast next = after(120).Single();
+            Assert.NotSame(toast, next);
+            Assert.Equal(LocalizedStrings.AchievementsPopupText("Sharpshooter"), next.GetComponentInChildren<UILabel>().text);
+            Assert.Empty(after(300));
+        }
+
+        [Fact]
+        public void TheMenuOpensShowsItsItemsAndRunsTheirActions()
+        {
+            GameObject root = WidgetTests.UiRoot();
+            CollapsibleMenu menu = ComponentBase<CollapsibleMenu>.A(root);
+            int toggled = 0, shop = 0;
+            menu.Toggled += () => toggled++;
+            MenuItem open = menu.AddItem(true, MainMenuIconSprites.MainMenuIconAtlas, MainMenuIconSprites.BigButtonIconMenu, "Shop", () => shop++, false, "Sale!");
+            MenuItem closed = menu.AddItem(false, MainMenuIconSprites.MainMenuIconAtlas, MainMenuIconSprites.BigButtonIconMenu, "Arena", () => { }, true, "Soon");
+            Assert.Equal(open.transform.localPosition.x + MenuItem.DefaultWidth + 10f, closed.transform.localPosition.x);
+
+            PaddedLabel toggle = menu.GetComponentsInChildren<PaddedLabel>().Single(b => b.GetText() == LocalizedStrings.MapMenuButtonText());
+            UICamera.Notify(toggle.gameObject, "OnClick", null);
+            for (int i = 0; i < 20; i++) PlayerLoop.RunFrame();
+            Assert.True(menu.IsOpen);
+            Assert.Equal(1, toggled);
+            Assert.Equal((float)menu.ContentOffset, open.transform.parent.parent.localPosition.y, 1);
+
+            UICamera.Notify(open.Button.gameObject, "OnClick", null);
+            Assert.Equal(1, shop);
+            menu.Close();
+            Assert.False(menu.IsOpen);
+            Assert.Equal(0f, open.transform.parent.parent.localPosition.y);
+            Assert.Equal(1, toggled);
+        }
+
+        [Fact]
+        public void AMenuItemIsDrawnSelectedWhenAddedActive()
+        {
+            GameObject root = WidgetTests.UiRoot();
+            CollapsibleMenu menu = ComponentBase<CollapsibleMenu>.A(root);
+            MenuItem open = menu.AddItem(true, MainMenuIconSprites.MainMenuIconAtlas, MainMenuIconSprites.BigButtonIconMenu, "Shop", null, false, "Sale!");
+            MenuItem closed = menu.AddItem(false, MainMenuIconSprites.MainMenuIconAtlas, MainMenuIconSprites.BigButtonIconMenu, "Arena", null, true, "Soon");
+            Assert.Equal((Color)Colors.Yellow, open.Button.GetLabel().color);
+            Assert.Same(MainMenuIconSprites.MainMenuIconAtlas, open.Button.GetFrameSprite().atlas);
+            Assert.DoesNotContain(open.GetComponentsInChildren<UILabel>(), l => l.text == "Sale!");
+            Assert.Equal((Color)Colors.Gray, closed.Button.GetLabel().color);
+            Assert.Contains(closed.GetComponentsInChildren<UILabel>(), l => l.text == "Soon");
+        }
+
+        private class Page : PageItem
+        {
+            public string Log = "";
+            public Page(string title) : base(title) { }
+            protected override void OnFirstActivate() { Log += "first "; }
+            protected override void OnActivate() { Log += "on "; }
+            protected override void OnDeactivate() { Log += "off "; }
+            public override void OnUpdate() { Log += "u"; }
+            public override void OnFixedUpdate() { Log += "f"; }
+        }
+
+        [Fact]
+        public void APageBarShowsOnePageAtATimeAndForwardsItsFrames()
+        {
+            GameObject root = WidgetTests.UiRoot();
+            PageBar bar = ComponentBase<PageBar>.A(root).Initialize(800, 600);
+            Page sound = new Page("Sound"), controls = new Page("Controls");
+            int back = 0;
+            bar.Changed += () => back++;
+            bar.AddItem(sound);
+            bar.AddItem(controls);
+            bar.AddItem(sound);
+            Assert.Same(sound, bar.SelectedItem);
+            Assert.Contains(bar.GetComponentsInChildren<UILabel>(), l => l.text == LocalizedStrings.OptionsCaptionText() + " : Sound");
+
+            PaddedLabel tab = bar.GetComponentsInChildren<PaddedLabel>().Single(t => t.TagObject == controls);
+            UICamera.Notify(tab.gameObject, "OnClick", null);
+            PlayerLoop.RunFrame();
+            Assert.Same(controls, bar.SelectedItem);
+            Assert.Equal("first on off ", sound.Log);
+            Assert.Equal("first on fu", controls.Log);
+            Assert.Equal(bar.GetDepth() + 20, tab.GetDepth());
+
+            UICamera.Notify(bar.GetComponentInChildren<SpriteFrame>().gameObject, "OnClick", null);
+            Assert.Equal(1, back);
+        }
+
+        [Fact]
+        public void ASkillCardShowsAnActionsStatsAPerksTextAndALockedState()
+        {
+            GameObject root = WidgetTests.UiRoot();
+            SkillCard card = ComponentBase<SkillCard>.A(root);
+            card.ShowAction(ActionType.GrenadeLauncher, 0.55f, false, 3, true);
+            card.UpdateStats(0.55f, 3, true);
+            PlayerLoop.RunFrame();
+            StatsTable stats = card.GetComponentInChildren<StatsTable>();
+            string[] cells = stats.GetComponentsInChildren<UILabel>().Select(l => l.text).ToArray();
+            Assert.Equal(new[] { "[FF0000]17[-]", "8", "1.5", "4" }, cells);
+            Assert.Equal(new[] { "damage_icon", "max_distance_icon", "splash_damage_icon", "poison_damage_icon" }, stats.GetComponentsInChildren<UISprite>().Select(i => i.spriteName));
+            UILabel[] labels = card.GetComponentsInChildren<UILabel>();
+            Assert.Contains(labels, l => l.text == "[skills.skill_GrenadeLauncher_name]");
+            Assert.Contains(labels, l => l.text == LocalizedStrings.SkillsIncreaseSkillLevelShortText("3"));
+
+            // A perk shown on the same card follows the perk's rules: this one costs nothing.
+            card.ShowPerk(PerkType.HealingAura, 1f, 3, false);
+            labels = card.GetComponentsInChildren<UILabel>();
+            Assert.Contains(labels, l => l.text == "[skills.passive_HealingAura_description]");
+            Assert.DoesNotContain(labels, l => l.text == LocalizedStrings.SkillsIncreaseSkillLevelShortText("3"));
+
+            card.SetLocked(true);
+            Assert.Equal(DpiScale.Scale(50), card.GetHeight());
+            Assert.Equal(new Vector3(card.GetWidth(), DpiScale.Scale(50), 0f), card.GetComponent<BoxCollider>().size);
+            Assert.False(stats.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void TheArenaRewardPanelCountsOneForEachSignedInService()
+        {
+            GameObject root = WidgetTests.UiRoot();
+            LevelPanel panel = ComponentBase<LevelPanel>.A(root).Build(false, true, true, true);
+            int facebook = 0, googlePlus = 0;
+            panel.AddThirdToggled(() => facebook++);
+            panel.AddFirstToggled(() => googlePlus++);
+            panel.UpdateValues(true, true, false);
+            string[] shown = panel.GetComponentsInChildren<UILabel>().Select(l => l.text).ToArray();
+            Assert.Equal(new[] { LocalizedStrings.ArenaFightRewardWinText(), "1", LocalizedStrings.ArenaFightRewardFacebookText(), "1",
+                LocalizedStrings.ArenaFightFacebookStatusOnText(), LocalizedStrings.ArenaFightRewardGooglePlusText(), "0",
+                LocalizedStrings.ArenaFightGooglePlusSignInButtonText(), LocalizedStrings.ArenaFightTotalText(), "3" }, shown);
+            PaddedLabel signIn = panel.GetComponentsInChildren<PaddedLabel>().Single();
+            UICamera.Notify(signIn.gameObject, "OnClick", null);
+            Assert.Equal(new[] { 0, 1 }, new[] { facebook, googlePlus });
+
+            LevelPanel small = ComponentBase<LevelPanel>.A(root).Build(true, false, false, false);
+            small.UpdateValues(false, false, false);
+            Assert.Contains(small.GetComponentsInChildren<UILabel>(), l => l.text == LocalizedStrings.ArenaFightIosGameCenterStatusOffText());
+        }
+
+        [Fact]
+        public void ALocationButtonShowsItsNameWeatherAndSelectionWhereItWasPlaced()
+        {
+            GameObject root = WidgetTests.UiRoot();
+            WeatherView view = ComponentBase<WeatherView>.A(root);
+            view.transform.localPosition = new Vector3(100f, 200f);
+            view.Text = "London";
+            view.Mode = LightMode.Rain;
+            Assert.Equal(new Vector3(100f, 200f), view.transform.localPosition);
+            UISprite[] sprites = view.GetComponentsInChildren<UISprite>(true);
+            UISprite icon = sprites.Single(sp => sp.spriteName == "weathericon_rain");
+            Assert.Same(CommonSprites.CommonAtlas(), icon.atlas);
+            UISprite plate = sprites.Single(sp => sp.spriteName == MenuSprites.LocationNameBlue);
+            Assert.Equal((int)WidgetFactory.GetPrintedWidth(view.GetComponentInChildren<UILabel>()) + DpiScale.Scale(25), plate.width);
+            Assert.Contains(view.GetComponentsInChildren<UILabel>(), l => l.text == App.Data.LocalizationManager.Translate(Core.LightModeExtensions.GetLightModeNameKey(LightMode.Rain)));
+
+            view.Mode = LightMode.Undefined;
+            Assert.Equal(HudSprites.Warning(), icon.spriteName);
+            view.Selected = true;
+            Assert.True(view.Selected);
+            Assert.False(plate.gameObject.activeSelf);
+            Assert.True(sprites.Single(sp => sp.spriteName == MenuSprites.LocationButtonDisabled).gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void LootFliesAnItemCardThatATapEndsAndListsItemsAndDropRules()
+        {
+            GameObject root = WidgetTests.UiRoot();
+            ItemInfo medkit = ItemsBook.GetByType("bonus_medkit");
+            int ended = 0;
+            LootPopup popup = ComponentBase<LootPopup>.A(root).Show(new Vector3(100f, 50f), medkit, 3, () => ended++);
+            Assert.Equal(new[] { "[items.bonus_medkit_name]", "3" }, popup.GetComponentsInChildren<UILabel>().Select(l => l.text));
+            for (int i = 0; i < 10; i++) PlayerLoop.RunFrame();
+            Assert.NotEqual(Vector3.zero, popup.transform.localPosition);
+            UICamera.Notify(popup.gameObject, "OnClick", null);
+            PlayerLoop.RunFrame();
+            Assert.Equal(1, ended);
+            Assert.True(popup == null);
+
+            ItemSlot slot = ComponentBase<ItemSlot>.A(root).Show(new ItemWithCount { ItemType = "money", Count = 250 }, true);
+            Assert.Equal(new[] { "250", "[items.money_name]" }, slot.GetComponentsInChildren<UILabel>().Select(l => l.text));
+            Assert.Equal(new Vector3(ItemSlot.SlotWidth(), DpiScale.Scale(190), 0f), slot.GetComponent<BoxCollider>().size);
+
+            LootRuleRow row = ComponentBase<LootRuleRow>.A(root);
+            row.SetRule(new LootRule { ItemType = "money", Chance = 25 });
+            Assert.Equal("icon_money", row.GetComponentsInChildren<UISprite>()[1].spriteName);
+            Assert.Equal("25%", row.GetComponentsInChildren<UILabel>(true)[1].text);
+            Assert.False(row.GetComponentsInChildren<UILabel>(true)[1].gameObject.activeSelf);
+
+            Camera scene = new GameObject("scene").AddComponent<Camera>();
+            scene.tag = "MainCamera";
+            FloatingItemLabel floating = ComponentBase<FloatingItemLabel>.A(root).Show(new Vector3(0f, 0f, 10f), new Vector3(1200f, 700f), medkit, 1);
+            Assert.Null(floating.GetComponentInChildren<UILabel>());
+            for (int i = 0; i < 60; i++) PlayerLoop.RunFrame();
+            Assert.InRange(floating.GetComponentInChildren<UISprite>().alpha, 0.45f, 0.55f);
+            for (int i = 0; i < 62; i++) PlayerLoop.RunFrame();
+            Assert.True(floating == null);
+        }
     }
 }
