@@ -474,5 +474,83 @@ namespace Game.Tests
             for (int i = 0; i < 62; i++) PlayerLoop.RunFrame();
             Assert.True(floating == null);
         }
+
+        private static void Touches(params Vector2[] points)
+        {
+            PlayerLoop.SetTouches(points.Select((p, i) => new Touch { fingerId = i, phase = TouchPhase.Moved, position = p }).ToArray());
+            PlayerLoop.RunFrame();
+        }
+
+        [Fact]
+        public void TheGlobeShowsTheCitiesAndTurnsToAChosenOne()
+        {
+            GameObject root = WidgetTests.UiRoot();
+            GlobeView globe = ComponentBase<GlobeView>.A(root);
+            CityBook.Instance().LinkCities();
+            globe.LoadCities(false, type => type != "city_newyork", type => type == "city_tokyo");
+            CityMarker[] markers = globe.GetComponentsInChildren<CityMarker>();
+            Func<string, CityMarker> marker = type => markers.Single(m => ((CityInfo)m.TagObject).Type == type);
+            Assert.Equal(3, markers.Length);
+            Assert.Contains(marker("city_newyork").GetComponentsInChildren<UISprite>(true), sp => sp.spriteName == MenuSprites.LocationButtonDisabled);
+            Assert.Contains(marker("city_tokyo").GetComponentsInChildren<UISprite>(true), sp => sp.spriteName == MenuSprites.IconExclamation && sp.gameObject.activeSelf);
+            CityInfo activated = null, selected = null;
+            globe.AddCityActivated(c => activated = c);
+            globe.AddCitySelected(c => selected = c);
+
+            UICamera.Notify(marker("city_tokyo").gameObject, "OnClick", null);
+            Assert.Equal("city_tokyo", activated.Type);
+            Assert.Null(selected);
+            for (int i = 0; i < 600 && selected == null; i++) PlayerLoop.RunFrame();
+            Assert.Equal("city_tokyo", selected.Type);
+            PlayerLoop.RunFrame();
+            // Tokyo now faces the viewer, in front of the others; New York is on the far side.
+            Assert.Equal(2, marker("city_tokyo").GetDepth());
+            Assert.True(marker("city_tokyo").GetComponentInChildren<UISprite>() != null);
+            Assert.Null(marker("city_newyork").GetComponentInChildren<UILabel>());
+
+            Transform earth = globe.transform.Find("_planetContainer").GetChild(0);
+            Quaternion before = earth.localRotation;
+            Touches(new Vector2(400f, 300f));
+            Touches(new Vector2(450f, 300f));
+            Touches(new Vector2(500f, 300f));
+            Touches(new Vector2(550f, 300f));
+            Assert.True(((before * Vector3.forward) - (earth.localRotation * Vector3.forward)).magnitude > 0.02f);
+            // After the finger lifts, the globe keeps turning for a while.
+            PlayerLoop.SetTouches(new Touch { fingerId = 0, phase = TouchPhase.Ended, position = new Vector2(600f, 300f) });
+            PlayerLoop.RunFrame();
+            PlayerLoop.SetTouches();
+            PlayerLoop.RunFrame();
+            Quaternion released = earth.localRotation;
+            PlayerLoop.RunFrame();
+            Assert.True(((released * Vector3.forward) - (earth.localRotation * Vector3.forward)).magnitude > 0.001f);
+
+            float size = earth.localScale.x;
+            Touches(new Vector2(500f, 300f), new Vector2(700f, 300f));
+            Touches(new Vector2(480f, 300f), new Vector2(720f, 300f));
+            Touches(new Vector2(420f, 300f), new Vector2(780f, 300f));
+            // FixedUpdate runs 50 times a second, so it skips some frames.
+            PlayerLoop.RunFrame();
+            PlayerLoop.RunFrame();
+            Assert.Equal(1.5f, CityMarker.Scale, 3);
+            Touches(new Vector2(100f, 300f), new Vector2(1100f, 300f));
+            PlayerLoop.RunFrame();
+            PlayerLoop.RunFrame();
+            Assert.Equal(2f, CityMarker.Scale);
+            Assert.Equal(size * 2f, earth.localScale.x, 1);
+            Assert.Equal(2f, marker("city_tokyo").transform.localScale.x);
+            PlayerLoop.SetTouches();
+            CityMarker.Scale = 1f;
+        }
+
+        [Theory]
+        [InlineData("LocationSetupItem", typeof(LocationSetupItem))]
+        [InlineData("MeshGeneration.UiManager", null)]
+        [InlineData("NoSuchService", null)]
+        public void AServiceIsMadeByItsTypeNameThroughTheLoaders(string typeName, Type made)
+        {
+            // MeshGeneration.TypeLoader is a copy of this factory (left out of the build).
+            Backends.SerializableObject service = Backends.ObjectFactory.Create("service", typeName);
+            Assert.Equal(made, service == null ? null : service.GetType());
+        }
     }
 }
