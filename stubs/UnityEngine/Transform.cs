@@ -221,11 +221,14 @@ namespace UnityEngine
         // Turns the transform by angle degrees about an axis through a world point: position and rotation both.
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
         {
-            Vector3 n = axis.normalized;
-            float half = angle * Mathf.Deg2Rad * 0.5f, sin = Mathf.Sin(half);
-            Quaternion turn = new Quaternion(n.x * sin, n.y * sin, n.z * sin, Mathf.Cos(half));
+            Quaternion turn = Quaternion.AngleAxis(angle, axis);
             position = point + turn * (position - point);
             rotation = turn * rotation;
+        }
+
+        public void Rotate(Vector3 axis, float angle)
+        {
+            localRotationValue = localRotationValue * Quaternion.AngleAxis(angle, axis);
         }
 
         public void LookAt(Vector3 worldPosition)
