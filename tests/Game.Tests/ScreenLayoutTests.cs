@@ -6,8 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Screens that lay themselves out with layout scripts: left out of the build until IDepthable's layout calls are
-    // joined to the layout scripts (issue 11).
+    // Screens that lay themselves out with their layout scripts (Resources/Lala).
     public class ScreenLayoutTests
     {
         [Fact]
