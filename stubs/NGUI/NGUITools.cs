@@ -7,23 +7,17 @@ public static class NGUITools
     // A new empty child at the parent's origin, on the parent's layer.
     public static GameObject AddChild(GameObject parent)
     {
-        GameObject go = new GameObject();
-        if (parent != null)
-        {
-            Transform t = go.transform;
-            t.parent = parent.transform;
-            t.localPosition = Vector3.zero;
-            t.localRotation = Quaternion.identity;
-            t.localScale = Vector3.one;
-            go.layer = parent.layer;
-        }
-        return go;
+        return Attach(parent, new GameObject());
     }
 
     // A child made from a prefab, at the parent's origin and on the parent's layer.
     public static GameObject AddChild(GameObject parent, GameObject prefab)
     {
-        GameObject go = (GameObject)UnityEngine.Object.Instantiate(prefab);
+        return Attach(parent, (GameObject)UnityEngine.Object.Instantiate(prefab));
+    }
+
+    private static GameObject Attach(GameObject parent, GameObject go)
+    {
         if (go != null && parent != null)
         {
             Transform t = go.transform;

@@ -20,7 +20,6 @@ namespace Game.Tests
     {
         private const BindingFlags Statics = BindingFlags.NonPublic | BindingFlags.Static;
         private static readonly string Device = SystemInfo.deviceUniqueIdentifier;
-        private readonly Dictionary<string, string> settings;
         private readonly Dictionary<string, string> saved = new Dictionary<string, string>();
 
         // A fresh player on a device, analytics and the bridge not yet started, every tracker's record empty.
@@ -30,8 +29,6 @@ namespace Game.Tests
             PlayerLoop.DataFolder = Path.Combine(Path.GetTempPath(), "analytics-tests");
             PlayerLoop.IsEditor = false;
             PlayerLoop.Platform = RuntimePlatform.Android;
-            GameConfig.ApplicationId();
-            settings = (Dictionary<string, string>)typeof(GameConfig).GetField("settings", Statics).GetValue(null);
             ResetStatics();
             ((Dictionary<string, long>)typeof(AnalyticsService).GetField("startIntervalTime", Statics).GetValue(null)).Clear();
             typeof(AnalyticsService).GetField("analiticsInited", Statics).SetValue(null, false);
@@ -47,7 +44,7 @@ namespace Game.Tests
         {
             foreach (KeyValuePair<string, string> pair in saved)
             {
-                if (pair.Value == null) settings.Remove(pair.Key); else settings[pair.Key] = pair.Value;
+                TestConfig.Set(pair.Key, pair.Value);
             }
             PlayerLoop.IsEditor = false;
             ResetStatics();
@@ -62,8 +59,8 @@ namespace Game.Tests
 
         private void Config(string key, string value)
         {
-            if (!saved.ContainsKey(key)) saved[key] = settings.ContainsKey(key) ? settings[key] : null;
-            settings[key] = value;
+            string old = TestConfig.Set(key, value);
+            if (!saved.ContainsKey(key)) saved[key] = old;
         }
 
         [Theory]

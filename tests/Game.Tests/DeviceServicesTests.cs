@@ -189,12 +189,7 @@ namespace Game.Tests
         public void TheSignatureCheckRefusesAndQuits(string configured)
         {
             PlayerLoop.Reset();
-            GameConfig.AppSignature();
-            Dictionary<string, string> settings = (Dictionary<string, string>)typeof(GameConfig).GetField("settings", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            if (configured != null)
-            {
-                settings["AppSignature"] = configured;
-            }
+            TestConfig.Set("AppSignature", configured);
             IList<string> log = CaptureLog();
             try
             {
@@ -202,7 +197,7 @@ namespace Game.Tests
             }
             finally
             {
-                settings.Remove("AppSignature");
+                TestConfig.Set("AppSignature", null);
             }
 
             Assert.True(PlayerLoop.QuitRequested);

@@ -36,18 +36,6 @@ namespace Game.Tests
             }
         }
 
-        // Sets (or with null removes) one of GameConfig's settings for this test.
-        private static void Config(string key, string value)
-        {
-            GameConfig.GetRaw(key);
-            Dictionary<string, string> settings = (Dictionary<string, string>)typeof(GameConfig).GetField("settings", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            settings.Remove(key);
-            if (value != null)
-            {
-                settings[key] = value;
-            }
-        }
-
         private static AchievementList Sync(AchievementList local)
         {
             AchievementList synced = null;
@@ -119,7 +107,7 @@ namespace Game.Tests
         public void APostedScoreShowsOnTheLeaderboardAsThePlayersBest()
         {
             Start(Account("ann"));
-            Config("GooglePlayLeadersboardId", "board.main");
+            TestConfig.Set("GooglePlayLeadersboardId", "board.main");
             try
             {
                 LeadersboardsApi leaderboards = GamesServiceLocator.GetLeaderboards();
@@ -132,7 +120,7 @@ namespace Game.Tests
             }
             finally
             {
-                Config("GooglePlayLeadersboardId", null);
+                TestConfig.Set("GooglePlayLeadersboardId", null);
             }
         }
 
@@ -141,7 +129,7 @@ namespace Game.Tests
         {
             GamesService.Account ann = Account("ann"), bob = Account("bob");
             Start(ann);
-            Config("GiftsSupported", "true");
+            TestConfig.Set("GiftsSupported", "true");
             List<GiftsMessage> received = new List<GiftsMessage>();
             int sent = 0, startRequests = 0;
             Action<GiftsMessage> onGifts = received.Add;
@@ -177,7 +165,7 @@ namespace Game.Tests
                 gifts.RemoveGiftsListener(onGifts);
                 gifts.RemoveSentListener(onSent);
                 gifts.RemoveStartRequestsListener(onStartRequests);
-                Config("GiftsSupported", null);
+                TestConfig.Set("GiftsSupported", null);
             }
         }
 
@@ -185,7 +173,7 @@ namespace Game.Tests
         public void AGiftThatExpiredBeforeItWasAcceptedIsRefused()
         {
             Start(Account("ann"));
-            Config("GiftsSupported", "true");
+            TestConfig.Set("GiftsSupported", "true");
             List<GiftsMessage> received = new List<GiftsMessage>();
             Action<GiftsMessage> onGifts = received.Add;
             GiftsApi gifts = GamesServiceLocator.GetGifts();
@@ -208,7 +196,7 @@ namespace Game.Tests
             finally
             {
                 gifts.RemoveGiftsListener(onGifts);
-                Config("GiftsSupported", null);
+                TestConfig.Set("GiftsSupported", null);
                 GamesService.ClockOffset = TimeSpan.Zero;
             }
         }
@@ -239,7 +227,7 @@ namespace Game.Tests
         {
             PlayerLoop.Reset();
             PlayerLoop.DataFolder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "games-service-tests");
-            Config("GameCenterLeadersboardId", "gc.board");
+            TestConfig.Set("GameCenterLeadersboardId", "gc.board");
             try
             {
                 int answers = 0;
@@ -273,7 +261,7 @@ namespace Game.Tests
             }
             finally
             {
-                Config("GameCenterLeadersboardId", null);
+                TestConfig.Set("GameCenterLeadersboardId", null);
             }
         }
 

@@ -138,20 +138,6 @@ namespace Game.Tests
             }
         }
 
-        private static void SetConfig(string key, string value)
-        {
-            GameConfig.LogSendUrl();
-            Dictionary<string, string> settings = (Dictionary<string, string>)typeof(GameConfig).GetField("settings", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            if (value == null)
-            {
-                settings.Remove(key);
-            }
-            else
-            {
-                settings[key] = value;
-            }
-        }
-
         // A fresh player and a new log session in its own data folder, reporting to the given server.
         private static void NewSession(FormServer server)
         {
@@ -159,13 +145,13 @@ namespace Game.Tests
             PlayerLoop.DataFolder = Path.Combine(Path.GetTempPath(), "http-tests");
             DebugLog.CloseLog();
             DebugLog.Flush();
-            SetConfig("LogSendURL", server.Url);
+            TestConfig.Set("LogSendURL", server.Url);
         }
 
         private static void EndSession()
         {
-            SetConfig("LogSendURL", null);
-            SetConfig("AllowScreenshotInReport", null);
+            TestConfig.Set("LogSendURL", null);
+            TestConfig.Set("AllowScreenshotInReport", null);
             SaveStorage.Documents.Remove("profile");
             DebugLog.CloseLog();
         }
@@ -182,7 +168,7 @@ namespace Game.Tests
                     DebugLog.CloseLog();
                     DebugLog.Flush();
                     Debug.Log("said to the engine");
-                    SetConfig("AllowScreenshotInReport", "true");
+                    TestConfig.Set("AllowScreenshotInReport", "true");
                     new GameObject("Camera").AddComponent<Camera>();
                     DataNode save = new DataNode().SetInt("gold", 12);
                     SaveStorage.Documents["profile"] = save;

@@ -22,18 +22,6 @@ namespace Game.Tests
             public int TeamScore { get; set; }
         }
 
-        // Sets (or with null removes) one of GameConfig's settings for this test.
-        private static void Config(string key, string value)
-        {
-            GameConfig.GetRaw(key);
-            Dictionary<string, string> settings = (Dictionary<string, string>)typeof(GameConfig).GetField("settings", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            settings.Remove(key);
-            if (value != null)
-            {
-                settings[key] = value;
-            }
-        }
-
         private static void Run(int peer, float seconds)
         {
             PlayerLoop.Peer = peer;
@@ -96,8 +84,8 @@ namespace Game.Tests
         public void BackendLocatorPicksTheGamesServiceUnlessUnityMultiplayerIsForcedAndAllowed(string force, string allow, Type picked)
         {
             PlayerLoop.Reset();
-            Config("ForceUnityPvPApi", force);
-            Config("AllowUnityMultiplayer", allow);
+            TestConfig.Set("ForceUnityPvPApi", force);
+            TestConfig.Set("AllowUnityMultiplayer", allow);
             try
             {
                 ForgetBackend();
@@ -106,8 +94,8 @@ namespace Game.Tests
             }
             finally
             {
-                Config("ForceUnityPvPApi", null);
-                Config("AllowUnityMultiplayer", null);
+                TestConfig.Set("ForceUnityPvPApi", null);
+                TestConfig.Set("AllowUnityMultiplayer", null);
                 ForgetBackend();
             }
         }
@@ -234,7 +222,7 @@ namespace Game.Tests
         public void MatchmakingJoinsOnlyAHostWithinTheTeamLevelLimit(int hostScore, int guestScore, string limit, bool joins)
         {
             PlayerLoop.Reset();
-            Config("UnityMultiplayerTeamLevelMaxDiff", limit);
+            TestConfig.Set("UnityMultiplayerTeamLevelMaxDiff", limit);
             try
             {
                 MatchManager host = new MatchManager(), guest = SecondPeer();
@@ -248,7 +236,7 @@ namespace Game.Tests
             }
             finally
             {
-                Config("UnityMultiplayerTeamLevelMaxDiff", null);
+                TestConfig.Set("UnityMultiplayerTeamLevelMaxDiff", null);
             }
         }
     }
