@@ -157,15 +157,16 @@ namespace Game.Tests
 
         // PageSnapper ------------------------------------------------------------------------------------
 
-        // A drag to the left from x 600 whose last frames move `step` units each; pages are 500 wide.
+        // A drag to the left from x 600 whose last frames move `step` units each; pages are 500 wide, 0 to 4.
         [Theory]
-        [InlineData(5f, 2)]
-        [InlineData(30f, 3)]
-        [InlineData(300f, 4)]
-        public void ARightToLeftDragSnapsToTheNearestPageOrFlicksOnePageOrTwo(float step, int page)
+        [InlineData(2, 5f, 2)]
+        [InlineData(2, 30f, 3)]
+        [InlineData(2, 300f, 4)]
+        [InlineData(3, 300f, 4)]
+        public void ARightToLeftDragSnapsToTheNearestPageOrFlicksOnePageOrTwoWithinTheLastPage(int start, float step, int page)
         {
             Start();
-            PageSnapper pages = new PageSnapper().Configure(500f, 2, 0, 4);
+            PageSnapper pages = new PageSnapper().Configure(500f, start, 0, 4);
             foreach (Touch touch in new[] { T(0, TouchPhase.Began, 600f, 50f), T(0, TouchPhase.Moved, 580f, 50f),
                 T(0, TouchPhase.Moved, 580f - step, 50f), T(0, TouchPhase.Moved, 580f - 2f * step, 50f),
                 T(0, TouchPhase.Ended, 580f - 2f * step, 50f) })
@@ -173,7 +174,7 @@ namespace Game.Tests
                 Frame(touch);
                 pages.Tick();
             }
-            Assert.Equal(2f + (20f + step) / 500f, pages.ScrollPosition, 4);
+            Assert.Equal(start + (20f + step) / 500f, pages.ScrollPosition, 4);
 
             for (int i = 0; i < 70; i++)
             {

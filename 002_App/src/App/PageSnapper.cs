@@ -120,12 +120,13 @@ namespace App
                     {
                         TargetPage = TargetPage + (velocity > 0f ? -1 : 1);
                     }
-                    // A very fast flick (over 15000) moves one further page; no MinPage/MaxPage
-                    // clamp is applied here.
+                    // A very fast flick (over 15000) moves one further page; the target stays
+                    // within MinPage and MaxPage.
                     if (previousX != 0f && Mathf.Abs(velocity) > 15000f)
                     {
                         TargetPage = TargetPage + (velocity > 0f ? -1 : 1);
                     }
+                    TargetPage = Mathf.Clamp(TargetPage, MinPage, MaxPage);
                     // Restarts the glide even when the page did not change, so a partial drag
                     // settles back on its page.
                     AnimateToTarget();
