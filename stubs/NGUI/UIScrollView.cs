@@ -113,13 +113,14 @@ public class UIScrollView : MonoBehaviour
         Bounds b = bounds;
         Vector4 clip = p.finalClipRegion;
         Vector2 soft = p.clipping == UIDrawCall.Clipping.SoftClip ? p.clipSoftness : Vector2.zero;
-        float offX = Constrain(b.min.x, b.max.x, clip.x - clip.z * 0.5f + soft.x, clip.x + clip.z * 0.5f - soft.x);
-        float offY = ConstrainTop(b.min.y, b.max.y, clip.y - clip.w * 0.5f + soft.y, clip.y + clip.w * 0.5f - soft.y);
+        float offX = Constrain(b.min.x, b.max.x, clip.x - clip.z * 0.5f + soft.x, clip.x + clip.z * 0.5f - soft.x, false);
+        float offY = Constrain(b.min.y, b.max.y, clip.y - clip.w * 0.5f + soft.y, clip.y + clip.w * 0.5f - soft.y, true);
         return new Vector3(canMoveHorizontally ? offX : 0f, canMoveVertically ? offY : 0f, 0f);
     }
 
-    // Content wider than the area must cover it; narrower content must lie inside it, at its left edge.
-    static float Constrain(float min, float max, float areaMin, float areaMax)
+    // Content wider than the area must cover it; narrower content must lie inside it, at its low edge (left), or
+    // at its high edge (top) when atHighEdge.
+    static float Constrain(float min, float max, float areaMin, float areaMax, bool atHighEdge)
     {
         if (max - min > areaMax - areaMin)
         {
@@ -127,19 +128,7 @@ public class UIScrollView : MonoBehaviour
             if (max < areaMax) return areaMax - max;
             return 0f;
         }
-        return areaMin - min;
-    }
-
-    // As Constrain, with shorter content kept at the top edge.
-    static float ConstrainTop(float min, float max, float areaMin, float areaMax)
-    {
-        if (max - min > areaMax - areaMin)
-        {
-            if (min > areaMin) return areaMin - min;
-            if (max < areaMax) return areaMax - max;
-            return 0f;
-        }
-        return areaMax - max;
+        return atHighEdge ? areaMax - max : areaMin - min;
     }
 
     public bool RestrictWithinBounds(bool instant)
