@@ -15,7 +15,12 @@ namespace A
 		/// </summary>
 		public static void A(string language, bool onlyAllowed)
 		{
-			LocalizationManager.ApplyLanguage(onlyAllowed && !LocalizationManager.IsAllowed(language) ? null : language);
+			// ApplyLanguage loads the storage that IsAllowed reads, so it comes first.
+			LocalizationManager.ApplyLanguage(language);
+			if (onlyAllowed && !LocalizationManager.IsAllowed(language))
+			{
+				LocalizationManager.ApplyLanguage(null);
+			}
 			Debug.Log("Language: " + LocalizationManager.GetCurrentLanguage());
 		}
 

@@ -357,12 +357,15 @@ public static class NGUIText
         foreach (string paragraph in text.Split('\n'))
         {
             StringBuilder line = new StringBuilder();
+            // A paragraph keeps its leading spaces; a line that a break starts does not.
+            bool start = true;
             foreach (string word in paragraph.Split(' '))
             {
-                string candidate = line.Length == 0 ? word : line + " " + word;
+                string candidate = start ? word : line + " " + word;
                 if (MeasureLine(candidate, 0, candidate.Length) <= rectWidth)
                 {
                     line.Clear().Append(candidate);
+                    start = false;
                     continue;
                 }
                 if (line.Length > 0)
@@ -383,6 +386,7 @@ public static class NGUIText
                     rest = rest.Substring(cut);
                 }
                 line.Append(rest);
+                start = rest.Length == 0;
             }
             lines.Add(line.ToString());
         }

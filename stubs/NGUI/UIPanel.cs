@@ -311,7 +311,7 @@ public class UICamera : MonoBehaviour
         }
     }
 
-    // The nearest collider under a screen point, trying the event cameras from the top one down.
+    // The collider drawn on top under a screen point, trying the event cameras from the top one down.
     public static bool Raycast(Vector3 screenPos, out RaycastHit hit)
     {
         List<UICamera> byDepth = new List<UICamera>(list);
@@ -333,12 +333,35 @@ public class UICamera : MonoBehaviour
             RaycastHit[] hits = Physics.RaycastAll(ray, dist > 0f ? dist : float.PositiveInfinity, cam.cullingMask & uc.eventReceiverMask);
             if (hits.Length > 0)
             {
+                // The hit drawn on top takes the event; of equal depths, the nearest.
                 hit = hits[0];
+                foreach (RaycastHit h in hits)
+                {
+                    if (HitDepth(h.collider.gameObject) > HitDepth(hit.collider.gameObject))
+                    {
+                        hit = h;
+                    }
+                }
                 return true;
             }
         }
         hit = default(RaycastHit);
         return false;
+    }
+
+    // The depth an object is drawn at: its panel's, then its widget's (without one, the lowest widget under it).
+    static long HitDepth(GameObject go)
+    {
+        UIWidget w = go.GetComponent<UIWidget>();
+        foreach (UIWidget c in w == null ? go.GetComponentsInChildren<UIWidget>() : new UIWidget[0])
+        {
+            if (w == null || c.depth < w.depth)
+            {
+                w = c;
+            }
+        }
+        UIPanel p = w != null ? w.panel : null;
+        return (p != null ? p.depth : 0) * 0x100000000L + (w != null ? w.depth : 0);
     }
 
     static float Depth(UICamera uc)

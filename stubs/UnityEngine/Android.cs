@@ -35,6 +35,11 @@ namespace UnityEngine
 
         internal static Type FindClass(string className)
         {
+            // Only an Android device has a Java VM to find the class in.
+            if (Application.platform != RuntimePlatform.Android)
+            {
+                throw new AndroidJavaException("No Java VM on " + Application.platform + ": " + className);
+            }
             Type type = AssetFiles.FindType(className.Replace('/', '.'), false);
             if (type == null)
             {

@@ -97,6 +97,7 @@ namespace UnityEngine
         public Component AddComponent(Type componentType)
         {
             Component component = (Component)Activator.CreateInstance(componentType, true);
+            SerializedFields.Fill(component);
             component.go = this;
             components.Add(component);
             if (!isAsset && activeInHierarchy)

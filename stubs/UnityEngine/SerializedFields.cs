@@ -1,5 +1,5 @@
 // Stand-in for Unity's serialization rules: which fields of a script are serialized (public ones and
-// [SerializeField] ones), how Instantiate copies them, and how asset files fill them.
+// [SerializeField] ones), how a new script's lists start, how Instantiate copies them and how asset files fill them.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -23,6 +23,19 @@ namespace UnityEngine
                     {
                         yield return field;
                     }
+                }
+            }
+        }
+
+        // Gives a new component's null serialized lists and arrays empty ones, as Unity's serializer does.
+        internal static void Fill(Component component)
+        {
+            foreach (FieldInfo field in Of(component.GetType()))
+            {
+                Type type = field.FieldType;
+                if (field.GetValue(component) == null && (type.IsArray || type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)))
+                {
+                    field.SetValue(component, type.IsArray ? Array.CreateInstance(type.GetElementType(), 0) : Activator.CreateInstance(type));
                 }
             }
         }

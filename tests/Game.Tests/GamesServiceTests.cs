@@ -228,8 +228,15 @@ namespace Game.Tests
             PlayerLoop.Reset();
             PlayerLoop.DataFolder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "games-service-tests");
             TestConfig.Set("GameCenterLeadersboardId", "gc.board");
+            // An iPhone has no Java side: the game's probe finds no games service, so PvP stays on this device.
+            PlayerLoop.Platform = RuntimePlatform.IPhonePlayer;
+            FieldInfo available = typeof(GamesServiceLocator).GetField("available", BindingFlags.NonPublic | BindingFlags.Static);
+            FieldInfo backend = typeof(BackendLocator).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static);
+            available.SetValue(null, null);
+            backend.SetValue(null, null);
             try
             {
+                Assert.IsType<LocalBackend>(BackendLocator.Instance());
                 int answers = 0;
                 GameCenter.Instance.Authenticate(() => answers++);
                 Assert.Equal(1, answers);
@@ -262,6 +269,9 @@ namespace Game.Tests
             finally
             {
                 TestConfig.Set("GameCenterLeadersboardId", null);
+                PlayerLoop.Platform = RuntimePlatform.Android;
+                available.SetValue(null, null);
+                backend.SetValue(null, null);
             }
         }
 

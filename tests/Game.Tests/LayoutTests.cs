@@ -128,9 +128,7 @@ namespace Game.Tests
         [Fact]
         public void TheTutorialScreenLaysOutItsWindowByItsScript()
         {
-            GameObject root = WidgetTests.UiRoot();
-            ScreenSize.CacheScreenSize();
-            TutorialScreen screen = ComponentBase<TutorialScreen>.A(root);
+            TutorialScreen screen = ComponentBase<TutorialScreen>.A(ScreenTests.Rig().TopAnchor());
             screen.SetState(TutorialState.UnitSelection);
             UISprite bg = Widget<UISprite>(screen, "_bg"), titleBg = Widget<UISprite>(screen, "_titleBg");
             Assert.Equal((new Vector3(0f, -60f, 0f), 1160, 600, 1001), (bg.transform.localPosition, bg.width, bg.height, bg.depth));

@@ -1,5 +1,6 @@
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using App.Data;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -54,8 +55,8 @@ namespace Game.Tests
             CultureInfo before = CultureInfo.CurrentUICulture;
             try
             {
-                CultureInfo.CurrentUICulture = new CultureInfo("fr-FR");
-                Assert.Equal(SystemLanguage.French, LocalizationManager.DetectSystemLanguage());
+                CultureInfo.CurrentUICulture = new CultureInfo("zh-CN");
+                Assert.Equal(SystemLanguage.Chinese, LocalizationManager.DetectSystemLanguage());
                 CultureInfo.CurrentUICulture = CultureInfo.InvariantCulture;
                 PlayerLoop.SystemLanguage = SystemLanguage.Korean;
                 Assert.Equal(SystemLanguage.Korean, LocalizationManager.DetectSystemLanguage());
@@ -70,13 +71,18 @@ namespace Game.Tests
         [Fact]
         public void LocalizedStringsReadTheirKeysAndFillPlaceholders()
         {
+            // The game's first language call comes before anything has loaded the storage.
+            typeof(LocalizationManager).GetField("_storage", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            A.LevelRegistry.A("English", true);
+            Assert.Equal("English", LocalizationManager.GetCurrentLanguage());
+
             A.LevelRegistry.A("German", false);
             Assert.Equal("Das Spiel wird gestartet...", LocalizedStrings.LoaderGameStartingText());
             Assert.Equal("Kontrollpunkte: 2 von 5", LocalizedStrings.CheckpointsHintText("2", "5"));
 
             A.LevelRegistry.A("German", true);
             Assert.Equal("Starting the game...", LocalizedStrings.LoaderGameStartingText());
-            Assert.Equal("[interface.tutorial.button_try]", LocalizedStrings.TutorialTryButtonText());
+            Assert.Equal("Achievement unlocked: First blood", LocalizedStrings.AchievementsPopupText("First blood"));
         }
 
         [Fact]

@@ -201,14 +201,13 @@ namespace Game.Tests
         }
 
         [Theory]
-        [InlineData(false, new[] { "rain", "thunder" })]
-        [InlineData(true, new[] { "rain" })] // in play mode the dropped clip stays where it is
+        [InlineData(false, new[] { "thunder" })]
+        [InlineData(true, new string[0])] // in play mode the dropped clip stays where it is
         public void AmbientSoundListsTheClipsDroppedOnItInTheEditor(bool playing, string[] expected)
         {
             PlayerLoop.Reset();
             PlayerLoop.IsPlaying = playing;
             AmbientSound ambient = new GameObject("ambient").AddComponent<AmbientSound>();
-            ambient.Sounds = new List<string> { "rain" };
             ambient.Adding = new AudioClip { name = "thunder" };
 
             PlayerLoop.RunFrame();

@@ -123,13 +123,23 @@ namespace Game.Tests
             backend.MatchUpdated += state => updated = state;
             backend.LoadMatches();
             backend.FinishMatchWithResult(started.Id, new byte[] { 3 }, true, true, (state, e) => finished = state);
+            backend.FinishMatch(started.Id, (state, e) => { });
             backend.StartNewMatchInternal((state, e, random) => backend.LeaveMatch(state.Id, (s, e2) => left = s), 0, true);
+            string[] annKeeps = backend.GetLoadedMatchesIds();
+            // The other player closes the match the first one finished: it leaves his list too.
+            GamesService.DeviceAccount = bob;
+            GamesServiceLocator.GetConnection().Connect();
+            MatchError closing = null;
+            backend.FinishMatch(started.Id, (state, e) => closing = e ?? new MatchError(state.Id, 0, null));
 
             Assert.Equal((started.Id, TurnState.My), (joined.Id, joined.TurnState));
             Assert.Equal(new byte[] { 1 }, joined.Payload());
             Assert.Equal((TurnState.My, 2), (updated.TurnState, updated.Payload()[0]));
             Assert.Equal((MatchState.Finished, TurnState.Completed), (finished.MatchState, finished.TurnState));
             Assert.Equal(MatchState.Canceled, left.MatchState);
+            Assert.Equal(new[] { left.Id }, annKeeps);
+            Assert.Equal(0, closing.Code);
+            Assert.False(backend.HasMatches());
         }
 
         [Fact]

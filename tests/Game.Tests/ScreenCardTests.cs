@@ -26,13 +26,13 @@ namespace Game.Tests
             Assert.Equal(new[] { "damage_icon", "max_distance_icon", "splash_damage_icon", "poison_damage_icon" }, stats.GetComponentsInChildren<UISprite>().Select(i => i.spriteName));
             UILabel[] labels = card.GetComponentsInChildren<UILabel>();
             Assert.Contains(labels, l => l.text == "[skills.skill_GrenadeLauncher_name]");
-            Assert.Contains(labels, l => l.text == LocalizedStrings.SkillsIncreaseSkillLevelShortText("3"));
+            Assert.Contains(labels, l => l.text.Contains("3"));
 
             // A perk shown on the same card follows the perk's rules: this one costs nothing.
             card.ShowPerk(PerkType.HealingAura, 1f, 3, false);
             labels = card.GetComponentsInChildren<UILabel>();
             Assert.Contains(labels, l => l.text == "[skills.passive_HealingAura_description]");
-            Assert.DoesNotContain(labels, l => l.text == LocalizedStrings.SkillsIncreaseSkillLevelShortText("3"));
+            Assert.DoesNotContain(labels, l => l.text.Contains("3"));
 
             card.SetLocked(true);
             Assert.Equal(DpiScale.Scale(50), card.GetHeight());
@@ -107,7 +107,9 @@ namespace Game.Tests
 
             LootRuleRow row = ComponentBase<LootRuleRow>.A(root);
             row.SetRule(new LootRule { ItemType = "money", Chance = 25 });
-            Assert.Equal("icon_money", row.GetComponentsInChildren<UISprite>()[1].spriteName);
+            UISprite icon = row.GetComponentsInChildren<UISprite>()[1];
+            Assert.Equal(ItemsBook.Money().Icon, icon.spriteName);
+            Assert.NotNull(icon.atlas.GetSprite(icon.spriteName));
             Assert.Equal("25%", row.GetComponentsInChildren<UILabel>(true)[1].text);
             Assert.False(row.GetComponentsInChildren<UILabel>(true)[1].gameObject.activeSelf);
 

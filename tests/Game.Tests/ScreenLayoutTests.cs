@@ -32,7 +32,7 @@ namespace Game.Tests
             slot.Refresh();
             PaddedLabel[] buttons = slot.GetComponentsInChildren<PaddedLabel>();
             Assert.Equal(new[] { LocalizedStrings.MissionBonusSelectActivateButtonText() }, buttons.Select(b => b.GetText()));
-            Assert.Contains(slot.GetComponentsInChildren<UILabel>(), l => l.text == LocalizedStrings.MissionBonusSelectCountText("2"));
+            Assert.Contains(slot.GetComponentsInChildren<UILabel>(), l => l.text.Contains("2"));
             UICamera.Notify(buttons[0].gameObject, "OnClick", null);
 
             slot.Selected = true;

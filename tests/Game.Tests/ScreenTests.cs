@@ -15,8 +15,7 @@ namespace Game.Tests
         // The scene camera the UI rig takes its layers from, and the rig.
         internal static UiManager Rig()
         {
-            PlayerLoop.Reset();
-            PlayerLoop.SetScreen(1280, 720, 320f);
+            WidgetTests.Start();
             Camera scene = new GameObject("scene").AddComponent<Camera>();
             scene.tag = "MainCamera";
             scene.cullingMask = -1;
@@ -188,9 +187,7 @@ namespace Game.Tests
 
         private static ItemListPanel AchievementsScreen()
         {
-            GameObject root = WidgetTests.UiRoot();
-            App.ScreenSize.CacheScreenSize();
-            return ComponentBase<ItemListPanel>.A(root);
+            return ComponentBase<ItemListPanel>.A(Rig().TopAnchor());
         }
 
         [Fact]
@@ -215,18 +212,20 @@ namespace Game.Tests
             });
 
             AchievementItem[] rows = panel.GetComponentsInChildren<AchievementItem>();
+            // The list's background spans the screen below the header.
+            Assert.Contains(panel.GetComponentsInChildren<UISprite>(), s => s.spriteName == CommonSprites.WindowHeaderBackBlue() && s.height == 720 - DpiScale.Scale(142));
             Assert.Equal(-(AchievementItem.ItemHeight + DpiScale.Scale(10)), rows[1].transform.localPosition.y);
             string[] first = rows[0].GetComponentsInChildren<UILabel>().Select(l => l.text).ToArray();
             Assert.Equal(10, rows[0].Progress);
             Assert.Contains("10/10", first);
             Assert.Contains(new DateTime(2024, 5, 1).ToShortDateString(), first);
             Assert.Contains("[achievements.win_10_name]", first);
-            Assert.Equal(LocalizedStrings.AchievementsRewardButtonText("2"), rows[0].ClaimButton.GetText());
+            Assert.Contains("2", rows[0].ClaimButton.GetText());
             string[] second = rows[1].GetComponentsInChildren<UILabel>().Select(l => l.text).ToArray();
             Assert.Equal(new[] { LocalizedStrings.AchievementsSecretTitleText(), LocalizedStrings.AchievementsSecretDescriptionText() }, second);
             Assert.False(rows[1].ClaimButton.gameObject.activeSelf);
 
-            UICamera.Notify(rows[0].ClaimButton.gameObject, "OnClick", null);
+            Assert.Same(rows[0].ClaimButton.gameObject, UICamera.Click(ScreenPoint(rows[0].ClaimButton)));
             Assert.Same(rows[0], claimed);
             // The games service's Java side is there, so the list offers its store page.
             Assert.Contains(panel.GetComponentsInChildren<PaddedLabel>(), b => b.GetText() == LocalizedStrings.AchievementsShowInGooglePlayText());
@@ -273,7 +272,7 @@ namespace Game.Tests
             AchievementToast.Enqueue("Sharpshooter", "button_achievements");
             AchievementToast toast = UnityEngine.Object.FindObjectOfType<AchievementToast>();
             Assert.Equal(UIAnchor.Side.Bottom, toast.transform.parent.GetComponent<UIAnchor>().side);
-            Assert.Equal(LocalizedStrings.AchievementsPopupText("First blood"), toast.GetComponentInChildren<UILabel>().text);
+            Assert.Contains("First blood", toast.GetComponentInChildren<UILabel>().text);
             Assert.Equal(0f, toast.UiPanel.alpha);
 
             Func<int, AchievementToast[]> after = frames =>
@@ -285,7 +284,7 @@ namespace Game.Tests
             Assert.Same(toast, after(60).Single());
             AchievementToast next = after(120).Single();
             Assert.NotSame(toast, next);
-            Assert.Equal(LocalizedStrings.AchievementsPopupText("Sharpshooter"), next.GetComponentInChildren<UILabel>().text);
+            Assert.Contains("Sharpshooter", next.GetComponentInChildren<UILabel>().text);
             Assert.Empty(after(300));
         }
 

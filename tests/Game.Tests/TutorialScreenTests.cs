@@ -21,8 +21,7 @@ namespace Game.Tests
         [Fact]
         public void TheTutorialPagesFromTheFirstPageToTheLastReached()
         {
-            GameObject root = WidgetTests.UiRoot();
-            TutorialScreen screen = ComponentBase<TutorialScreen>.A(root);
+            TutorialScreen screen = ComponentBase<TutorialScreen>.A(ScreenTests.Rig().TopAnchor());
             TutorialScreen closed = null;
             screen.Closed += s => closed = s;
             screen.SetState(TutorialState.UnitSelection);
@@ -30,7 +29,7 @@ namespace Game.Tests
             Assert.Equal("2 / 12", PageLabel(screen).text);
             Assert.Equal(new[] { true, false, true }, new[] { tryButton, right, left }.Select(b => b.gameObject.activeSelf));
 
-            left.SendMessage("OnClick");
+            Assert.Same(left.gameObject, UICamera.Click(ScreenTests.ScreenPoint(left)));
             Assert.Equal("1 / 12", PageLabel(screen).text);
             string[] shown = screen.GetComponentsInChildren<UILabel>().Select(l => l.text).ToArray();
             Assert.Contains("[tutorial.start_title]", shown);

@@ -10,11 +10,20 @@ namespace Game.Tests
 {
     public class WidgetTests
     {
-        // A UI root as a scene holds it: the root with its panel, and an orthographic event camera over it.
-        internal static GameObject UiRoot()
+        // A fresh player on a 1280 x 720 screen at 320 dpi, past the boot's language: where every screen starts.
+        internal static void Start()
         {
             PlayerLoop.Reset();
             PlayerLoop.SetScreen(1280, 720, 320f);
+            // The interface scale is chosen once, for the screen of its first use: this screen.
+            typeof(DpiAssets).GetField("buckets", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+            A.LevelRegistry.A(App.GameConfig.DefaultLanguage().ToString(), false);
+        }
+
+        // A UI root as a scene holds it: the root with its panel, and an orthographic event camera over it.
+        internal static GameObject UiRoot()
+        {
+            Start();
             GameObject root = new GameObject("UIRoot");
             root.AddComponent<UIRoot>();
             root.AddComponent<UIPanel>();
@@ -48,6 +57,9 @@ namespace Game.Tests
             Assert.Equal(new Vector3(194f, 60f, 1f), button.GetComponent<BoxCollider>().size);
             button.GetFrameSprite().UpdateGeometry();
             Assert.Equal(36, button.GetFrameSprite().geometry.verts.size);
+            // A button with no text yet is one line of its font high, with its margin.
+            PaddedLabel empty = PaddedLabel.GetButton(root, "");
+            Assert.Equal(28 + 20, empty.GetHeight());
         }
 
         [Fact]

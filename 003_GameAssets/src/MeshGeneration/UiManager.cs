@@ -39,6 +39,8 @@ namespace MeshGeneration
 
 		public UiManager()
 		{
+			// Every screen is built under this UI: the screen size its layouts read is cached here.
+			ScreenSize.CacheScreenSize();
 			// These layers are taken out of the scene camera so that only the interface cameras
 			// draw them. Camera.main must exist at this point.
 			var hiddenLayers = new[]

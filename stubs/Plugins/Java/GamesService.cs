@@ -54,6 +54,8 @@ namespace com.bravirex.googleapi
             public byte[] Data;
             public Account Turn;
             public readonly List<Account> Players = new List<Account>();
+            // The players who closed the match: it has left their lists.
+            public readonly List<Account> Closed = new List<Account>();
         }
 
         private const string Receiver = "Tools.GoogleApi.ApiCallbackHandler";
@@ -366,9 +368,14 @@ namespace com.bravirex.googleapi
                 });
             }
 
+            // Finishes an active match, or closes one the other player finished; either way it leaves the caller's list.
             public bool finishMatch(string matchId)
             {
-                return Request(matchId, false, "OnTurnBasedMatchFinishOk", "OnTurnBasedMatchFinishFailed", m => End(m, Finished));
+                return Request(matchId, false, "OnTurnBasedMatchFinishOk", "OnTurnBasedMatchFinishFailed", m =>
+                {
+                    End(m, Finished);
+                    m.Closed.Add(player);
+                }, true);
             }
 
             public bool leaveMatch(string matchId)
@@ -402,7 +409,7 @@ namespace com.bravirex.googleapi
                 Send("OnTurnBasedMultiplayerNewMatchStarted", State(match));
             }
 
-            private static bool Request(string matchId, bool myTurn, string ok, string failed, Action<Match> change)
+            private static bool Request(string matchId, bool myTurn, string ok, string failed, Action<Match> change, bool finishedToo = false)
             {
                 if (player == null)
                 {
@@ -413,7 +420,7 @@ namespace com.bravirex.googleapi
                 {
                     Send(failed, Error(matchId, -2, "Match with id = " + matchId + " not found"));
                 }
-                else if (match.State != Active)
+                else if (match.State != Active && !(finishedToo && match.State == Finished))
                 {
                     Send(failed, Error(matchId, -3, "Match with id = " + matchId + " not Active"));
                 }
@@ -437,7 +444,7 @@ namespace com.bravirex.googleapi
 
             private static IEnumerable<Match> Mine()
             {
-                return matches.Where(m => m.Players.Contains(player));
+                return matches.Where(m => m.Players.Contains(player) && !m.Closed.Contains(player));
             }
 
             // Backends.GameState as the signed-in player sees it: id, match state, turn state (0 mine, 1 others',

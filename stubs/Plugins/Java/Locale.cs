@@ -20,11 +20,15 @@ namespace java.util
             return new Locale(CultureInfo.CurrentUICulture);
         }
 
-        // The language's name in the given locale; this machine knows the English names and each
-        // language's own.
+        // The language's name (without its script or country) in the given locale; this machine knows the
+        // English names and each language's own.
         public string getDisplayLanguage(Locale inLocale)
         {
-            CultureInfo language = culture.IsNeutralCulture || culture.Parent == CultureInfo.InvariantCulture ? culture : culture.Parent;
+            CultureInfo language = culture;
+            while (language.Parent.Name.Length > 0)
+            {
+                language = language.Parent;
+            }
             return inLocale.culture.TwoLetterISOLanguageName == "en" ? language.EnglishName : language.NativeName;
         }
     }
