@@ -335,11 +335,14 @@ public class UICamera : MonoBehaviour
             {
                 // The hit drawn on top takes the event; of equal depths, the nearest.
                 hit = hits[0];
+                long top = HitDepth(hit.collider.gameObject);
                 foreach (RaycastHit h in hits)
                 {
-                    if (HitDepth(h.collider.gameObject) > HitDepth(hit.collider.gameObject))
+                    long depth = HitDepth(h.collider.gameObject);
+                    if (depth > top)
                     {
                         hit = h;
+                        top = depth;
                     }
                 }
                 return true;
@@ -353,11 +356,14 @@ public class UICamera : MonoBehaviour
     static long HitDepth(GameObject go)
     {
         UIWidget w = go.GetComponent<UIWidget>();
-        foreach (UIWidget c in w == null ? go.GetComponentsInChildren<UIWidget>() : new UIWidget[0])
+        if (w == null)
         {
-            if (w == null || c.depth < w.depth)
+            foreach (UIWidget c in go.GetComponentsInChildren<UIWidget>())
             {
-                w = c;
+                if (w == null || c.depth < w.depth)
+                {
+                    w = c;
+                }
             }
         }
         UIPanel p = w != null ? w.panel : null;
