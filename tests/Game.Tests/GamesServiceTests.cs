@@ -231,9 +231,8 @@ namespace Game.Tests
             // An iPhone has no Java side: the game's probe finds no games service, so PvP stays on this device.
             PlayerLoop.Platform = RuntimePlatform.IPhonePlayer;
             FieldInfo available = typeof(GamesServiceLocator).GetField("available", BindingFlags.NonPublic | BindingFlags.Static);
-            FieldInfo backend = typeof(BackendLocator).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static);
             available.SetValue(null, null);
-            backend.SetValue(null, null);
+            PvpTests.ForgetBackend();
             try
             {
                 Assert.IsType<LocalBackend>(BackendLocator.Instance());
@@ -271,7 +270,7 @@ namespace Game.Tests
                 TestConfig.Set("GameCenterLeadersboardId", null);
                 PlayerLoop.Platform = RuntimePlatform.Android;
                 available.SetValue(null, null);
-                backend.SetValue(null, null);
+                PvpTests.ForgetBackend();
             }
         }
 

@@ -65,7 +65,7 @@ namespace Game.Tests
         }
 
         // BackendLocator picks once and keeps its pick: a test makes it pick again.
-        private static void ForgetBackend()
+        internal static void ForgetBackend()
         {
             typeof(BackendLocator).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
