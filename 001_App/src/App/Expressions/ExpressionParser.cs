@@ -307,10 +307,10 @@ namespace App.Expressions
                             {
                                 this.tokens.Add(ExpressionNode.Create(LType.Number, 0, index));
                             }
-                            // A '-' after any operator other than ')' is unary negation (op 4). At
-                            // the very start of the text there is no previous token, so '-' stays
-                            // binary subtraction.
-                            if (((op == "-") && (item != null)) && ((item.Kind == LType.Op) && (item.Data != 9)))
+                            // A '-' after any operator other than ')' is unary negation (op 4), as
+                            // is a '-' at the very start of the text, where there is no previous
+                            // token.
+                            if ((op == "-") && ((item == null) || ((item.Kind == LType.Op) && (item.Data != 9))))
                             {
                                 this.tokens.Add(ExpressionNode.Create(LType.Op, 4, index));
                             }
