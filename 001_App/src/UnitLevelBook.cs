@@ -42,11 +42,11 @@ using UnityEngine;
             {
                 if (experience < Items[i + 1].Experience)
                 {
-                    // This counts the share still missing, measured against the next threshold,
-                    // not against the band. With next threshold 300 and experience 150, it gives
-                    // 10000 * 150 / 300 = 5000. The long keeps 10000 * experience from overflowing
+                    // This counts the share already gained within the band between the current
+                    // and the next threshold. With thresholds 200 and 300 and experience 250, it gives
+                    // 10000 * 50 / 100 = 5000. The long keeps 10000 * experience from overflowing
                     // int.
-                    return (int)(10000L * (Items[i + 1].Experience - experience) / Items[i + 1].Experience);
+                    return (int)(10000L * (experience - Items[i].Experience) / (Items[i + 1].Experience - Items[i].Experience));
                 }
             }
 
