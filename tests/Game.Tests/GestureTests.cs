@@ -175,6 +175,7 @@ namespace Game.Tests
                 pages.Tick();
             }
             Assert.Equal(start + (20f + step) / 500f, pages.ScrollPosition, 4);
+            Assert.True(pages.IsMoving);
 
             for (int i = 0; i < 70; i++)
             {

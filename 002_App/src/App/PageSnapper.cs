@@ -129,6 +129,7 @@ namespace App
                     TargetPage = Mathf.Clamp(TargetPage, MinPage, MaxPage);
                     // Restarts the glide even when the page did not change, so a partial drag
                     // settles back on its page.
+                    isAnimating = true;
                     AnimateToTarget();
                 }
             }
