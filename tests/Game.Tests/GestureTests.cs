@@ -131,6 +131,12 @@ namespace Game.Tests
             Assert.True(gestures.Gesture.Completed && gestures.Gesture.DragActive);
             Assert.False(gestures.Gesture.Pressed);
             Assert.Equal(5, gestures.Gesture.Samples.Count);
+
+            // A finger lifted on the frame after its drag started completes that drag too.
+            Frame(T(1, TouchPhase.Began, 100f, 100f));
+            Frame(T(1, TouchPhase.Moved, 130f, 100f));
+            Frame(T(1, TouchPhase.Ended, 130f, 100f));
+            Assert.True(gestures.Gesture.Completed);
         }
 
         [Theory]

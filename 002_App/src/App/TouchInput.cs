@@ -418,6 +418,7 @@ namespace App
                     dragging = true;
                     Gesture.DragStartPoint = touch.Position;
                     Gesture.DragStarted = true;
+                    dragFingerId = currentFingerId;
                     activeTouches.Remove(touch.FingerId);
                 }
                 else if (dragging)
