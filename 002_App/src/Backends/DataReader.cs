@@ -243,7 +243,7 @@ namespace Backends
 
         public SerializableObject GetObject(string key)
         {
-            string uid = GetString(key, null);
+            string uid = entries.ContainsKey(key) && entries[key].type == DataType.Serializable ? key : GetString(key, null);
             // An object reference is stored as a string UID under the key; the object's own data
             // sits under the UID as its key.
             if (string.IsNullOrEmpty(uid))
