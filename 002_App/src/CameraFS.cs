@@ -49,7 +49,7 @@ public class CameraFS : MonoBehaviour
 	private float fieldOfView0;
 
 	private Quaternion cameraRotationDest;
-	private Quaternion helperRotationDest;
+	private Quaternion helperRotationDest = Quaternion.identity;
 	private float distanceDest;
 	private float fieldOfViewDest;
 
