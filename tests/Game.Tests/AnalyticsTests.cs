@@ -159,12 +159,15 @@ namespace Game.Tests
             HttpListener server = new HttpListener();
             server.Prefixes.Add("http://127.0.0.1:" + port + "/");
             server.Start();
+            System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+            // A device whose locale writes a decimal comma still sends the price with a dot.
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
             try
             {
                 Config("AdvancedLogUrl", "http://127.0.0.1:" + port + "/log");
                 Config("DebugBuild", debugBuild);
                 System.Threading.Tasks.Task<HttpListenerContext> request = server.GetContextAsync();
-                AnalyticsService.LogRealMoneyResult("gems_pack", 5f, "USD", new BillingResult("gems", token, true, code));
+                AnalyticsService.LogRealMoneyResult("gems_pack", 4.5f, "USD", new BillingResult("gems", token, true, code));
                 Assert.True(request.Wait(10000));
 
                 HttpListenerContext context = request.Result;
@@ -177,11 +180,12 @@ namespace Game.Tests
                 {
                     { "action", "log_realmoney" }, { "project", GameConfig.ApplicationId() }, { "project_version", "1.0" }, { "store", "googleplay" },
                     { "user_id", Device }, { "operation_type", type }, { "item_type", "gems_pack" }, { "order_id", order },
-                    { "item_price", "5" }, { "currency", "USD" }, { "operation_result", ((int)code).ToString() }, { "is_debug", debug },
+                    { "item_price", "4.5" }, { "currency", "USD" }, { "operation_result", ((int)code).ToString() }, { "is_debug", debug },
                 }, form);
             }
             finally
             {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
                 server.Close();
             }
         }

@@ -151,9 +151,9 @@ namespace Core
                 // получим идентификатор магазина
                 string storeName = "unknown";
 
-                // Always "googleplay" whatever the platform. LogRealMoneyTransaction instead picks
-                // the store from Application.platform.
-                storeName = "googleplay";
+                // "googleplay" on Android. Other platforms keep "unknown" as the store name.
+                if (Application.platform == RuntimePlatform.Android)
+                    storeName = "googleplay";
 
                 WWWForm request = new WWWForm();
                 request.AddField("action", "log_realmoney");
@@ -166,9 +166,9 @@ namespace Core
                 request.AddField("operation_type", status.ToString().ToLowerInvariant());
                 request.AddField("item_type", itemType);
                 request.AddField("order_id", orderid);
-                // float.ToString uses the current culture, so the decimal separator in this field
-                // follows the device locale.
-                request.AddField("item_price", itemPrice + "");
+                // Formatted with the invariant culture, so the decimal separator in this field is
+                // always a dot.
+                request.AddField("item_price", itemPrice.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 request.AddField("currency", currency);
                 // Sent as the numeric enum value. Reordering or inserting members of
                 // BillingResult.ErrorCode changes the numbers the server sees.
@@ -535,9 +535,9 @@ namespace Core
                 return;
 
             if (!isTestLogic())
-                EventTracker.LogEvent("buy", new Dictionary<string, string>{{"price", price + ""}, {"currency", currency}, {"title", title }, {"category", category}, {"productId", productId} });
+                EventTracker.LogEvent("buy", new Dictionary<string, string>{{"price", price.ToString(System.Globalization.CultureInfo.InvariantCulture)}, {"currency", currency}, {"title", title }, {"category", category}, {"productId", productId} });
             if (GALogEnabled)
-                game.SendDesignEventWithDictionary("buy", new Dictionary<string, string>{{"price", price + ""}, {"currency", currency}, {"title", title }, {"category", category}, {"productId", productId} });
+                game.SendDesignEventWithDictionary("buy", new Dictionary<string, string>{{"price", price.ToString(System.Globalization.CultureInfo.InvariantCulture)}, {"currency", currency}, {"title", title }, {"category", category}, {"productId", productId} });
 
             // Whole-unit and hundredths values for the two backends. For example, a price of 4.99
             // gives statisticPrice0 = 5 and statisticPrice1 = 499. The double is narrowed to float
