@@ -285,14 +285,11 @@ namespace Core {
                                 var codedHeight = (ushort)ratio;
                                 bytesEntry[bytePtr + 1] = (byte)(codedHeight >> 8);
                                 bytesEntry[bytePtr + 2] = (byte)(codedHeight & 255);
-                                // Wall mask and elevation are written only when a cell has both
-                                // cover and height. Otherwise they stay zero, while loading reads
-                                // them for every cell that has cover.
-                                if (cell.hasHeight) {
-                                    bytesEntry[bytePtr + 3] = (byte)cell.wallMask;
-                                    bytesEntry[bytePtr + 4] = (byte)(cell.elevation >> 8);
-                                    bytesEntry[bytePtr + 5] = (byte)(cell.elevation & 255);
-                                }
+                                // Wall mask and elevation are written for every cell that has
+                                // cover, which is what loading reads.
+                                bytesEntry[bytePtr + 3] = (byte)cell.wallMask;
+                                bytesEntry[bytePtr + 4] = (byte)(cell.elevation >> 8);
+                                bytesEntry[bytePtr + 5] = (byte)(cell.elevation & 255);
                             }
 
                             bytePtr += 6;
