@@ -32,8 +32,8 @@ namespace Core {
 		private uint InternalResults;
 
 		/// <summary>
-		/// One shared instance backs the static ComputeChecksum overloads, so concurrent calls
-		/// would interleave its running state.
+		/// One shared instance backs the static ComputeChecksum overloads; each overload locks it
+		/// so concurrent calls do not interleave its running state.
 		/// </summary>
 		static Crc32Hash() {
 			defaultOne = new Crc32Hash();
@@ -68,8 +68,10 @@ namespace Core {
 		public static Int32 ComputeChecksum(string input) {
 			// The register is reset first because HashFinal leaves it unchanged, so the previous
 			// call's state would otherwise carry over.
-			defaultOne.Initialize();
-            return toCrc32(defaultOne.ComputeHashBytes(input));
+			lock (defaultOne) {
+				defaultOne.Initialize();
+				return toCrc32(defaultOne.ComputeHashBytes(input));
+			}
 		}
 		
 		/// <summary>
@@ -77,8 +79,10 @@ namespace Core {
 		/// </summary>
 		/// <param name="input"></param>
 		public static Int32 ComputeChecksum(System.IO.Stream input) {
-			defaultOne.Initialize();
-			return toCrc32(defaultOne.ComputeHashBytes(input));
+			lock (defaultOne) {
+				defaultOne.Initialize();
+				return toCrc32(defaultOne.ComputeHashBytes(input));
+			}
 		}
 		
 		/// <summary>
@@ -86,8 +90,10 @@ namespace Core {
 		/// </summary>
 		/// <param name="input"></param>
 		public static Int32 ComputeChecksum(byte[] input) {
-			defaultOne.Initialize();
-			return toCrc32(defaultOne.ComputeHashBytes(input));
+			lock (defaultOne) {
+				defaultOne.Initialize();
+				return toCrc32(defaultOne.ComputeHashBytes(input));
+			}
 		}
 		
 		/// <summary>
@@ -95,8 +101,10 @@ namespace Core {
 		/// </summary>
 		/// <param name="input"></param>
 		public static Int32 ComputeChecksum(byte[] input, int offset, int leght) {
-			defaultOne.Initialize();
-			return toCrc32(defaultOne.ComputeHashBytes(input, offset, leght));
+			lock (defaultOne) {
+				defaultOne.Initialize();
+				return toCrc32(defaultOne.ComputeHashBytes(input, offset, leght));
+			}
 		}
 		
 		/// <summary>
