@@ -57,6 +57,9 @@ namespace Game.Tests
             Assert.Equal(new Vector3(194f, 60f, 1f), button.GetComponent<BoxCollider>().size);
             button.GetFrameSprite().UpdateGeometry();
             Assert.Equal(36, button.GetFrameSprite().geometry.verts.size);
+            // An icon set on the built button is drawn under its text.
+            button.SetBackground(CommonSprites.CommonAtlas(), CommonSprites.MiniButtonGoIcon);
+            Assert.True(button.GetLabel().depth > button.GetBackgroundSprite().depth);
             // A button with no text yet is one line of its font high, with its margin.
             PaddedLabel empty = PaddedLabel.GetButton(root, "");
             Assert.Equal(28 + 20, empty.GetHeight());

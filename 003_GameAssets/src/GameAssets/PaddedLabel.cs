@@ -91,6 +91,7 @@ namespace GameAssets {
             mPanel.MakePixelPerfect();
             mPanel.transform.localPosition = localPos;
             UpdatePanelFrameDepth();
+            Label.depth = base.GetDepth() + 3;
 
             return this;
         }
