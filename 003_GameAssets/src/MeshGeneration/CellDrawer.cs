@@ -50,9 +50,9 @@ namespace MeshGeneration {
 					Vector2 uvOrigin = cell.UV;
 					for (int uvCorner = 0; uvCorner < 4; uvCorner++) {
 						// Shifting the UV index by Rotation turns the texture in quarter steps;
-						// Rotation 1 maps vertex 0 to UV corner 1. A negative Rotation gives a
-						// negative index here.
-						uvs[index * 4 + uvCorner] = uvOrigin + uvCorners[(uvCorner + cell.Rotation) % 4];
+						// Rotation 1 maps vertex 0 to UV corner 1. A negative Rotation wraps round
+						// to the matching corner.
+						uvs[index * 4 + uvCorner] = uvOrigin + uvCorners[((uvCorner + cell.Rotation) % 4 + 4) % 4];
 					}
 					// Each cell uses two triangles, 0-1-3 and 1-2-3, over its own four vertices at
 					// index*4.
