@@ -21,6 +21,8 @@ public class StunStarsFx : MonoBehaviour
 
 	private float angle;
 
+	private Material starMaterial;
+
 	public Transform _target;
 
 	public Vector3 _offset;
@@ -35,9 +37,10 @@ public class StunStarsFx : MonoBehaviour
 		this._offset = Vector3.up * 0.1f;
 		Material material = new Material(Shader.Find("DorleVik Games/Particles/Additive"));
 		material.mainTexture = BundleLoader.Load<Texture>("Textures/EllowStar");
-		// HideAndDontSave keeps the material out of scene saving and unloading; it is not
-		// destroyed with this object.
+		// HideAndDontSave keeps the material out of scene saving and unloading; it is
+		// destroyed in OnDestroy.
 		material.hideFlags = HideFlags.HideAndDontSave;
+		this.starMaterial = material;
 		this.stars = new PrimarySprite[2, 6];
 		Quaternion upperRotation = Quaternion.identity;
 		// Two rings tilted opposite ways (30 and -20 degrees) so the stars cross rather than
@@ -63,6 +66,14 @@ public class StunStarsFx : MonoBehaviour
 		this._target = target;
 		this._offset = offset;
 		return this;
+	}
+
+	protected void OnDestroy()
+	{
+		if (this.starMaterial != null)
+		{
+			Object.Destroy(this.starMaterial);
+		}
 	}
 
 	protected void FixedUpdate()
