@@ -37,6 +37,23 @@ namespace Game.Tests
             return root;
         }
 
+        // The resolution multiplier scales the screen once: 800 x 450 at 200 dpi, doubled, reaches hdpi.
+        [Fact]
+        public void TheInterfaceScaleIsTheDensestBucketTheScaledScreenReaches()
+        {
+            string multiplier = TestConfig.Set("ResolutionMultiplier", "2");
+            try
+            {
+                Start();
+                PlayerLoop.SetScreen(800, 450, 200f);
+                Assert.Equal(1.5f, DpiAssets.CurrentScale());
+            }
+            finally
+            {
+                TestConfig.Set("ResolutionMultiplier", multiplier);
+            }
+        }
+
         [Fact]
         public void APaddedLabelShowsItsTextPaddingAndBackground()
         {

@@ -228,12 +228,12 @@ namespace Game
       }
       foreach (var rss in buckets)
       {
-        // Width and height already include the scale, so the comparison applies it twice; with
-        // scale 1 a 1280x720 screen at 200 dpi picks hdpi.
+        // Width and height already include the scale; with scale 1 a 1280x720 screen at 200 dpi
+        // picks hdpi.
         if (float.IsNaN(dpi) || rss.MinDpi <= dpi)
         {
-          var correctWidth = rss.Width <= width * scale;
-          var correctHeight = rss.Height <= height * scale;
+          var correctWidth = rss.Width <= width;
+          var correctHeight = rss.Height <= height;
           if (correctWidth && correctHeight)
           {
             selected = rss;
