@@ -15,12 +15,11 @@ namespace A
 		/// </summary>
 		public static void A(string language, bool onlyAllowed)
 		{
-			// ApplyLanguage loads the storage that IsAllowed reads, so it comes first.
-			LocalizationManager.ApplyLanguage(language);
 			if (onlyAllowed && !LocalizationManager.IsAllowed(language))
 			{
-				LocalizationManager.ApplyLanguage(null);
+				language = null;
 			}
+			LocalizationManager.ApplyLanguage(language);
 			Debug.Log("Language: " + LocalizationManager.GetCurrentLanguage());
 		}
 

@@ -78,6 +78,7 @@ namespace App.Data {
     /// </summary>
     /// <param name="name">Language name</param>
     public static bool IsAllowed(String name) {
+      if (_storage == null) Init();
       // An unknown language name yields a null node, and reading "Allowed" from it then gives the
       // extension's result for a missing node.
       return NodeExtensions.GetBool(NodeExtensions.GetNode(_storage, name), "Allowed");
