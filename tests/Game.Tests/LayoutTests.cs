@@ -25,7 +25,7 @@ namespace Game.Tests
                 + JsonSerializer.Serialize(init) + ", \"Items\": [ \"_bg\", \"_icon\", \"_label\" ], \"ItemLists\": [ \"_cells\", \"_none\" ] } ] }");
             File.WriteAllText(Path.Combine(folder, "Lala", "Plain.txt"), arrange);
             string projectResources = PlayerLoop.ResourcesFolder;
-            IDepthable plain = ComponentBase<TapTarget>.A(root);
+            IDepthable plain = ComponentBase<TapTarget>.Create(root);
             try
             {
                 PlayerLoop.ResourcesFolder = folder;
@@ -128,7 +128,7 @@ namespace Game.Tests
         [Fact]
         public void TheTutorialScreenLaysOutItsWindowByItsScript()
         {
-            TutorialScreen screen = ComponentBase<TutorialScreen>.A(ScreenTests.Rig().TopAnchor());
+            TutorialScreen screen = ComponentBase<TutorialScreen>.Create(ScreenTests.Rig().TopAnchor());
             screen.SetState(TutorialState.UnitSelection);
             UISprite bg = Widget<UISprite>(screen, "_bg"), titleBg = Widget<UISprite>(screen, "_titleBg");
             Assert.Equal((new Vector3(0f, -60f, 0f), 1160, 600, 1001), (bg.transform.localPosition, bg.width, bg.height, bg.depth));

@@ -16,7 +16,7 @@ namespace Game.Tests
         public void ASkillCardShowsAnActionsStatsAPerksTextAndALockedState()
         {
             GameObject root = WidgetTests.UiRoot();
-            SkillCard card = ComponentBase<SkillCard>.A(root);
+            SkillCard card = ComponentBase<SkillCard>.Create(root);
             card.ShowAction(ActionType.GrenadeLauncher, 0.55f, false, 3, true);
             card.UpdateStats(0.55f, 3, true);
             PlayerLoop.RunFrame();
@@ -44,7 +44,7 @@ namespace Game.Tests
         public void TheArenaRewardPanelCountsOneForEachSignedInService()
         {
             GameObject root = WidgetTests.UiRoot();
-            LevelPanel panel = ComponentBase<LevelPanel>.A(root).Build(false, true, true, true);
+            LevelPanel panel = ComponentBase<LevelPanel>.Create(root).Build(false, true, true, true);
             int facebook = 0, googlePlus = 0;
             panel.AddThirdToggled(() => facebook++);
             panel.AddFirstToggled(() => googlePlus++);
@@ -57,7 +57,7 @@ namespace Game.Tests
             UICamera.Notify(signIn.gameObject, "OnClick", null);
             Assert.Equal(new[] { 0, 1 }, new[] { facebook, googlePlus });
 
-            LevelPanel small = ComponentBase<LevelPanel>.A(root).Build(true, false, false, false);
+            LevelPanel small = ComponentBase<LevelPanel>.Create(root).Build(true, false, false, false);
             small.UpdateValues(false, false, false);
             Assert.Contains(small.GetComponentsInChildren<UILabel>(), l => l.text == LocalizedStrings.ArenaFightIosGameCenterStatusOffText());
         }
@@ -66,7 +66,7 @@ namespace Game.Tests
         public void ALocationButtonShowsItsNameWeatherAndSelectionWhereItWasPlaced()
         {
             GameObject root = WidgetTests.UiRoot();
-            WeatherView view = ComponentBase<WeatherView>.A(root);
+            WeatherView view = ComponentBase<WeatherView>.Create(root);
             view.transform.localPosition = new Vector3(100f, 200f);
             view.Text = "London";
             view.Mode = LightMode.Rain;
@@ -92,7 +92,7 @@ namespace Game.Tests
             GameObject root = WidgetTests.UiRoot();
             ItemInfo medkit = ItemsBook.GetByType("bonus_medkit");
             int ended = 0;
-            LootPopup popup = ComponentBase<LootPopup>.A(root).Show(new Vector3(100f, 50f), medkit, 3, () => ended++);
+            LootPopup popup = ComponentBase<LootPopup>.Create(root).Show(new Vector3(100f, 50f), medkit, 3, () => ended++);
             Assert.Equal(new[] { "[items.bonus_medkit_name]", "3" }, popup.GetComponentsInChildren<UILabel>().Select(l => l.text));
             for (int i = 0; i < 10; i++) PlayerLoop.RunFrame();
             Assert.NotEqual(Vector3.zero, popup.transform.localPosition);
@@ -101,11 +101,11 @@ namespace Game.Tests
             Assert.Equal(1, ended);
             Assert.True(popup == null);
 
-            ItemSlot slot = ComponentBase<ItemSlot>.A(root).Show(new ItemWithCount { ItemType = "money", Count = 250 }, true);
+            ItemSlot slot = ComponentBase<ItemSlot>.Create(root).Show(new ItemWithCount { ItemType = "money", Count = 250 }, true);
             Assert.Equal(new[] { "250", "[items.money_name]" }, slot.GetComponentsInChildren<UILabel>().Select(l => l.text));
             Assert.Equal(new Vector3(ItemSlot.SlotWidth(), DpiScale.Scale(190), 0f), slot.GetComponent<BoxCollider>().size);
 
-            LootRuleRow row = ComponentBase<LootRuleRow>.A(root);
+            LootRuleRow row = ComponentBase<LootRuleRow>.Create(root);
             row.SetRule(new LootRule { ItemType = "money", Chance = 25 });
             UISprite icon = row.GetComponentsInChildren<UISprite>()[1];
             Assert.Equal(ItemsBook.Money().Icon, icon.spriteName);
@@ -115,7 +115,7 @@ namespace Game.Tests
 
             Camera scene = new GameObject("scene").AddComponent<Camera>();
             scene.tag = "MainCamera";
-            FloatingItemLabel floating = ComponentBase<FloatingItemLabel>.A(root).Show(new Vector3(0f, 0f, 10f), new Vector3(1200f, 700f), medkit, 1);
+            FloatingItemLabel floating = ComponentBase<FloatingItemLabel>.Create(root).Show(new Vector3(0f, 0f, 10f), new Vector3(1200f, 700f), medkit, 1);
             Assert.Null(floating.GetComponentInChildren<UILabel>());
             for (int i = 0; i < 60; i++) PlayerLoop.RunFrame();
             Assert.InRange(floating.GetComponentInChildren<UISprite>().alpha, 0.45f, 0.55f);
@@ -133,7 +133,7 @@ namespace Game.Tests
         public void TheGlobeShowsTheCitiesAndTurnsToAChosenOne()
         {
             GameObject root = WidgetTests.UiRoot();
-            GlobeView globe = ComponentBase<GlobeView>.A(root);
+            GlobeView globe = ComponentBase<GlobeView>.Create(root);
             CityBook.Instance().LinkCities();
             globe.LoadCities(false, type => type != "city_newyork", type => type == "city_tokyo");
             CityMarker[] markers = globe.GetComponentsInChildren<CityMarker>();

@@ -13,7 +13,7 @@ namespace Game.Tests
         public void TheWaitPanelAsksToWait()
         {
             GameObject root = WidgetTests.UiRoot();
-            WaitPanel panel = ComponentBase<WaitPanel>.A(root);
+            WaitPanel panel = ComponentBase<WaitPanel>.Create(root);
             Assert.Equal(LocalizedStrings.WaitPleaseText(), panel.GetComponentInChildren<UILabel>().text);
             Assert.Equal(100, panel.GetDepth());
         }
@@ -22,7 +22,7 @@ namespace Game.Tests
         public void AMissionBonusSlotOffersActivationAndDonationAndRaisesItsEvents()
         {
             GameObject root = WidgetTests.UiRoot();
-            MissionBonusSlotView slot = ComponentBase<MissionBonusSlotView>.A(root);
+            MissionBonusSlotView slot = ComponentBase<MissionBonusSlotView>.Create(root);
             MissionBonusInfo medkit = new MissionBonusInfo { Type = "mission_bonus_hp", ItemType = "bonus_medkit", MaxCount = 2 };
             string events = "";
             slot.Activated += s => events += "on ";

@@ -77,7 +77,7 @@ namespace Game.Tests
         public void AConfirmDialogShowsItsTextsAndTellsWhenConfirmed()
         {
             GameObject root = WidgetTests.UiRoot();
-            ConfirmDialog dialog = ComponentBase<ConfirmDialog>.A(root);
+            ConfirmDialog dialog = ComponentBase<ConfirmDialog>.Create(root);
             int empty = dialog.Height;
             int confirmed = 0;
             dialog.Confirmed += () => confirmed++;
@@ -124,7 +124,7 @@ namespace Game.Tests
         public void DraggingASlidersHandleSetsAndReportsItsValue()
         {
             GameObject root = WidgetTests.UiRoot();
-            ProgressSlider slider = ComponentBase<ProgressSlider>.A(root);
+            ProgressSlider slider = ComponentBase<ProgressSlider>.Create(root);
             slider.Width = 200;
             slider.Progress = 0.5f;
             float reported = -1f;
@@ -148,7 +148,7 @@ namespace Game.Tests
         public void TheHireMoreCardIsOneTapTargetOfItsSize()
         {
             GameObject root = WidgetTests.UiRoot();
-            ProgressBar2 card = ComponentBase<ProgressBar2>.A(root);
+            ProgressBar2 card = ComponentBase<ProgressBar2>.Create(root);
             Assert.Equal(LocalizedStrings.MissionUnitsHireMoreButtonText(), card.GetComponentInChildren<UILabel>().text);
             card.Width = 300;
             BoxCollider box = card.GetComponent<BoxCollider>();
@@ -179,7 +179,7 @@ namespace Game.Tests
         public void AUnitResultCardShowsTheXpGainedOrTheUnitsState(bool showState, bool wounded, int xp, bool weaponUsable, string text)
         {
             GameObject root = WidgetTests.UiRoot();
-            ValueBadge card = ComponentBase<ValueBadge>.A(root).Setup(CharacterPortraits.CharBaseFighterPmc(), showState, wounded, xp, weaponUsable);
+            ValueBadge card = ComponentBase<ValueBadge>.Create(root).Setup(CharacterPortraits.CharBaseFighterPmc(), showState, wounded, xp, weaponUsable);
             string shown = card.GetComponentInChildren<UILabel>().text;
             Assert.Equal(text == null ? "25" : (string)typeof(LocalizedStrings).GetMethod(text).Invoke(null, null), shown);
             Assert.Equal(text == null, card.GetComponentsInChildren<UISprite>().Any(s => s.spriteName == "xp_icon"));
@@ -187,7 +187,7 @@ namespace Game.Tests
 
         private static ItemListPanel AchievementsScreen()
         {
-            return ComponentBase<ItemListPanel>.A(Rig().TopAnchor());
+            return ComponentBase<ItemListPanel>.Create(Rig().TopAnchor());
         }
 
         [Fact]
@@ -292,7 +292,7 @@ namespace Game.Tests
         public void TheMenuOpensShowsItsItemsAndRunsTheirActions()
         {
             GameObject root = WidgetTests.UiRoot();
-            CollapsibleMenu menu = ComponentBase<CollapsibleMenu>.A(root);
+            CollapsibleMenu menu = ComponentBase<CollapsibleMenu>.Create(root);
             int toggled = 0, shop = 0;
             menu.Toggled += () => toggled++;
             MenuItem open = menu.AddItem(true, MainMenuIconSprites.MainMenuIconAtlas, MainMenuIconSprites.BigButtonIconMenu, "Shop", () => shop++, false, "Sale!");
@@ -318,7 +318,7 @@ namespace Game.Tests
         public void AMenuItemIsDrawnSelectedWhenAddedActive()
         {
             GameObject root = WidgetTests.UiRoot();
-            CollapsibleMenu menu = ComponentBase<CollapsibleMenu>.A(root);
+            CollapsibleMenu menu = ComponentBase<CollapsibleMenu>.Create(root);
             MenuItem open = menu.AddItem(true, MainMenuIconSprites.MainMenuIconAtlas, MainMenuIconSprites.BigButtonIconMenu, "Shop", null, false, "Sale!");
             MenuItem closed = menu.AddItem(false, MainMenuIconSprites.MainMenuIconAtlas, MainMenuIconSprites.BigButtonIconMenu, "Arena", null, true, "Soon");
             Assert.Equal((Color)Colors.Yellow, open.Button.GetLabel().color);
@@ -343,7 +343,7 @@ namespace Game.Tests
         public void APageBarShowsOnePageAtATimeAndForwardsItsFrames()
         {
             GameObject root = WidgetTests.UiRoot();
-            PageBar bar = ComponentBase<PageBar>.A(root).Initialize(800, 600);
+            PageBar bar = ComponentBase<PageBar>.Create(root).Initialize(800, 600);
             Page sound = new Page("Sound"), controls = new Page("Controls");
             int back = 0;
             bar.Changed += () => back++;

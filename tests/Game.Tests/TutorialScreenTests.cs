@@ -21,7 +21,7 @@ namespace Game.Tests
         [Fact]
         public void TheTutorialPagesFromTheFirstPageToTheLastReached()
         {
-            TutorialScreen screen = ComponentBase<TutorialScreen>.A(ScreenTests.Rig().TopAnchor());
+            TutorialScreen screen = ComponentBase<TutorialScreen>.Create(ScreenTests.Rig().TopAnchor());
             TutorialScreen closed = null;
             screen.Closed += s => closed = s;
             screen.SetState(TutorialState.UnitSelection);

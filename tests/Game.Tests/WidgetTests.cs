@@ -86,7 +86,7 @@ namespace Game.Tests
         public void ADisabledSpriteFrameShowsItsDisabledSprite()
         {
             GameObject root = UiRoot();
-            SpriteFrame frame = ComponentBase<SpriteFrame>.A(root).SetSprites(FightUiSprites.FightUiAtlas(),
+            SpriteFrame frame = ComponentBase<SpriteFrame>.Create(root).SetSprites(FightUiSprites.FightUiAtlas(),
                 FightUiSprites.ButtonUnselectedBack(), FightUiSprites.ButtonSelectedBack(), FightUiSprites.ButtonDisabledBack);
             frame.SetIsEnabled(false);
             Assert.Equal("button_disabled_back", frame.GetMainSprite().spriteName);
@@ -100,7 +100,7 @@ namespace Game.Tests
         public void ASkillCounterShowsItsRecoveryAndLevel()
         {
             GameObject root = UiRoot();
-            SkillCounter counter = ComponentBase<SkillCounter>.A(root);
+            SkillCounter counter = ComponentBase<SkillCounter>.Create(root);
             counter.SetIconValue(IconAtlas.GrenadeIcon, 2);
             counter.SetState(1, 3, 4, true, true);
             string[] shown = counter.GetComponentsInChildren<UILabel>().Select(l => l.text).ToArray();
@@ -123,7 +123,7 @@ namespace Game.Tests
         public void AWorldScreenPointerPointsAtTheScreenEdgeTowardAnOffScreenPoint(float x, float y, float edgeX, float edgeY, float angle)
         {
             GameObject root = UiRoot();
-            WorldScreenPointer pointer = ComponentBase<WorldScreenPointer>.A(root);
+            WorldScreenPointer pointer = ComponentBase<WorldScreenPointer>.Create(root);
             Camera view = new GameObject("view").AddComponent<Camera>();
             pointer.PointToWorld(view, new Vector3(x, y, 10f));
             UISprite arrow = pointer.GetComponentInChildren<UISprite>();
@@ -139,14 +139,14 @@ namespace Game.Tests
         public void TheSmallWidgetsShowWhatTheirSettersGaveThem()
         {
             GameObject root = UiRoot();
-            IconLabel iconLabel = ComponentBase<IconLabel>.A(root);
+            IconLabel iconLabel = ComponentBase<IconLabel>.Create(root);
             iconLabel.SetSprite(IconAtlas.Atlas, IconAtlas.MedkitIcon);
             iconLabel.SetText("Medkit");
             Assert.Equal("skill_icon_medkit", iconLabel.GetComponentsInChildren<UISprite>()[1].spriteName);
             Assert.Equal("Medkit", iconLabel.GetText());
             Assert.Equal(iconLabel.GetWidth(), iconLabel.GetComponent<BoxCollider>().size.x);
 
-            CaptionLabel price = ComponentBase<CaptionLabel>.A(root).SetIcon(CommonSprites.HpIcon).SetText("[00ff00]5[-] left");
+            CaptionLabel price = ComponentBase<CaptionLabel>.Create(root).SetIcon(CommonSprites.HpIcon).SetText("[00ff00]5[-] left");
             UILabel caption = price.GetComponentInChildren<UILabel>();
             Assert.Equal("[360D0D][00ff00]5[-] left[-]", caption.text);
             price.SetText("10").SetHighlighted(true);
@@ -169,7 +169,7 @@ namespace Game.Tests
         public void AnOrientedBarPointsItsWay(OrientedBar.Direction direction, float x, float y)
         {
             GameObject root = UiRoot();
-            OrientedBar bar = ComponentBase<OrientedBar>.A(root);
+            OrientedBar bar = ComponentBase<OrientedBar>.Create(root);
             UISprite arrow = bar.GetComponentInChildren<UISprite>();
             bar.SetOrientation(direction);
             Vector3 tip = arrow.transform.localRotation * Vector3.right;
@@ -188,12 +188,12 @@ namespace Game.Tests
             PaddedLabel clicked = null;
             int count = 0;
             Action<PaddedLabel> counting = b => count++;
-            button.A(b => clicked = b);
-            button.A(counting);
+            button.AddClickHandler(b => clicked = b);
+            button.AddClickHandler(counting);
             Assert.Null(UICamera.Click(new Vector2(1000f, 100f)));
             Assert.Same(button.gameObject, UICamera.Click(new Vector2(440f, 460f)));
             Assert.Same(button, clicked);
-            button.a(counting);
+            button.RemoveClickHandler(counting);
             UICamera.Click(new Vector2(440f, 460f));
             Assert.Equal(1, count);
         }
@@ -244,7 +244,7 @@ namespace Game.Tests
         public void ASpriteMissingFromItsAtlasDrawsNothing()
         {
             GameObject root = UiRoot();
-            SpriteView view = ComponentBase<SpriteView>.A(root);
+            SpriteView view = ComponentBase<SpriteView>.Create(root);
             view.SpriteName = EmoticonSprites.CryEmoticon;
             UISprite sprite = view.GetComponentInChildren<UISprite>();
             Vector2 size = new Vector2(sprite.GetAtlasSprite().width, sprite.GetAtlasSprite().height);

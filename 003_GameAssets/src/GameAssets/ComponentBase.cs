@@ -15,7 +15,7 @@ namespace GameAssets
         /// <summary>
         /// A new child object holding a T, built at once.
         /// </summary>
-        public static T A(GameObject parent)
+        public static T Create(GameObject parent)
         {
             T child = NGUITools.AddChild<T>(parent);
             child.Initialize();
@@ -23,9 +23,9 @@ namespace GameAssets
         }
 
         /// <summary>
-        /// As A, but the child draws in its own panel, whose depth follows the widget's depth.
+        /// As Create, but the child draws in its own panel, whose depth follows the widget's depth.
         /// </summary>
-        public static T a(GameObject parent)
+        public static T CreateInOwnPanel(GameObject parent)
         {
             T child = NGUITools.AddChild<T>(parent);
             child.UiPanel = child.gameObject.AddComponent<UIPanel>();
@@ -69,12 +69,12 @@ namespace GameAssets
         /// <summary>
         /// Adds a handler called with this widget when it is clicked.
         /// </summary>
-        public void A(Action<T> handler)
+        public void AddClickHandler(Action<T> handler)
         {
             clickHandlers += handler;
         }
 
-        public void a(Action<T> handler)
+        public void RemoveClickHandler(Action<T> handler)
         {
             clickHandlers -= handler;
         }

@@ -63,7 +63,7 @@ namespace GameAssets
             this.background = NGUITools.AddSprite(this.gameObject, CommonSprites.CommonAtlas(), CommonSprites.WindowBegeBack());
             this.RegisterSprite("_bg", this.background);
 
-            this.screen = ComponentBase<TapTarget>.A(this.gameObject);
+            this.screen = ComponentBase<TapTarget>.Create(this.gameObject);
             this.RegisterLayout("_screen", this.screen);
             this.titleBackground = NGUITools.AddSprite(this.gameObject, CommonSprites.CommonAtlas(), CommonSprites.WindowHeaderBack());
             this.RegisterSprite("_titleBg", this.titleBackground);
@@ -73,15 +73,15 @@ namespace GameAssets
             this.RegisterLabel("_title", this.titleLabel);
 
             this.tryButton = PaddedLabel.GetButton2(this.gameObject, FightUiSprites.FightUiAtlas(), FightUiSprites.ButtonSelectedBack(), LocalizedStrings.TutorialTryButtonText());
-            this.tryButton.A(this.OnTryButton);
+            this.tryButton.AddClickHandler(this.OnTryButton);
             this.RegisterLayout("_tryButton", this.tryButton);
 
             this.rightButton = WidgetFactory.CreateArrowButton(this.gameObject, false);
-            this.rightButton.A(this.OnRightButton);
+            this.rightButton.AddClickHandler(this.OnRightButton);
             this.RegisterLayout("_rightButton", this.rightButton);
 
             this.leftButton = WidgetFactory.CreateArrowButton(this.gameObject, true);
-            this.leftButton.A(this.OnLeftButton);
+            this.leftButton.AddClickHandler(this.OnLeftButton);
             this.RegisterLayout("_leftButton", this.leftButton);
 
             this.stateLabel = WidgetFactory.CreateWrappedLabel(this.gameObject);

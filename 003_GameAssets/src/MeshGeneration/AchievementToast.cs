@@ -47,7 +47,7 @@ namespace MeshGeneration
             {
                 if (anchor.side == UIAnchor.Side.Bottom)
                 {
-                    var widget = ComponentBase<AchievementToast>.a(anchor.gameObject);
+                    var widget = ComponentBase<AchievementToast>.CreateInOwnPanel(anchor.gameObject);
                     widget.transform.localPosition = new Vector3(0, DpiScale.Scale(124), 0);
                     widget.SetText(Queue[0].Text);
                     widget.SetIcon(Queue[0].IconName);

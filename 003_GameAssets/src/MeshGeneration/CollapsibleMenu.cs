@@ -48,7 +48,7 @@ namespace MeshGeneration {
             _activeToggleButton.SetWidth(Screen.width);
             _activeToggleButton.SetHeight(Screen.height);
             _activeToggleButton.transform.localPosition = new Vector3(Screen.width / 2, Screen.height / 2);
-            _activeToggleButton.A(OnBgClick);
+            _activeToggleButton.AddClickHandler(OnBgClick);
             // The fixed depth 160 keeps the full-screen catcher above the scroll panel at
             // base+150.
             _activeToggleButton.SetDepth(160);
@@ -72,7 +72,7 @@ namespace MeshGeneration {
             _bgClear.GetLabel().effectColor = Color.black;
             _bgClear.GetLabel().transform.localPosition = new Vector3(0, -_bgClear.GetHeight() / 2 + DpiScale.Scale(10));
             _bgClear.SetDepth(GetDepth() + 1);
-            _bgClear.A(OnBgClearClick);
+            _bgClear.AddClickHandler(OnBgClearClick);
             _bgClear.transform.localPosition = new Vector3(Screen.width - _bgClear.GetWidth() / 2f - Buffer, _bgClear.GetHeight() / 2 + DpiScale.Scale(5), 0);
 
 			ApplyDepth();
@@ -241,10 +241,10 @@ namespace MeshGeneration {
 
             public MenuItem AddItem(UIAtlas atlas, string spriteName, string label, Action handler, bool selected, string badge)
             {
-                var elem = ComponentBase<MenuItem>.A(_container).Create(atlas, spriteName, label, selected, badge);
+                var elem = ComponentBase<MenuItem>.Create(_container).Create(atlas, spriteName, label, selected, badge);
                 elem.SetDepth(BaseDepth + 1);
                 elem.TagObject = handler;
-                elem.A(clickHandler);
+                elem.AddClickHandler(clickHandler);
                 _elements.Add(elem);
                 LayoutItems();
                 return elem;
@@ -257,7 +257,7 @@ namespace MeshGeneration {
             public void ClearItems() {
                 foreach (MenuItem elem in _elements) {
                     if (elem != null) {
-                        elem.a(clickHandler);
+                        elem.RemoveClickHandler(clickHandler);
                         UnityEngine.Object.Destroy(elem.gameObject);
                     }
                 }

@@ -71,7 +71,7 @@ namespace MeshGeneration
 			_button.SetWidth((int)((float)(int)_contentWidth / 2f));
 			_button.SetHeight(DpiScale.Scale(114));
 			((IDepthable)_button).SetDepth(0);
-			_button.A(OnButtonClicked);
+			_button.AddClickHandler(OnButtonClicked);
 			// Includes the window's 10-unit left offset so the reported width covers its right
 			// edge.
 			Width = WindowWidth + (int)_windowBack.transform.localPosition.x;

@@ -126,7 +126,7 @@ namespace MeshGeneration
 		{
 			foreach (CityMarker current in this.markers)
 			{
-				current.a(new Action<CityMarker>(this.OnMarkerClicked));
+				current.RemoveClickHandler(new Action<CityMarker>(this.OnMarkerClicked));
 				UnityEngine.Object.Destroy(current.gameObject);
 			}
 			this.markers.Clear();
@@ -204,11 +204,11 @@ namespace MeshGeneration
 			}
 			foreach (CityInfo current in list)
 			{
-				CityMarker marker = ComponentBase<CityMarker>.a(this.top);
+				CityMarker marker = ComponentBase<CityMarker>.CreateInOwnPanel(this.top);
 				marker.Place(current, this.earth);
 				marker.SetFilters(primaryFilter(current.Type), secondaryFilter(current.Type));
 				marker.TagObject = current;
-				marker.A(new Action<CityMarker>(this.OnMarkerClicked));
+				marker.AddClickHandler(new Action<CityMarker>(this.OnMarkerClicked));
 				this.markers.Add(marker);
 				dictionary[current] = marker;
 				this.sortedMarkers.Add(marker);

@@ -113,13 +113,13 @@ namespace MeshGeneration
 			float y = 0f;
 			foreach (object current in data)
 			{
-				AchievementItem item = ComponentBase<AchievementItem>.A(this.scrollPanel.gameObject);
+				AchievementItem item = ComponentBase<AchievementItem>.Create(this.scrollPanel.gameObject);
 				// Items are left-aligned at half the item width so the column is centred on the
 				// panel's x = 0.
 				item.transform.localPosition = new Vector3((float)this.itemWidth / -2f, y, 0f);
 				item.transform.localScale = Vector3.one;
 				item.transform.localRotation = Quaternion.identity;
-				((ComponentBase<AchievementItem>)item).A(new Action<AchievementItem>(this.OnItemSelected));
+				((ComponentBase<AchievementItem>)item).AddClickHandler(new Action<AchievementItem>(this.OnItemSelected));
 				item.AddChangedHandler(new Action<AchievementItem>(this.OnItemActivated));
 				item.TagObject = current;
 				// onCreated runs after the item is hooked and given its data but before it joins
@@ -181,7 +181,7 @@ namespace MeshGeneration
 			// The clip region's centre sits at -viewHeight/2, so its top edge lines up with the
 			// panel origin where the first item starts.
 			this.scrollPanel.baseClipRegion = new Vector4(0f, (float)(-(float)this.viewHeight / 2), (float)this.itemWidth, (float)this.viewHeight);
-			this.scrollBar = ComponentBase<ProgressBar>.a(base.gameObject);
+			this.scrollBar = ComponentBase<ProgressBar>.CreateInOwnPanel(base.gameObject);
 			this.scrollBar.SetWidth(DpiScale.Scale(200));
 			// The bar sits just right of the item column and is rotated -90 degrees, so its length
 			// runs down the screen.
@@ -199,7 +199,7 @@ namespace MeshGeneration
 			this.scrollView.disableDragIfFits = true;
 			this.backButton = WidgetFactory.CreateIconButton(base.gameObject);
 			this.backButton.transform.localPosition = new Vector3(-ScreenSize.GetScreenWidth() / 2f, (float)(-ScreenSize.GetScreenHeight())) + WidgetFactory.topRightOffset;
-			((ComponentBase<PaddedLabel>)this.backButton).A(new Action<PaddedLabel>(this.OnButtonSelected));
+			((ComponentBase<PaddedLabel>)this.backButton).AddClickHandler(new Action<PaddedLabel>(this.OnButtonSelected));
 			((IDepthable)this.backButton).SetDepth(3);
 			this.backButton.Tag = "back";
 			// The first service check wins the button text; the button is only created when at
@@ -229,7 +229,7 @@ namespace MeshGeneration
 				this.servicesButton.GetLabel().OutlineOffset = DpiScale.Scale(Vector2.one);
 				this.servicesButton.SetPadding(DpiScale.Scale(new Vector4(0f, 15f, 0f, 10f)));
 				((IDepthable)this.servicesButton).OffsetDepth(4);
-				((ComponentBase<PaddedLabel>)this.servicesButton).A(new Action<PaddedLabel>(this.OnButtonActivated));
+				((ComponentBase<PaddedLabel>)this.servicesButton).AddClickHandler(new Action<PaddedLabel>(this.OnButtonActivated));
 				((IDepthable)this.servicesButton).SetLocalPosition(new Vector3(0f, (float)(-ScreenSize.GetScreenHeight()) + WidgetFactory.topRightOffset.y, 0f));
 				// Width is label width plus the icon width plus scaled margins, so it depends on
 				// printedSize from the text set above.
@@ -263,7 +263,7 @@ namespace MeshGeneration
 		{
 			foreach (AchievementItem current in this.items)
 			{
-				((ComponentBase<AchievementItem>)current).a(new Action<AchievementItem>(this.OnItemSelected));
+				((ComponentBase<AchievementItem>)current).RemoveClickHandler(new Action<AchievementItem>(this.OnItemSelected));
 				current.RemoveChangedHandler(new Action<AchievementItem>(this.OnItemActivated));
 				UnityEngine.Object.Destroy(current.gameObject);
 			}

@@ -167,7 +167,7 @@ namespace MeshGeneration
 					// FitToSprite runs after the font and ResizeFreely overflow are set so the
 					// button is sized to its final text.
 					facebookButton.FitToSprite();
-					facebookButton.A(new System.Action<PaddedLabel>(OnThirdToggled));
+					facebookButton.AddClickHandler(new System.Action<PaddedLabel>(OnThirdToggled));
 				}
 				facebookStatus = CreateRowLabel();
 				facebookStatus.text = LocalizedStrings.ArenaFightFacebookStatusOnText();
@@ -187,7 +187,7 @@ namespace MeshGeneration
 					gameCenterButton.GetLabel().overflowMethod = UILabel.Overflow.ResizeFreely;
 					gameCenterButton.FitToSprite();
 					gameCenterButton.GetLabel().color = Colors.Teal;
-					gameCenterButton.A(new System.Action<PaddedLabel>(OnSecondToggled));
+					gameCenterButton.AddClickHandler(new System.Action<PaddedLabel>(OnSecondToggled));
 				}
 				gameCenterStatus = CreateRowLabel();
 				gameCenterStatus.text = LocalizedStrings.ArenaFightIosGameCenterStatusOnText();
@@ -206,7 +206,7 @@ namespace MeshGeneration
 					Fonts.ApplyTo(googlePlusButton.GetLabel(), Fonts.GetLargeFont());
 					googlePlusButton.GetLabel().overflowMethod = UILabel.Overflow.ResizeFreely;
 					googlePlusButton.FitToSprite();
-					googlePlusButton.A(new System.Action<PaddedLabel>(OnFirstToggled));
+					googlePlusButton.AddClickHandler(new System.Action<PaddedLabel>(OnFirstToggled));
 				}
 				googlePlusStatus = CreateRowLabel();
 				googlePlusStatus.text = LocalizedStrings.ArenaFightGooglePlusStatusOnText();

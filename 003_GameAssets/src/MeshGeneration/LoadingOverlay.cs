@@ -30,7 +30,7 @@ namespace MeshGeneration
 		{
 			if (_instance == null)
 			{
-				_instance = a(parent.gameObject);
+				_instance = CreateInOwnPanel(parent.gameObject);
 			}
 			else
 			{

@@ -53,7 +53,7 @@ namespace MeshGeneration
 			// Total run is two moves plus the pause; callbacks get normalized progress 0..1
 			// through the tween.
 			Tween.Create(this, this._moveTime * 2f + this._pauseTime, 0f, 1f).OnUpdate(new Action<Tween>(this.OnTweenUpdate)).OnComplete(new Action(this.OnTweenEnd));
-			base.A(new Action<LootPopup>(this.OnClick));
+			base.AddClickHandler(new Action<LootPopup>(this.OnClick));
 			return this;
 		}
 

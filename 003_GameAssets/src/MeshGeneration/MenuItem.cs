@@ -40,7 +40,7 @@ namespace MeshGeneration
             Button.GetComponentInChildren<UILabel>().effectStyle = UILabel.Effect.None;
             Button.SetWidth(DefaultWidth);
             Button.SetHeight(DefaultHeight);
-            Button.A(ChangeState);
+            Button.AddClickHandler(ChangeState);
             Button.gameObject.AddComponent<UIDragScrollView>();
             button_label = Button.GetLabel();
             Fonts.ApplyTo(button_label, Fonts.GetSmallFont);

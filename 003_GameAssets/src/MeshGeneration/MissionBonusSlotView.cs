@@ -68,17 +68,17 @@ namespace MeshGeneration
 			RegisterWidget("_icon", _icon);
 			_activateButton = PaddedLabel.GetButton(_background.gameObject, FightUiSprites.FightUiAtlas(), FightUiSprites.ButtonSelectedBack(), LocalizedStrings.MissionBonusSelectActivateButtonText());
 			_activateButton.SetDepth(2);
-			_activateButton.A(OnActivateClicked);
+			_activateButton.AddClickHandler(OnActivateClicked);
 			RegisterLayout("_activate", _activateButton);
 			_deactivateButton = PaddedLabel.GetButton(_background.gameObject, FightUiSprites.FightUiAtlas(), FightUiSprites.ButtonUnselectedBack(), LocalizedStrings.MissionBonusSelectDeactivateButtonText());
 			_deactivateButton.SetDepth(2);
-			_deactivateButton.A(OnDeactivateClicked);
+			_deactivateButton.AddClickHandler(OnDeactivateClicked);
 			RegisterLayout("_deactivate", _deactivateButton);
 			_donateButton = PaddedLabel.GetButton(_background.gameObject, CommonSprites.CommonAtlas(), CommonSprites.ButtonRedText(), "");
 			_donateButton.SetFont(Fonts.GetHugeFont);
 			_donateButton.SetBackground(CommonSprites.CommonAtlas(), CommonSprites.PayBigDonateIcon());
 			((IDepthable)_donateButton).SetDepth(1);
-			_donateButton.A(OnDonateClicked);
+			_donateButton.AddClickHandler(OnDonateClicked);
 			_donateButton.SetHeight(DpiScale.Scale(70));
 			RegisterLayout("_donateButton", _donateButton);
 			// Hidden until Refresh decides that a donation applies.

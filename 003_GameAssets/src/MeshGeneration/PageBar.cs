@@ -84,9 +84,9 @@ namespace MeshGeneration {
             scrollPanel.height = DpiScale.Scale(100);
             // rightButton
 
-            rightButton = ComponentBase<SpriteFrame>.a(gameObject).SetSprites(CommonSprites.CommonAtlas(), CommonSprites.MiniButtonBackIcon, null, null);
+            rightButton = ComponentBase<SpriteFrame>.CreateInOwnPanel(gameObject).SetSprites(CommonSprites.CommonAtlas(), CommonSprites.MiniButtonBackIcon, null, null);
             rightButton.Tag = "back";
-            rightButton.A(OnRightButtonClick);
+            rightButton.AddClickHandler(OnRightButtonClick);
             rightButton.transform.localPosition = new Vector3(DpiScale.Scale(20), -panelHeight + DpiScale.Scale(60));
             rightButton.SetDepth(2);
             // collider for the scroller container
@@ -143,7 +143,7 @@ namespace MeshGeneration {
             menuItem.SetFont(Fonts.GetMediumFont());
             menuItem.SetWidth(DpiScale.Scale(88));
             menuItem.TagObject = item;
-            menuItem.A(OnMenuItemClick);
+            menuItem.AddClickHandler(OnMenuItemClick);
             menuItem.GetComponentInChildren<UILabel>().effectColor = Color.black;
             menuItem.SetDepth(GetDepth() + 5);
             item.tab = menuItem;

@@ -100,7 +100,7 @@ namespace MeshGeneration
 			Fonts.ApplyTo(descriptionLabel, Fonts.GetSmallFont);
 			descriptionLabel.pivot = UIWidget.Pivot.Left;
 			descriptionLabel.overflowMethod = UILabel.Overflow.ResizeHeight;
-			stats = ComponentBase<StatsTable>.a(base.gameObject);
+			stats = ComponentBase<StatsTable>.CreateInOwnPanel(base.gameObject);
 			stats.gameObject.name = "_stats";
 			costLabel = WidgetFactory.CreateWrappedLabel(base.gameObject);
 			costLabel.pivot = UIWidget.Pivot.Right;

@@ -99,9 +99,9 @@ namespace MeshGeneration
 			_nameBack.height = _nameBack.GetAtlasSprite().height;
 			// The name plate is its own tap target with a separate collider. Tapping it calls
 			// OnLayoutStart.
-			TapTarget tapTarget = ComponentBase<TapTarget>.A(_nameBack.gameObject);
+			TapTarget tapTarget = ComponentBase<TapTarget>.Create(_nameBack.gameObject);
 			_nameCollider = tapTarget.gameObject.AddComponent<BoxCollider>();
-			tapTarget.A(OnTapped);
+			tapTarget.AddClickHandler(OnTapped);
 			_textLabel = WidgetFactory.CreateShadowLabelWithStyle(base.gameObject, Fonts.GetLargeFont());
 			_textLabel.pivot = UIWidget.Pivot.Center;
 			_weatherLabel = WidgetFactory.CreateShadowLabelWithStyle(base.gameObject, Fonts.GetMediumFont());
