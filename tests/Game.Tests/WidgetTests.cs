@@ -232,7 +232,7 @@ namespace Game.Tests
         public void OffsettingDepthShiftsEveryPartOnce()
         {
             GameObject root = UiRoot();
-            PaddedLabel button = PaddedLabel.GetButton2(root, "OK");
+            PaddedLabel button = PaddedLabel.GetButtonInOwnPanel(root, "OK");
             ((IDepthable)button).SetDepth(20);
             Assert.Equal(new[] { 20, 21, 22 }, new[] { button.UiPanel.depth, button.GetFrameSprite().depth, button.GetLabel().depth });
             button.OffsetDepth(5);

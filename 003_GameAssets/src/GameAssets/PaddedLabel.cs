@@ -47,7 +47,7 @@ namespace GameAssets {
         /// <summary>
         /// Same as GetButton but adds its own UIPanel so the button draws in a separate panel.
         /// </summary>
-        public static PaddedLabel GetButton2(GameObject root,UIAtlas panelAtlas, string spriteName, string text) {
+        public static PaddedLabel GetButtonInOwnPanel(GameObject root,UIAtlas panelAtlas, string spriteName, string text) {
             PaddedLabel resultBtn = NGUITools.AddChild<PaddedLabel>(root);
             resultBtn.UiPanel = resultBtn.gameObject.AddComponent<UIPanel>();
             resultBtn.Atlas = panelAtlas;
@@ -57,7 +57,7 @@ namespace GameAssets {
             return resultBtn;
         }
 
-        public static PaddedLabel GetButton2(GameObject root, string text) {
+        public static PaddedLabel GetButtonInOwnPanel(GameObject root, string text) {
             PaddedLabel resultBtn = NGUITools.AddChild<PaddedLabel>(root);
             resultBtn.UiPanel = resultBtn.gameObject.AddComponent<UIPanel>();
             resultBtn.Atlas = FightUiSprites.FightUiAtlas();

@@ -72,7 +72,7 @@ namespace GameAssets
             LabelExtensions.ApplyShadow(this.titleLabel);
             this.RegisterLabel("_title", this.titleLabel);
 
-            this.tryButton = PaddedLabel.GetButton2(this.gameObject, FightUiSprites.FightUiAtlas(), FightUiSprites.ButtonSelectedBack(), LocalizedStrings.TutorialTryButtonText());
+            this.tryButton = PaddedLabel.GetButtonInOwnPanel(this.gameObject, FightUiSprites.FightUiAtlas(), FightUiSprites.ButtonSelectedBack(), LocalizedStrings.TutorialTryButtonText());
             this.tryButton.AddClickHandler(this.OnTryButton);
             this.RegisterLayout("_tryButton", this.tryButton);
 

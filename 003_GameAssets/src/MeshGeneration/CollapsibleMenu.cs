@@ -44,7 +44,7 @@ namespace MeshGeneration {
 
             Col = new ScrollPanel(_container, "_scrollPanel", OnItemClicked);
 
-            _activeToggleButton = PaddedLabel.GetButton2(gameObject, CommonSprites.CommonAtlas(), CommonSprites.DarkBackground, "");
+            _activeToggleButton = PaddedLabel.GetButtonInOwnPanel(gameObject, CommonSprites.CommonAtlas(), CommonSprites.DarkBackground, "");
             _activeToggleButton.SetWidth(Screen.width);
             _activeToggleButton.SetHeight(Screen.height);
             _activeToggleButton.transform.localPosition = new Vector3(Screen.width / 2, Screen.height / 2);

@@ -160,7 +160,7 @@ namespace MeshGeneration
 				facebookIcon = WidgetFactory.AddSpriteAt(base.gameObject, CommonSprites.CommonAtlas(), CommonSprites.RedDiamond(), 1, 1, 10, Vector3.zero);
 				if (large)
 				{
-					facebookButton = PaddedLabel.GetButton2(base.gameObject, MenuSprites.MenuAtlas(), MenuSprites.FacebookConnectButton, LocalizedStrings.ArenaFightFacebookSignInButtonText());
+					facebookButton = PaddedLabel.GetButtonInOwnPanel(base.gameObject, MenuSprites.MenuAtlas(), MenuSprites.FacebookConnectButton, LocalizedStrings.ArenaFightFacebookSignInButtonText());
 					facebookButton.GetLabel().effectStyle = UILabel.Effect.None;
 					facebookButton.GetLabel().overflowMethod = UILabel.Overflow.ResizeFreely;
 					Fonts.ApplyTo(facebookButton.GetLabel(), Fonts.GetLargeFont());
@@ -181,7 +181,7 @@ namespace MeshGeneration
 				gameCenterIcon = WidgetFactory.AddSpriteAt(base.gameObject, CommonSprites.CommonAtlas(), CommonSprites.RedDiamond(), 1, 1, 10, Vector3.zero);
 				if (large)
 				{
-					gameCenterButton = PaddedLabel.GetButton2(base.gameObject, MenuSprites.MenuAtlas(), MenuSprites.IosGameCenterButton, LocalizedStrings.ArenaFightIosGameCenterSignInButtonText());
+					gameCenterButton = PaddedLabel.GetButtonInOwnPanel(base.gameObject, MenuSprites.MenuAtlas(), MenuSprites.IosGameCenterButton, LocalizedStrings.ArenaFightIosGameCenterSignInButtonText());
 					gameCenterButton.GetLabel().effectStyle = UILabel.Effect.None;
 					Fonts.ApplyTo(gameCenterButton.GetLabel(), Fonts.GetLargeFont());
 					gameCenterButton.GetLabel().overflowMethod = UILabel.Overflow.ResizeFreely;
@@ -201,7 +201,7 @@ namespace MeshGeneration
 				googlePlusIcon = WidgetFactory.AddSpriteAt(base.gameObject, CommonSprites.CommonAtlas(), CommonSprites.RedDiamond(), 1, 1, 10, Vector3.zero);
 				if (large)
 				{
-					googlePlusButton = PaddedLabel.GetButton2(base.gameObject, MenuSprites.MenuAtlas(), MenuSprites.GooglePlusButton, LocalizedStrings.ArenaFightGooglePlusSignInButtonText());
+					googlePlusButton = PaddedLabel.GetButtonInOwnPanel(base.gameObject, MenuSprites.MenuAtlas(), MenuSprites.GooglePlusButton, LocalizedStrings.ArenaFightGooglePlusSignInButtonText());
 					googlePlusButton.GetLabel().effectStyle = UILabel.Effect.None;
 					Fonts.ApplyTo(googlePlusButton.GetLabel(), Fonts.GetLargeFont());
 					googlePlusButton.GetLabel().overflowMethod = UILabel.Overflow.ResizeFreely;

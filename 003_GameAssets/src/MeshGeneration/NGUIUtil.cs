@@ -282,7 +282,7 @@ public class WidgetFactory
 
     public static PaddedLabel CreateIconButton(GameObject go)
     {
-        PaddedLabel but = PaddedLabel.GetButton2(go, CommonSprites.CommonAtlas(), null, "")
+        PaddedLabel but = PaddedLabel.GetButtonInOwnPanel(go, CommonSprites.CommonAtlas(), null, "")
             .SetBackground(CommonSprites.CommonAtlas(), CommonSprites.MiniButtonBackIcon);
         but.SetFont(Fonts.GetHugeFont);
         int size = DpiScale.Scale(114);
@@ -294,7 +294,7 @@ public class WidgetFactory
 
     public static PaddedLabel CreateAltIconButton(GameObject go)
     {
-        PaddedLabel but = PaddedLabel.GetButton2(go, CommonSprites.CommonAtlas(), null, "")
+        PaddedLabel but = PaddedLabel.GetButtonInOwnPanel(go, CommonSprites.CommonAtlas(), null, "")
             .SetBackground(CommonSprites.CommonAtlas(), CommonSprites.MiniButtonGoIcon);
         but.SetFont(Fonts.GetHugeFont);
         int size = DpiScale.Scale(114);
@@ -306,7 +306,7 @@ public class WidgetFactory
 	
 	public static PaddedLabel CreateArrowButton(GameObject go, bool right)
     {
-        PaddedLabel but = PaddedLabel.GetButton2(go, FightUiSprites.FightUiAtlas(), !right ? FightUiSprites.ButtonUnselectedBack() : FightUiSprites.ButtonUnselectedBack(), "")
+        PaddedLabel but = PaddedLabel.GetButtonInOwnPanel(go, FightUiSprites.FightUiAtlas(), !right ? FightUiSprites.ButtonUnselectedBack() : FightUiSprites.ButtonUnselectedBack(), "")
             .SetBackground(CommonSprites.CommonAtlas(), CommonSprites.MiniButtonNextWIcon);
         if (right)  but.GetBackgroundSprite().transform.localRotation = Quaternion.Euler(0, 180, 0);
         but.SetFont(Fonts.GetHugeFont);

@@ -139,7 +139,7 @@ namespace MeshGeneration {
             {
                 return;
             }
-            var menuItem = PaddedLabel.GetButton2(gameObject, CommonSprites.CommonAtlas(), CommonSprites.TabUnselected, item.Title);
+            var menuItem = PaddedLabel.GetButtonInOwnPanel(gameObject, CommonSprites.CommonAtlas(), CommonSprites.TabUnselected, item.Title);
             menuItem.SetFont(Fonts.GetMediumFont());
             menuItem.SetWidth(DpiScale.Scale(88));
             menuItem.TagObject = item;
