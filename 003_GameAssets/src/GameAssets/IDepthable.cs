@@ -41,7 +41,7 @@ namespace GameAssets
         /// <summary>
         /// LalaText文件路径
         /// </summary>
-        private string mLalaTextFilePath = null;
+        private string mLayoutName = null;
         /// <summary>
         /// 布局信息对象
         /// </summary>
@@ -49,11 +49,11 @@ namespace GameAssets
         /// <summary>
         /// 控件集
         /// </summary>
-        private Dictionary<string, WidgetRef> mWidgetSetDic = null;
+        private Dictionary<string, WidgetRef> mSingleWidgets = null;
         /// <summary>
         /// 控件集集
         /// </summary>
-        private Dictionary<string, List<WidgetRef>> mWidgetSetSetDic = new Dictionary<string, List<WidgetRef>>();
+        private Dictionary<string, List<WidgetRef>> mWidgetLists = new Dictionary<string, List<WidgetRef>>();
         /// <summary>
         /// 数值集
         /// </summary>
@@ -62,12 +62,12 @@ namespace GameAssets
         /// The base class only stores width and height as numbers and resizes nothing. Derived
         /// containers that need real sizing override the accessors.
         /// </summary>
-        private int mPadX = 0;
-        private int mPadY = 0;
+        private int mWidth = 0;
+        private int mHeight = 0;
         /// <summary>
         /// Stored and returned by GetOffset and SetOffset; nothing else in this class reads it.
         /// </summary>
-        private Vector2 mMaskSize;
+        private Vector2 mOffset;
 #pragma warning restore
         /// <summary>
         /// 深度
@@ -113,20 +113,20 @@ namespace GameAssets
         /// the same amount, so their order relative to each other is kept. Example: depths 20 and
         /// 23 shifted by 5 become 25 and 28.
         /// </summary>
-        public void OffsetDepth(int depth)
+        public void OffsetDepth(int delta)
         {
-            mDepth += depth;
+            mDepth += delta;
             UIPanel[] panelList = base.gameObject.GetComponentsInChildren<UIPanel>();
             for (int i = 0; i < panelList.Length; i++)
             {
                 UIPanel panel = panelList[i];
-                panel.depth += depth;
+                panel.depth += delta;
             }
             UIWidget[] widgetList = base.gameObject.GetComponentsInChildren<UIWidget>();
             for (int i = 0; i < widgetList.Length; i++)
             {
                 UIWidget widget = widgetList[i];
-                widget.depth += depth;
+                widget.depth += delta;
             }
         }
         public bool GetClipping()
@@ -187,63 +187,63 @@ namespace GameAssets
         }
         public string GetLayoutName()
         {
-            return mLalaTextFilePath;
+            return mLayoutName;
         }
         /// <summary>
         /// Everything below runs only when the path changes. Loading a new layout discards all
         /// single-widget registrations, so children must be registered again afterwards; indexed
         /// lists are kept.
         /// </summary>
-        public void SetLayoutName(string textFilePath)
+        public void SetLayoutName(string layoutName)
         {
-            if (mLalaTextFilePath != textFilePath)
+            if (mLayoutName != layoutName)
             {
-                mLalaTextFilePath = textFilePath;
+                mLayoutName = layoutName;
 
-                mLayoutInfo = LayoutBook.GetInstance().GetInfo(mLalaTextFilePath);
+                mLayoutInfo = LayoutBook.GetInstance().GetInfo(mLayoutName);
 
                 // InitLalaText and LalaText are parsed with error logging on. A text that fails to
                 // parse leaves that phase without a binding.
-                mLayoutInfo.SetInitParseResult(Get(mLayoutInfo.InitLalaText, mLayoutInfo.GetInitParseResult(), true));
-                mLayoutInfo.SetParseResult(Get(mLayoutInfo.GetContent(), mLayoutInfo.GetParseResult(), true));
+                mLayoutInfo.SetInitParseResult(ParseIfUnbound(mLayoutInfo.InitLalaText, mLayoutInfo.GetInitParseResult(), true));
+                mLayoutInfo.SetParseResult(ParseIfUnbound(mLayoutInfo.GetContent(), mLayoutInfo.GetParseResult(), true));
 
-                mWidgetSetDic = null;
+                mSingleWidgets = null;
                 // With a null path the dictionary stays null. The Register methods and
                 // single-entry lookups need it, so a layout must be set first.
-                if (mLalaTextFilePath != null && mLayoutInfo != null)
+                if (mLayoutName != null && mLayoutInfo != null)
                 {
-                    mWidgetSetDic = new Dictionary<string, WidgetRef>();
+                    mSingleWidgets = new Dictionary<string, WidgetRef>();
                     // The GameObject takes the layout path as its name, which identifies instances
                     // in the hierarchy.
-                    base.gameObject.name = textFilePath;
+                    base.gameObject.name = layoutName;
                 }
             }
         }
         /// <summary>
         /// An existing binding is returned unchanged, so a text is parsed only when no binding
         /// exists yet and the text is not empty. A parse failure yields null rather than a partial
-        /// binding. The message is logged only when isDebug is set.
+        /// binding. The message is logged only when logErrors is set.
         /// </summary>
-        private ExpressionEvaluator Get(string text, ExpressionEvaluator lala, bool isDebug)
+        private ExpressionEvaluator ParseIfUnbound(string text, ExpressionEvaluator evaluator, bool logErrors)
         {
-            if (lala == null && !string.IsNullOrEmpty(text))
+            if (evaluator == null && !string.IsNullOrEmpty(text))
             {
-                lala = new ExpressionEvaluator();
+                evaluator = new ExpressionEvaluator();
                 try
                 {
-                    ExpressionParser.GetInstance().Parse(text, lala);
+                    ExpressionParser.GetInstance().Parse(text, evaluator);
                 }
                 catch (Exception e)
                 {
-                    lala = null;
-                    if (isDebug)
+                    evaluator = null;
+                    if (logErrors)
                     {
                         Debug.LogError(e.Message);
                     }
                 }
             }
 
-            return lala;
+            return evaluator;
         }
         protected virtual void OnDestroy()
         {
@@ -255,14 +255,14 @@ namespace GameAssets
         {
             if (sprite == null)
             {
-                mWidgetSetDic.Remove(widgetName);
+                mSingleWidgets.Remove(widgetName);
                 return;
             }
             sprite.gameObject.name = widgetName;
 
             WidgetRef widgetItem = new WidgetRef();
             widgetItem.Widget = sprite;
-            mWidgetSetDic[widgetName] = widgetItem;
+            mSingleWidgets[widgetName] = widgetItem;
         }
         /// <summary>
         /// 设置文字
@@ -271,14 +271,14 @@ namespace GameAssets
         {
             if (label == null)
             {
-                mWidgetSetDic.Remove(widgetName);
+                mSingleWidgets.Remove(widgetName);
                 return;
             }
             label.gameObject.name = widgetName;
 
             WidgetRef widgetItem = new WidgetRef();
             widgetItem.Widget = label;
-            mWidgetSetDic[widgetName] = widgetItem;
+            mSingleWidgets[widgetName] = widgetItem;
         }
         /// <summary>
         /// 设置控件
@@ -287,27 +287,27 @@ namespace GameAssets
         {
             if (layoutFrame == null)
             {
-                mWidgetSetDic.Remove(widgetName);
+                mSingleWidgets.Remove(widgetName);
                 return;
             }
             layoutFrame.GetTransform().gameObject.name = widgetName;
 
             WidgetRef widgetItem = new WidgetRef();
             widgetItem.Layout = layoutFrame;
-            mWidgetSetDic[widgetName] = widgetItem;
+            mSingleWidgets[widgetName] = widgetItem;
         }
         public void RegisterWidget(string widgetName, UIWidget widget)
         {
             if (widget == null)
             {
-                mWidgetSetDic.Remove(widgetName);
+                mSingleWidgets.Remove(widgetName);
                 return;
             }
             widget.gameObject.name = widgetName;
 
             WidgetRef widgetItem = new WidgetRef();
             widgetItem.Widget = widget;
-            mWidgetSetDic[widgetName] = widgetItem;
+            mSingleWidgets[widgetName] = widgetItem;
         }
         /// <summary>
         /// 添加元素到集合
@@ -343,7 +343,7 @@ namespace GameAssets
         public void ClearList(string listName)
         {
             List<WidgetRef> itemList;
-            mWidgetSetSetDic.TryGetValue(listName, out itemList);
+            mWidgetLists.TryGetValue(listName, out itemList);
             if (itemList != null)
             {
                 itemList.Clear();
@@ -355,11 +355,11 @@ namespace GameAssets
         private void AddWidget(string widgetName, WidgetRef widgetItem)
         {
             List<WidgetRef> itemList;
-            mWidgetSetSetDic.TryGetValue(widgetName, out itemList);
+            mWidgetLists.TryGetValue(widgetName, out itemList);
             if (itemList == null)
             {
                 itemList = new List<WidgetRef>();
-                mWidgetSetSetDic[widgetName] = itemList;
+                mWidgetLists[widgetName] = itemList;
             }
             itemList.Add(widgetItem);
         }
@@ -386,8 +386,8 @@ namespace GameAssets
         {
             if (mLayoutInfo != null)
             {
-                mLayoutInfo.SetInitParseResult(Get(mLayoutInfo.InitLalaText, mLayoutInfo.GetInitParseResult(), false));
-                mLayoutInfo.SetParseResult(Get(mLayoutInfo.GetContent(), mLayoutInfo.GetParseResult(), false));
+                mLayoutInfo.SetInitParseResult(ParseIfUnbound(mLayoutInfo.InitLalaText, mLayoutInfo.GetInitParseResult(), false));
+                mLayoutInfo.SetParseResult(ParseIfUnbound(mLayoutInfo.GetContent(), mLayoutInfo.GetParseResult(), false));
             }
 
             InitWidgets();
@@ -587,25 +587,25 @@ namespace GameAssets
         /// float sharing a list's name is written after the count. Lists never filled are written
         /// as 0 so scripts can still read them. Requires a loaded layout.
         /// </summary>
-        public void ApplyLayout(ExpressionEvaluator lalaText)
+        public void ApplyLayout(ExpressionEvaluator evaluator)
         {
             for (int i = 0, iLen = mLayoutInfo.Items.Count; i < iLen; i++)
             {
-                lalaText.LogMessage(mLayoutInfo.Items[i]);
+                evaluator.LogMessage(mLayoutInfo.Items[i]);
             }
 
             for (int i = 0, iLen = mLayoutInfo.ItemLists.Count; i < iLen; i++)
             {
                 string key = mLayoutInfo.ItemLists[i];
                 List<WidgetRef> items;
-                mWidgetSetSetDic.TryGetValue(key, out items);
+                mWidgetLists.TryGetValue(key, out items);
                 if (items != null)
                 {
-                    lalaText.PushItem(key, items.Count);
+                    evaluator.PushItem(key, items.Count);
                 }
                 else
                 {
-                    lalaText.PushNumber(key, 0f);
+                    evaluator.PushNumber(key, 0f);
                 }
             }
 
@@ -613,7 +613,7 @@ namespace GameAssets
             {
                 foreach (KeyValuePair<string, float> item in mValueDic)
                 {
-                    lalaText.PushNumber(item.Key, item.Value);
+                    evaluator.PushNumber(item.Key, item.Value);
                 }
             }
         }
@@ -626,11 +626,11 @@ namespace GameAssets
             WidgetRef item;
             if (arrayIndex == -1)
             {
-                mWidgetSetDic.TryGetValue(widgetName, out item);
+                mSingleWidgets.TryGetValue(widgetName, out item);
             }
             else
             {
-                item = mWidgetSetSetDic[widgetName][arrayIndex];
+                item = mWidgetLists[widgetName][arrayIndex];
             }
             return item.HasTarget();
         }
@@ -642,11 +642,11 @@ namespace GameAssets
             WidgetRef item;
             if (arrayIndex == -1)
             {
-                item = mWidgetSetDic[widgetName];
+                item = mSingleWidgets[widgetName];
             }
             else
             {
-                item = mWidgetSetSetDic[widgetName][arrayIndex];
+                item = mWidgetLists[widgetName][arrayIndex];
             }
             return GetValue(item, field);
         }
@@ -655,11 +655,11 @@ namespace GameAssets
             WidgetRef item;
             if (arrayIndex == -1)
             {
-                item = mWidgetSetDic[widgetName];
+                item = mSingleWidgets[widgetName];
             }
             else
             {
-                item = mWidgetSetSetDic[widgetName][arrayIndex];
+                item = mWidgetLists[widgetName][arrayIndex];
             }
             SetValue(item, field, value);
         }
@@ -934,12 +934,12 @@ namespace GameAssets
                     {
                         if (widgetItem.AsLabel() != null)
                         {
-                            UILabel.Overflow overflow2 = GetOverflow((LayoutOverflow)value);
+                            UILabel.Overflow overflow = GetOverflow((LayoutOverflow)value);
                             // Overflow is assigned and the label resized only on change, so
                             // rerunning the arrange text does not resize the label every time.
-                            if (widgetItem.AsLabel().overflowMethod != overflow2)
+                            if (widgetItem.AsLabel().overflowMethod != overflow)
                             {
-                                widgetItem.AsLabel().overflowMethod = overflow2;
+                                widgetItem.AsLabel().overflowMethod = overflow;
                                 widgetItem.AsLabel().MakePixelPerfect();
                             }
                         }
@@ -994,11 +994,11 @@ namespace GameAssets
             WidgetRef item;
             if (arrayIndex == -1)
             {
-                item = mWidgetSetDic[widgetName];
+                item = mSingleWidgets[widgetName];
             }
             else
             {
-                item = mWidgetSetSetDic[widgetName][arrayIndex];
+                item = mWidgetLists[widgetName][arrayIndex];
             }
             switch (method)
             {
@@ -1038,11 +1038,11 @@ namespace GameAssets
             WidgetRef item;
             if (arrayIndex == -1)
             {
-                item = mWidgetSetDic[widgetName];
+                item = mSingleWidgets[widgetName];
             }
             else
             {
-                item = mWidgetSetSetDic[widgetName][arrayIndex];
+                item = mWidgetLists[widgetName][arrayIndex];
             }
             ISpriteLookup getter = item.GetValueSource();
 
@@ -1122,30 +1122,30 @@ namespace GameAssets
         /// </summary>
         public virtual int GetWidth()
         {
-            return mPadX;
+            return mWidth;
         }
         public virtual void SetWidth(int value)
         {
-            mPadX = value;
+            mWidth = value;
         }
         /// <summary>
         /// 高度
         /// </summary>
         public virtual int GetHeight()
         {
-            return mPadY;
+            return mHeight;
         }
         public virtual void SetHeight(int value)
         {
-            mPadY = value;
+            mHeight = value;
         }
         public Vector2 GetOffset()
         {
-            return mMaskSize;
+            return mOffset;
         }
         public void SetOffset(Vector2 value)
         {
-            mMaskSize = value;
+            mOffset = value;
         }
         /// <summary>
         /// Z is always 0 in the returned vector.
