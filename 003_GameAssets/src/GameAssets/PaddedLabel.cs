@@ -20,7 +20,7 @@ namespace GameAssets {
         private int mWidth;
         private int mHeight;
         private Vector4 mPadding = Vector4.zero;
-        private bool isPressed = false;
+        private bool mUseAlternateAtlas = false;
 
         /// <summary>
         /// Atlas and sprite name must be set before Build, which otherwise falls back to the
@@ -90,7 +90,7 @@ namespace GameAssets {
 
             mPanel.MakePixelPerfect();
             mPanel.transform.localPosition = localPos;
-            UpdatePanelFrameDepth();
+            UpdatePanelDepth();
             Label.depth = base.GetDepth() + 3;
 
             return this;
@@ -125,7 +125,7 @@ namespace GameAssets {
                 ShadowLabel.effectStyle = UILabel.Effect.Outline;
                 ShadowLabel.MakePixelPerfect();
                 ShadowLabel.overflowMethod = UILabel.Overflow.ResizeHeight;
-                UpdateCanLabCompDepth();
+                UpdateShadowLabelDepth();
             }
             return ShadowLabel;
         }
@@ -289,11 +289,11 @@ namespace GameAssets {
             mPanelFrame.depth = base.GetDepth() + 1;
             // The label stays above the icon panel when one exists, so it moves up to base + 3.
             Label.depth = base.GetDepth() + (mPanel==null ? 2:3);
-            UpdateCanLabCompDepth();
-            UpdatePanelFrameDepth();
+            UpdateShadowLabelDepth();
+            UpdatePanelDepth();
         }
 
-        private void UpdatePanelFrameDepth()
+        private void UpdatePanelDepth()
         {
             if (mPanel != null)
             {
@@ -301,7 +301,7 @@ namespace GameAssets {
             }
         }
 
-        private void UpdateCanLabCompDepth() {
+        private void UpdateShadowLabelDepth() {
             if (ShadowLabel != null) {
                 ShadowLabel.depth = base.GetDepth() + 2;
             }
@@ -341,22 +341,22 @@ namespace GameAssets {
         }
 
         public bool GetUseAlternateAtlas() {
-            return isPressed;
+            return mUseAlternateAtlas;
         }
         /// <summary>
         /// True swaps frame and panel to their grayscale atlas variants.
         /// </summary>
         public void SetUseAlternateAtlas(bool value) {
-            if (isPressed!=value) {
-                isPressed = value;
+            if (mUseAlternateAtlas!=value) {
+                mUseAlternateAtlas = value;
                 RefreshBackGroundColorMode();
             }
         }
 
         private void RefreshBackGroundColorMode() {
-            mPanelFrame.atlas = AtlasVariants.GetGrayscaleIf(Atlas, isPressed);
+            mPanelFrame.atlas = AtlasVariants.GetGrayscaleIf(Atlas, mUseAlternateAtlas);
             if (mPanel!=null && mPanelAtlas!=null) {
-                mPanel.atlas = AtlasVariants.GetGrayscaleIf(mPanelAtlas, isPressed);
+                mPanel.atlas = AtlasVariants.GetGrayscaleIf(mPanelAtlas, mUseAlternateAtlas);
             }
         }
 
@@ -368,14 +368,14 @@ namespace GameAssets {
             private PaddedLabel Btn;
             private string NormalSpriteName;
             private string PressedSpriteName;
-            private string DispSpriteName;
+            private string DisabledSpriteName;
             private bool isPressed = false;
-            private bool canDIsp = true;
-            public ToggleSprite(GameObject root,UIAtlas panelAtlas,string spriteName,string pressSpriteName,string dispSpriteName) {
+            private bool isEnabled = true;
+            public ToggleSprite(GameObject root,UIAtlas panelAtlas,string spriteName,string pressSpriteName,string disabledSpriteName) {
                 Btn = PaddedLabel.GetButton(root, panelAtlas,spriteName,"");
                 NormalSpriteName = spriteName;
                 PressedSpriteName = pressSpriteName;
-                DispSpriteName = dispSpriteName;
+                DisabledSpriteName = disabledSpriteName;
             }
             public PaddedLabel GetContent() {
                 return Btn;
@@ -391,11 +391,11 @@ namespace GameAssets {
             }
 
             public bool GetIsEnabled() {
-                return canDIsp;
+                return isEnabled;
             }
             public void SetIsEnabled(bool value) {
-                if (canDIsp!=value) {
-                    canDIsp = value;
+                if (isEnabled!=value) {
+                    isEnabled = value;
                     RefreshBackGroundColorMode();
                 }
             }
@@ -404,10 +404,10 @@ namespace GameAssets {
             /// Disabled wins over pressed; the pressed state is kept and returns once re-enabled.
             /// </summary>
             private void RefreshBackGroundColorMode() {
-                if (canDIsp) {
+                if (isEnabled) {
                     Btn.GetFrameSprite().spriteName = isPressed ? PressedSpriteName : NormalSpriteName;
                 }else {
-                    Btn.GetFrameSprite().spriteName = DispSpriteName;
+                    Btn.GetFrameSprite().spriteName = DisabledSpriteName;
                 }
             }
         }
