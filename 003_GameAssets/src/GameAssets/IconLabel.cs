@@ -8,14 +8,14 @@ namespace GameAssets {
     /// label text.
     /// </summary>
     public class IconLabel : ComponentBase<IconLabel> {
-        int w = 0; int h = 0;
+        int mWidth = 0; int mHeight = 0;
         BoxCollider mBoxCollider;
-        UISprite mBulkSprite;
+        UISprite mBackgroundSprite;
         UILabel mDefaultLabel;
         UISprite mIconSprite;
 
         public override int GetWidth() {
-            return w;
+            return mWidth;
         }
         /// <summary>
         /// Size is always derived from the text in UpdateView, so outside width and height are
@@ -25,7 +25,7 @@ namespace GameAssets {
             /*ignore,because we will only locate this GUIButton by its text*/
         }
         public override int GetHeight() {
-            return h;
+            return mHeight;
         }
         public override void SetHeight(int value) {
             /*ignore,because we will only locate this GUIButton by its text*/
@@ -41,19 +41,19 @@ namespace GameAssets {
             UpdateView();
         }
 
-        public void SetSprite(UIAtlas atlas,string v) {
+        public void SetSprite(UIAtlas atlas,string spriteName) {
             mIconSprite.atlas = atlas;
-            mIconSprite.spriteName = v;
+            mIconSprite.spriteName = spriteName;
             mIconSprite.MakePixelPerfect();
         }
 
         public override void Build() {
-            mBulkSprite = NGUITools.AddChild<UISprite>(gameObject);
-            mBulkSprite.pivot = UIWidget.Pivot.Center;
-            mBulkSprite.type = UISprite.Type.Sliced;
-            mBulkSprite.atlas = FightUiSprites.FightUiAtlas();
-            mBulkSprite.spriteName = FightUiSprites.ButtonUnselectedBack();
-            mBulkSprite.transform.localPosition = Vector3.zero;
+            mBackgroundSprite = NGUITools.AddChild<UISprite>(gameObject);
+            mBackgroundSprite.pivot = UIWidget.Pivot.Center;
+            mBackgroundSprite.type = UISprite.Type.Sliced;
+            mBackgroundSprite.atlas = FightUiSprites.FightUiAtlas();
+            mBackgroundSprite.spriteName = FightUiSprites.ButtonUnselectedBack();
+            mBackgroundSprite.transform.localPosition = Vector3.zero;
 
             mIconSprite = NGUITools.AddChild<UISprite>(this.gameObject);
             mIconSprite.transform.localPosition = new Vector3(0, DpiScale.Scale(30));
@@ -80,12 +80,12 @@ namespace GameAssets {
         private void UpdateView() {
             // Width is the printed text width plus a scaled margin of 50, e.g. 120-wide text gives
             // 170; height is fixed at a scaled 150.
-            w = (int)(WidgetFactory.GetPrintedWidth(mDefaultLabel)) + DpiScale.Scale(50);
-            h = DpiScale.Scale(150);
-            mBulkSprite.width = GetWidth();
-            mBulkSprite.height = GetHeight();
-            mBulkSprite.MakePixelPerfect();
-            mBoxCollider.size = new Vector3(w, h, 1);
+            mWidth = (int)(WidgetFactory.GetPrintedWidth(mDefaultLabel)) + DpiScale.Scale(50);
+            mHeight = DpiScale.Scale(150);
+            mBackgroundSprite.width = GetWidth();
+            mBackgroundSprite.height = GetHeight();
+            mBackgroundSprite.MakePixelPerfect();
+            mBoxCollider.size = new Vector3(mWidth, mHeight, 1);
         }
 
         /// <summary>
@@ -93,7 +93,7 @@ namespace GameAssets {
         /// </summary>
         public override void ApplyDepth() {
             base.ApplyDepth();
-            mBulkSprite.depth = base.GetDepth() + 1;
+            mBackgroundSprite.depth = base.GetDepth() + 1;
             mIconSprite.depth = base.GetDepth() + 2;
             mDefaultLabel.depth = base.GetDepth() + 3;
         }

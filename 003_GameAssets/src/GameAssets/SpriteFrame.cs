@@ -6,46 +6,46 @@ namespace GameAssets {
     /// a collider fitted to its size.
     /// </summary>
     public class SpriteFrame : ComponentBase<SpriteFrame> {
-        UISprite mBlackBg;
-        UISprite mMainNode;
+        UISprite mBackdrop;
+        UISprite mMainSprite;
         BoxCollider mBoxCollider;
         string mMainSpriteName;
-        string mMainSpritePressName;
-        string mMainSpriteDisName;
+        string mMainSpritePressedName;
+        string mMainSpriteDisabledName;
 
-        private bool canPress = true;
-        bool isPressed = false;
+        private bool mIsEnabled = true;
+        bool mIsSelected = false;
 
         /// <summary>
         /// The backdrop is created only on the first call; later calls keep the first atlas and
         /// name.
         /// </summary>
-        public SpriteFrame SetSprites(UIAtlas blackBg, string blackBgName,UIAtlas atlas, string name,string presName,string disName = null) {
-            if (mBlackBg==null) {
-                mBlackBg = NGUITools.AddSprite(gameObject, blackBg, blackBgName);
-                mBlackBg.pivot = UIWidget.Pivot.Center;
-                mBlackBg.MakePixelPerfect();
+        public SpriteFrame SetSprites(UIAtlas backdropAtlas, string backdropSpriteName,UIAtlas atlas, string name,string pressedName,string disabledName = null) {
+            if (mBackdrop==null) {
+                mBackdrop = NGUITools.AddSprite(gameObject, backdropAtlas, backdropSpriteName);
+                mBackdrop.pivot = UIWidget.Pivot.Center;
+                mBackdrop.MakePixelPerfect();
             }
-            return SetSprites(atlas,name, presName,disName);
+            return SetSprites(atlas,name, pressedName,disabledName);
         }
 
         public UISprite GetMainSprite() {
-            return mMainNode;
+            return mMainSprite;
         }
 
         /// <summary>
         /// The main sprite node is created once; on later calls only the stored names change, and
         /// UpdateNode applies them.
         /// </summary>
-        public SpriteFrame SetSprites(UIAtlas atlas, string name, string presName, string disName = null) {
+        public SpriteFrame SetSprites(UIAtlas atlas, string name, string pressedName, string disabledName = null) {
             mMainSpriteName = name;
-            mMainSpritePressName = presName;
-            mMainSpriteDisName = disName;
-            if (mMainNode == null) {
-                mMainNode = NGUITools.AddSprite(gameObject, atlas, name);
-                mMainNode.pivot = UIWidget.Pivot.Center;
-                mMainNode.transform.localPosition = Vector3.zero;
-                mMainNode.MakePixelPerfect();
+            mMainSpritePressedName = pressedName;
+            mMainSpriteDisabledName = disabledName;
+            if (mMainSprite == null) {
+                mMainSprite = NGUITools.AddSprite(gameObject, atlas, name);
+                mMainSprite.pivot = UIWidget.Pivot.Center;
+                mMainSprite.transform.localPosition = Vector3.zero;
+                mMainSprite.MakePixelPerfect();
             }
             if (mBoxCollider==null) {
                 mBoxCollider = gameObject.AddComponent<BoxCollider>();
@@ -61,21 +61,21 @@ namespace GameAssets {
             // Pivots are centered, so children sit at half the size right and down to put the
             // frame's top-left at the origin.
             Vector3 centerPos = new Vector3(GetWidth() * 0.5f, -GetHeight() * 0.5f);
-            if (mBlackBg!=null) {
-                mBlackBg.transform.localPosition = centerPos;
+            if (mBackdrop!=null) {
+                mBackdrop.transform.localPosition = centerPos;
             }
-            mMainNode.transform.localPosition = centerPos;
+            mMainSprite.transform.localPosition = centerPos;
             mBoxCollider.size = new Vector3(GetWidth(), GetHeight(),0);
             mBoxCollider.center = centerPos;
         }
 
         public override void ApplyDepth() {
             base.ApplyDepth();
-            if (mBlackBg!=null) {
-                mBlackBg.depth = base.GetDepth();
+            if (mBackdrop!=null) {
+                mBackdrop.depth = base.GetDepth();
             }
-            if (mMainNode != null) {
-                mMainNode.depth = base.GetDepth()+1;
+            if (mMainSprite != null) {
+                mMainSprite.depth = base.GetDepth()+1;
             }
         }
 
@@ -84,62 +84,62 @@ namespace GameAssets {
         /// itself.
         /// </summary>
         public new int GetDepth() {
-            return mMainNode.depth;
+            return mMainSprite.depth;
         }
 
         public void SetDepth(int value) {
-            mMainNode.depth = value;
+            mMainSprite.depth = value;
         }
 
         /// <summary>
         /// Size follows the backdrop when it exists, else the main sprite.
         /// </summary>
         public override int GetWidth() {
-            return mBlackBg != null ? mBlackBg.width: mMainNode.width;
+            return mBackdrop != null ? mBackdrop.width: mMainSprite.width;
         }
 
         public override void SetWidth(int value) {
-            if (mBlackBg != null) {
-                mBlackBg.width = value;
+            if (mBackdrop != null) {
+                mBackdrop.width = value;
             }
             else {
-                mMainNode.width = value;
+                mMainSprite.width = value;
             }
             ResetPosition();
         }
 
         public override int GetHeight() {
-            return mBlackBg != null ? mBlackBg.height : mMainNode.height;
+            return mBackdrop != null ? mBackdrop.height : mMainSprite.height;
         }
 
         public override void SetHeight(int value) {
-            if (mBlackBg != null) {
-                mBlackBg.height = value;
+            if (mBackdrop != null) {
+                mBackdrop.height = value;
             }
             else {
-                mMainNode.height = value;
+                mMainSprite.height = value;
             }
             ResetPosition();
         }
 
         public bool GetIsEnabled() {
-            return canPress;
+            return mIsEnabled;
         }
 
         public void SetIsEnabled(bool value) {
-            if (canPress!=value) {
-                canPress = value;
+            if (mIsEnabled!=value) {
+                mIsEnabled = value;
                 UpdateNode();
             }
         }
 
         public bool GetIsSelected() {
-            return isPressed;
+            return mIsSelected;
         }
 
         public void SetIsSelected(bool value) {
-            if (isPressed!=value) {
-                isPressed = value;
+            if (mIsSelected!=value) {
+                mIsSelected = value;
                 UpdateNode();
             }
         }
@@ -149,12 +149,12 @@ namespace GameAssets {
         /// name.
         /// </summary>
         private void UpdateNode() {
-            if (mMainNode!=null) {
-                if (isPressed) {
-                    mMainNode.spriteName = mMainSpritePressName;
+            if (mMainSprite!=null) {
+                if (mIsSelected) {
+                    mMainSprite.spriteName = mMainSpritePressedName;
                 }
                 else {
-                    mMainNode.spriteName = canPress ? mMainSpriteName : mMainSpriteDisName;
+                    mMainSprite.spriteName = mIsEnabled ? mMainSpriteName : mMainSpriteDisabledName;
                 }
             }
         }
@@ -162,11 +162,11 @@ namespace GameAssets {
         /// 调试时渲染Collider 边框
         /// </summary>
         protected void OnDrawGizmos() {
-            BoxCollider tmp = GetComponent<BoxCollider>();
-            if (tmp != null) {
+            BoxCollider collider = GetComponent<BoxCollider>();
+            if (collider != null) {
                 Gizmos.matrix = transform.localToWorldMatrix;
                 Gizmos.color = Color.green;
-                Gizmos.DrawWireCube(tmp.center, tmp.size);
+                Gizmos.DrawWireCube(collider.center, collider.size);
             }
         }
     }

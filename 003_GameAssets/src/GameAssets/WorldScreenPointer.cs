@@ -8,35 +8,35 @@ namespace GameAssets
 		/// <summary>
 		/// 屏幕内的指针
 		/// </summary>
-		private UISprite mSpirit;
+		private UISprite mArrowSprite;
 
 		public override void Initialize()
 		{
 			base.name = "WorldScreenPointer";
 			SetDepth(25);
 
-			mSpirit = NGUITools.AddWidget<UISprite>(base.gameObject);
-			mSpirit.name = "WorldScreenPointer_Sprite";
-			mSpirit.type = UIBasicSprite.Type.Simple;
-			mSpirit.pivot = UIWidget.Pivot.Right;
-			mSpirit.atlas = FightUiSprites.FightUiAtlas();
-			mSpirit.spriteName = FightUiSprites.UnitOffscreenArrow;
-			mSpirit.transform.localPosition = Vector3.zero;
-			mSpirit.MakePixelPerfect();
+			mArrowSprite = NGUITools.AddWidget<UISprite>(base.gameObject);
+			mArrowSprite.name = "WorldScreenPointer_Sprite";
+			mArrowSprite.type = UIBasicSprite.Type.Simple;
+			mArrowSprite.pivot = UIWidget.Pivot.Right;
+			mArrowSprite.atlas = FightUiSprites.FightUiAtlas();
+			mArrowSprite.spriteName = FightUiSprites.UnitOffscreenArrow;
+			mArrowSprite.transform.localPosition = Vector3.zero;
+			mArrowSprite.MakePixelPerfect();
 
 			// Hidden until a target falls outside the screen.
-			NGUITools.SetActive(mSpirit.gameObject, false);
+			NGUITools.SetActive(mArrowSprite.gameObject, false);
 		}
 		private bool IsPointerVisible()
 		{
-			return mSpirit.gameObject.activeSelf;
+			return mArrowSprite.gameObject.activeSelf;
 		}
 		private void SetPointerVisible(bool isActive)
 		{
 			// Toggled only on change to avoid repeated activation calls.
-			if (mSpirit.gameObject.activeSelf != isActive)
+			if (mArrowSprite.gameObject.activeSelf != isActive)
 			{
-				NGUITools.SetActive(mSpirit.gameObject, isActive);
+				NGUITools.SetActive(mArrowSprite.gameObject, isActive);
 			}
 		}
 		public void Hide()
@@ -45,11 +45,11 @@ namespace GameAssets
 		}
 		public Color GetColor()
 		{
-			return mSpirit.color;
+			return mArrowSprite.color;
 		}
 		public void SetColor(Color color)
 		{
-			mSpirit.color = color;
+			mArrowSprite.color = color;
 		}
 		public void PointToWorld(Camera camera, Vector3 targetLocation)
 		{
@@ -63,24 +63,24 @@ namespace GameAssets
 			}
 
 			Rect borderRect = new Rect(0, 0, Screen.width, Screen.height);
-			Vector2 insertPoint = default(Vector2);
+			Vector2 edgePoint = default(Vector2);
 			if (!borderRect.Contains(screenPoint))
 			{
-				bool flag = GeometryUtils.RectSegmentIntersection(borderRect, screenCenter, screenPoint, out insertPoint);
+				bool flag = GeometryUtils.RectSegmentIntersection(borderRect, screenCenter, screenPoint, out edgePoint);
 				if (flag)
 				{
 					SetPointerVisible(true);
 
 					// Screen-pixel coordinates are used as the local position unchanged.
-					mSpirit.transform.localPosition = insertPoint;
+					mArrowSprite.transform.localPosition = edgePoint;
 					
 					// The factor converts radians to degrees for Quaternion.Euler.
 					float angle = GeometryUtils.SignedAngle2D(
 						new Vector2(1, 0), 
-						(insertPoint - screenCenter).normalized
+						(edgePoint - screenCenter).normalized
 					) * 57.29578f;
 
-					mSpirit.transform.localRotation = Quaternion.Euler(0f, 0f, angle);
+					mArrowSprite.transform.localRotation = Quaternion.Euler(0f, 0f, angle);
 				}
 				else
 				{
