@@ -676,9 +676,8 @@ namespace GameAssets
                     {
                         if (widgetItem.Widget != null)
                         {
-                            Vector3 position = widgetItem.Widget.transform.localPosition;
                             // Positions are rounded to the nearest integer, so 12.6 reads 13.
-                            value = Mathf.RoundToInt(position.x);
+                            value = Mathf.RoundToInt(widgetItem.Widget.transform.localPosition.x);
                         }
                         else if(widgetItem.Layout != null)
                         {
@@ -690,8 +689,7 @@ namespace GameAssets
                     {
                         if (widgetItem.Widget != null)
                         {
-                            Vector3 position = widgetItem.Widget.transform.localPosition;
-                            value = Mathf.RoundToInt(position.y);
+                            value = Mathf.RoundToInt(widgetItem.Widget.transform.localPosition.y);
                         }
                         else if (widgetItem.Layout != null)
                         {
@@ -753,17 +751,13 @@ namespace GameAssets
                     {
                         if (widgetItem.Widget != null)
                         {
-                            Quaternion rotation = widgetItem.Widget.transform.localRotation;
-                            Vector3 rotation2 = rotation.eulerAngles;
                             // eulerAngles.z lies in 0 to 360, so a rotation written as -90 reads
                             // back as 270.
-                            value = Mathf.RoundToInt(rotation2.z);
+                            value = Mathf.RoundToInt(widgetItem.Widget.transform.localRotation.eulerAngles.z);
                         }
                         else if (widgetItem.Layout != null)
                         {
-                            Quaternion rotation = widgetItem.Layout.GetTransform().localRotation;
-                            Vector3 rotation2 = rotation.eulerAngles;
-                            value = Mathf.RoundToInt(rotation2.z);
+                            value = Mathf.RoundToInt(widgetItem.Layout.GetTransform().localRotation.eulerAngles.z);
                         }
                         break;
                     }
@@ -789,10 +783,9 @@ namespace GameAssets
                         BoxCollider collider = widgetItem.GetCollider();
                         if (collider != null)
                         {
-                            Vector3 center = collider.center;
                             // Collider values are truncated toward zero by the cast rather than
                             // rounded, so 12.7 reads 12 and -12.7 reads -12.
-                            value = (int)center.x;
+                            value = (int)collider.center.x;
                         }
                         break;
                     }
@@ -801,8 +794,7 @@ namespace GameAssets
                         BoxCollider collider = widgetItem.GetCollider();
                         if (collider != null)
                         {
-                            Vector3 center = collider.center;
-                            value = (int)center.y;
+                            value = (int)collider.center.y;
                         }
                         break;
                     }
@@ -811,8 +803,7 @@ namespace GameAssets
                         BoxCollider collider = widgetItem.GetCollider();
                         if (collider != null)
                         {
-                            Vector3 size = collider.size;
-                            value = (int)size.x;
+                            value = (int)collider.size.x;
                         }
                         break;
                     }

@@ -36,7 +36,7 @@ namespace GameAssets
 
         public override void Build()
         {
-            ((IDepthable)this).SetLayoutName("TutorialScreenWidget");
+            this.SetLayoutName("TutorialScreenWidget");
             // These names and values are read by the "TutorialScreenWidget" layout, so they must
             // match it. Relayout runs last, after every widget is registered.
             this.SetFloatValue("sw", ScreenSize.GetScreenWidth());
@@ -127,7 +127,7 @@ namespace GameAssets
                 
             // With no description for the state, the earlier page content and button states are
             // left unchanged.
-            if ((object) info == null)
+            if (info == null)
             {
                 return;
             }

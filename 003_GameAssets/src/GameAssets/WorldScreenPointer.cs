@@ -53,7 +53,7 @@ namespace GameAssets
 		}
 		public void PointToWorld(Camera camera, Vector3 targetLocation)
 		{
-			Vector2 screenCenter = new Vector3(Screen.width / 2.0f, Screen.height / 2.0f);
+			Vector2 screenCenter = new Vector2(Screen.width / 2.0f, Screen.height / 2.0f);
 			Vector3 screenPoint = camera.WorldToScreenPoint(targetLocation);
 			if (screenPoint.z <= 0.0f)
 			{
@@ -66,8 +66,7 @@ namespace GameAssets
 			Vector2 edgePoint = default(Vector2);
 			if (!borderRect.Contains(screenPoint))
 			{
-				bool flag = GeometryUtils.RectSegmentIntersection(borderRect, screenCenter, screenPoint, out edgePoint);
-				if (flag)
+				if (GeometryUtils.RectSegmentIntersection(borderRect, screenCenter, screenPoint, out edgePoint))
 				{
 					SetPointerVisible(true);
 
