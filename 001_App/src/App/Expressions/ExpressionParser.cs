@@ -434,8 +434,8 @@ namespace App.Expressions
                                     (top.Code == 8) 
                                     || 
                                     (
-                                        ((!type.IsRightAssociative || (type.Precedence > top.Precedence))
-                                            && (type.IsRightAssociative || (type.Precedence >= top.Precedence)))
+                                        ((!type.IsLeftAssociative || (type.Precedence > top.Precedence))
+                                            && (type.IsLeftAssociative || (type.Precedence >= top.Precedence)))
                                     )
                                )
                             {

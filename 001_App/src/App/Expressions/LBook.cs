@@ -125,9 +125,8 @@ namespace App.Expressions
     }
 
     /// <summary>
-    /// Operator table. ById is indexed by Code and holds codes 0 to 35. The constructor's isLeft
-    /// argument becomes IsRightAssociative, and ToPostfix reads that flag as described at its pop
-    /// loop. Higher Precedence binds tighter.
+    /// Operator table. ById is indexed by Code and holds codes 0 to 35. ToPostfix reads
+    /// IsLeftAssociative as described at its pop loop. Higher Precedence binds tighter.
     /// </summary>
     public class OperatorInfo
     {
@@ -171,17 +170,17 @@ namespace App.Expressions
         public static readonly OperatorInfo[] ById = new OperatorInfo[0x24];
         public readonly string Symbol;
         public readonly int ArgCount;
-        public readonly bool IsRightAssociative;
+        public readonly bool IsLeftAssociative;
         public readonly int Precedence;
         public readonly int Code;
 
-        public OperatorInfo(int type, string ch, int op, bool isLeft, int priority)
+        public OperatorInfo(int code, string symbol, int argCount, bool isLeftAssociative, int precedence)
         {
-            Code = type;
-            Symbol = ch; // operator as string
-            ArgCount = op; // 1 for unary, 2 for binary
-            IsRightAssociative = isLeft;
-            Precedence = priority;
+            Code = code;
+            Symbol = symbol;
+            ArgCount = argCount;
+            IsLeftAssociative = isLeftAssociative;
+            Precedence = precedence;
         }
 
         static OperatorInfo()
