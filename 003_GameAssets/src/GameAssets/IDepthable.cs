@@ -591,7 +591,7 @@ namespace GameAssets
         {
             for (int i = 0, iLen = mLayoutInfo.Items.Count; i < iLen; i++)
             {
-                evaluator.LogMessage(mLayoutInfo.Items[i]);
+                evaluator.PushElement(mLayoutInfo.Items[i]);
             }
 
             for (int i = 0, iLen = mLayoutInfo.ItemLists.Count; i < iLen; i++)

@@ -29,7 +29,7 @@ namespace App.Expressions
 		public ExpressionEvaluator()
 		{
 		}
-		public new void LogMessage(string name)
+		public void PushElement(string name)
 		{
 			// Binds the name to the whole element (Extra -1) when the editor has it, otherwise to
 			// Default. Names the script never mentions are ignored.
