@@ -20,7 +20,7 @@ namespace App.Expressions
 		private static Dictionary<string, int> enumConstants;
 		/// <summary>
 		/// Backing store for both lists and variable bindings. Each ValueSpan holds a value, the
-		/// index of the next cell (Start) and, for bindings, the identifier index (End).
+		/// index of the next cell (Next) and, for bindings, the identifier index (Key).
 		/// </summary>
 		private ValueSpan[] cells = new ValueSpan[32];
 		private int cellCount;
@@ -175,11 +175,11 @@ namespace App.Expressions
 				while (true)
 				{
 					text = text + this.FormatValue(cell.Value) + ",";
-					if (cell.Start == 0)
+					if (cell.Next == 0)
 					{
 						break;
 					}
-					cell = this.cells[cell.Start];
+					cell = this.cells[cell.Next];
 					text += " ";
 				}
 				return text + ")";
@@ -200,9 +200,9 @@ namespace App.Expressions
 				bool notFound = true;
 				// Walks from the newest binding to the oldest, so the innermost or latest binding
 				// of a name wins.
-				for (int i = this.environment; i != 0; i = this.cells[i].Start)
+				for (int i = this.environment; i != 0; i = this.cells[i].Next)
 				{
-					if (this.cells[i].End == value.Value)
+					if (this.cells[i].Key == value.Value)
 					{
 						value = this.cells[i].Value;
 						notFound = false;
@@ -669,12 +669,12 @@ namespace App.Expressions
 							break;
 						}
 						// The value ran out before the pattern did, so the match fails.
-						if (cell.Start == 0)
+						if (cell.Next == 0)
 						{
 							matched = false;
 							break;
 						}
-						cell = this.cells[cell.Start];
+						cell = this.cells[cell.Next];
 					}
 					// The final tail of the pattern gets the remaining list, or the number 0 when
 					// nothing remains. A literal 0 tail requires the value to have no more cells.
@@ -682,13 +682,13 @@ namespace App.Expressions
 					{
 						if (tail.Kind == LType.Ident)
 						{
-							this.environment = this.PushCell((cell.Start == 0) ? new TypedValue(LType.Number, 0, 0, -1) : new TypedValue(LType.List, 0, cell.Start, -1), this.environment, tail.Data);
+							this.environment = this.PushCell((cell.Next == 0) ? new TypedValue(LType.Number, 0, 0, -1) : new TypedValue(LType.List, 0, cell.Next, -1), this.environment, tail.Data);
 						}
 						else if (tail.Kind == LType.Op && tail.Data == 12)
 						{
-							this.AssignHead(tail, (cell.Start == 0) ? new TypedValue(LType.Number, 0, 0, -1) : new TypedValue(LType.List, 0, cell.Start, -1));
+							this.AssignHead(tail, (cell.Next == 0) ? new TypedValue(LType.Number, 0, 0, -1) : new TypedValue(LType.List, 0, cell.Next, -1));
 						}
-						else if (tail.Kind != LType.Number || tail.Data != 0 || cell.Start != 0)
+						else if (tail.Kind != LType.Number || tail.Data != 0 || cell.Next != 0)
 						{
 							matched = false;
 						}
@@ -750,8 +750,8 @@ namespace App.Expressions
 						result = false;
 						break;
 					}
-					leftIndex = leftCell.Start;
-					rightIndex = rightCell.Start;
+					leftIndex = leftCell.Next;
+					rightIndex = rightCell.Next;
 				}
 			}
 			return result;
@@ -768,7 +768,7 @@ namespace App.Expressions
 				{
 					ValueSpan cell = this.cells[value.Value];
 					TypedValue x = cell.Value;
-					TypedValue y = this.cells[cell.Start].Value;
+					TypedValue y = this.cells[cell.Next].Value;
 					this.editor.SetFieldValue(elementName, elementIndex, LField.x, Tokenizer.FixedToInt(x.GetIntValue()));
 					this.editor.SetFieldValue(elementName, elementIndex, LField.y, Tokenizer.FixedToInt(y.GetIntValue()));
 					return;
@@ -777,7 +777,7 @@ namespace App.Expressions
 				{
 					ValueSpan cell = this.cells[value.Value];
 					TypedValue w = cell.Value;
-					TypedValue h = this.cells[cell.Start].Value;
+					TypedValue h = this.cells[cell.Next].Value;
 					this.editor.SetFieldValue(elementName, elementIndex, LField.w, Tokenizer.FixedToInt(w.GetIntValue()));
 					this.editor.SetFieldValue(elementName, elementIndex, LField.h, Tokenizer.FixedToInt(h.GetIntValue()));
 					return;
@@ -787,13 +787,13 @@ namespace App.Expressions
 					int index = value.Value;
 					ValueSpan cell = this.cells[index];
 					this.editor.SetFieldValue(elementName, elementIndex, LField.x, Tokenizer.FixedToInt(cell.Value.GetIntValue()));
-					index = cell.Start;
+					index = cell.Next;
 					cell = this.cells[index];
 					this.editor.SetFieldValue(elementName, elementIndex, LField.y, Tokenizer.FixedToInt(cell.Value.GetIntValue()));
-					index = cell.Start;
+					index = cell.Next;
 					cell = this.cells[index];
 					this.editor.SetFieldValue(elementName, elementIndex, LField.w, Tokenizer.FixedToInt(cell.Value.GetIntValue()));
-					index = cell.Start;
+					index = cell.Next;
 					cell = this.cells[index];
 					this.editor.SetFieldValue(elementName, elementIndex, LField.h, Tokenizer.FixedToInt(cell.Value.GetIntValue()));
 					return;
@@ -803,13 +803,13 @@ namespace App.Expressions
 					int index = value.Value;
 					ValueSpan cell = this.cells[index];
 					this.editor.SetFieldValue(elementName, elementIndex, LField.colliderx, Tokenizer.FixedToInt(cell.Value.GetIntValue()));
-					index = cell.Start;
+					index = cell.Next;
 					cell = this.cells[index];
 					this.editor.SetFieldValue(elementName, elementIndex, LField.collidery, Tokenizer.FixedToInt(cell.Value.GetIntValue()));
-					index = cell.Start;
+					index = cell.Next;
 					cell = this.cells[index];
 					this.editor.SetFieldValue(elementName, elementIndex, LField.colliderw, Tokenizer.FixedToInt(cell.Value.GetIntValue()));
-					index = cell.Start;
+					index = cell.Next;
 					cell = this.cells[index];
 					this.editor.SetFieldValue(elementName, elementIndex, LField.colliderh, Tokenizer.FixedToInt(cell.Value.GetIntValue()));
 					return;
@@ -979,7 +979,7 @@ namespace App.Expressions
 			while (index != 0)
 			{
 				result = this.PushCell(this.cells[index].Value, result, 0);
-				index = this.cells[index].Start;
+				index = this.cells[index].Next;
 			}
 			return this.MakeList(result, 0);
 		}
@@ -994,7 +994,7 @@ namespace App.Expressions
 			while (index != 0)
 			{
 				result = this.PushCell(this.cells[index].Value, result, 0);
-				index = this.cells[index].Start;
+				index = this.cells[index].Next;
 			}
 			return this.MakeList(result, 0);
 		}
@@ -1014,10 +1014,10 @@ namespace App.Expressions
 			{
 				return TypedValue.Default;
 			}
-			TypedValue list = this.cells[this.cells[args.Value].Start].Value;
+			TypedValue list = this.cells[this.cells[args.Value].Next].Value;
 			if (!this.IsList(list))
 			{
-				list = this.MakeList(this.cells[args.Value].Start, 0);
+				list = this.MakeList(this.cells[args.Value].Next, 0);
 			}
 			int result = 0;
 			int index = list.Value;
@@ -1029,7 +1029,7 @@ namespace App.Expressions
 				{
 					result = this.PushCell(cell.Value, result, 0);
 				}
-				index = cell.Start;
+				index = cell.Next;
 			}
 			return this.Reverse(this.MakeList(result, 0));
 		}
@@ -1045,23 +1045,23 @@ namespace App.Expressions
 			}
 			ValueSpan cell = this.cells[args.Value];
 			TypedValue function = cell.Value;
-			if ((function.Type != LType.Fun && function.Type != LType.NativeFun) || cell.Start == 0)
+			if ((function.Type != LType.Fun && function.Type != LType.NativeFun) || cell.Next == 0)
 			{
 				return TypedValue.Default;
 			}
-			cell = this.cells[cell.Start];
+			cell = this.cells[cell.Next];
 			TypedValue accumulator = cell.Value;
-			TypedValue list = this.cells[cell.Start].Value;
+			TypedValue list = this.cells[cell.Next].Value;
 			if (!this.IsList(list))
 			{
-				list = this.MakeList(cell.Start, 0);
+				list = this.MakeList(cell.Next, 0);
 			}
 			int index = list.Value;
 			while (index != 0)
 			{
 				ValueSpan item = this.cells[index];
 				accumulator = this.Call(function, this.MakeList(this.PushCell(accumulator, this.PushCell(item.Value, 0, 0), 0), 0));
-				index = item.Start;
+				index = item.Next;
 			}
 			return accumulator;
 		}
@@ -1079,7 +1079,7 @@ namespace App.Expressions
 			int total = 0;
 			if (function.Type == LType.Fun || function.Type == LType.NativeFun)
 			{
-				TypedValue list = this.cells[this.cells[args.Value].Start].Value;
+				TypedValue list = this.cells[this.cells[args.Value].Next].Value;
 				if (!this.IsList(list))
 				{
 					return TypedValue.Default;
@@ -1089,7 +1089,7 @@ namespace App.Expressions
 				{
 					ValueSpan cell = this.cells[index];
 					total += this.Call(function, cell.Value).GetIntValue();
-					index = cell.Start;
+					index = cell.Next;
 				}
 			}
 			else
@@ -1099,7 +1099,7 @@ namespace App.Expressions
 				{
 					ValueSpan cell = this.cells[index];
 					total += cell.Value.GetIntValue();
-					index = cell.Start;
+					index = cell.Next;
 				}
 			}
 			return new TypedValue(LType.Number, 0, total, -1);
@@ -1115,10 +1115,10 @@ namespace App.Expressions
 			{
 				return TypedValue.Default;
 			}
-			TypedValue list = this.cells[this.cells[args.Value].Start].Value;
+			TypedValue list = this.cells[this.cells[args.Value].Next].Value;
 			if (!this.IsList(list))
 			{
-				list = this.MakeList(this.cells[args.Value].Start, 0);
+				list = this.MakeList(this.cells[args.Value].Next, 0);
 			}
 			int result = 0;
 			int index = list.Value;
@@ -1126,7 +1126,7 @@ namespace App.Expressions
 			{
 				ValueSpan cell = this.cells[index];
 				result = this.PushCell(this.Call(function, cell.Value), result, 0);
-				index = cell.Start;
+				index = cell.Next;
 			}
 			return this.Reverse(this.MakeList(result, 0));
 		}
@@ -1145,10 +1145,10 @@ namespace App.Expressions
 			{
 				return TypedValue.Default;
 			}
-			TypedValue list = this.cells[this.cells[args.Value].Start].Value;
+			TypedValue list = this.cells[this.cells[args.Value].Next].Value;
 			if (!this.IsList(list))
 			{
-				list = this.MakeList(this.cells[args.Value].Start, 0);
+				list = this.MakeList(this.cells[args.Value].Next, 0);
 			}
 			int result = 0;
 			int position = 0;
@@ -1159,7 +1159,7 @@ namespace App.Expressions
 				int pair = this.PushCell(cell.Value, this.PushCell(new TypedValue(LType.Number, 0, position, -1), 0, 0), 0);
 				result = this.PushCell(this.Call(function, this.MakeList(pair, 0)), result, 0);
 				position += 256;
-				index = cell.Start;
+				index = cell.Next;
 			}
 			return this.Reverse(this.MakeList(result, 0));
 		}
@@ -1178,7 +1178,7 @@ namespace App.Expressions
 				int pair = this.PushCell(cell.Value, this.PushCell(new TypedValue(LType.Number, 0, position, -1), 0, 0), 0);
 				result = this.PushCell(this.MakeList(pair, 0), result, 0);
 				position += 256;
-				index = cell.Start;
+				index = cell.Next;
 			}
 			return this.Reverse(this.MakeList(result, 0));
 		}
@@ -1197,17 +1197,17 @@ namespace App.Expressions
 			ValueSpan cell = this.cells[index];
 			TypedValue first = cell.Value;
 			bool firstIsList = this.IsList(first);
-			index = cell.Start;
+			index = cell.Next;
 			cell = this.cells[index];
 			TypedValue second = this.cells[index].Value;
 			count += ((index == 0) ? 0 : 1);
 			bool secondIsList = this.IsList(second);
-			index = cell.Start;
+			index = cell.Next;
 			cell = this.cells[index];
 			TypedValue third = this.cells[index].Value;
 			count += ((index == 0) ? 0 : 1);
 			bool thirdIsList = this.IsList(third);
-			index = cell.Start;
+			index = cell.Next;
 			cell = this.cells[index];
 			TypedValue fourth = this.cells[index].Value;
 			count += ((index == 0) ? 0 : 1);
@@ -1233,7 +1233,7 @@ namespace App.Expressions
 					{
 						cell = this.cells[fourthCursor];
 						fourthItem = cell.Value;
-						fourthCursor = cell.Start;
+						fourthCursor = cell.Next;
 					}
 					else
 					{
@@ -1248,7 +1248,7 @@ namespace App.Expressions
 					{
 						cell = this.cells[thirdCursor];
 						thirdItem = cell.Value;
-						thirdCursor = cell.Start;
+						thirdCursor = cell.Next;
 					}
 					else
 					{
@@ -1263,7 +1263,7 @@ namespace App.Expressions
 					{
 						cell = this.cells[secondCursor];
 						secondItem = cell.Value;
-						secondCursor = cell.Start;
+						secondCursor = cell.Next;
 					}
 					else
 					{
@@ -1276,7 +1276,7 @@ namespace App.Expressions
 				{
 					cell = this.cells[firstCursor];
 					firstItem = cell.Value;
-					firstCursor = cell.Start;
+					firstCursor = cell.Next;
 				}
 				else
 				{
@@ -1305,7 +1305,7 @@ namespace App.Expressions
 					{
 						ValueSpan cell = this.cells[index];
 						TypedValue item = cell.Value;
-						index = cell.Start;
+						index = cell.Next;
 						result = this.PushCell(this.ApplyElementwise(item, right, operation), result, 0);
 					}
 					return this.Reverse(this.MakeList(result, 0));
@@ -1318,7 +1318,7 @@ namespace App.Expressions
 					{
 						ValueSpan cell = this.cells[index];
 						TypedValue item = cell.Value;
-						index = cell.Start;
+						index = cell.Next;
 						result = this.PushCell(this.ApplyElementwise(left, item, operation), result, 0);
 					}
 					return this.Reverse(this.MakeList(result, 0));
@@ -1357,7 +1357,7 @@ namespace App.Expressions
 				{
 					ValueSpan leftCell = this.cells[leftIndex];
 					leftItem = leftCell.Value;
-					leftIndex = leftCell.Start;
+					leftIndex = leftCell.Next;
 				}
 				else
 				{
@@ -1367,7 +1367,7 @@ namespace App.Expressions
 				{
 					ValueSpan rightCell = this.cells[rightIndex];
 					rightItem = rightCell.Value;
-					rightIndex = rightCell.Start;
+					rightIndex = rightCell.Next;
 				}
 				else
 				{
@@ -1403,7 +1403,7 @@ namespace App.Expressions
 				{
 					ValueSpan cell = this.cells[index];
 					count++;
-					index = cell.Start;
+					index = cell.Next;
 				}
 			}
 			// The count is shifted into fixed point so that it compares with other numbers.
@@ -1431,7 +1431,7 @@ namespace App.Expressions
 			int best = 0;
 			if (function.Type == LType.Fun || function.Type == LType.NativeFun)
 			{
-				TypedValue list = this.cells[this.cells[args.Value].Start].Value;
+				TypedValue list = this.cells[this.cells[args.Value].Next].Value;
 				if (!this.IsList(list))
 				{
 					return TypedValue.Default;
@@ -1451,7 +1451,7 @@ namespace App.Expressions
 					{
 						best = current;
 					}
-					index = cell.Start;
+					index = cell.Next;
 				}
 			}
 			else
@@ -1471,7 +1471,7 @@ namespace App.Expressions
 					{
 						best = current;
 					}
-					index = cell.Start;
+					index = cell.Next;
 				}
 			}
 			return new TypedValue(LType.Number, 0, best, -1);
@@ -1487,17 +1487,17 @@ namespace App.Expressions
 				int index = args.Value;
 				ValueSpan cell = this.cells[index];
 				TypedValue item = cell.Value;
-				index = cell.Start;
+				index = cell.Next;
 				cell = this.cells[index];
 				string methodName = null;
 				if (cell.Value.Type == LType.Ident)
 				{
 					methodName = this.identifiers[cell.Value.Value];
 				}
-				index = cell.Start;
+				index = cell.Next;
 				cell = this.cells[index];
 				int first = Tokenizer.FixedToInt(cell.Value.GetIntValue());
-				index = cell.Start;
+				index = cell.Next;
 				cell = this.cells[index];
 				int second = Tokenizer.FixedToInt(cell.Value.GetIntValue());
 				if (item.Type == LType.Item && methodName != null)
@@ -1526,10 +1526,10 @@ namespace App.Expressions
 				int index = args.Value;
 				ValueSpan cell = this.cells[index];
 				item = cell.Value;
-				index = cell.Start;
+				index = cell.Next;
 				cell = this.cells[index];
 				first = Tokenizer.FixedToInt(cell.Value.GetIntValue());
-				index = cell.Start;
+				index = cell.Next;
 				cell = this.cells[index];
 				second = Tokenizer.FixedToInt(cell.Value.GetIntValue());
 			}

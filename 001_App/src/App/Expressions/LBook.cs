@@ -5,19 +5,20 @@ using System.Text;
 namespace App.Expressions
 {
     /// <summary>
-    /// A typed value tagged with a start and end position.
+    /// A cell of a list or binding chain: a value, the index of the next cell and, for a
+    /// binding, the identifier index.
     /// </summary>
     public struct ValueSpan
     {
         public TypedValue Value;
-        public readonly int Start;
-        public readonly int End;
+        public readonly int Next;
+        public readonly int Key;
 
-        public ValueSpan(TypedValue value, int start, int end)
+        public ValueSpan(TypedValue value, int next, int key)
         {
             this.Value = value;
-            this.Start = start;
-            this.End = end;
+            this.Next = next;
+            this.Key = key;
         }
     }
 
