@@ -9,11 +9,11 @@ namespace App.Expressions
 	public interface ILayoutEditor
 	{
 		void ApplyLayout(ExpressionEvaluator evaluator);
-		bool HasElement(string f, int i);
-		int GetFieldValue(string f, int i, LField l);
-		void SetFieldValue(string f, int i, LField l, int i2);
-		void ApplyMethod(string f, int i, LMethod l, int i2, int i3);
-		int ComputeOffset(string f, int i, string s, int i2, int i3);
+		bool HasElement(string widgetName, int arrayIndex);
+		int GetFieldValue(string widgetName, int arrayIndex, LField field);
+		void SetFieldValue(string widgetName, int arrayIndex, LField field, int value);
+		void ApplyMethod(string widgetName, int arrayIndex, LMethod method, int value1, int value2);
+		int ComputeOffset(string widgetName, int arrayIndex, string parameter, int value1, int value2);
 		float GetScale();
 	}	
 }
