@@ -143,7 +143,7 @@ namespace App.Expressions
         public const int CloseParen = 9;
         public const int Separator = 10;
         public const int Call = 11;
-        public const int Variable = 12;
+        public const int Head = 12;
         public const int Greater = 13;
         public const int Less = 14;
         public const int GreaterOrEqual = 15;
@@ -188,7 +188,7 @@ namespace App.Expressions
         {
             Register(new OperatorInfo(8, "(", 0, false, 100));
             Register(new OperatorInfo(9, ")", 0, false, 100));
-            Register(new OperatorInfo(Variable, "$", 1, false, 17));
+            Register(new OperatorInfo(Head, "$", 1, false, 17));
             Register(new OperatorInfo(Call, "#", 2, true, 16));
             Register(new OperatorInfo(0, ".", 2, true, 15));
             Register(new OperatorInfo(4, "~", 1, false, 14));
