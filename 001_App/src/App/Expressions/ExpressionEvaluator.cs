@@ -247,7 +247,7 @@ namespace App.Expressions
 			{
 				switch (node.Data)
 				{
-				case 0:
+				case OperatorInfo.Member:
 				{
 					// Field access on an item reads through the editor. The compound fields xy,
 					// wh, xywh and colliderxywh come back as lists in that component order.
@@ -315,7 +315,7 @@ namespace App.Expressions
 						return this.Count(target);
 					}
 				}
-				case 1:
+				case OperatorInfo.Assign:
 				{
 					// Assignment goes through pattern matching, so the left side can be a name, a
 					// field, a head or a list destructuring. The right-hand value is still
@@ -324,7 +324,7 @@ namespace App.Expressions
 					this.MatchPattern(node.Left, assigned);
 					return assigned;
 				}
-				case 31:
+				case OperatorInfo.AddAssign:
 				{
 					// The compound operators compute the result and then store it back into the
 					// left side by pattern matching.
@@ -332,31 +332,31 @@ namespace App.Expressions
 					this.MatchPattern(node.Left, result);
 					return result;
 				}
-				case 32:
+				case OperatorInfo.SubtractAssign:
 				{
 					TypedValue result = this.Subtract(this.EvaluateNode(node.Left), this.EvaluateNode(node.Right));
 					this.MatchPattern(node.Left, result);
 					return result;
 				}
-				case 33:
+				case OperatorInfo.MultiplyAssign:
 				{
 					TypedValue result = this.Multiply(this.EvaluateNode(node.Left), this.EvaluateNode(node.Right));
 					this.MatchPattern(node.Left, result);
 					return result;
 				}
-				case 34:
+				case OperatorInfo.DivideAssign:
 				{
 					TypedValue result = this.Divide(this.EvaluateNode(node.Left), this.EvaluateNode(node.Right));
 					this.MatchPattern(node.Left, result);
 					return result;
 				}
-				case 35:
+				case OperatorInfo.ModuloAssign:
 				{
 					TypedValue result = this.Modulo(this.EvaluateNode(node.Left), this.EvaluateNode(node.Right));
 					this.MatchPattern(node.Left, result);
 					return result;
 				}
-				case 26:
+				case OperatorInfo.ConditionalAssign:
 				{
 					ExpressionNode pattern = node.Left;
 					ExpressionNode source = node.Right;
@@ -366,126 +366,126 @@ namespace App.Expressions
 					// successful match stay in the environment.
 					return new TypedValue(LType.Number, 0, (!matched) ? 0 : 256, -1);
 				}
-				case 2:
+				case OperatorInfo.Add:
 				{
 					TypedValue left = this.EvaluateNode(node.Left);
 					TypedValue right = this.EvaluateNode(node.Right);
 					return this.Add(left, right);
 				}
-				case 3:
+				case OperatorInfo.Subtract:
 				{
 					TypedValue left = this.EvaluateNode(node.Left);
 					TypedValue right = this.EvaluateNode(node.Right);
 					return this.Subtract(left, right);
 				}
-				case 5:
+				case OperatorInfo.Multiply:
 				{
 					TypedValue left = this.EvaluateNode(node.Left);
 					TypedValue right = this.EvaluateNode(node.Right);
 					return this.Multiply(left, right);
 				}
-				case 6:
+				case OperatorInfo.Divide:
 				{
 					TypedValue left = this.EvaluateNode(node.Left);
 					TypedValue right = this.EvaluateNode(node.Right);
 					return this.Divide(left, right);
 				}
-				case 7:
+				case OperatorInfo.Modulo:
 				{
 					TypedValue left = this.EvaluateNode(node.Left);
 					TypedValue right = this.EvaluateNode(node.Right);
 					return this.Modulo(left, right);
 				}
-				case 4:
+				case OperatorInfo.Negate:
 				{
 					TypedValue operand = this.EvaluateNode(node.Left);
 					// Negation always yields a Number, even for a list operand.
 					return new TypedValue(LType.Number, 0, -operand.GetIntValue(), -1);
 				}
-				case 12:
+				case OperatorInfo.Head:
 				{
 					TypedValue list = this.EvaluateNode(node.Left);
 					return (list.Type == LType.List) ? this.cells[list.Value].Value : TypedValue.Default;
 				}
-				case 13:
+				case OperatorInfo.Greater:
 				{
 					TypedValue left = this.EvaluateNode(node.Left);
 					TypedValue right = this.EvaluateNode(node.Right);
 					return new TypedValue(LType.Number, 0, (left.GetIntValue() <= right.GetIntValue()) ? 0 : 256, -1);
 				}
-				case 14:
+				case OperatorInfo.Less:
 				{
 					TypedValue left = this.EvaluateNode(node.Left);
 					TypedValue right = this.EvaluateNode(node.Right);
 					return new TypedValue(LType.Number, 0, (left.GetIntValue() >= right.GetIntValue()) ? 0 : 256, -1);
 				}
-				case 15:
+				case OperatorInfo.GreaterOrEqual:
 				{
 					TypedValue left = this.EvaluateNode(node.Left);
 					TypedValue right = this.EvaluateNode(node.Right);
 					return new TypedValue(LType.Number, 0, (left.GetIntValue() < right.GetIntValue()) ? 0 : 256, -1);
 				}
-				case 16:
+				case OperatorInfo.LessOrEqual:
 				{
 					TypedValue left = this.EvaluateNode(node.Left);
 					TypedValue right = this.EvaluateNode(node.Right);
 					return new TypedValue(LType.Number, 0, (left.GetIntValue() > right.GetIntValue()) ? 0 : 256, -1);
 				}
-				case 17:
+				case OperatorInfo.Equal:
 				{
 					TypedValue left = this.EvaluateNode(node.Left);
 					TypedValue right = this.EvaluateNode(node.Right);
 					return new TypedValue(LType.Number, 0, (!this.ValuesEqual(left, right)) ? 0 : 256, -1);
 				}
-				case 18:
+				case OperatorInfo.NotEqual:
 				{
 					TypedValue left = this.EvaluateNode(node.Left);
 					TypedValue right = this.EvaluateNode(node.Right);
 					return new TypedValue(LType.Number, 0, this.ValuesEqual(left, right) ? 0 : 256, -1);
 				}
-				case 19:
+				case OperatorInfo.And:
 				{
 					TypedValue left = this.EvaluateNode(node.Left);
 					// The left operand counts as false when it is an unbound Ident or its Value is
 					// 0. A list stored at a nonzero cell index therefore counts as true.
 					return ((left.Type == LType.Ident || left.Value == 0) ? left : this.EvaluateNode(node.Right));
 				}
-				case 20:
+				case OperatorInfo.Or:
 				{
 					TypedValue left = this.EvaluateNode(node.Left);
 					return ((left.Type == LType.Ident || left.Value == 0) ? this.EvaluateNode(node.Right) : left);
 				}
-				case 21:
+				case OperatorInfo.Not:
 				{
 					TypedValue operand = this.EvaluateNode(node.Left);
 					return new TypedValue(LType.Number, 0, (operand.Type != LType.Ident && operand.Value != 0) ? 0 : 256, -1);
 				}
-				case 10:
+				case OperatorInfo.Separator:
 				{
 					this.EvaluateNode(node.Left);
 					TypedValue last = this.EvaluateNode(node.Right);
 					return last;
 				}
-				case 11:
+				case OperatorInfo.Call:
 				{
 					TypedValue function = this.EvaluateNode(node.Left);
 					TypedValue argument = this.EvaluateNode(node.Right);
 					return this.Call(function, argument);
 				}
-				case 22:
+				case OperatorInfo.DoubleColon:
 				{
 					TypedValue head = this.EvaluateNode(node.Left);
 					TypedValue tail = this.EvaluateNode(node.Right);
 					// Cons: a non-list tail is dropped, and the result is a one-element list.
 					return (tail.Type == LType.List) ? new TypedValue(LType.List, 0, this.PushCell(head, tail.Value, 0), -1) : new TypedValue(LType.List, 0, this.PushCell(head, 0, 0), -1);
 				}
-				case 25:
+				case OperatorInfo.At:
 				{
 					TypedValue left = this.EvaluateNode(node.Left);
 					TypedValue right = this.EvaluateNode(node.Right);
 					return this.Concat(left, right);
 				}
-				case 28:
+				case OperatorInfo.If:
 					return this.EvaluateConditional(node.Left);
 				default:
 					return TypedValue.Default;
@@ -499,23 +499,23 @@ namespace App.Expressions
 		/// </summary>
 		private TypedValue Add(TypedValue left, TypedValue right)
 		{
-			return (left.Type != LType.Number || right.Type != LType.Number) ? this.ApplyElementwise(left, right, 2) : new TypedValue(LType.Number, 0, left.Value + right.Value, -1);
+			return (left.Type != LType.Number || right.Type != LType.Number) ? this.ApplyElementwise(left, right, OperatorInfo.Add) : new TypedValue(LType.Number, 0, left.Value + right.Value, -1);
 		}
 		private TypedValue Subtract(TypedValue left, TypedValue right)
 		{
-			return (left.Type != LType.Number || right.Type != LType.Number) ? this.ApplyElementwise(left, right, 3) : new TypedValue(LType.Number, 0, left.Value - right.Value, -1);
+			return (left.Type != LType.Number || right.Type != LType.Number) ? this.ApplyElementwise(left, right, OperatorInfo.Subtract) : new TypedValue(LType.Number, 0, left.Value - right.Value, -1);
 		}
 		private TypedValue Multiply(TypedValue left, TypedValue right)
 		{
 			// The fixed-point product needs one 8-bit shift back. For example, 512 * 384 >> 8 =
 			// 768, which is 2 * 1.5 = 3. Large operands can overflow int before the shift.
-			return (left.Type != LType.Number || right.Type != LType.Number) ? this.ApplyElementwise(left, right, 5) : new TypedValue(LType.Number, 0, left.Value * right.Value >> 8, -1);
+			return (left.Type != LType.Number || right.Type != LType.Number) ? this.ApplyElementwise(left, right, OperatorInfo.Multiply) : new TypedValue(LType.Number, 0, left.Value * right.Value >> 8, -1);
 		}
 		private TypedValue Divide(TypedValue left, TypedValue right)
 		{
 			if (left.Type != LType.Number || right.Type != LType.Number)
 			{
-				return this.ApplyElementwise(left, right, 6);
+				return this.ApplyElementwise(left, right, OperatorInfo.Divide);
 			}
 			if (right.Value == 0)
 			{
@@ -528,7 +528,7 @@ namespace App.Expressions
 		private TypedValue Modulo(TypedValue left, TypedValue right)
 		{
 			// Modulo by zero yields 0 instead of throwing.
-			return (left.Type != LType.Number || right.Type != LType.Number) ? this.ApplyElementwise(left, right, 7) : new TypedValue(LType.Number, 0, (right.Value == 0) ? 0 : (left.Value % right.Value), -1);
+			return (left.Type != LType.Number || right.Type != LType.Number) ? this.ApplyElementwise(left, right, OperatorInfo.Modulo) : new TypedValue(LType.Number, 0, (right.Value == 0) ? 0 : (left.Value % right.Value), -1);
 		}
 		/// <summary>
 		/// The target of a head pattern must already be a list, whose first cell is overwritten in
@@ -575,7 +575,7 @@ namespace App.Expressions
 				this.environment = this.PushCell(value, this.environment, pattern.Data);
 				return true;
 			}
-			if (pattern.Kind == LType.Op && pattern.Data == 0)
+			if (pattern.Kind == LType.Op && pattern.Data == OperatorInfo.Member)
 			{
 				TypedValue target = this.EvaluateNode(pattern.Left);
 				if (target.Type == LType.Item)
@@ -589,12 +589,12 @@ namespace App.Expressions
 			}
 			else
 			{
-				if (pattern.Kind == LType.Op && pattern.Data == 12)
+				if (pattern.Kind == LType.Op && pattern.Data == OperatorInfo.Head)
 				{
 					this.AssignHead(pattern, value);
 					return true;
 				}
-				if (pattern.Kind == LType.Op && pattern.Data == 22)
+				if (pattern.Kind == LType.Op && pattern.Data == OperatorInfo.DoubleColon)
 				{
 					if (value.Type != LType.List)
 					{
@@ -606,7 +606,7 @@ namespace App.Expressions
 					int savedEnvironment = this.environment;
 					int stackStart = this.patternStack.Count;
 					ExpressionNode tail = pattern;
-					while (tail.Kind == LType.Op && tail.Data == 22)
+					while (tail.Kind == LType.Op && tail.Data == OperatorInfo.DoubleColon)
 					{
 						this.patternStack.Add(tail.Left);
 						tail = tail.Right;
@@ -640,11 +640,11 @@ namespace App.Expressions
 						}
 						else if (element.Kind == LType.Op)
 						{
-							if (element.Data == 12)
+							if (element.Data == OperatorInfo.Head)
 							{
 								this.AssignHead(element, cell.Value);
 							}
-							else if (element.Data == 22 || element.Data == 0 || element.Data == 1)
+							else if (element.Data == OperatorInfo.DoubleColon || element.Data == OperatorInfo.Member || element.Data == OperatorInfo.Assign)
 							{
 								if (!this.MatchPattern(element, cell.Value))
 								{
@@ -684,7 +684,7 @@ namespace App.Expressions
 						{
 							this.environment = this.PushCell((cell.Next == 0) ? new TypedValue(LType.Number, 0, 0, -1) : new TypedValue(LType.List, 0, cell.Next, -1), this.environment, tail.Data);
 						}
-						else if (tail.Kind == LType.Op && tail.Data == 12)
+						else if (tail.Kind == LType.Op && tail.Data == OperatorInfo.Head)
 						{
 							this.AssignHead(tail, (cell.Next == 0) ? new TypedValue(LType.Number, 0, 0, -1) : new TypedValue(LType.List, 0, cell.Next, -1));
 						}
@@ -820,8 +820,8 @@ namespace App.Expressions
 			this.editor.SetFieldValue(elementName, elementIndex, field, Tokenizer.FixedToInt(value.GetIntValue()));
 		}
 		/// <summary>
-		/// Operators 29 and 30 carry an else branch, and 30 chains into a further conditional. A
-		/// then-part with operator 10 splits into condition and body; without it, the branch has a
+		/// Operators Else and ElseIf carry an else branch, and ElseIf chains into a further conditional. A
+		/// then-part with operator Separator splits into condition and body; without it, the branch has a
 		/// condition only and yields Default.
 		/// </summary>
 		private TypedValue EvaluateConditional(ExpressionNode node)
@@ -833,11 +833,11 @@ namespace App.Expressions
 			ExpressionNode elseBranch;
 			ExpressionNode thenBranch;
 			ExpressionNode condition;
-			if (node.Data == 29)
+			if (node.Data == OperatorInfo.Else)
 			{
 				thenBranch = node.Left;
 				elseBranch = node.Right;
-				if (thenBranch.Kind == LType.Op && thenBranch.Data == 10)
+				if (thenBranch.Kind == LType.Op && thenBranch.Data == OperatorInfo.Separator)
 				{
 					condition = thenBranch.Left;
 					thenBranch = thenBranch.Right;
@@ -848,11 +848,11 @@ namespace App.Expressions
 					thenBranch = null;
 				}
 			}
-			else if (node.Data == 30)
+			else if (node.Data == OperatorInfo.ElseIf)
 			{
 				thenBranch = node.Left;
 				elseBranch = node.Right;
-				if (thenBranch.Kind == LType.Op && thenBranch.Data == 10)
+				if (thenBranch.Kind == LType.Op && thenBranch.Data == OperatorInfo.Separator)
 				{
 					condition = thenBranch.Left;
 					thenBranch = thenBranch.Right;
@@ -867,7 +867,7 @@ namespace App.Expressions
 			{
 				thenBranch = node;
 				elseBranch = null;
-				if (thenBranch.Kind == LType.Op && thenBranch.Data == 10)
+				if (thenBranch.Kind == LType.Op && thenBranch.Data == OperatorInfo.Separator)
 				{
 					condition = thenBranch.Left;
 					thenBranch = thenBranch.Right;
@@ -889,7 +889,7 @@ namespace App.Expressions
 			}
 			else if (elseBranch != null)
 			{
-				result = ((node.Data != 30) ? this.EvaluateNode(elseBranch) : this.EvaluateConditional(elseBranch));
+				result = ((node.Data != OperatorInfo.ElseIf) ? this.EvaluateNode(elseBranch) : this.EvaluateConditional(elseBranch));
 			}
 			else
 			{
@@ -916,7 +916,7 @@ namespace App.Expressions
 			ExpressionNode definition = this.functionBodies[(int)function.ShortValue];
 			ExpressionNode parameter = definition;
 			ExpressionNode body = null;
-			if (definition.Kind == LType.Op && definition.Data == 10)
+			if (definition.Kind == LType.Op && definition.Data == OperatorInfo.Separator)
 			{
 				parameter = definition.Left;
 				body = definition.Right;
@@ -1328,19 +1328,19 @@ namespace App.Expressions
 				int number = 0;
 				switch (operation)
 				{
-				case 2:
+				case OperatorInfo.Add:
 					number = leftValue + rightValue;
 					break;
-				case 3:
+				case OperatorInfo.Subtract:
 					number = leftValue - rightValue;
 					break;
-				case 5:
+				case OperatorInfo.Multiply:
 					number = leftValue * rightValue >> 8;
 					break;
-				case 6:
+				case OperatorInfo.Divide:
 					number = ((rightValue == 0) ? this.DivideByZeroResult(leftValue) : (leftValue << 8) / rightValue);
 					break;
-				case 7:
+				case OperatorInfo.Modulo:
 					number = ((rightValue == 0) ? 0 : (leftValue % rightValue));
 					break;
 				}

@@ -78,7 +78,7 @@ namespace App.Expressions
 
         /// <summary>
         /// Id 0 is reserved by the placeholder added first, so real identifiers start at 1. A
-        /// separator (op 10) is inserted before a value whenever the previous token is a value or
+        /// separator (OperatorInfo.Separator) is inserted before a value whenever the previous token is a value or
         /// ')', so juxtaposed items such as "a b" parse as "a ; b".
         /// </summary>
         private void Tokenize(string text)
@@ -104,9 +104,9 @@ namespace App.Expressions
                     var name = Tokenizer.ReadIdentifier(text, ref startIndex);
                     // A value following another value or a ')' gets an implicit separator in front
                     // of it.
-                    if ((item != null) && ((item.Kind != LType.Op) || (item.Data == 9)))
+                    if ((item != null) && ((item.Kind != LType.Op) || (item.Data == OperatorInfo.CloseParen)))
                     {
-                        tokens.Add(ExpressionNode.Create(LType.Op, 10, index));
+                        tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.Separator, index));
                     }
 
                     // '
@@ -119,11 +119,11 @@ namespace App.Expressions
                     {
                         var baseName = name.Substring(0, quoteIndex);
                         var suffix = name.Substring(quoteIndex);
-                        tokens.Add(ExpressionNode.Create(LType.Op, 8, index));
+                        tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.OpenParen, index));
                         tokens.Add(ExpressionNode.Create(LType.Ident, GetIdentifierId(suffix), index));
-                        tokens.Add(ExpressionNode.Create(LType.Op, 1, index));
+                        tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.Assign, index));
                         tokens.Add(ExpressionNode.Create(LType.Ident, GetIdentifierId(baseName), index));
-                        tokens.Add(ExpressionNode.Create(LType.Op, 9, index));
+                        tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.CloseParen, index));
                     }
                     else
                     {
@@ -132,9 +132,9 @@ namespace App.Expressions
                 }
                 else if (Tokenizer.IsDecimalDigit(ch) || ((ch == '.') && ((startIndex + 1) < length) && Tokenizer.IsDecimalDigit(text[startIndex + 1])))
                 {
-                    if ((item != null) && ((item.Kind != LType.Op) || (item.Data == 9)))
+                    if ((item != null) && ((item.Kind != LType.Op) || (item.Data == OperatorInfo.CloseParen)))
                     {
-                        tokens.Add(ExpressionNode.Create(LType.Op, 10, index));
+                        tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.Separator, index));
                     }
                     // Numbers are 8.8 fixed point; a trailing 'd' marks a DPI-scaled value, and a
                     // following quote suffix is wrapped like an identifier suffix.
@@ -152,11 +152,11 @@ namespace App.Expressions
                     if ((startIndex < length) && (text[startIndex] == '\''))
                     {
                         string suffix = Tokenizer.ReadIdentifier(text, ref startIndex);
-                        this.tokens.Add(ExpressionNode.Create(LType.Op, 8, index));
+                        this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.OpenParen, index));
                         this.tokens.Add(ExpressionNode.Create(LType.Ident, this.GetIdentifierId(suffix), index));
-                        this.tokens.Add(ExpressionNode.Create(LType.Op, 1, index));
+                        this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.Assign, index));
                         this.tokens.Add(numberNode);
-                        this.tokens.Add(ExpressionNode.Create(LType.Op, 9, index));
+                        this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.CloseParen, index));
                     }
                     else
                     {
@@ -168,7 +168,7 @@ namespace App.Expressions
                     // A member access must be followed by a name that parses as an LField member.
                     // Otherwise the Enum.Parse error is rethrown with the line and column added.
                     // Text ending right after the dot leaves a trailing '.' with no field.
-                    this.tokens.Add(ExpressionNode.Create(LType.Op, 0, index));
+                    this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.Member, index));
                     startIndex++;
                     Tokenizer.SkipWhitespace(text, ref startIndex);
                     if (startIndex >= length)
@@ -223,59 +223,59 @@ namespace App.Expressions
                         // its block always takes the true branch.
                         if (op == "?")
                         {
-                            if ((item != null) && ((item.Kind != LType.Op) || (item.Data == 9)))
+                            if ((item != null) && ((item.Kind != LType.Op) || (item.Data == OperatorInfo.CloseParen)))
                             {
-                                this.tokens.Add(ExpressionNode.Create(LType.Op, 10, index));
+                                this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.Separator, index));
                             }
-                            this.tokens.Add(ExpressionNode.Create(LType.Op, 8, index));
-                            this.tokens.Add(ExpressionNode.Create(LType.Op, 0x1c, index));
+                            this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.OpenParen, index));
+                            this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.If, index));
                         }
                         else if (op == "|")
                         {
-                            if ((item != null) && ((item.Kind != LType.Op) || (item.Data == 9)))
+                            if ((item != null) && ((item.Kind != LType.Op) || (item.Data == OperatorInfo.CloseParen)))
                             {
-                                this.tokens.Add(ExpressionNode.Create(LType.Op, 10, index));
+                                this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.Separator, index));
                             }
-                            this.tokens.Add(ExpressionNode.Create(LType.Op, 8, index));
-                            this.tokens.Add(ExpressionNode.Create(LType.Op, 0x1c, index));
+                            this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.OpenParen, index));
+                            this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.If, index));
                             this.tokens.Add(ExpressionNode.Create(LType.Number, 0x100, index));
                         }
                         else if (op == ";")
                         {
                             // A ';' right after ':' (else) supplies a 0 value so the else operator
                             // has its right operand.
-                            if ((item != null) && (item.Kind == LType.Op) && (item.Data == 0x1d))
+                            if ((item != null) && (item.Kind == LType.Op) && (item.Data == OperatorInfo.Else))
                             {
                                 this.tokens.Add(ExpressionNode.Create(LType.Number, 0, index));
                             }
-                            this.tokens.Add(ExpressionNode.Create(LType.Op, 9, index));
+                            this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.CloseParen, index));
                         }
                         else if (op == ":?")
                         {
-                            this.tokens.Add(ExpressionNode.Create(LType.Op, 0x1e, index));
+                            this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.ElseIf, index));
                         }
                         else if (op == ":")
                         {
-                            this.tokens.Add(ExpressionNode.Create(LType.Op, 0x1d, index));
+                            this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.Else, index));
                         }
                         else if (op == "::")
                         {
-                            this.tokens.Add(ExpressionNode.Create(LType.Op, 0x16, index));
+                            this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.DoubleColon, index));
                         }
                         else if (op == @"\")
                         {
-                            if ((item != null) && ((item.Kind != LType.Op) || (item.Data == 9)))
+                            if ((item != null) && ((item.Kind != LType.Op) || (item.Data == OperatorInfo.CloseParen)))
                             {
-                                this.tokens.Add(ExpressionNode.Create(LType.Op, 10, index));
+                                this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.Separator, index));
                             }
-                            this.tokens.Add(ExpressionNode.Create(LType.Op, 8, index));
-                            this.tokens.Add(ExpressionNode.Create(LType.Op, 0x1b, index));
+                            this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.OpenParen, index));
+                            this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.Function, index));
                         }
                         else if (op == "$")
                         {
-                            if ((item != null) && ((item.Kind != LType.Op) || (item.Data == 9)))
+                            if ((item != null) && ((item.Kind != LType.Op) || (item.Data == OperatorInfo.CloseParen)))
                             {
-                                this.tokens.Add(ExpressionNode.Create(LType.Op, 10, index));
+                                this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.Separator, index));
                             }
                             this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.BySymbol[op].Code, index));
                         }
@@ -289,30 +289,30 @@ namespace App.Expressions
                             {
                                 if ((item.Kind == LType.Number) || (item.Kind == LType.Field))
                                 {
-                                    this.tokens.Add(ExpressionNode.Create(LType.Op, 10, index));
+                                    this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.Separator, index));
                                 }
-                                else if ((item.Kind != LType.Op) || ((item.Kind == LType.Op) && (item.Data == 9)))
+                                else if ((item.Kind != LType.Op) || ((item.Kind == LType.Op) && (item.Data == OperatorInfo.CloseParen)))
                                 {
                                     if ((startIndex >= 2) && char.IsWhiteSpace(text[startIndex - 2]))
                                     {
-                                        this.tokens.Add(ExpressionNode.Create(LType.Op, 10, index));
+                                        this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.Separator, index));
                                     }
                                     else
                                     {
-                                        this.tokens.Add(ExpressionNode.Create(LType.Op, 11, index));
+                                        this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.Call, index));
                                     }
                                 }
                             }
-                            else if ((op == ")") && ((item != null) && ((item.Kind == LType.Op) && (item.Data == 8))))
+                            else if ((op == ")") && ((item != null) && ((item.Kind == LType.Op) && (item.Data == OperatorInfo.OpenParen))))
                             {
                                 this.tokens.Add(ExpressionNode.Create(LType.Number, 0, index));
                             }
-                            // A '-' after any operator other than ')' is unary negation (op 4), as
+                            // A '-' after any operator other than ')' is unary negation (OperatorInfo.Negate), as
                             // is a '-' at the very start of the text, where there is no previous
                             // token.
-                            if ((op == "-") && ((item == null) || ((item.Kind == LType.Op) && (item.Data != 9))))
+                            if ((op == "-") && ((item == null) || ((item.Kind == LType.Op) && (item.Data != OperatorInfo.CloseParen))))
                             {
-                                this.tokens.Add(ExpressionNode.Create(LType.Op, 4, index));
+                                this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.Negate, index));
                             }
                             else
                             {
@@ -388,26 +388,26 @@ namespace App.Expressions
                 }
                 else if (item.Kind == LType.Op)
                 {
-                    // At odd paren depth, ',' is recoded as '`' (op 24). BuildLists later turns
+                    // At odd paren depth, ',' is recoded as '`' (OperatorInfo.Backtick). BuildLists later turns
                     // both into '::' chains, keeping the two list kinds apart until that rewrite.
-                    if (((depth % 2) == 1) && (item.Data == 0x17))
+                    if (((depth % 2) == 1) && (item.Data == OperatorInfo.Comma))
                     {
-                        item.Data = 0x18;
+                        item.Data = OperatorInfo.Backtick;
                     }
                     var type = OperatorInfo.ById[item.Data];
-                    if (type.Code == 8) // (
+                    if (type.Code == OperatorInfo.OpenParen) // (
                     {
                         depth++;
                         this.operatorStack.Push(item);
                     }
-                    else if (type.Code == 9) // )
+                    else if (type.Code == OperatorInfo.CloseParen) // )
                     {
                         depth--;
                         bool found = false;
                         while (this.operatorStack.Count > 0)
                         {
                             var top = OperatorInfo.ById[this.operatorStack.Peek().Data];
-                            if (top.Code == 8)
+                            if (top.Code == OperatorInfo.OpenParen)
                             {
                                 found = true;
                                 this.operatorStack.Pop();
@@ -431,7 +431,7 @@ namespace App.Expressions
                             // '==' and the like) group from the left, and '=' and ';' group from
                             // the right.
                             if (
-                                    (top.Code == 8) 
+                                    (top.Code == OperatorInfo.OpenParen) 
                                     || 
                                     (
                                         ((!type.IsLeftAssociative || (type.Precedence > top.Precedence))
@@ -451,7 +451,7 @@ namespace App.Expressions
             while (operatorStack.Count > 0)
             {
                 var op = OperatorInfo.ById[this.operatorStack.Peek().Data];
-                if (op.Code == 8)
+                if (op.Code == OperatorInfo.OpenParen)
                 {
                     throw new Exception(this.GetPositionPrefix(text, this.operatorStack.Peek().Position) + "Missing ')' or ';'");
                 }
@@ -471,13 +471,13 @@ namespace App.Expressions
         /// </summary>
         private void BuildLists(ExpressionNode node)
         {
-            if ((node.Kind == LType.Op) && ((node.Data == 0x17) || (node.Data == 0x18)))
+            if ((node.Kind == LType.Op) && ((node.Data == OperatorInfo.Comma) || (node.Data == OperatorInfo.Backtick)))
             {
                 int op = node.Data;
                 ExpressionNode current = node;
                 while (true)
                 {
-                    current.Data = 0x16; // ::
+                    current.Data = OperatorInfo.DoubleColon; // ::
                     if (current.Right == null)
                     {
                         break;
@@ -485,7 +485,7 @@ namespace App.Expressions
                     if ((current.Right.Kind != LType.Op) || (current.Right.Data != op))
                     {
                         ExpressionNode item = current.Right;
-                        current.Right = ExpressionNode.Create(LType.Op, 0x16, item.Position);
+                        current.Right = ExpressionNode.Create(LType.Op, OperatorInfo.DoubleColon, item.Position);
                         current.Right.Left = item;
                         current.Right.Right = ExpressionNode.Create(LType.Number, 0, item.Position);
                         break;
@@ -567,13 +567,13 @@ namespace App.Expressions
                 var left = node.Left;
                 if (left.Kind == LType.Op)
                 {
-                    if (left.Data == 0x1b)
+                    if (left.Data == OperatorInfo.Function)
                     {
                         var reference = ExpressionNode.Create(LType.Fun, this.evaluator.functionBodies.Count, node.Position);
                         node.Left = reference;
                         this.evaluator.functionBodies.Add(left.Left);
                     }
-                    else if (left.Data == 4)
+                    else if (left.Data == OperatorInfo.Negate)
                     {
                         // Negation of a number literal becomes a negative literal, so no negation
                         // node is left for constants.
@@ -591,13 +591,13 @@ namespace App.Expressions
                 var right = node.Right;
                 if (right.Kind == LType.Op)
                 {
-                    if (right.Data == 0x1b)
+                    if (right.Data == OperatorInfo.Function)
                     {
                         ExpressionNode reference = ExpressionNode.Create(LType.Fun, this.evaluator.functionBodies.Count, node.Position);
                         node.Right = reference;
                         this.evaluator.functionBodies.Add(right.Left);
                     }
-                    else if (right.Data == 4)
+                    else if (right.Data == OperatorInfo.Negate)
                     {
                         if ((right.Left.Kind == LType.Number) || (right.Left.Kind == LType.DpiNumber))
                         {

@@ -186,18 +186,18 @@ namespace App.Expressions
 
         static OperatorInfo()
         {
-            Register(new OperatorInfo(8, "(", 0, false, 100));
-            Register(new OperatorInfo(9, ")", 0, false, 100));
+            Register(new OperatorInfo(OpenParen, "(", 0, false, 100));
+            Register(new OperatorInfo(CloseParen, ")", 0, false, 100));
             Register(new OperatorInfo(Head, "$", 1, false, 17));
             Register(new OperatorInfo(Call, "#", 2, true, 16));
-            Register(new OperatorInfo(0, ".", 2, true, 15));
-            Register(new OperatorInfo(4, "~", 1, false, 14));
+            Register(new OperatorInfo(Member, ".", 2, true, 15));
+            Register(new OperatorInfo(Negate, "~", 1, false, 14));
             Register(new OperatorInfo(Not, "!", 1, false, 14));
-            Register(new OperatorInfo(5, "*", 2, true, 13));
-            Register(new OperatorInfo(6, "/", 2, true, 13));
-            Register(new OperatorInfo(7, "%", 2, true, 13));
-            Register(new OperatorInfo(2, "+", 2, true, 12));
-            Register(new OperatorInfo(3, "-", 2, true, 12));
+            Register(new OperatorInfo(Multiply, "*", 2, true, 13));
+            Register(new OperatorInfo(Divide, "/", 2, true, 13));
+            Register(new OperatorInfo(Modulo, "%", 2, true, 13));
+            Register(new OperatorInfo(Add, "+", 2, true, 12));
+            Register(new OperatorInfo(Subtract, "-", 2, true, 12));
             Register(new OperatorInfo(DoubleColon, "::", 2, false, 11));
             Register(new OperatorInfo(Comma, ",", 2, false, 10));
             Register(new OperatorInfo(Backtick, "`", 2, false, 10));
@@ -211,7 +211,7 @@ namespace App.Expressions
             Register(new OperatorInfo(NotEqual, "!=", 2, true, 6));
             Register(new OperatorInfo(And, "&&", 2, true, 5));
             Register(new OperatorInfo(Or, "||", 2, true, 4));
-            Register(new OperatorInfo(1, "=", 2, false, 3));
+            Register(new OperatorInfo(Assign, "=", 2, false, 3));
             Register(new OperatorInfo(AddAssign, "+=", 2, false, 3));
             Register(new OperatorInfo(SubtractAssign, "-=", 2, false, 3));
             Register(new OperatorInfo(MultiplyAssign, "*=", 2, false, 3));
