@@ -21,7 +21,7 @@ public class CurveBook : ScriptableObject
     {
         // hp/hpMax is the curve time, so 50 of 100 reads the curves at 0.5. An hpMax of 0 gives
         // infinity or NaN.
-        float time = (float) hp / (float) hpMax;
+        float time = (float) hp / hpMax;
         // Curve output is scaled from 0..1 up to 0..255 and clamped so overshooting keys still fit
         // a byte.
         int r = (int) Mathf.Clamp(HitpointsPieCurveR.Evaluate(time) * 255, 0, 255);
@@ -35,7 +35,7 @@ public class CurveBook : ScriptableObject
     public Color32 GetHitpointsPieInvertedColor(int hp, int hpMax)
     {
         // Same as the normal colour, but read from the inverted pair of curves.
-        float time = (float) hp / (float) hpMax;
+        float time = (float) hp / hpMax;
         int r = (int) Mathf.Clamp(HitpointsPieInvertedCurveR.Evaluate(time) * 255, 0, 255);
         int g = (int) Mathf.Clamp(HitpointsPieInvertedCurveG.Evaluate(time) * 255, 0, 255);
         int b = 0;

@@ -49,7 +49,7 @@ using UnityEngine;
                 {
                     // Fraction of the current band done. With thresholds 100 and 300 and
                     // experience 150, this is 50 / 200 = 0.25.
-                    return (float)((experience) - Items[i].Experience) / (float)(Items[i + 1].Experience - Items[i].Experience);
+                    return (float)(experience - Items[i].Experience) / (Items[i + 1].Experience - Items[i].Experience);
                 }
             }
 

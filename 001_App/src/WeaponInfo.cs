@@ -185,7 +185,7 @@ public class WeaponInfo
 	{
 		// The field is a percent added on top of full damage. The default 50 gives 1.5, 0 gives
 		// 1.0 and 100 gives 2.0. Negative values reduce damage.
-		return (1f + (float)this.Effect_melee_target_damage_multiplier * 0.01f);
+		return (1f + this.Effect_melee_target_damage_multiplier * 0.01f);
 	}
 
 	public int UnitLevel = 1;
@@ -320,7 +320,7 @@ public class WeaponInfo
 	{
 		// The sum is taken in int and truncated after halving: Min 3 and Max 6 give 4.5, which
 		// becomes 4. A negative result truncates toward zero, so -1.5 becomes -1.
-		return (int)((float)(this.OptimalDistanceDamageMax + this.OptimalDistanceDamageMin) * 0.5f);
+		return (int)((this.OptimalDistanceDamageMax + this.OptimalDistanceDamageMin) * 0.5f);
 	}
 
 	/// <summary>
@@ -330,7 +330,7 @@ public class WeaponInfo
 	public int GetFarDamageAverage()
 	{
 		// Same rounding as GetOptimalDamageAverage: Min 1 and Max 2 give 1.
-		return (int)((float)(this.FarDistanceDamageMax + this.FarDistanceDamageMin) * 0.5f);
+		return (int)((this.FarDistanceDamageMax + this.FarDistanceDamageMin) * 0.5f);
 	}
 
 	/// <summary>
@@ -340,7 +340,7 @@ public class WeaponInfo
 	public int GetCloseDamageAverage()
 	{
 		// Same rounding as GetOptimalDamageAverage. Equal Min and Max return that value unchanged.
-		return (int)((float)(this.CloseDistanceDamageMax + this.CloseDistanceDamageMin) * 0.5f);
+		return (int)((this.CloseDistanceDamageMax + this.CloseDistanceDamageMin) * 0.5f);
 	}
 
 	/// <summary>

@@ -235,7 +235,7 @@ namespace App.Expressions
 			{
 				// Scales a dpi literal by the editor scale and rounds to the nearest fixed-point
 				// unit. For example, 2.0 (512) at scale 1.5 gives 768.
-				return new TypedValue(LType.Number, 0, (int)((float)node.Data * this.editor.GetScale() + 0.499f), -1);
+				return new TypedValue(LType.Number, 0, (int)(node.Data * this.editor.GetScale() + 0.499f), -1);
 			}
 			if (node.Kind == LType.Fun)
 			{
@@ -258,22 +258,22 @@ namespace App.Expressions
 						LField fieldId = (LField)field.ShortValue;
 						if (fieldId == LField.xy)
 						{
-							int x = Tokenizer.ToFixedPoint((float)this.editor.GetFieldValue(this.identifiers[target.Value], (int)target.Extra, LField.x));
-							int y = Tokenizer.ToFixedPoint((float)this.editor.GetFieldValue(this.identifiers[target.Value], (int)target.Extra, LField.y));
-							return this.MakeList(this.PushCell(new TypedValue(LType.Number, 0, x, -1), this.PushCell(new TypedValue(LType.Number, 0, y, -1), 0, 0), 0), (short)0);
+							int x = Tokenizer.ToFixedPoint(this.editor.GetFieldValue(this.identifiers[target.Value], target.Extra, LField.x));
+							int y = Tokenizer.ToFixedPoint(this.editor.GetFieldValue(this.identifiers[target.Value], target.Extra, LField.y));
+							return this.MakeList(this.PushCell(new TypedValue(LType.Number, 0, x, -1), this.PushCell(new TypedValue(LType.Number, 0, y, -1), 0, 0), 0), 0);
 						}
 						if (fieldId == LField.wh)
 						{
-							int w = Tokenizer.ToFixedPoint((float)this.editor.GetFieldValue(this.identifiers[target.Value], (int)target.Extra, LField.w));
-							int h = Tokenizer.ToFixedPoint((float)this.editor.GetFieldValue(this.identifiers[target.Value], (int)target.Extra, LField.h));
-							return this.MakeList(this.PushCell(new TypedValue(LType.Number, 0, w, -1), this.PushCell(new TypedValue(LType.Number, 0, h, -1), 0, 0), 0), (short)0);
+							int w = Tokenizer.ToFixedPoint(this.editor.GetFieldValue(this.identifiers[target.Value], target.Extra, LField.w));
+							int h = Tokenizer.ToFixedPoint(this.editor.GetFieldValue(this.identifiers[target.Value], target.Extra, LField.h));
+							return this.MakeList(this.PushCell(new TypedValue(LType.Number, 0, w, -1), this.PushCell(new TypedValue(LType.Number, 0, h, -1), 0, 0), 0), 0);
 						}
 						if (fieldId == LField.xywh)
 						{
-							int x = Tokenizer.ToFixedPoint((float)this.editor.GetFieldValue(this.identifiers[target.Value], (int)target.Extra, LField.x));
-							int y = Tokenizer.ToFixedPoint((float)this.editor.GetFieldValue(this.identifiers[target.Value], (int)target.Extra, LField.y));
-							int w = Tokenizer.ToFixedPoint((float)this.editor.GetFieldValue(this.identifiers[target.Value], (int)target.Extra, LField.w));
-							int h = Tokenizer.ToFixedPoint((float)this.editor.GetFieldValue(this.identifiers[target.Value], (int)target.Extra, LField.h));
+							int x = Tokenizer.ToFixedPoint(this.editor.GetFieldValue(this.identifiers[target.Value], target.Extra, LField.x));
+							int y = Tokenizer.ToFixedPoint(this.editor.GetFieldValue(this.identifiers[target.Value], target.Extra, LField.y));
+							int w = Tokenizer.ToFixedPoint(this.editor.GetFieldValue(this.identifiers[target.Value], target.Extra, LField.w));
+							int h = Tokenizer.ToFixedPoint(this.editor.GetFieldValue(this.identifiers[target.Value], target.Extra, LField.h));
 							// Cells are pushed last to first because each push prepends, which
 							// leaves x at the head.
 							int list = 0;
@@ -281,22 +281,22 @@ namespace App.Expressions
 							list = this.PushCell(new TypedValue(LType.Number, 0, w, -1), list, 0);
 							list = this.PushCell(new TypedValue(LType.Number, 0, y, -1), list, 0);
 							list = this.PushCell(new TypedValue(LType.Number, 0, x, -1), list, 0);
-							return this.MakeList(list, (short)0);
+							return this.MakeList(list, 0);
 						}
 						if (fieldId == LField.colliderxywh)
 						{
-							int x = Tokenizer.ToFixedPoint((float)this.editor.GetFieldValue(this.identifiers[target.Value], (int)target.Extra, LField.colliderx));
-							int y = Tokenizer.ToFixedPoint((float)this.editor.GetFieldValue(this.identifiers[target.Value], (int)target.Extra, LField.collidery));
-							int w = Tokenizer.ToFixedPoint((float)this.editor.GetFieldValue(this.identifiers[target.Value], (int)target.Extra, LField.colliderw));
-							int h = Tokenizer.ToFixedPoint((float)this.editor.GetFieldValue(this.identifiers[target.Value], (int)target.Extra, LField.colliderh));
+							int x = Tokenizer.ToFixedPoint(this.editor.GetFieldValue(this.identifiers[target.Value], target.Extra, LField.colliderx));
+							int y = Tokenizer.ToFixedPoint(this.editor.GetFieldValue(this.identifiers[target.Value], target.Extra, LField.collidery));
+							int w = Tokenizer.ToFixedPoint(this.editor.GetFieldValue(this.identifiers[target.Value], target.Extra, LField.colliderw));
+							int h = Tokenizer.ToFixedPoint(this.editor.GetFieldValue(this.identifiers[target.Value], target.Extra, LField.colliderh));
 							int list = 0;
 							list = this.PushCell(new TypedValue(LType.Number, 0, h, -1), list, 0);
 							list = this.PushCell(new TypedValue(LType.Number, 0, w, -1), list, 0);
 							list = this.PushCell(new TypedValue(LType.Number, 0, y, -1), list, 0);
 							list = this.PushCell(new TypedValue(LType.Number, 0, x, -1), list, 0);
-							return this.MakeList(list, (short)0);
+							return this.MakeList(list, 0);
 						}
-						int fieldValue = Tokenizer.ToFixedPoint((float)this.editor.GetFieldValue(this.identifiers[target.Value], (int)target.Extra, fieldId));
+						int fieldValue = Tokenizer.ToFixedPoint(this.editor.GetFieldValue(this.identifiers[target.Value], target.Extra, fieldId));
 						return new TypedValue(LType.Number, 0, fieldValue, -1);
 					}
 					else
@@ -547,7 +547,7 @@ namespace App.Expressions
 			}
 			if (target.Type == LType.Ident)
 			{
-				TypedValue list = this.MakeList(this.PushCell(value, 0, 0), (short)0);
+				TypedValue list = this.MakeList(this.PushCell(value, 0, 0), 0);
 				this.environment = this.PushCell(list, this.environment, target.Value);
 			}
 		}
@@ -582,7 +582,7 @@ namespace App.Expressions
 				{
 					// Item field patterns write through to the editor. This is how assignments
 					// such as a.x = ... take effect.
-					this.SetField(this.identifiers[target.Value], (int)target.Extra, (LField)pattern.Right.Data, value);
+					this.SetField(this.identifiers[target.Value], target.Extra, (LField)pattern.Right.Data, value);
 					return true;
 				}
 				return false;
@@ -913,7 +913,7 @@ namespace App.Expressions
 			{
 				return TypedValue.Default;
 			}
-			ExpressionNode definition = this.functionBodies[(int)function.ShortValue];
+			ExpressionNode definition = this.functionBodies[function.ShortValue];
 			ExpressionNode parameter = definition;
 			ExpressionNode body = null;
 			if (definition.Kind == LType.Op && definition.Data == OperatorInfo.Separator)
@@ -937,15 +937,15 @@ namespace App.Expressions
 		{
 			// The same rounding is used by sin and cos. For example, sqrt of 2.25 (576) is 1.5,
 			// giving 384.
-			return (value.Type != LType.Number) ? TypedValue.Default : new TypedValue(LType.Number, 0, (int)(Math.Sqrt((double)((float)value.Value / 256f)) * 256.0 + 0.49900001287460327), -1);
+			return (value.Type != LType.Number) ? TypedValue.Default : new TypedValue(LType.Number, 0, (int)(Math.Sqrt(value.Value / 256f) * 256.0 + 0.49900001287460327), -1);
 		}
 		private TypedValue Sin(TypedValue value)
 		{
-			return (value.Type != LType.Number) ? TypedValue.Default : new TypedValue(LType.Number, 0, (int)(Math.Sin((double)((float)value.Value / 256f)) * 256.0 + 0.49900001287460327), -1);
+			return (value.Type != LType.Number) ? TypedValue.Default : new TypedValue(LType.Number, 0, (int)(Math.Sin(value.Value / 256f) * 256.0 + 0.49900001287460327), -1);
 		}
 		private TypedValue Cos(TypedValue value)
 		{
-			return (value.Type != LType.Number) ? TypedValue.Default : new TypedValue(LType.Number, 0, (int)(Math.Cos((double)((float)value.Value / 256f)) * 256.0 + 0.49900001287460327), -1);
+			return (value.Type != LType.Number) ? TypedValue.Default : new TypedValue(LType.Number, 0, (int)(Math.Cos(value.Value / 256f) * 256.0 + 0.49900001287460327), -1);
 		}
 		/// <summary>
 		/// An empty list is represented as Default rather than a List pointing at cell 0, and
@@ -1502,7 +1502,7 @@ namespace App.Expressions
 				int second = Tokenizer.FixedToInt(cell.Value.GetIntValue());
 				if (item.Type == LType.Item && methodName != null)
 				{
-					int offset = this.editor.ComputeOffset(this.identifiers[item.Value], (int)item.Extra, methodName, first, second);
+					int offset = this.editor.ComputeOffset(this.identifiers[item.Value], item.Extra, methodName, first, second);
 					return new TypedValue(LType.Number, 0, offset << 8, -1);
 				}
 			}
@@ -1512,7 +1512,7 @@ namespace App.Expressions
 		{
 			if (item.Type == LType.Item)
 			{
-				this.editor.ApplyMethod(this.identifiers[item.Value], (int)item.Extra, LMethod.MakePixelPerfect, 0, 0);
+				this.editor.ApplyMethod(this.identifiers[item.Value], item.Extra, LMethod.MakePixelPerfect, 0, 0);
 			}
 			return TypedValue.Default;
 		}
@@ -1542,7 +1542,7 @@ namespace App.Expressions
 			}
 			if (item.Type == LType.Item)
 			{
-				this.editor.ApplyMethod(this.identifiers[item.Value], (int)item.Extra, LMethod.MakeTiledPerfect, first, second);
+				this.editor.ApplyMethod(this.identifiers[item.Value], item.Extra, LMethod.MakeTiledPerfect, first, second);
 			}
 			return TypedValue.Default;
 		}

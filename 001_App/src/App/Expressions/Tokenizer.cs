@@ -166,7 +166,7 @@ namespace App.Expressions
 
         public static string FixedToString(int value)
         {
-            return (((float)value) / 256f).ToString("0.00", CultureInfo.InvariantCulture);
+            return (value / 256f).ToString("0.00", CultureInfo.InvariantCulture);
         }
 
         public static void LogMessage(string message)
