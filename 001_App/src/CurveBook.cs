@@ -27,9 +27,7 @@ public class CurveBook : ScriptableObject
         int r = (int) Mathf.Clamp(HitpointsPieCurveR.Evaluate(time) * 255, 0, 255);
         int g = (int) Mathf.Clamp(HitpointsPieCurveG.Evaluate(time) * 255, 0, 255);
         // Blue is always 0 and alpha always opaque, so only red and green change.
-        int b = 0;
-        int a = 255;
-        return new Color32((byte) r, (byte) g, (byte) b, (byte) a);
+        return new Color32((byte) r, (byte) g, 0, 255);
     }
 
     public Color32 GetHitpointsPieInvertedColor(int hp, int hpMax)
@@ -38,8 +36,6 @@ public class CurveBook : ScriptableObject
         float time = (float) hp / hpMax;
         int r = (int) Mathf.Clamp(HitpointsPieInvertedCurveR.Evaluate(time) * 255, 0, 255);
         int g = (int) Mathf.Clamp(HitpointsPieInvertedCurveG.Evaluate(time) * 255, 0, 255);
-        int b = 0;
-        int a = 255;
-        return new Color32((byte) r, (byte) g, (byte) b, (byte) a);
+        return new Color32((byte) r, (byte) g, 0, 255);
     }
 }

@@ -147,8 +147,7 @@ namespace App.Expressions
 		}
 		public string FormatValue(TypedValue value)
 		{
-			LType type = value.Type;
-			switch (type)
+			switch (value.Type)
 			{
 			case LType.Ident:
 				return "{" + this.identifiers[value.Value] + "}";
@@ -463,8 +462,7 @@ namespace App.Expressions
 				case OperatorInfo.Separator:
 				{
 					this.EvaluateNode(node.Left);
-					TypedValue last = this.EvaluateNode(node.Right);
-					return last;
+					return this.EvaluateNode(node.Right);
 				}
 				case OperatorInfo.Call:
 				{

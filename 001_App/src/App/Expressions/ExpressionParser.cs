@@ -569,8 +569,7 @@ namespace App.Expressions
                 {
                     if (left.Data == OperatorInfo.Function)
                     {
-                        var reference = ExpressionNode.Create(LType.Fun, this.evaluator.functionBodies.Count, node.Position);
-                        node.Left = reference;
+                        node.Left = ExpressionNode.Create(LType.Fun, this.evaluator.functionBodies.Count, node.Position);
                         this.evaluator.functionBodies.Add(left.Left);
                     }
                     else if (left.Data == OperatorInfo.Negate)
@@ -593,8 +592,7 @@ namespace App.Expressions
                 {
                     if (right.Data == OperatorInfo.Function)
                     {
-                        ExpressionNode reference = ExpressionNode.Create(LType.Fun, this.evaluator.functionBodies.Count, node.Position);
-                        node.Right = reference;
+                        node.Right = ExpressionNode.Create(LType.Fun, this.evaluator.functionBodies.Count, node.Position);
                         this.evaluator.functionBodies.Add(right.Left);
                     }
                     else if (right.Data == OperatorInfo.Negate)
