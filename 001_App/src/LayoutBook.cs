@@ -33,16 +33,12 @@ public class LayoutBook :
         if (cache == null)
         {
             cache = new Dictionary<string, LayoutInfo>();
-            using (var enumerator = Infos.GetEnumerator())
+            foreach (var layout in Infos)
             {
-                while (enumerator.MoveNext())
+                if (layout.Type != null)
                 {
-                    var current = enumerator.Current;
-                    if (current.Type != null)
-                    {
-                        current.SetContent(((TextAsset)Resources.Load("Lala/" + current.Type)).text);
-                        cache[current.Type] = current;
-                    }
+                    layout.SetContent(((TextAsset)Resources.Load("Lala/" + layout.Type)).text);
+                    cache[layout.Type] = layout;
                 }
             }
         }

@@ -47,15 +47,11 @@ public class ParametersBook :
         {
             // create cache
             cache = new Dictionary<string, ParameterInfo>();
-            using (var enumerator = Infos.GetEnumerator())
+            foreach (var parameter in Infos)
             {
-                while (enumerator.MoveNext())
+                if (parameter.Type != null)
                 {
-                    var current = enumerator.Current;
-                    if (current.Type != null)
-                    {
-                        cache[current.Type] = current;
-                    }
+                    cache[parameter.Type] = parameter;
                 }
             }
         }

@@ -158,21 +158,13 @@ public class TutorialScreenInfo
         info.PauseAfterComplete = PauseAfterComplete;
         info.Labels = new List<TutorialLabel>();
         info.Images = new List<TutorialImage>();
-        using (var enumerator = Labels.GetEnumerator())
+        foreach (var label in Labels)
         {
-            while (enumerator.MoveNext())
-            {
-                var current = enumerator.Current;
-                info.Labels.Add(current.Clone());
-            }
+            info.Labels.Add(label.Clone());
         }
-        using (var enumerator2 = Images.GetEnumerator())
+        foreach (var image in Images)
         {
-            while (enumerator2.MoveNext())
-            {
-                var current2 = enumerator2.Current;
-                info.Images.Add(current2.Clone());
-            }
+            info.Images.Add(image.Clone());
         }
         return info;
     }
@@ -193,13 +185,9 @@ public class TutorialBook : ScriptableObject
         if (cache == null)
         {
             cache = new Dictionary<TutorialState, TutorialScreenInfo>();
-            using (var enumerator = Items.GetEnumerator())
+            foreach (var screen in Items)
             {
-                while (enumerator.MoveNext())
-                {
-                    var current = enumerator.Current;
-                    cache[current.State] = current;
-                }
+                cache[screen.State] = screen;
             }
         }
         TutorialScreenInfo info;
