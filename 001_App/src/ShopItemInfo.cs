@@ -60,7 +60,6 @@ public class ShopItemInfo
 	/// <summary>
 	/// Ключ локализованного имени предмета
 	/// </summary>
-	[System.Runtime.CompilerServices.SpecialName]
 	public string GetCaptionKey()
 	{
 		// Built from Type, so every offer sharing a Type shares a caption. A null Type
@@ -71,7 +70,6 @@ public class ShopItemInfo
 	/// <summary>
 	/// Ключ локализованного описания предмета
 	/// </summary>
-	[System.Runtime.CompilerServices.SpecialName]
 	public string GetDescriptionKey()
 	{
 		// Uses the same "shop." prefix and Type as GetCaptionKey. Renaming Type changes both keys

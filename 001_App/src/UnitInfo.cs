@@ -78,7 +78,6 @@ public class UnitInfo
 	/// <summary>
 	/// Ключ локализованного имени юнита
     /// </summary>
-	[System.Runtime.CompilerServices.SpecialName]
 	public string GetNameKey()
 	{
 		return "units." + this.Type + "_name";
@@ -86,7 +85,6 @@ public class UnitInfo
 	/// <summary>
 	/// Ключ локализованного никнейма юнита
 	/// </summary>
-	[System.Runtime.CompilerServices.SpecialName]
 	public string GetNicknameKey()
 	{
 		return "units." + this.Type + "_nickname";
@@ -95,7 +93,6 @@ public class UnitInfo
     /// <summary>
     /// Ключ локализованного имени специальности юнита
     /// </summary>
-	[System.Runtime.CompilerServices.SpecialName]
 	public string GetSpecialityKey()
     {
         // ToLowerInvariant keeps the key the same under every culture. Lowering by the current
@@ -109,7 +106,6 @@ public class UnitInfo
     /// <summary>
     /// Доступны ли все действия и перки юнита с нуля
     /// </summary>
-	[System.Runtime.CompilerServices.SpecialName]
 	public bool IsFreeWorkLevel()
     {
 		// The result is worked out once and cached. Later changes to Actions, Perks or the

@@ -180,7 +180,6 @@ public class WeaponInfo
 	public int Effect_melee_attacker_hitrate_sub_percent = 20;
 	public bool HasKnockdown;
 
-	[System.Runtime.CompilerServices.SpecialName]
 	public float GetMeleeDamageMultiplier()
 	{
 		// The field is a percent added on top of full damage. The default 50 gives 1.5, 0 gives
@@ -201,7 +200,6 @@ public class WeaponInfo
 	/// <summary>
 	/// Ключ локализованного имени оружия
 	/// </summary>
-	[System.Runtime.CompilerServices.SpecialName]
 	public string GetNameKey()
 	{
 		return "weapons." + this.Type + "_name";
@@ -210,7 +208,6 @@ public class WeaponInfo
 	/// <summary>
 	/// Префаб оружия
 	/// </summary>
-	[System.Runtime.CompilerServices.SpecialName]
 	public string GetPrefab()
 	{
 		return this.Prefab;
@@ -219,7 +216,6 @@ public class WeaponInfo
 	/// <summary>
 	/// уровень оружия
 	/// </summary>
-	[System.Runtime.CompilerServices.SpecialName]
 	public int GetEffectiveLevel()
 	{
 		// When IsDifferentWeaponLevel is false, WeaponLevel is ignored and the weapon takes
@@ -240,7 +236,6 @@ public class WeaponInfo
 	/// <summary>
 	/// Предыдущее оружие в цепочке
 	/// </summary>
-	[System.Runtime.CompilerServices.SpecialName]
 	public WeaponInfo GetPreviousWeapon()
 	{
 		return this.m_previousWeapon;
@@ -249,7 +244,6 @@ public class WeaponInfo
 	/// <summary>
 	/// Предыдущее оружие в цепочке
 	/// </summary>
-	[System.Runtime.CompilerServices.SpecialName]
 	public void SetPreviousWeapon(WeaponInfo value)
 	{
 		// Sets only this side of the link. The caller must also set the chained weapon on value,
@@ -260,7 +254,6 @@ public class WeaponInfo
     /// <summary>
     /// Следующее оружие в цепочке
     /// </summary>	
-    [System.Runtime.CompilerServices.SpecialName]
 	public WeaponInfo GetChainedWeapon()
 	{
 		return this.m_chainedWeapon;
@@ -269,7 +262,6 @@ public class WeaponInfo
     /// <summary>
     /// Следующее оружие в цепочке
     /// </summary>		
-    [System.Runtime.CompilerServices.SpecialName]
 	public void SetChainedWeapon(WeaponInfo value)
 	{
 		// Sets only this side of the link. value's previous weapon is not updated here.
@@ -295,7 +287,6 @@ public class WeaponInfo
 	/// <summary>
 	/// Может ли оружие осуществлять выстрелы подряд?
 	/// </summary>
-	[System.Runtime.CompilerServices.SpecialName]
 	public bool IsAutomatic()
 	{
 		// Only these three classes count as automatic. Every other class, including the melee
@@ -315,7 +306,6 @@ public class WeaponInfo
 	/// <summary>
 	/// Средний урон на оптимальной дистанции
 	/// </summary>
-	[System.Runtime.CompilerServices.SpecialName]
 	public int GetOptimalDamageAverage()
 	{
 		// The sum is taken in int and truncated after halving: Min 3 and Max 6 give 4.5, which
@@ -326,7 +316,6 @@ public class WeaponInfo
 	/// <summary>
 	/// Средний урон на дальней дистанции
 	/// </summary>
-	[System.Runtime.CompilerServices.SpecialName]
 	public int GetFarDamageAverage()
 	{
 		// Same rounding as GetOptimalDamageAverage: Min 1 and Max 2 give 1.
@@ -336,7 +325,6 @@ public class WeaponInfo
 	/// <summary>
 	/// Средний урон на ближней дистанции
 	/// </summary>
-	[System.Runtime.CompilerServices.SpecialName]
 	public int GetCloseDamageAverage()
 	{
 		// Same rounding as GetOptimalDamageAverage. Equal Min and Max return that value unchanged.
@@ -346,7 +334,6 @@ public class WeaponInfo
 	/// <summary>
 	/// Является ли оружием ближнего боя
 	/// </summary>
-	[System.Runtime.CompilerServices.SpecialName]
 	public bool IsMelee()
 	{
 		// None of these classes is listed in IsAutomatic, so a weapon is never both melee and
