@@ -13,22 +13,22 @@ public class BloomSettings
     /// <summary>
     /// Copy constructor; a null source throws NullReferenceException.
     /// </summary>
-    public BloomSettings(BloomSettings s)
+    public BloomSettings(BloomSettings source)
     {
-        this.IsBloomEnabled = s.IsBloomEnabled;
-        this.Threshhold = s.Threshhold;
-        this.Intensity = s.Intensity;
-        this.BlurSize = s.BlurSize;
+        this.IsBloomEnabled = source.IsBloomEnabled;
+        this.Threshhold = source.Threshhold;
+        this.Intensity = source.Intensity;
+        this.BlurSize = source.BlurSize;
     }
 
     /// <summary>
     /// Adds FastBloom on demand and copies values each call; disabling removes it, so enabling
     /// later adds a fresh component. Destroy takes effect at frame end.
     /// </summary>
-    public void ApplyToCamera(Camera camera, bool blomDisabled)
+    public void ApplyToCamera(Camera camera, bool bloomDisabled)
     {
         var bloom = camera.gameObject.GetComponent<Tools.ImageEffects.FastBloom>();
-        if (IsBloomEnabled && !blomDisabled)
+        if (IsBloomEnabled && !bloomDisabled)
         {
             if (bloom == null)
             {

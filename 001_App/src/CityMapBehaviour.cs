@@ -30,26 +30,26 @@ public class CityMapBehaviour : MonoBehaviour
             locations = new Dictionary<string, CityMapObject>();
             foreach (UnityEngine.Transform child in GameObjectUtils.GetChildren(transform))
             {
-                CityMapObject cmo = child.GetComponent<CityMapObject>();
-                if (cmo != null)
+                CityMapObject mapObject = child.GetComponent<CityMapObject>();
+                if (mapObject != null)
                 {
-                    switch (cmo.ObjectType)
+                    switch (mapObject.ObjectType)
                     {
                         case CityMapObjectType.Location:
                             // Locations without a LocationType are skipped; a later child with the
                             // same type replaces the earlier one.
-                            if (!string.IsNullOrEmpty(cmo.LocationType))
+                            if (!string.IsNullOrEmpty(mapObject.LocationType))
                             {
-                                locations[cmo.LocationType] = cmo;
+                                locations[mapObject.LocationType] = mapObject;
 
                             }
                             break;
                         case CityMapObjectType.Bank:
                             // With several Bank or Shop children, the last one visited wins.
-                            bank = cmo;
+                            bank = mapObject;
                             break;
                         case CityMapObjectType.Shop:
-                            shop = cmo;
+                            shop = mapObject;
                             break;
                     }
                 }

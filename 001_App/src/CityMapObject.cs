@@ -6,11 +6,11 @@ public class CityMapObject : MonoBehaviour
     public string LocationType;
     public string WorkType;
 
-    GameObject innerModel;
+    GameObject linkedObject;
 
-    public GameObject GetLinkedObject() { return innerModel; }
+    public GameObject GetLinkedObject() { return linkedObject; }
 
-    public void SetLinkedObject(GameObject value) { innerModel = value; }
+    public void SetLinkedObject(GameObject value) { linkedObject = value; }
 
     /// <summary>
     /// Markers without a collider get a box collider and a kinematic rigidbody, which physics does

@@ -42,16 +42,16 @@ public class LightmapInfo
     public Vector3 LightSourceDirection = new Vector3(0, 1, 1);
 
     /// <summary>
-    /// Copies the sky, rain, unit-scale and direction values from a. Mode and Bloom keep this
-    /// instance's own values. A null a throws NullReferenceException before any field changes.
+    /// Copies the sky, rain, unit-scale and direction values from source. Mode and Bloom keep this
+    /// instance's own values. A null source throws NullReferenceException before any field changes.
     /// </summary>
-    public void CopyFrom(LightmapInfo a)
+    public void CopyFrom(LightmapInfo source)
     {
-        // Color and Vector3 are structs, so later edits to a do not reach this instance.
-        SkyLightColor = a.SkyLightColor;
-        SkyLightIntensity = a.SkyLightIntensity;
-        RainReflectionColor = a.RainReflectionColor;
-        UnitLightScale = a.UnitLightScale;
-        LightSourceDirection = a.LightSourceDirection;
+        // Color and Vector3 are structs, so later edits to source do not reach this instance.
+        SkyLightColor = source.SkyLightColor;
+        SkyLightIntensity = source.SkyLightIntensity;
+        RainReflectionColor = source.RainReflectionColor;
+        UnitLightScale = source.UnitLightScale;
+        LightSourceDirection = source.LightSourceDirection;
     }
 }

@@ -96,10 +96,10 @@ public class ShopBook : ScriptableObject
             itemIndex = new Dictionary<string, ShopItemInfo>();
             foreach (ShopItemInfo current in Items)
             {
-                foreach (ItemWithCount current2 in current.Items)
+                foreach (ItemWithCount entry in current.Items)
                 {
                     // An item type contained in several offers maps to the last of them.
-                    itemIndex[current2.ItemType] = current;
+                    itemIndex[entry.ItemType] = current;
                 }
             }
         }
@@ -117,18 +117,18 @@ public class ShopBook : ScriptableObject
     /// </summary>
     public ShopItemInfo FindByItemWithCount(ItemInfo item, int minCount)
     {
-        int num = 0;
+        int bestCount = 0;
         ShopItemInfo result = null;
         foreach (ShopItemInfo current in Items)
         {
-            foreach (ItemWithCount current2 in current.Items)
+            foreach (ItemWithCount entry in current.Items)
             {
-                if (current2.ItemType == item.Type)
+                if (entry.ItemType == item.Type)
                 {
-                    if (current2.Count >= minCount & (num == 0 || num > current2.Count))
+                    if (entry.Count >= minCount & (bestCount == 0 || bestCount > entry.Count))
                     {
                         result = current;
-                        num = current2.Count;
+                        bestCount = entry.Count;
                         break;
                     }
                 }

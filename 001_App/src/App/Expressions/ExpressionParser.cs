@@ -86,27 +86,27 @@ namespace App.Expressions
             evaluator.identifiers.Clear();
             evaluator.identifiers.Add("");
             int length = text.Length;
-            int startIndex = 0;
+            int position = 0;
             while (true)
             {
-                ExpressionNode item = (tokens.Count <= 0) ? null : tokens[tokens.Count - 1];
-                int index = startIndex;
-                // index holds the position before whitespace, so error messages and node positions
+                ExpressionNode previous = (tokens.Count <= 0) ? null : tokens[tokens.Count - 1];
+                int tokenStart = position;
+                // tokenStart holds the position before whitespace, so error messages and node positions
                 // point at the whitespace-preceded start, not the token itself.
-                Tokenizer.SkipWhitespace(text, ref startIndex);
-                if (startIndex >= length)
+                Tokenizer.SkipWhitespace(text, ref position);
+                if (position >= length)
                 {
                     return;
                 }
-                char ch = text[startIndex];
+                char ch = text[position];
                 if (Tokenizer.IsIdentStart(ch))
                 {
-                    var name = Tokenizer.ReadIdentifier(text, ref startIndex);
+                    var name = Tokenizer.ReadIdentifier(text, ref position);
                     // A value following another value or a ')' gets an implicit separator in front
                     // of it.
-                    if ((item != null) && ((item.Kind != LType.Op) || (item.Data == OperatorInfo.CloseParen)))
+                    if ((previous != null) && ((previous.Kind != LType.Op) || (previous.Data == OperatorInfo.CloseParen)))
                     {
-                        tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.Separator, index));
+                        tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.Separator, tokenStart));
                     }
 
                     // '
@@ -119,44 +119,44 @@ namespace App.Expressions
                     {
                         var baseName = name.Substring(0, quoteIndex);
                         var suffix = name.Substring(quoteIndex);
-                        tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.OpenParen, index));
-                        tokens.Add(ExpressionNode.Create(LType.Ident, GetIdentifierId(suffix), index));
-                        tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.Assign, index));
-                        tokens.Add(ExpressionNode.Create(LType.Ident, GetIdentifierId(baseName), index));
-                        tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.CloseParen, index));
+                        tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.OpenParen, tokenStart));
+                        tokens.Add(ExpressionNode.Create(LType.Ident, GetIdentifierId(suffix), tokenStart));
+                        tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.Assign, tokenStart));
+                        tokens.Add(ExpressionNode.Create(LType.Ident, GetIdentifierId(baseName), tokenStart));
+                        tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.CloseParen, tokenStart));
                     }
                     else
                     {
-                        tokens.Add(ExpressionNode.Create(LType.Ident, this.GetIdentifierId(name), index));
+                        tokens.Add(ExpressionNode.Create(LType.Ident, this.GetIdentifierId(name), tokenStart));
                     }
                 }
-                else if (Tokenizer.IsDecimalDigit(ch) || ((ch == '.') && ((startIndex + 1) < length) && Tokenizer.IsDecimalDigit(text[startIndex + 1])))
+                else if (Tokenizer.IsDecimalDigit(ch) || ((ch == '.') && ((position + 1) < length) && Tokenizer.IsDecimalDigit(text[position + 1])))
                 {
-                    if ((item != null) && ((item.Kind != LType.Op) || (item.Data == OperatorInfo.CloseParen)))
+                    if ((previous != null) && ((previous.Kind != LType.Op) || (previous.Data == OperatorInfo.CloseParen)))
                     {
-                        tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.Separator, index));
+                        tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.Separator, tokenStart));
                     }
                     // Numbers are 8.8 fixed point; a trailing 'd' marks a DPI-scaled value, and a
                     // following quote suffix is wrapped like an identifier suffix.
-                    int number = Tokenizer.ReadNumber(text, ref startIndex);
+                    int number = Tokenizer.ReadNumber(text, ref position);
                     ExpressionNode numberNode;
-                    if ((startIndex < length) && (text[startIndex] == 'd'))
+                    if ((position < length) && (text[position] == 'd'))
                     {
-                        startIndex++;
-                        numberNode = ExpressionNode.Create(LType.DpiNumber, number, index);
+                        position++;
+                        numberNode = ExpressionNode.Create(LType.DpiNumber, number, tokenStart);
                     }
                     else
                     {
-                        numberNode = ExpressionNode.Create(LType.Number, number, index);
+                        numberNode = ExpressionNode.Create(LType.Number, number, tokenStart);
                     }
-                    if ((startIndex < length) && (text[startIndex] == '\''))
+                    if ((position < length) && (text[position] == '\''))
                     {
-                        string suffix = Tokenizer.ReadIdentifier(text, ref startIndex);
-                        this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.OpenParen, index));
-                        this.tokens.Add(ExpressionNode.Create(LType.Ident, this.GetIdentifierId(suffix), index));
-                        this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.Assign, index));
+                        string suffix = Tokenizer.ReadIdentifier(text, ref position);
+                        this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.OpenParen, tokenStart));
+                        this.tokens.Add(ExpressionNode.Create(LType.Ident, this.GetIdentifierId(suffix), tokenStart));
+                        this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.Assign, tokenStart));
                         this.tokens.Add(numberNode);
-                        this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.CloseParen, index));
+                        this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.CloseParen, tokenStart));
                     }
                     else
                     {
@@ -168,54 +168,54 @@ namespace App.Expressions
                     // A member access must be followed by a name that parses as an LField member.
                     // Otherwise the Enum.Parse error is rethrown with the line and column added.
                     // Text ending right after the dot leaves a trailing '.' with no field.
-                    this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.Member, index));
-                    startIndex++;
-                    Tokenizer.SkipWhitespace(text, ref startIndex);
-                    if (startIndex >= length)
+                    this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.Member, tokenStart));
+                    position++;
+                    Tokenizer.SkipWhitespace(text, ref position);
+                    if (position >= length)
                     {
                         return;
                     }
-                    var fieldName = Tokenizer.ReadIdentifier(text, ref startIndex);
+                    var fieldName = Tokenizer.ReadIdentifier(text, ref position);
                     try
                     {
                         // Enum.Parse also accepts numeric strings, but ReadIdentifier cannot yield
                         // a leading digit here, so only names reach it.
                         LField field = (LField)((short)Enum.Parse(typeof(LField), fieldName));
-                        tokens.Add(ExpressionNode.Create(LType.Field, (int)field, index));
+                        tokens.Add(ExpressionNode.Create(LType.Field, (int)field, tokenStart));
                     }
                     catch (Exception exception)
                     {
-                        throw new Exception(GetPositionPrefix(text, index) + exception.Message);
+                        throw new Exception(GetPositionPrefix(text, tokenStart) + exception.Message);
                     }
                 }
-                else if ((ch == '-') && (((startIndex + 1) < length) && (text[startIndex + 1] == '-')))
+                else if ((ch == '-') && (((position + 1) < length) && (text[position + 1] == '-')))
                 {
-                    startIndex += 2;
+                    position += 2;
                     // "--[[" begins a block comment that ends after the next "]]--", or at end of
                     // text if there is none. Plain "--" runs to the end of the line.
-                    if (((startIndex + 1) < length) && ((text[startIndex] == '[') && (text[startIndex + 1] == '[')))
+                    if (((position + 1) < length) && ((text[position] == '[') && (text[position + 1] == '[')))
                     {
-                        while (startIndex < length)
+                        while (position < length)
                         {
-                            if (((text[startIndex] == ']') && ((startIndex + 3) < length)) && ((text[startIndex + 1] == ']') && ((text[startIndex + 2] == '-') && (text[startIndex + 3] == '-'))))
+                            if (((text[position] == ']') && ((position + 3) < length)) && ((text[position + 1] == ']') && ((text[position + 2] == '-') && (text[position + 3] == '-'))))
                             {
-                                startIndex += 4;
+                                position += 4;
                                 break;
                             }
-                            startIndex++;
+                            position++;
                         }
                     }
                     else
                     {
-                        while (((startIndex < length) && (text[startIndex] != '\n')) && (text[startIndex] != '\r'))
+                        while (((position < length) && (text[position] != '\n')) && (text[position] != '\r'))
                         {
-                            startIndex++;
+                            position++;
                         }
                     }
                 }
                 else
                 {
-                    var op = Tokenizer.ReadOperator(text, ref startIndex);
+                    var op = Tokenizer.ReadOperator(text, ref position);
                     if (op != "")
                     {
                         // "?" expands to "( if": the opening paren is closed by a later ';'. "|"
@@ -223,100 +223,100 @@ namespace App.Expressions
                         // its block always takes the true branch.
                         if (op == "?")
                         {
-                            if ((item != null) && ((item.Kind != LType.Op) || (item.Data == OperatorInfo.CloseParen)))
+                            if ((previous != null) && ((previous.Kind != LType.Op) || (previous.Data == OperatorInfo.CloseParen)))
                             {
-                                this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.Separator, index));
+                                this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.Separator, tokenStart));
                             }
-                            this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.OpenParen, index));
-                            this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.If, index));
+                            this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.OpenParen, tokenStart));
+                            this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.If, tokenStart));
                         }
                         else if (op == "|")
                         {
-                            if ((item != null) && ((item.Kind != LType.Op) || (item.Data == OperatorInfo.CloseParen)))
+                            if ((previous != null) && ((previous.Kind != LType.Op) || (previous.Data == OperatorInfo.CloseParen)))
                             {
-                                this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.Separator, index));
+                                this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.Separator, tokenStart));
                             }
-                            this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.OpenParen, index));
-                            this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.If, index));
-                            this.tokens.Add(ExpressionNode.Create(LType.Number, 0x100, index));
+                            this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.OpenParen, tokenStart));
+                            this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.If, tokenStart));
+                            this.tokens.Add(ExpressionNode.Create(LType.Number, 0x100, tokenStart));
                         }
                         else if (op == ";")
                         {
                             // A ';' right after ':' (else) supplies a 0 value so the else operator
                             // has its right operand.
-                            if ((item != null) && (item.Kind == LType.Op) && (item.Data == OperatorInfo.Else))
+                            if ((previous != null) && (previous.Kind == LType.Op) && (previous.Data == OperatorInfo.Else))
                             {
-                                this.tokens.Add(ExpressionNode.Create(LType.Number, 0, index));
+                                this.tokens.Add(ExpressionNode.Create(LType.Number, 0, tokenStart));
                             }
-                            this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.CloseParen, index));
+                            this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.CloseParen, tokenStart));
                         }
                         else if (op == ":?")
                         {
-                            this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.ElseIf, index));
+                            this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.ElseIf, tokenStart));
                         }
                         else if (op == ":")
                         {
-                            this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.Else, index));
+                            this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.Else, tokenStart));
                         }
                         else if (op == "::")
                         {
-                            this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.DoubleColon, index));
+                            this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.DoubleColon, tokenStart));
                         }
                         else if (op == @"\")
                         {
-                            if ((item != null) && ((item.Kind != LType.Op) || (item.Data == OperatorInfo.CloseParen)))
+                            if ((previous != null) && ((previous.Kind != LType.Op) || (previous.Data == OperatorInfo.CloseParen)))
                             {
-                                this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.Separator, index));
+                                this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.Separator, tokenStart));
                             }
-                            this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.OpenParen, index));
-                            this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.Function, index));
+                            this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.OpenParen, tokenStart));
+                            this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.Function, tokenStart));
                         }
                         else if (op == "$")
                         {
-                            if ((item != null) && ((item.Kind != LType.Op) || (item.Data == OperatorInfo.CloseParen)))
+                            if ((previous != null) && ((previous.Kind != LType.Op) || (previous.Data == OperatorInfo.CloseParen)))
                             {
-                                this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.Separator, index));
+                                this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.Separator, tokenStart));
                             }
-                            this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.BySymbol[op].Code, index));
+                            this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.BySymbol[op].Code, tokenStart));
                         }
                         else
                         {
                             // A '(' after a number or field starts a new statement. After an
                             // identifier or ')' it is a call, unless a space comes before it.
-                            // startIndex has already passed the '(' here, so startIndex - 2 is the
+                            // position has already passed the '(' here, so position - 2 is the
                             // character just before it.
-                            if ((op == "(") && (item != null))
+                            if ((op == "(") && (previous != null))
                             {
-                                if ((item.Kind == LType.Number) || (item.Kind == LType.Field))
+                                if ((previous.Kind == LType.Number) || (previous.Kind == LType.Field))
                                 {
-                                    this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.Separator, index));
+                                    this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.Separator, tokenStart));
                                 }
-                                else if ((item.Kind != LType.Op) || ((item.Kind == LType.Op) && (item.Data == OperatorInfo.CloseParen)))
+                                else if ((previous.Kind != LType.Op) || ((previous.Kind == LType.Op) && (previous.Data == OperatorInfo.CloseParen)))
                                 {
-                                    if ((startIndex >= 2) && char.IsWhiteSpace(text[startIndex - 2]))
+                                    if ((position >= 2) && char.IsWhiteSpace(text[position - 2]))
                                     {
-                                        this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.Separator, index));
+                                        this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.Separator, tokenStart));
                                     }
                                     else
                                     {
-                                        this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.Call, index));
+                                        this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.Call, tokenStart));
                                     }
                                 }
                             }
-                            else if ((op == ")") && ((item != null) && ((item.Kind == LType.Op) && (item.Data == OperatorInfo.OpenParen))))
+                            else if ((op == ")") && ((previous != null) && ((previous.Kind == LType.Op) && (previous.Data == OperatorInfo.OpenParen))))
                             {
-                                this.tokens.Add(ExpressionNode.Create(LType.Number, 0, index));
+                                this.tokens.Add(ExpressionNode.Create(LType.Number, 0, tokenStart));
                             }
                             // A '-' after any operator other than ')' is unary negation (OperatorInfo.Negate), as
                             // is a '-' at the very start of the text, where there is no previous
                             // token.
-                            if ((op == "-") && ((item == null) || ((item.Kind == LType.Op) && (item.Data != OperatorInfo.CloseParen))))
+                            if ((op == "-") && ((previous == null) || ((previous.Kind == LType.Op) && (previous.Data != OperatorInfo.CloseParen))))
                             {
-                                this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.Negate, index));
+                                this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.Negate, tokenStart));
                             }
                             else
                             {
-                                this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.BySymbol[op].Code, index));
+                                this.tokens.Add(ExpressionNode.Create(LType.Op, OperatorInfo.BySymbol[op].Code, tokenStart));
                             }
                         }
                     }
@@ -324,9 +324,9 @@ namespace App.Expressions
                 // If no branch consumed input, the loop would spin forever, so an unknown
                 // character is reported instead. A lone '&' reaches here because ReadOperator
                 // returns "" for it.
-                if (startIndex == index)
+                if (position == tokenStart)
                 {
-                    throw new Exception(this.GetPositionPrefix(text, index) + "Parsing collapse: symbol '" + ch + "'");
+                    throw new Exception(this.GetPositionPrefix(text, tokenStart) + "Parsing collapse: symbol '" + ch + "'");
                 }
             }
         }

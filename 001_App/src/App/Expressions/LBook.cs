@@ -65,42 +65,42 @@ namespace App.Expressions
 
                 case LType.Ident:
                     {
-                        var str = "[UnknownIdent]";
+                        var text = "[UnknownIdent]";
                         if (names != null)
                         {
                             if ((Data >= 0) && (Data < names.Count))
                             {
-                                str = (names[Data] == null) ? "null" : ("\"" + names[Data] + "\"");
+                                text = (names[Data] == null) ? "null" : ("\"" + names[Data] + "\"");
                             }
                         }
                         else
                         {
-                            str = "[NoNames:" + Data + "]";
+                            text = "[NoNames:" + Data + "]";
                         }
-                        builder.Append(str);
+                        builder.Append(text);
                         break;
                     }
                 case LType.Field:
                     {
-                        var str2 = "[UnknownField]";
+                        var text = "[UnknownField]";
                         try
                         {
-                            str2 = "'" + (LField)((short)Data) + "'";
+                            text = "'" + (LField)((short)Data) + "'";
                         }
                         catch
                         {
                         }
-                        builder.Append(str2);
+                        builder.Append(text);
                         break;
                     }
                 case LType.Op:
                     {
-                        var str3 = "[UnknownOp]";
+                        var text = "[UnknownOp]";
                         if ((Data >= 0) && ((Data < OperatorInfo.ById.Length) && (OperatorInfo.ById[Data] != null)))
                         {
-                            str3 = "{" + OperatorInfo.ById[Data].Symbol + "}";
+                            text = "{" + OperatorInfo.ById[Data].Symbol + "}";
                         }
-                        builder.Append(str3);
+                        builder.Append(text);
                         break;
                     }
                 case LType.Fun:
