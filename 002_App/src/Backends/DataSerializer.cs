@@ -247,10 +247,10 @@ namespace Backends
                 SetVersion(0);
             }
 
-            public DataEntry(int header_size, DataSerializer instance)
+            public DataEntry(int version, DataSerializer instance)
             {
                 owner = instance;
-                SetVersion(header_size);
+                SetVersion(version);
             }
 
             public int GetVersion ()

@@ -42,8 +42,8 @@ namespace Backends {
         }
 
         //used for deserializing
-        private void SetId(String j) {
-            id = j;
+        private void SetId(String value) {
+            id = value;
         }
 
         //gets matchState
@@ -52,8 +52,8 @@ namespace Backends {
         }
 
         //used for deserializing
-        private void SetMatchState(MatchState bs) {
-            matchState = bs;
+        private void SetMatchState(MatchState value) {
+            matchState = value;
         }
 
         //gets turnState
@@ -62,8 +62,8 @@ namespace Backends {
         }
 
         //used for deserializing
-        private void SetTurnState(TurnState bs) {
-            turnState = bs;
+        private void SetTurnState(TurnState value) {
+            turnState = value;
         }
 
         //gets version
@@ -72,8 +72,8 @@ namespace Backends {
         }
 
         //used for deserializing
-        private void SetVersion(int j) {
-            version = j;
+        private void SetVersion(int value) {
+            version = value;
         }
 
         //gets playerVersion
@@ -82,8 +82,8 @@ namespace Backends {
         }
 
         //used for deserializing
-        private void SetPlayerVersion(int j) {
-            playerVersion = j;
+        private void SetPlayerVersion(int value) {
+            playerVersion = value;
         }
 
         //gets players
@@ -112,8 +112,8 @@ namespace Backends {
         }
 
         //used for deserializing
-        private void SetCurrentPlayerId(String j) {
-            currentPlayerId = j;
+        private void SetCurrentPlayerId(String value) {
+            currentPlayerId = value;
         }
 
         //gets label
@@ -122,8 +122,8 @@ namespace Backends {
         }
 
         //used for deserializing
-        private void SetLabel(String j) {
-            label = j;
+        private void SetLabel(String value) {
+            label = value;
         }
 
         //gets finished
@@ -132,14 +132,14 @@ namespace Backends {
         }
 
         //used for deserializing
-        private void SetFinished(bool j) {
-            finished = j;
+        private void SetFinished(bool value) {
+            finished = value;
         }
 
         //method to generate a GameState with default values
-        public static GameState CreateWithLocalPlayer(string id) {
+        public static GameState CreateWithLocalPlayer(string localPlayerId) {
             GameState state = new GameState();
-            // The id passed in is the player key, not the state id; the state id is always a fresh
+            // The localPlayerId passed in is the player key, not the state id; the state id is always a fresh
             // Guid string.
             state.SetId(System.Guid.NewGuid().ToString());
             state.SetMatchState(MatchState.Active);
@@ -148,7 +148,7 @@ namespace Backends {
             state.SetPlayerVersion(0);
             state.SetPlayers(new Dictionary<String, Player>());
             state.SetPayload(null);
-            state.SetCurrentPlayerId(id);
+            state.SetCurrentPlayerId(localPlayerId);
             state.SetLabel(null);
             state.SetFinished(false);
             // Registers the creating player under the given id, so the roster is never empty and
@@ -223,16 +223,16 @@ namespace Backends {
         }
 
         //stores the player's state and sets the label to its id
-        public void AddPlayer(String id, Player state) {
+        public void AddPlayer(String id, Player player) {
             // Replaces any existing player with the same id, and the added player's id becomes the
             // label.
-            Players[id] = state;
+            Players[id] = player;
             SetLabel(id);
         }
 
         //update the turn state field
-        public void ApplyTurnState(TurnState h) {
-            SetTurnState(h);
+        public void ApplyTurnState(TurnState value) {
+            SetTurnState(value);
         }
 
         //stores a copy of the given bytes as the payload
@@ -249,8 +249,8 @@ namespace Backends {
         }
         
         //update the match state field
-        public void ApplyMatchState(MatchState ms) {
-            SetMatchState(ms);
+        public void ApplyMatchState(MatchState value) {
+            SetMatchState(value);
         }
     }
 }

@@ -229,7 +229,7 @@ namespace Backends
 			DelayCall(() => callback(MatchInfo, null));
 		}
 
-		public void FinishMatchWithResult(string matchId, byte[] lastMatchData, bool isWin, bool isDraw, Action<GameState, MatchError> callback)
+		public void FinishMatchWithResult(string matchId, byte[] lastMatchData, bool won, bool finished, Action<GameState, MatchError> callback)
 		{
 			if(!CheckMatch(matchId, callback))
 				return;
@@ -340,7 +340,7 @@ namespace Backends
 			}
         }
 
-		public void StartNewMatchInternal(Action<GameState, MatchError, bool> callback, int maxTeamLevelDiff, bool increaseTeamLevelDiff)
+		public void StartNewMatchInternal(Action<GameState, MatchError, bool> callback, int variant, bool random)
 		{
 			MasterServer.ClearHostList();
 			SearchForExsitingMatches(hostData => {
@@ -351,7 +351,7 @@ namespace Backends
             });
         }
 
-		public void StartNewMatchWithCallback(string[] matchIds, Action<GameState, MatchError, bool> callback)
+		public void StartNewMatchWithCallback(string[] playerIds, Action<GameState, MatchError, bool> callback)
 		{
             StartNewMatchInternal(callback, 0, false);
         }

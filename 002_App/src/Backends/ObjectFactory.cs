@@ -11,9 +11,9 @@ namespace Backends
         {
         }
 
-        public static SerializableObject Create(string type_name, string param)
+        public static SerializableObject Create(string uid, string typeName)
         {
-            return ProviderBase.ResolveObject(type_name, param, factories);
+            return ProviderBase.ResolveObject(uid, typeName, factories);
         }
 
         public static Type FindType(string type_name)
@@ -22,13 +22,13 @@ namespace Backends
         }
 
         /// <summary>
-        /// The type is looked up from param, not type_name. It must derive from SerializableObject,
+        /// The type is looked up from typeName, not uid. It must derive from SerializableObject,
         /// and Activator.CreateInstance throws if it has no parameterless constructor. Unknown
         /// types give null.
         /// </summary>
-        public static SerializableObject CreateInstance(string type_name, string param)
+        public static SerializableObject CreateInstance(string uid, string typeName)
         {
-            Type type = Type.GetType(param);
+            Type type = Type.GetType(typeName);
             if (type == null || !typeof(SerializableObject).IsAssignableFrom(type))
             {
                 return null;

@@ -10,22 +10,22 @@ namespace Backends
         /// Resolvers are tried in array order and the first non-null result wins. Null comes back
         /// if none match or the array is empty.
         /// </summary>
-        protected static Type ResolveType(string type_name, TypeResolver[] p)
+        protected static Type ResolveType(string typeName, TypeResolver[] resolvers)
         {
-            foreach (TypeResolver l in p)
+            foreach (TypeResolver resolver in resolvers)
             {
-                Type res = l(type_name);
+                Type res = resolver(typeName);
                 if (res != null) return res;
             }
 
             return null;
         }
 
-        protected static SerializableObject ResolveObject(string type_name, string param, DataReader.ObjectFactory[] p)
+        protected static SerializableObject ResolveObject(string uid, string typeName, DataReader.ObjectFactory[] factories)
         {
-            foreach (DataReader.ObjectFactory l in p)
+            foreach (DataReader.ObjectFactory factory in factories)
             {
-                SerializableObject res = l(type_name, param);
+                SerializableObject res = factory(uid, typeName);
                 if (res != null) return res;
             }
             return null;

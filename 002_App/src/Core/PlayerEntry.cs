@@ -7,10 +7,10 @@ namespace Core {
         private global::Backends.Player player;
 
         //convert a kvp into an object
-        internal PlayerEntry(string k, global::Backends.Player v) {
+        internal PlayerEntry(string key, global::Backends.Player player) {
             // Both parts are stored as given; a null key or player is not rejected.
-            SetKey(k);
-            SetPlayer(v);
+            SetKey(key);
+            SetPlayer(player);
         }
 
 		//used to retrieve the key
@@ -18,8 +18,8 @@ namespace Core {
             return key;
         }
 
-        private void SetKey(string k) {
-            key = k;
+        private void SetKey(string value) {
+            key = value;
         }
 
 		//used to retrieve the value
@@ -27,8 +27,8 @@ namespace Core {
             return player;
         }
 
-        private void SetPlayer(global::Backends.Player v) {
-            player = v;
+        private void SetPlayer(global::Backends.Player value) {
+            player = value;
         }
     }
 }
