@@ -49,18 +49,18 @@ namespace Game.Tests
             List<string> done = new List<string>();
             AndroidCloud cloud = new AndroidCloud();
             cloud.Initialize(() => done.Add("init"));
-            cloud.SaveValue2("progress", new byte[] { 1, 2 });
-            cloud.SaveValue2("settings", new byte[] { 3 });
-            cloud.Commit2(() => done.Add("commit"));
-            cloud.SaveValue2("progress", new byte[] { 9 });
+            cloud.SaveValue("progress", new byte[] { 1, 2 });
+            cloud.SaveValue("settings", new byte[] { 3 });
+            cloud.Commit(() => done.Add("commit"));
+            cloud.SaveValue("progress", new byte[] { 9 });
 
-            cloud.Refresh2(() => done.Add("refresh"));
+            cloud.Refresh(() => done.Add("refresh"));
 
             Assert.Equal(new[] { "init", "commit", "refresh" }, done);
-            Assert.Equal(new byte[] { 1, 2 }, cloud.LoadValue2("progress"));
-            Assert.Equal(new byte[] { 3 }, cloud.LoadValue2("settings"));
-            cloud.Clear3();
-            Assert.Null(cloud.LoadValue2("settings"));
+            Assert.Equal(new byte[] { 1, 2 }, cloud.LoadValue("progress"));
+            Assert.Equal(new byte[] { 3 }, cloud.LoadValue("settings"));
+            cloud.Clear();
+            Assert.Null(cloud.LoadValue("settings"));
             Assert.Empty(CloudSave.Slots);
         }
 
@@ -70,18 +70,18 @@ namespace Game.Tests
             PlayerLoop.Reset();
             AndroidCloud cloud = new AndroidCloud();
             cloud.Initialize(null);
-            cloud.SaveValue2("progress", new byte[] { 7 });
-            cloud.Commit2(null);
-            cloud.SaveValue2("progress", new byte[] { 8 });
+            cloud.SaveValue("progress", new byte[] { 7 });
+            cloud.Commit(null);
+            cloud.SaveValue("progress", new byte[] { 8 });
             CloudSave.LastError = "network unreachable";
             IList<string> log = CaptureLog();
             bool refreshed = false, nullRefreshed = false;
             NullCloud none = new NullCloud();
             try
             {
-                cloud.Refresh2(() => refreshed = true);
-                none.SaveValue2("progress", new byte[] { 7 });
-                none.Refresh2(() => nullRefreshed = true);
+                cloud.Refresh(() => refreshed = true);
+                none.SaveValue("progress", new byte[] { 7 });
+                none.Refresh(() => nullRefreshed = true);
             }
             finally
             {
@@ -89,9 +89,9 @@ namespace Game.Tests
             }
 
             Assert.True(refreshed && nullRefreshed);
-            Assert.Equal(new byte[] { 8 }, cloud.LoadValue2("progress"));
+            Assert.Equal(new byte[] { 8 }, cloud.LoadValue("progress"));
             Assert.Contains("AndroidCloud::IsOk(): LastError = network unreachable", log);
-            Assert.Null(none.LoadValue2("progress"));
+            Assert.Null(none.LoadValue("progress"));
         }
 
         private class CopyDialog : MonoBehaviour

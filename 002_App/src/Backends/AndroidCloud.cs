@@ -16,7 +16,7 @@ namespace Backends
         /// <summary>
         /// Slot index passed to every SetData, Load, GetData and IsLoaded call.
         /// </summary>
-        private const int id = 0;
+        private const int SaveSlot = 0;
 
         private static ByteStorage cloudSavedData;
         private static AndroidJavaObject currentActivity;
@@ -26,7 +26,7 @@ namespace Backends
         {
         }
 
-		private static IEnumerator InitCoroutine(Action e)
+		private static IEnumerator InitCoroutine(Action onDone)
 		{
 			// The local storage is created here, so Initialize must run before any load, save,
 			// commit or clear.
@@ -41,17 +41,17 @@ namespace Backends
 			{
 				yield return null;
 			}
-			if (e != null)
+			if (onDone != null)
 			{
-				e();
+				onDone();
 			}
 		}
-		public override void Initialize(Action e)
+		public override void Initialize(Action onDone)
 		{
-			CloudProvider.StartRoutine(AndroidCloud.InitCoroutine(e));
+			CloudProvider.StartRoutine(AndroidCloud.InitCoroutine(onDone));
 		}
 
-		private static IEnumerator RefreshCoroutine(Action e)
+		private static IEnumerator RefreshCoroutine(Action onDone)
 		{
 			// A pending error is only logged; the load is still requested.
 			string lastError = AndroidCloud.CloudSave.CallStatic<string>("GetLastErrorString", new object[0]);
@@ -67,43 +67,43 @@ namespace Backends
 			// Deserialize clears first, so the cloud contents replace all local values, including
 			// unsaved ones.
 			AndroidCloud.cloudSavedData.Deserialize(AndroidCloud.GetData());
-			if (e != null)
+			if (onDone != null)
 			{
-				e();
+				onDone();
 			}
 		}
-		public override void Refresh2(Action e)
+		public override void Refresh(Action onDone)
 		{
 			// When the plugin is not OK, the callback still fires and local values are kept.
 			if (!AndroidCloud.IsOk)
 			{
-				if (e != null)
+				if (onDone != null)
 				{
-					e();
+					onDone();
 				}
 				return;
 			}
-			CloudProvider.StartRoutine(AndroidCloud.RefreshCoroutine(e));
+			CloudProvider.StartRoutine(AndroidCloud.RefreshCoroutine(onDone));
 		}
-		public override byte[] LoadValue2(string e)
+		public override byte[] LoadValue(string key)
 		{
-			return AndroidCloud.cloudSavedData[e];
+			return AndroidCloud.cloudSavedData[key];
 		}
-		public override void SaveValue2(string e, byte[] f)
+		public override void SaveValue(string key, byte[] value)
 		{
-			AndroidCloud.cloudSavedData[e] = f;
+			AndroidCloud.cloudSavedData[key] = value;
 		}
-		public override void Commit2(Action e)
+		public override void Commit(Action onDone)
 		{
 			// The callback fires right after the data is handed to the plugin, without waiting for
 			// the upload.
 			AndroidCloud.SetData(AndroidCloud.cloudSavedData.Serialize());
-			if (e != null)
+			if (onDone != null)
 			{
-				e();
+				onDone();
 			}
 		}
-		public override void Clear3()
+		public override void Clear()
 		{
 			AndroidCloud.cloudSavedData.Deserialize(null);
 			AndroidCloud.SetData(null);
@@ -145,7 +145,7 @@ namespace Backends
 			}
 			AndroidCloud.CloudSave.CallStatic("SetData", new object[]
 			{
-				id,
+				SaveSlot,
 				encoded
 			});
 		}
@@ -154,7 +154,7 @@ namespace Backends
 		{
 			AndroidCloud.CloudSave.CallStatic("Load", new object[]
 			{
-				id
+				SaveSlot
 			});
 		}
 
@@ -162,7 +162,7 @@ namespace Backends
 		{
 			string encoded = AndroidCloud.CloudSave.CallStatic<string>("GetData", new object[]
 			{
-				id
+				SaveSlot
 			});
 			// A null or empty reply becomes null, which Deserialize turns into an empty storage.
 			return string.IsNullOrEmpty(encoded) ? null : Convert.FromBase64String(encoded);
@@ -174,7 +174,7 @@ namespace Backends
 			{
 				return AndroidCloud.CloudSave.CallStatic<bool>("IsLoaded", new object[]
 				{
-					id
+					SaveSlot
 				});
 			}
 		}

@@ -15,40 +15,40 @@ namespace Backends
 		public NullCloud ()
 		{
 		}
-		public override void Initialize(Action b)
+		public override void Initialize(Action onDone)
 		{
 			DebugLog.LogDebug("NullCloud::Init()");
-			if (b != null)
+			if (onDone != null)
 			{
-				b();
+				onDone();
 			}
 		}
-		public override void Refresh2(Action b)
+		public override void Refresh(Action onDone)
 		{
 			DebugLog.LogDebug("NullCloud::Refresh()");
-			if (b != null)
+			if (onDone != null)
 			{
-				b();
+				onDone();
 			}
 		}
-		public override byte[] LoadValue2(string b)
+		public override byte[] LoadValue(string key)
 		{
-			DebugLog.LogDebug("NullCloud::LoadValue(" + b + ")");
+			DebugLog.LogDebug("NullCloud::LoadValue(" + key + ")");
 			return null;
 		}
-		public override void Commit2(Action b)
+		public override void Commit(Action onDone)
 		{
 			DebugLog.LogDebug("NullCloud::Commit()");
-			if (b != null)
+			if (onDone != null)
 			{
-				b();
+				onDone();
 			}
 		}
-		public override void SaveValue2(string b, byte[] c)
+		public override void SaveValue(string key, byte[] value)
 		{
-			DebugLog.LogDebug("NullCloud::SaveValue(" + b + ")");
+			DebugLog.LogDebug("NullCloud::SaveValue(" + key + ")");
 		}
-		public override void Clear3()
+		public override void Clear()
 		{
 			DebugLog.LogDebug("NullCloud::Clear()");
 		}

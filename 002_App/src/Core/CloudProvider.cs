@@ -8,34 +8,34 @@ namespace Core
 {
 	abstract class CloudProvider
 	{
-		public abstract void Initialize(Action b);
+		public abstract void Initialize(Action onDone);
 
-		public abstract void Refresh2(Action b);
+		public abstract void Refresh(Action onDone);
 
-		public abstract byte[] LoadValue2(string b);
+		public abstract byte[] LoadValue(string key);
 
-		public abstract void Commit2(Action b);
+		public abstract void Commit(Action onDone);
 
-		public abstract void SaveValue2(string b, byte[] c);
+		public abstract void SaveValue(string key, byte[] value);
 
-		public abstract void Clear3();
+		public abstract void Clear();
 
-        private static CoroutineUpdater cu;
+        private static CoroutineUpdater updater;
 		protected static void StartRoutine(IEnumerator routine)
 		{
 			// Reuses any CoroutineUpdater already in the scene. Otherwise it creates one that
 			// survives scene loads, so running routines are not stopped.
-			if (CloudProvider.cu == null)
+			if (CloudProvider.updater == null)
 			{
-                CloudProvider.cu = UnityEngine.Object.FindObjectOfType<CoroutineUpdater>();
-				if (CloudProvider.cu == null)
+                CloudProvider.updater = UnityEngine.Object.FindObjectOfType<CoroutineUpdater>();
+				if (CloudProvider.updater == null)
 				{
 					GameObject gameObject = new GameObject("_coroutineUpdater");
                     UnityEngine.Object.DontDestroyOnLoad(gameObject);
-                    CloudProvider.cu = gameObject.AddComponent<CoroutineUpdater>();
+                    CloudProvider.updater = gameObject.AddComponent<CoroutineUpdater>();
 				}
 			}
-			CloudProvider.cu.StartCoroutine(routine);
+			CloudProvider.updater.StartCoroutine(routine);
 		}
 	}
 }
