@@ -240,7 +240,7 @@ namespace Game.Tests
                 GameCenter.Instance.Authenticate(() => answers++);
                 Assert.Equal(1, answers);
                 Assert.True(GameCenter.Instance.IsSignedIn);
-                Assert.False(GameCenter.Instance.IsReady);
+                Assert.False(GameCenter.Instance.IsAuthenticating);
 
                 GameCenter.Instance.ReportProgress("gc_win");
                 GameCenter.Instance.ReportScore(500);

@@ -10,13 +10,13 @@ namespace Core
         private const string GameCenterPrefsName = "game_center_autoconnect";
         public IUserProfile[] friends;
         private static GameCenter _instance;
-        private Action authenticaitedHandler = DoNothing;
+        private Action authenticatedHandler = DoNothing;
         private Action connectedHandler;
         private Action disconnectedHandler = DoNothing;
         private Action friendsLoadedHandler;
         private Action<Backends.AchievementList> receiveAwards;
-        private bool reconnecting;
-        private bool socialState;
+        private bool authenticating;
+        private bool signedIn;
 
         /// <summary>
         /// Subscribers are attached to the authentication-result handler, fired on every result,
@@ -24,8 +24,8 @@ namespace Core
         /// </summary>
         public event Action ConnectedHandler
         {
-            add { authenticaitedHandler += value; }
-            remove { authenticaitedHandler -= value; }
+            add { authenticatedHandler += value; }
+            remove { authenticatedHandler -= value; }
         }
 
         public event Action Unauthenticated
@@ -57,7 +57,7 @@ namespace Core
             get { return PlayerPrefs.GetInt(GameCenterPrefsName, 1) > 0; }
         }
 
-        private void setGameCenterOptions(bool value)
+        private void SetAutoConnectEnabled(bool value)
         {
             PlayerPrefs.SetInt(GameCenterPrefsName, value ? 1 : 0);
         }
@@ -149,10 +149,10 @@ namespace Core
         /// <summary>
         /// True only while an Authenticate call is waiting for its result.
         /// </summary>
-        public bool IsReady
+        public bool IsAuthenticating
         {
-            get { return reconnecting; }
-            private set { reconnecting = value; }
+            get { return authenticating; }
+            private set { authenticating = value; }
         }
 
         public void Authenticate(Action aConnected)
@@ -160,16 +160,16 @@ namespace Core
             connectedHandler = aConnected;
             try
             {
-                IsReady = true;
+                IsAuthenticating = true;
                 // Auto-connect is stored as enabled before the result arrives. Only an exception
                 // turns it back off.
-                setGameCenterOptions(true);
+                SetAutoConnectEnabled(true);
                 UnityEngine.Social.localUser.Authenticate(handleConnectionResult);
             }
             catch (Exception ex)
             {
-                setGameCenterOptions(false);
-                IsReady = false;
+                SetAutoConnectEnabled(false);
+                IsAuthenticating = false;
                 Debug.LogError(ex);
                 // On an exception the one-shot callback still runs, so callers are not left
                 // waiting. IsSignedIn keeps its old value.
@@ -183,23 +183,23 @@ namespace Core
             IsSignedIn = false;
             friends = null;
             disconnectedHandler();
-            setGameCenterOptions(false);
+            SetAutoConnectEnabled(false);
         }
 
         public bool IsSignedIn
         {
-            get { return socialState; }
-            private set { socialState = value; }
+            get { return signedIn; }
+            private set { signedIn = value; }
         }
 
-        private void handleConnectionResult(bool i_state)
+        private void handleConnectionResult(bool signedIn)
         {
-            IsReady = false;
+            IsAuthenticating = false;
             // The handler runs even on failure. Callers must check IsSignedIn.
-            IsSignedIn = i_state;
+            IsSignedIn = signedIn;
             if (connectedHandler != null)
                 connectedHandler();
-            authenticaitedHandler();
+            authenticatedHandler();
         }
 
         public void LoadFriends(Action aFriends)
