@@ -14,7 +14,7 @@ namespace Backends
 {
 	public class MatchManager: ITurnBasedEventSink
 	{
-		private bool needCanceledOnNetworkError = false;
+		private bool peerConnected = false;
 		private Action<GameState, MatchError, bool> findCallback;
 		private GameState MatchInfo;
 		private readonly HashSet<String> skipList = new HashSet<string>();
@@ -129,13 +129,13 @@ namespace Backends
 
         internal void SetOnlineState(bool connected)
         {
-            // needCanceledOnNetworkError marks a live link. A drop during an active match cancels
+            // peerConnected marks a live link. A drop during an active match cancels
             // the match, reports it and tears the session down.
-            if (needCanceledOnNetworkError && !connected)
+            if (peerConnected && !connected)
             {
                 if (MatchInfo != null && MatchInfo.MatchState == MatchState.Active)
                 {
-                    needCanceledOnNetworkError = false;
+                    peerConnected = false;
                     MatchInfo.ApplyMatchState(MatchState.Canceled);
                     matchUpdatedHandler(MatchInfo);
                     Cleanup();
@@ -144,17 +144,17 @@ namespace Backends
 
             // Only the client announces itself, and only on the first connect. The host registers
             // it through RegisterHostedMatch.
-            if (!needCanceledOnNetworkError && connected)
+            if (!peerConnected && connected)
             {
                 if (Network.isClient)
                 {
-                    needCanceledOnNetworkError = true;
+                    peerConnected = true;
                     multiplayerEvents.SendClientInfo();
                 }
             }
 
             // Always ends up mirroring the current connection state, whichever branch ran.
-            needCanceledOnNetworkError = connected;
+            peerConnected = connected;
         }
 
         internal void HandleConnectionFailed(NetworkConnectionError error)
@@ -213,7 +213,7 @@ namespace Backends
 			MatchInfo.ApplyTurnState(TurnState.Others);
 
 			// Moves are sent only while a peer is connected. Offline moves are kept locally.
-			if (needCanceledOnNetworkError)
+			if (peerConnected)
 				multiplayerEvents.SendMatchInfo(MatchInfo);
 			DelayCall(() => callback(MatchInfo, null));
 		}
@@ -224,7 +224,7 @@ namespace Backends
 				return;
 			MatchInfo.WriteBytes(lastMatchData);
 
-			if (needCanceledOnNetworkError)
+			if (peerConnected)
 				multiplayerEvents.SendMatchInfo(MatchInfo);
 			DelayCall(() => callback(MatchInfo, null));
 		}
@@ -246,7 +246,7 @@ namespace Backends
 
 		public bool CancelMatch(string matchId)
 		{
-			if(MatchInfo != null && needCanceledOnNetworkError)
+			if(MatchInfo != null && peerConnected)
 			{
 				MatchInfo.ApplyMatchState(MatchState.Canceled);
 				matchUpdatedHandler(MatchInfo);
@@ -291,7 +291,7 @@ namespace Backends
 		private void Cleanup()
 		{
 			MatchInfo = null;
-			needCanceledOnNetworkError = false;
+			peerConnected = false;
 			findCallback = null;
 			MasterServer.UnregisterHost();
 			Network.Disconnect();
