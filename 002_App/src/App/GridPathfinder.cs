@@ -234,7 +234,7 @@ namespace App
 
 		public static GridCell GetCellInfo(GridPoint point)
 		{
-			return GridPathfinder.coverMap.GetCellAt(point);
+			return GridPathfinder.coverMap.GetCoverAt(point);
 		}
 
 		public static int MinColumn()

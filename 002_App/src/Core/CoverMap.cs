@@ -142,7 +142,7 @@ namespace Core {
                 10, 
                 new Dictionary<GridPoint, CoverCell[,]>()) {}
 
-        public new Dictionary<GridPoint, GridCell> GetChunkSize() {
+        public Dictionary<GridPoint, GridCell> GetCovers() {
             return covers;
         }
 
@@ -152,7 +152,7 @@ namespace Core {
 
         public override void Clear2() {
             base.Clear2();
-            GetChunkSize().Clear();
+            GetCovers().Clear();
         }
 
         /// <summary>
@@ -221,7 +221,7 @@ namespace Core {
         /// Packs every chunk, then the cover dictionary, into one byte array. LoadFromBytes reads
         /// this layout.
         /// </summary>
-        public new byte[] GetChunks() {
+        public byte[] SaveToBytes() {
             int count = base.GetChunkSize();
             var packed = new DataNode();
             using (Dictionary<GridPoint, CoverCell[,]>.Enumerator enumerator = base.GetChunks().GetEnumerator()) {
@@ -375,7 +375,7 @@ namespace Core {
         /// Always returns a cell placed at q. IsMarked is set only when q has a stored entry;
         /// otherwise all modes are null.
         /// </summary>
-        public new GridCell GetCellAt(GridPoint q) {
+        public GridCell GetCoverAt(GridPoint q) {
             GridCell cover;
             if (covers.TryGetValue(q, out cover)) {
                 cover.IsMarked = true;
