@@ -189,12 +189,12 @@ namespace Core {
                             cell.hasCover = (bytesEntry[bytePtr] & 1) != 0;
                             cell.hasHeight = (bytesEntry[bytePtr] & 2) != 0;
                             if (cell.hasHeight) {
-                                int minX = position.X*count + x;
-                                int minY = position.Y * count + y;
-                                MinX = Mathf.Min(MinX, minX);
-                                MaxX = Mathf.Max(MaxX, minX);
-                                MinZ = Mathf.Min(MinZ, minY);
-                                MaxZ = Mathf.Max(MaxZ, minY);
+                                int cellX = position.X*count + x;
+                                int cellZ = position.Y * count + y;
+                                MinX = Mathf.Min(MinX, cellX);
+                                MaxX = Mathf.Max(MaxX, cellX);
+                                MinZ = Mathf.Min(MinZ, cellZ);
+                                MaxZ = Mathf.Max(MaxZ, cellZ);
                             }
 
                             if (cell.hasCover) {
@@ -240,18 +240,18 @@ namespace Core {
                                 continue;
                             }
 
-                            float z = set[x, y].height;
+                            float cellHeight = set[x, y].height;
                             if (noCells) {
-                                minHeight = z;
-                                maxHeight = z;
+                                minHeight = cellHeight;
+                                maxHeight = cellHeight;
                                 noCells = false;
                             } else {
-                                if (minHeight > z) {
-                                    minHeight = z;
+                                if (minHeight > cellHeight) {
+                                    minHeight = cellHeight;
                                 }
 
-                                if (maxHeight < z) {
-                                    maxHeight = z;
+                                if (maxHeight < cellHeight) {
+                                    maxHeight = cellHeight;
                                 }
                             }
                         }
