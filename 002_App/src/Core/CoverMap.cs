@@ -319,26 +319,10 @@ namespace Core {
                     DataNode entry = packed.AddChild();
                     entry.IntFields["x"] = q.X;
                     entry.IntFields["z"] = q.Y;
-                    DataNode.NamedValues<int> n = entry.IntFields;
-                    string left = "LeftCover";
-                    CoverMode? eg = cover.LeftMode;
-                    CoverMode mode = eg.HasValue ? cover.LeftMode.Value : (CoverMode)(- 1);
-                    n[left] = (int)mode;
-                    DataNode.NamedValues<int> n2 = entry.IntFields;
-                    string top = "TopCover";
-                    CoverMode? eg2 = cover.BackMode;
-                    mode = eg2.HasValue ? cover.BackMode.Value : (CoverMode)(- 1);
-                    n2[top] = (int)mode;
-                    DataNode.NamedValues<int> n3 = entry.IntFields;
-                    string right = "RightCover";
-                    CoverMode? eg3 = cover.RightMode;
-                    mode = eg3.HasValue ? cover.RightMode.Value : (CoverMode)(- 1);
-                    n3[right] = (int)mode;
-                    DataNode.NamedValues<int> n4 = entry.IntFields;
-                    string bottom = "BottomCover";
-                    CoverMode? eg4 = cover.ForwardMode;
-                    mode = eg4.HasValue ? cover.ForwardMode.Value : (CoverMode)(- 1);
-                    n4[bottom] = (int)mode;
+                    entry.IntFields["LeftCover"] = cover.LeftMode.HasValue ? (int)cover.LeftMode.Value : -1;
+                    entry.IntFields["TopCover"] = cover.BackMode.HasValue ? (int)cover.BackMode.Value : -1;
+                    entry.IntFields["RightCover"] = cover.RightMode.HasValue ? (int)cover.RightMode.Value : -1;
+                    entry.IntFields["BottomCover"] = cover.ForwardMode.HasValue ? (int)cover.ForwardMode.Value : -1;
                 }
             }
 
