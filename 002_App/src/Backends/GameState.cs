@@ -236,7 +236,7 @@ namespace Backends {
         }
 
         //stores a copy of the given bytes as the payload
-        public new void WriteBytes(byte[] worldBytes) {
+        public void StorePayloadCopy(byte[] worldBytes) {
             if (worldBytes != null) {
                 // The payload is copied, so later changes to the caller's array do not alter the
                 // stored state.

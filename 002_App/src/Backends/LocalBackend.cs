@@ -92,7 +92,7 @@ namespace Backends
 			GameState match = CheckMatch(matchId, MatchState.Active, callback);
 			if (match == null)
 				return;
-			match.WriteBytes(data);
+			match.StorePayloadCopy(data);
 			match.SwapLabels();
 			Answer(match, callback);
 		}
@@ -103,7 +103,7 @@ namespace Backends
 			GameState match = CheckMatch(matchId, MatchState.Active, callback);
 			if (match == null)
 				return;
-			match.WriteBytes(data);
+			match.StorePayloadCopy(data);
 			Answer(match, callback);
 		}
 
@@ -112,7 +112,7 @@ namespace Backends
 			GameState match = CheckMatch(matchId, MatchState.Active, callback);
 			if (match == null)
 				return;
-			match.WriteBytes(data);
+			match.StorePayloadCopy(data);
 			match.ApplyTurnState(TurnState.Completed);
 			match.ApplyMatchState(MatchState.Finished);
 			Answer(match, callback);

@@ -209,7 +209,7 @@ namespace Backends
 		{
 			if(!CheckMatch(matchId, callback))
 				return;
-			MatchInfo.WriteBytes(matchData);
+			MatchInfo.StorePayloadCopy(matchData);
 			MatchInfo.ApplyTurnState(TurnState.Others);
 
 			// Moves are sent only while a peer is connected. Offline moves are kept locally.
@@ -222,7 +222,7 @@ namespace Backends
 		{
 			if(!CheckMatch(matchId, callback))
 				return;
-			MatchInfo.WriteBytes(lastMatchData);
+			MatchInfo.StorePayloadCopy(lastMatchData);
 
 			if (peerConnected)
 				multiplayerEvents.SendMatchInfo(MatchInfo);
@@ -233,7 +233,7 @@ namespace Backends
 		{
 			if(!CheckMatch(matchId, callback))
 				return;
-			MatchInfo.WriteBytes(lastMatchData);
+			MatchInfo.StorePayloadCopy(lastMatchData);
             MatchInfo.ApplyTurnState(TurnState.Completed);
 			MatchInfo.ApplyMatchState(MatchState.Finished);
 			multiplayerEvents.SendMatchInfo(MatchInfo);
