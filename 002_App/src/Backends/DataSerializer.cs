@@ -80,9 +80,9 @@ namespace Backends
             // First pass, with its output discarded: writing the entries adds every key and type
             // name to the string table, so the header built next holds all of them.
             MemoryStream ms = new MemoryStream();
-            foreach (var z in entries)
+            foreach (var pair in entries)
             {
-                z.Value.Write(ms, true);
+                pair.Value.Write(ms, true);
             }
             ms.Dispose();
 
@@ -101,9 +101,9 @@ namespace Backends
                 data.Write(dataMs, false);
             }
 
-            foreach (var z in entries)
+            foreach (var pair in entries)
             {
-                z.Value.Write(dataMs, true);
+                pair.Value.Write(dataMs, true);
             }
             
             return dataMs.ToArray();
@@ -145,24 +145,24 @@ namespace Backends
             }
             while (ms.Position < ms.Length)
             {
-                DataEntry z;
+                DataEntry entry;
                 if (useHeader)
                 {
                     // Root entries carry their own magic and version; child entries inherit the
                     // last version read.
-                    z = new DataEntry(this);
+                    entry = new DataEntry(this);
                 }
                 else
                 {
-                    z = new DataEntry(entryVersion, this);
+                    entry = new DataEntry(entryVersion, this);
                 }
 
-                z.Read(ms);
+                entry.Read(ms);
                 // Throws on a repeated key, as Dictionary.Add does.
-                entries.Add(z.key, z);
+                entries.Add(entry.key, entry);
 
                 // Later entries of a headerless child are read with the version of the last entry.
-                entryVersion = z.GetVersion();
+                entryVersion = entry.GetVersion();
             }
         }
 
@@ -172,25 +172,25 @@ namespace Backends
         /// </summary>
         List<string> getStrings(byte[] bytes)
         {
-            List<string> st = new List<string>();
+            List<string> strings = new List<string>();
             if (bytes == null)
             { 
-                return st;
+                return strings;
             }
-            byte[] lwBytes = new byte[5];
+            byte[] lengthBytes = new byte[5];
             for (int i = 0; i < bytes.Length; )
             {
                 int size = DataEntry.DecodeLength(bytes[i]) + 1;
                 // Cleared each time so a shorter prefix does not pick up bytes left over from a
                 // longer one.
-                Array.Clear(lwBytes, 0, lwBytes.Length);
-                Array.Copy(bytes, i, lwBytes, 0, size);
+                Array.Clear(lengthBytes, 0, lengthBytes.Length);
+                Array.Copy(bytes, i, lengthBytes, 0, size);
                 i += size;
-                int len = DataEntry.DecodeIntVarint(lwBytes);
-                st.Add(Encoding.UTF8.GetString(bytes, i, len));
+                int len = DataEntry.DecodeIntVarint(lengthBytes);
+                strings.Add(Encoding.UTF8.GetString(bytes, i, len));
                 i += len;
             }
-            return st;
+            return strings;
         }
 
         byte[] getCustomHeader()
@@ -198,9 +198,9 @@ namespace Backends
             var bytes = new List<byte[]>();
             foreach (string st in stringTable)
             {
-                byte[] lwBytes = Encoding.UTF8.GetBytes(st);
-                bytes.Add((DataEntry.EncodeInt(lwBytes.Length)));
-                bytes.Add(lwBytes);
+                byte[] utf8 = Encoding.UTF8.GetBytes(st);
+                bytes.Add((DataEntry.EncodeInt(utf8.Length)));
+                bytes.Add(utf8);
             }
 
             return DataWriter.Concatenate(bytes);
@@ -312,8 +312,8 @@ namespace Backends
 
             string ReadString(Stream stream)
             {
-                byte[] lwBytes = ReadBytes(stream);
-                return lwBytes == null ? null : Encoding.UTF8.GetString(lwBytes, 0, lwBytes.Length);
+                byte[] bytes = ReadBytes(stream);
+                return bytes == null ? null : Encoding.UTF8.GetString(bytes, 0, bytes.Length);
             }
             string ReadStringID(Stream stream)
             {
@@ -343,16 +343,16 @@ namespace Backends
             }
 
             /// <summary>
-            /// light carries the sign in its top bit. The magnitude bytes are zero-extended to 4
+            /// flagByte carries the sign in its top bit. The magnitude bytes are zero-extended to 4
             /// and read with BitConverter.
             /// </summary>
-            static int GetLen(byte light, byte[] bytes)
+            static int GetLen(byte flagByte, byte[] bytes)
             {
-                int val = ((light & 128) != 128) ? 1 : -1;
+                int sign = ((flagByte & 128) != 128) ? 1 : -1;
 
-                var bytes1 = new byte[4];
-                Array.Copy(bytes, bytes1, bytes.Length);
-                return BitConverter.ToInt32(bytes1, 0) * val;
+                var magnitude = new byte[4];
+                Array.Copy(bytes, magnitude, bytes.Length);
+                return BitConverter.ToInt32(magnitude, 0) * sign;
             }
             public static int DecodeLength(byte value)
             {
@@ -365,33 +365,33 @@ namespace Backends
             /// </summary>
             public static int DecodeIntVarint(byte[] bytes)
             {
-                int val = ((bytes[0] & 128) != 128) ? 1 : -1;
+                int sign = ((bytes[0] & 128) != 128) ? 1 : -1;
 
-                var bytes1 = new byte[4];
-                Array.Copy(bytes, 1, bytes1, 0, DecodeLength(bytes[0]));
-                return BitConverter.ToInt32(bytes1, 0) * val;
+                var magnitude = new byte[4];
+                Array.Copy(bytes, 1, magnitude, 0, DecodeLength(bytes[0]));
+                return BitConverter.ToInt32(magnitude, 0) * sign;
             }
             public static long DecodeLong(byte[] bytes)
             {
-                int val = ((bytes[0] & 128) != 128) ? 1 : -1;
+                int sign = ((bytes[0] & 128) != 128) ? 1 : -1;
 
-                var bytes1 = new byte[8];
-                Array.Copy(bytes, 1, bytes1, 0, DecodeLength(bytes[0]));
-                return BitConverter.ToInt64(bytes1, 0) * val;
+                var magnitude = new byte[8];
+                Array.Copy(bytes, 1, magnitude, 0, DecodeLength(bytes[0]));
+                return BitConverter.ToInt64(magnitude, 0) * sign;
             }
             int ReadLen(Stream stream)
             {
                 // At end of stream ReadByte yields -1, which becomes 0xFF with length 127 and is
                 // rejected.
-                var light = (byte)stream.ReadByte();
-                int len = light & 127;
+                var flagByte = (byte)stream.ReadByte();
+                int len = flagByte & 127;
                 if (len < 1 || len > 4)
                 {
                     throw new SerializationException(owner, "Can't read int: Value length is incorrect: " + len);
                 }
                 var bytes = new byte[len];
                 stream.Read(bytes, 0, len);
-                return GetLen(light, bytes);
+                return GetLen(flagByte, bytes);
             }
             int ReadLenFix(Stream stream)
             {
@@ -490,9 +490,9 @@ namespace Backends
                 if (abs > 0xffffff) len = 4;
                 var bytes = new byte[len + 1];
 
-                var bytes1 = BitConverter.GetBytes(abs);
+                var magnitude = BitConverter.GetBytes(abs);
 
-                Array.Copy(bytes1, 0, bytes, 1, len);
+                Array.Copy(magnitude, 0, bytes, 1, len);
 
                 bytes[0] = (byte)(value >= 0 ? len : (byte)(len | 128));
                 return bytes;
@@ -513,9 +513,9 @@ namespace Backends
                 if (abs > 0xffffffffffffff) len = 8;
                 var bytes = new byte[len + 1];
 
-                var bytes1 = BitConverter.GetBytes(abs);
+                var magnitude = BitConverter.GetBytes(abs);
 
-                Array.Copy(bytes1, 0, bytes, 1, len);
+                Array.Copy(magnitude, 0, bytes, 1, len);
 
                 bytes[0] = (byte)(value >= 0 ? len : (byte)(len | 128));
                 return bytes;

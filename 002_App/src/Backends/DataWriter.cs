@@ -114,22 +114,22 @@ namespace Backends
         public void WriteString(string key, string value)
         {
             // A null string is stored as index -1, which encodes as the two bytes 0x81 0x01.
-            int key_index = -1;
+            int stringIndex = -1;
             if (value != null)
             {
                 // Equal strings share one table slot, so a repeated value costs only its index.
                 if (!stringIndices.ContainsKey(value))
                 {
                     stringTable.Add(value);
-                    key_index = stringTable.Count - 1;
-                    stringIndices.Add(value, key_index);
+                    stringIndex = stringTable.Count - 1;
+                    stringIndices.Add(value, stringIndex);
                 }
                 else
                 {
-                    key_index = stringIndices[value];
+                    stringIndex = stringIndices[value];
                 }
             }
-            set(key, DataType.String, null, DataEntry.EncodeInt(key_index));
+            set(key, DataType.String, null, DataEntry.EncodeInt(stringIndex));
         }
 
         public void WriteBool(string key, bool value)
@@ -176,30 +176,30 @@ namespace Backends
         /// </summary>
         public void WriteVector2(string key, Vector2 value)
         {
-            var v = new List<byte[]>
+            var parts = new List<byte[]>
             {
                 BitConverter.GetBytes(value.x),
                 BitConverter.GetBytes(value.y)
             };
 
-            set(key, DataType.Vector2, null, Concatenate(v));
+            set(key, DataType.Vector2, null, Concatenate(parts));
         }
 
         public void WriteVector3(string key, Vector3 value)
         {
-            var v = new List<byte[]>
+            var parts = new List<byte[]>
             {
                 BitConverter.GetBytes(value.x),
                 BitConverter.GetBytes(value.y),
                 BitConverter.GetBytes(value.z)
             };
 
-            set(key, DataType.Vector3, null, Concatenate(v));
+            set(key, DataType.Vector3, null, Concatenate(parts));
         }
 
         public void WriteVector4(string key, Vector4 value)
         {
-            var v = new List<byte[]>
+            var parts = new List<byte[]>
             {
                 BitConverter.GetBytes(value.x),
                 BitConverter.GetBytes(value.y),
@@ -207,7 +207,7 @@ namespace Backends
                 BitConverter.GetBytes(value.w)
             };
 
-            set(key, DataType.Vector4, null, Concatenate(v));
+            set(key, DataType.Vector4, null, Concatenate(parts));
         }
 
         /// <summary>
@@ -216,7 +216,7 @@ namespace Backends
         /// </summary>
         public void WriteBounds(string key, Bounds value)
         {
-            var v = new List<byte[]>
+            var parts = new List<byte[]>
             {
                 BitConverter.GetBytes(value.center.x),
                 BitConverter.GetBytes(value.center.y),
@@ -226,7 +226,7 @@ namespace Backends
                 BitConverter.GetBytes(value.size.z)
             };
 
-            set(key, DataType.Bounds, null, Concatenate(v));
+            set(key, DataType.Bounds, null, Concatenate(parts));
         }
 
         /// <summary>
@@ -234,13 +234,13 @@ namespace Backends
         /// </summary>
         public void WriteColor(string key, Color color)
         {
-            var v = new List<byte>();
-            v.AddRange(BitConverter.GetBytes(color.r));
-            v.AddRange(BitConverter.GetBytes(color.g));
-            v.AddRange(BitConverter.GetBytes(color.b));
-            v.AddRange(BitConverter.GetBytes(color.a));
+            var bytes = new List<byte>();
+            bytes.AddRange(BitConverter.GetBytes(color.r));
+            bytes.AddRange(BitConverter.GetBytes(color.g));
+            bytes.AddRange(BitConverter.GetBytes(color.b));
+            bytes.AddRange(BitConverter.GetBytes(color.a));
 
-            set(key, DataType.Color, null, v.ToArray());
+            set(key, DataType.Color, null, bytes.ToArray());
         }
 
         /// <summary>

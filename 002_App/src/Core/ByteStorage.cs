@@ -70,16 +70,16 @@ namespace Core
 			foreach (KeyValuePair<string, byte[]> current in this.storageData)
 			{
 				// Null and empty values are both written with length 0 and both read back as null.
-				int num = (current.Value == null) ? 0 : current.Value.Length;
-				byte[] bytes = Encoding.UTF8.GetBytes(current.Key);
-				byte[] bytes2 = BitConverter.GetBytes(bytes.Length);
-				byte[] bytes3 = BitConverter.GetBytes(num);
-				stream.Write(bytes2, 0, bytes2.Length);
-				stream.Write(bytes, 0, bytes.Length);
-				stream.Write(bytes3, 0, bytes3.Length);
-				if (current.Value != null && num > 0)
+				int valueLength = (current.Value == null) ? 0 : current.Value.Length;
+				byte[] keyBytes = Encoding.UTF8.GetBytes(current.Key);
+				byte[] keyLengthBytes = BitConverter.GetBytes(keyBytes.Length);
+				byte[] valueLengthBytes = BitConverter.GetBytes(valueLength);
+				stream.Write(keyLengthBytes, 0, keyLengthBytes.Length);
+				stream.Write(keyBytes, 0, keyBytes.Length);
+				stream.Write(valueLengthBytes, 0, valueLengthBytes.Length);
+				if (current.Value != null && valueLength > 0)
 				{
-					stream.Write(current.Value, 0, num);
+					stream.Write(current.Value, 0, valueLength);
 				}
 			}
 			return stream.ToArray();
@@ -89,25 +89,25 @@ namespace Core
 			// Malformed data or a duplicate key is logged, not thrown. Entries decoded before the
 			// error are kept and the rest are lost.
 			this.storageData.Clear();
-			int num = 0;
+			int offset = 0;
 			try
 			{
-				while (data != null && num < data.Length)
+				while (data != null && offset < data.Length)
 				{
-					int num2 = BitConverter.ToInt32(data, num);
-					num += 4;
-					string text = Encoding.UTF8.GetString(data, num, num2);
-					num += num2;
-					int num3 = BitConverter.ToInt32(data, num);
-					num += 4;
+					int keyLength = BitConverter.ToInt32(data, offset);
+					offset += 4;
+					string key = Encoding.UTF8.GetString(data, offset, keyLength);
+					offset += keyLength;
+					int valueLength = BitConverter.ToInt32(data, offset);
+					offset += 4;
 					byte[] value = null;
-					if (num3 > 0)
+					if (valueLength > 0)
 					{
-						value = new byte[num3];
-						Array.Copy(data, num, value, 0, num3);
+						value = new byte[valueLength];
+						Array.Copy(data, offset, value, 0, valueLength);
 					}
-					num += num3;
-					this.storageData.Add(text, value);
+					offset += valueLength;
+					this.storageData.Add(key, value);
 				}
 			}
 			catch (Exception ex)
