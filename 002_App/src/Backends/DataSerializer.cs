@@ -407,7 +407,7 @@ namespace Backends
                 if (owner.useHeader)
                 {
                     WriteFixedInt(stream, FormatMagic);
-                    WriteFixedInt(stream, 8);
+                    WriteFixedInt(stream, CurrentVersion);
                     WriteLen(stream, useStringTableForKey ? 1 : 0);
                 }
                 if (useStringTableForKey)

@@ -16,7 +16,7 @@ namespace Backends
         {
             // Matches CurrentVersion, so entries written here are read back with varint lengths
             // and string-table keys.
-            entryVersion = 8;
+            entryVersion = CurrentVersion;
         }
 
         /// <summary>
@@ -26,7 +26,7 @@ namespace Backends
         public DataWriter(DataSerializer original)
             : base(original)
         {
-            entryVersion = 8;
+            entryVersion = CurrentVersion;
         }
 
         public void WriteObject(string key, object value)
