@@ -2,7 +2,6 @@ using System.IO;
 
 using UnityEngine;
 
-using A;
 using App;
 using Core;
 using Game;
@@ -18,7 +17,7 @@ internal class LoaderScene : MonoBehaviour
 		SceneManager.B();
 		// The cap is 30 fps unless the config enables its own value.
 		SceneManager.A("loader", true);
-		LevelRegistry.A(GameConfig.DefaultLanguage() + string.Empty, false);
+		Localization.SelectLanguage(GameConfig.DefaultLanguage() + string.Empty, false);
 
 		if (GameConfig.IsDebugBuildCached())
 		{

@@ -96,7 +96,7 @@ namespace Game.Tests
 
         private class CopyDialog : MonoBehaviour
         {
-            public A.i.CopyOrigin? Choice;
+            public CloudSaveConflict.CopyOrigin? Choice;
 
             private void OnGUI()
             {
@@ -115,7 +115,7 @@ namespace Game.Tests
             PlayerLoop.QueueGuiEvent(EventType.MouseUp, new Vector2(remote.x + 1, remote.y + 1));
             PlayerLoop.RunFrame();
 
-            Assert.Equal(A.i.CopyOrigin.Remote, dialog.Choice);
+            Assert.Equal(CloudSaveConflict.CopyOrigin.Remote, dialog.Choice);
         }
 
         [Fact]

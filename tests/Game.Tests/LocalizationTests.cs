@@ -73,14 +73,14 @@ namespace Game.Tests
         {
             // The game's first language call comes before anything has loaded the storage.
             typeof(LocalizationManager).GetField("_storage", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            A.LevelRegistry.A("English", true);
+            Localization.SelectLanguage("English", true);
             Assert.Equal("English", LocalizationManager.GetCurrentLanguage());
 
-            A.LevelRegistry.A("German", false);
+            Localization.SelectLanguage("German", false);
             Assert.Equal("Das Spiel wird gestartet...", LocalizedStrings.LoaderGameStartingText());
             Assert.Equal("Kontrollpunkte: 2 von 5", LocalizedStrings.CheckpointsHintText("2", "5"));
 
-            A.LevelRegistry.A("German", true);
+            Localization.SelectLanguage("German", true);
             Assert.Equal("Starting the game...", LocalizedStrings.LoaderGameStartingText());
             Assert.Equal("Achievement unlocked: First blood", LocalizedStrings.AchievementsPopupText("First blood"));
         }

@@ -48,7 +48,7 @@ namespace Game.Tests
             PlayerLoop.AddScene("proxy", () => proxyObjects++);
             PlayerLoop.AddScene("main");
             PlayerLoop.LoadFirstScene();
-            A.LevelRegistry.A("English", false);
+            Localization.SelectLanguage("English", false);
             Action onPostLoad = () => postLoad++, onReady = () => ready++;
             LevelLoader.SubscribeLevelPostLoad(onPostLoad);
             LevelLoader.SubscribeLevelReady(onReady);

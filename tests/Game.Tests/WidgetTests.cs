@@ -17,7 +17,7 @@ namespace Game.Tests
             PlayerLoop.SetScreen(1280, 720, 320f);
             // The interface scale is chosen once, for the screen of its first use: this screen.
             typeof(DpiAssets).GetField("buckets", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-            A.LevelRegistry.A(App.GameConfig.DefaultLanguage().ToString(), false);
+            Localization.SelectLanguage(App.GameConfig.DefaultLanguage().ToString(), false);
         }
 
         // A UI root as a scene holds it: the root with its panel, and an orthographic event camera over it.

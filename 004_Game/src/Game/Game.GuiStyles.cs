@@ -388,9 +388,9 @@ namespace Game
 		/// Immediate-mode GUI: call once per GUI pass. It returns null until a button is clicked in
 		/// this pass, and Remote wins if both register.
 		/// </summary>
-		public static A.i.CopyOrigin? ShowCopyDialog(string message, string localInfo, string remoteInfo)
+		public static CloudSaveConflict.CopyOrigin? ShowCopyDialog(string message, string localInfo, string remoteInfo)
 		{
-			A.i.CopyOrigin? result = null;
+			CloudSaveConflict.CopyOrigin? result = null;
 			int margin = DpiScale.Scale(50);
 			string localText = LocalizedStrings.LoaderCloudSavesVersionLocalText();
 			string remoteText = LocalizedStrings.LoaderCloudSavesVersionRemoteText();
@@ -432,12 +432,12 @@ namespace Game
 
 			if (GUI.Button(new Rect(left + buttonsOffset, y, localButtonSize.x, localButtonSize.y), localText, ConflictWindowButtonStyle()))
 			{
-				result = A.i.CopyOrigin.Local;
+				result = CloudSaveConflict.CopyOrigin.Local;
 			}
 
 			if (GUI.Button(new Rect(left + buttonsOffset + (float)margin + localButtonSize.x, y, remoteButtonSize.x, remoteButtonSize.y), remoteText, ConflictWindowButtonStyle()))
 			{
-				result = A.i.CopyOrigin.Remote;
+				result = CloudSaveConflict.CopyOrigin.Remote;
 			}
 
 			return result;

@@ -1,264 +1,263 @@
 using System;
-using A;
 
 namespace Game
 {
   /// <summary>
   /// Every member is static and the class holds no fields, so nothing is cached: each call asks
-  /// LevelRegistry.b for the key again, and the result follows whatever LevelRegistry.b returns at
+  /// Localization.Translate for the key again, and the result follows whatever Localization.Translate returns at
   /// that moment. Each key string is compared as written, so renaming a key here without renaming
   /// the table entry breaks that lookup.
   /// </summary>
-  public class LocalizedStrings : LevelRegistry
+  public class LocalizedStrings : Localization
   {
     public static string CloakingConfirmText()
     {
-      return LevelRegistry.b ("skills.skill_Cloacking_confirm");
+      return Localization.Translate ("skills.skill_Cloacking_confirm");
     }
 
     public static string DetectConfirmText()
     {
-      return LevelRegistry.b ("skills.skill_Detect_confirm");
+      return Localization.Translate ("skills.skill_Detect_confirm");
     }
 
     public static string DualWieldShotHintText()
     {
-      return LevelRegistry.b ("skills.skill_DualWieldShot_hint");
+      return Localization.Translate ("skills.skill_DualWieldShot_hint");
     }
 
     public static string LeapfrogGrenadeHintText()
     {
-      return LevelRegistry.b ("skills.skill_LeapfrogGrenade_hint");
+      return Localization.Translate ("skills.skill_LeapfrogGrenade_hint");
     }
 
     public static string RadioactiveBarrelHintText()
     {
-      return LevelRegistry.b ("skills.skill_RadioactiveBarrel_hint");
+      return Localization.Translate ("skills.skill_RadioactiveBarrel_hint");
     }
 
     public static string ReliefAidHintText()
     {
-      return LevelRegistry.b ("skills.skill_ReliefAid_hint");
+      return Localization.Translate ("skills.skill_ReliefAid_hint");
     }
 
     public static string RemoteMineActivateConfirmText()
     {
-      return LevelRegistry.b ("skills.skill_RemoteMineActivate_confirm");
+      return Localization.Translate ("skills.skill_RemoteMineActivate_confirm");
     }
 
     public static string RemoteMineSetHintText()
     {
-      return LevelRegistry.b ("skills.skill_RemoteMineSet_hint");
+      return Localization.Translate ("skills.skill_RemoteMineSet_hint");
     }
 
     public static string ShotHintText()
     {
-      return LevelRegistry.b ("skills.skill_Shot_hint");
+      return Localization.Translate ("skills.skill_Shot_hint");
     }
 
     public static string SupportFireOverwatchConfirmText()
     {
-      return LevelRegistry.b ("skills.skill_SupportFireOverwatch_confirm");
+      return Localization.Translate ("skills.skill_SupportFireOverwatch_confirm");
     }
 
     public static string WildReliefAidConfirmText()
     {
-      return LevelRegistry.b ("skills.skill_WildReliefAid_confirm");
+      return Localization.Translate ("skills.skill_WildReliefAid_confirm");
     }
 
     public static string PointingWarningMoveText()
     {
-      return LevelRegistry.b ("skills.skill_Pointing_warning_move");
+      return Localization.Translate ("skills.skill_Pointing_warning_move");
     }
 
     public static string CountershockerPanelReanimationHintText()
     {
-      return LevelRegistry.b ("skills.skill_Countershocker_hint_panel_reanimation");
+      return Localization.Translate ("skills.skill_Countershocker_hint_panel_reanimation");
     }
 
     public static string CountershockerHintText()
     {
-      return LevelRegistry.b ("skills.skill_Countershocker_hint");
+      return Localization.Translate ("skills.skill_Countershocker_hint");
     }
 
     public static string FireExtinguisherHintText()
     {
-      return LevelRegistry.b ("skills.skill_FireExtinguisher_hint");
+      return Localization.Translate ("skills.skill_FireExtinguisher_hint");
     }
 
     public static string FlamethrowerHintText()
     {
-      return LevelRegistry.b ("skills.skill_Flamethrower_hint");
+      return Localization.Translate ("skills.skill_Flamethrower_hint");
     }
 
     public static string FourWayGrenadeHintText()
     {
-      return LevelRegistry.b ("skills.skill_FourWayGrenade_hint");
+      return Localization.Translate ("skills.skill_FourWayGrenade_hint");
     }
 
     public static string FourWayGrenadeHintConfirmText()
     {
-      return LevelRegistry.b ("skills.skill_FourWayGrenade_hint_confirm");
+      return Localization.Translate ("skills.skill_FourWayGrenade_hint_confirm");
     }
 
     public static string GrenadeHintText()
     {
-      return LevelRegistry.b ("skills.skill_Grenade_hint");
+      return Localization.Translate ("skills.skill_Grenade_hint");
     }
 
     public static string GrenadeConfirmText()
     {
-      return LevelRegistry.b ("skills.skill_Grenade_confirm");
+      return Localization.Translate ("skills.skill_Grenade_confirm");
     }
 
     public static string MedkitHintText()
     {
-      return LevelRegistry.b ("skills.skill_Medkit_hint");
+      return Localization.Translate ("skills.skill_Medkit_hint");
     }
 
     public static string NapalmGrenadeHintText()
     {
-      return LevelRegistry.b ("skills.skill_NapalmGrenade_hint");
+      return Localization.Translate ("skills.skill_NapalmGrenade_hint");
     }
 
     public static string NapalmGrenadeConfirmText()
     {
-      return LevelRegistry.b ("skills.skill_NapalmGrenade_confirm");
+      return Localization.Translate ("skills.skill_NapalmGrenade_confirm");
     }
 
     public static string PointingConfirmText()
     {
-      return LevelRegistry.b ("skills.skill_Pointing_confirm");
+      return Localization.Translate ("skills.skill_Pointing_confirm");
     }
 
     public static string ThrowBackShotHintText()
     {
-      return LevelRegistry.b ("skills.skill_ThrowBackShot_hint");
+      return Localization.Translate ("skills.skill_ThrowBackShot_hint");
     }
 
     public static string WildTeleportationConfirmText()
     {
-      return LevelRegistry.b ("skills.skill_WildTeleportation_confirm");
+      return Localization.Translate ("skills.skill_WildTeleportation_confirm");
     }
 
     public static string WindSprintHintText()
     {
-      return LevelRegistry.b ("skills.skill_WindSprint_hint");
+      return Localization.Translate ("skills.skill_WindSprint_hint");
     }
 
     public static string KillThemAllMissionName()
     {
-      return LevelRegistry.b ("MissionType.KillThemAll_name");
+      return Localization.Translate ("MissionType.KillThemAll_name");
     }
 
     public static string CheckpointsMissionName()
     {
-      return LevelRegistry.b ("MissionType.Checkpoints_name");
+      return Localization.Translate ("MissionType.Checkpoints_name");
     }
 
     public static string KingOfTheCastleMissionName()
     {
-      return LevelRegistry.b ("MissionType.KingOfTheCastle_name");
+      return Localization.Translate ("MissionType.KingOfTheCastle_name");
     }
 
     public static string ChaserLimitMissionName()
     {
-      return LevelRegistry.b ("MissionType.ChaserLimit_name");
+      return Localization.Translate ("MissionType.ChaserLimit_name");
     }
 
     public static string BombChainMissionName()
     {
-      return LevelRegistry.b ("MissionType.BombChain_name");
+      return Localization.Translate ("MissionType.BombChain_name");
     }
 
     public static string DualWieldShotOnlyPistolsPopupText()
     {
-      return LevelRegistry.b ("skills.skill_DualWieldShot_popup_onlypistols");
+      return Localization.Translate ("skills.skill_DualWieldShot_popup_onlypistols");
     }
 
     public static string ShotDontShootXpPopupText()
     {
-      return LevelRegistry.b ("skills.skill_Shot_popup_dont_shot_xp");
+      return Localization.Translate ("skills.skill_Shot_popup_dont_shot_xp");
     }
 
     public static string WindSprintStickyPopupText()
     {
-      return LevelRegistry.b ("skills.skill_WindSprint_popup_sticky");
+      return Localization.Translate ("skills.skill_WindSprint_popup_sticky");
     }
 
     public static string MoveConfirmText()
     {
-      return LevelRegistry.b ("skills.Move_confirm");
+      return Localization.Translate ("skills.Move_confirm");
     }
 
     public static string WavesMissionName()
     {
-      return LevelRegistry.b ("MissionType.Waves_name");
+      return Localization.Translate ("MissionType.Waves_name");
     }
 
     public static string BombChainMissionDescription()
     {
-      return LevelRegistry.b ("MissionType.BombChain_description");
+      return Localization.Translate ("MissionType.BombChain_description");
     }
 
     public static string ChaserLimitMissionDescription()
     {
-      return LevelRegistry.b ("MissionType.ChaserLimit_description");
+      return Localization.Translate ("MissionType.ChaserLimit_description");
     }
 
     public static string CheckpointsMissionDescription()
     {
-      return LevelRegistry.b ("MissionType.Checkpoints_description");
+      return Localization.Translate ("MissionType.Checkpoints_description");
     }
 
     public static string KillThemAllMissionDescription()
     {
-      return LevelRegistry.b ("MissionType.KillThemAll_description");
+      return Localization.Translate ("MissionType.KillThemAll_description");
     }
 
     public static string KingOfTheCastleMissionDescription()
     {
-      return LevelRegistry.b ("MissionType.KingOfTheCastle_description");
+      return Localization.Translate ("MissionType.KingOfTheCastle_description");
     }
 
     public static string WavesMissionDescription()
     {
-      return LevelRegistry.b ("MissionType.Waves_description");
+      return Localization.Translate ("MissionType.Waves_description");
     }
 
     public static string BombChainMissionFailText()
     {
-      return LevelRegistry.b ("MissionType.BombChain_fail");
+      return Localization.Translate ("MissionType.BombChain_fail");
     }
 
     public static string ChaserLimitMissionFailText()
     {
-      return LevelRegistry.b ("MissionType.ChaserLimit_fail");
+      return Localization.Translate ("MissionType.ChaserLimit_fail");
     }
 
     public static string CheckpointsMissionFailText()
     {
-      return LevelRegistry.b ("MissionType.Checkpoints_fail");
+      return Localization.Translate ("MissionType.Checkpoints_fail");
     }
 
     public static string KillThemAllMissionFailText()
     {
-      return LevelRegistry.b ("MissionType.KillThemAll_fail");
+      return Localization.Translate ("MissionType.KillThemAll_fail");
     }
 
     public static string KingOfTheCastleMissionFailText()
     {
-      return LevelRegistry.b ("MissionType.KingOfTheCastle_fail");
+      return Localization.Translate ("MissionType.KingOfTheCastle_fail");
     }
 
     public static string WavesMissionFailText()
     {
-      return LevelRegistry.b ("MissionType.Waves_fail");
+      return Localization.Translate ("MissionType.Waves_fail");
     }
 
     public static string BombChainAddHintText (string _BombChainAddition_)
     {
-      string str = LevelRegistry.b ("MissionType.BombChain_hint_add");
+      string str = Localization.Translate ("MissionType.BombChain_hint_add");
       // string.Replace is ordinal and case-sensitive and replaces every occurrence, so a template
       // that shows the addition twice gets it filled in both places. A null argument removes the
       // placeholder instead of throwing.
@@ -273,7 +272,7 @@ namespace Game
     /// </summary>
     public static string CheckpointsHintText (string _CheckPointsPassed_, string _CheckPointsTotal_)
     {
-      string str = LevelRegistry.b ("MissionType.Checkpoints_hint");
+      string str = Localization.Translate ("MissionType.Checkpoints_hint");
       // Passed is filled before total. If the passed text itself contained the literal
       // "{_CheckPointsTotal_}", the next Replace would rewrite that too, because each step works
       // on the whole string built so far.
@@ -290,14 +289,14 @@ namespace Game
     /// </summary>
     public static string ChaserLimitHintText (string _rounds_)
     {
-      string str = LevelRegistry.b ("MissionType.ChaserLimit_hint");
+      string str = Localization.Translate ("MissionType.ChaserLimit_hint");
       str = str.Replace("{_rounds_}", _rounds_);
       return str;
     }
 
     public static string WavesAllHintText()
     {
-      return LevelRegistry.b ("MissionType.Waves_hint_all");
+      return Localization.Translate ("MissionType.Waves_hint_all");
     }
 
     /// <summary>
@@ -306,7 +305,7 @@ namespace Game
     /// </summary>
     public static string WavesHintText(string _turns_, string _waves_count_)
     {
-      string str = LevelRegistry.b ("MissionType.Waves_hint");
+      string str = Localization.Translate ("MissionType.Waves_hint");
       str = str.Replace("{_turns_}", _turns_);
       str = str.Replace("{_waves_count_}", _waves_count_);
       return str;
@@ -314,7 +313,7 @@ namespace Game
 
     public static string KingOfTheCastleHintText()
     {
-      return LevelRegistry.b ("MissionType.KingOfTheCastle_hint");
+      return Localization.Translate ("MissionType.KingOfTheCastle_hint");
     }
 
     /// <summary>
@@ -325,7 +324,7 @@ namespace Game
     {
       // The your-team and enemy-team texts share the same two placeholders and differ only in key,
       // so one caller can format both sides with the same values.
-      string str = LevelRegistry.b ("MissionType.KingOfTheCastle_your_team");
+      string str = Localization.Translate ("MissionType.KingOfTheCastle_your_team");
       // Points are replaced before the requirement. With "4" and "10",
       // "{_KinfOfTheCastlePoints_}/{_KingPointsNeed_}" becomes "4/10".
       str = str.Replace("{_KinfOfTheCastlePoints_}", _KinfOfTheCastlePoints_);
@@ -337,7 +336,7 @@ namespace Game
     {
       // This uses the same placeholder names as the your-team text; changing a name in one method
       // means checking the other as well.
-      string str = LevelRegistry.b ("MissionType.KingOfTheCastle_enemy_team");
+      string str = Localization.Translate ("MissionType.KingOfTheCastle_enemy_team");
       str = str.Replace("{_KinfOfTheCastlePoints_}", _KinfOfTheCastlePoints_);
       str = str.Replace("{_KingPointsNeed_}", _KingPointsNeed_);
       return str;
@@ -349,44 +348,44 @@ namespace Game
     /// </summary>
     public static string BombChainHintText (string _turns_)
     {
-      string str = LevelRegistry.b ("MissionType.BombChain_hint");
+      string str = Localization.Translate ("MissionType.BombChain_hint");
       str = str.Replace("{_turns_}", _turns_);
       return str;
     }
 
     public static string CheckpointItemHintText()
     {
-      return LevelRegistry.b ("items.checkpoint_hint");
+      return Localization.Translate ("items.checkpoint_hint");
     }
 
     public static string HealthBoxItemHintText()
     {
-      return LevelRegistry.b ("items.HealthBox_hint");
+      return Localization.Translate ("items.HealthBox_hint");
     }
 
     public static string LootBoxItemHintText()
     {
-      return LevelRegistry.b ("items.loot_box_hint");
+      return Localization.Translate ("items.loot_box_hint");
     }
 
     public static string ReliefAidBoxItemHintText()
     {
-      return LevelRegistry.b ("items.ReliefAidBox_hint");
+      return Localization.Translate ("items.ReliefAidBox_hint");
     }
 
     public static string RadioactiveBarrelConfirmHintText()
     {
-      return LevelRegistry.b ("skills.skill_RadioactiveBarrel_confirm_hint");
+      return Localization.Translate ("skills.skill_RadioactiveBarrel_confirm_hint");
     }
 
     public static string ReliefAidConfirmHintText()
     {
-      return LevelRegistry.b ("skills.skill_ReliefAid_confirm_hint");
+      return Localization.Translate ("skills.skill_ReliefAid_confirm_hint");
     }
 
     public static string RemoteMineSetConfirmHintText()
     {
-      return LevelRegistry.b ("skills.skill_RemoteMineSet_confirm_hint");
+      return Localization.Translate ("skills.skill_RemoteMineSet_confirm_hint");
     }
 
     /// <summary>
@@ -395,36 +394,36 @@ namespace Game
     /// </summary>
     public static string BombChainItemHintText (string _turns_)
     {
-      string str = LevelRegistry.b ("items.bombchain_hint");
+      string str = Localization.Translate ("items.bombchain_hint");
       str = str.Replace("{_turns_}", _turns_);
       return str;
     }
 
     public static string FireExtinguisherItemHintText()
     {
-      return LevelRegistry.b ("items.fire_extinguisher_hint");
+      return Localization.Translate ("items.fire_extinguisher_hint");
     }
 
     public static string TutorialMissionName()
     {
-      return LevelRegistry.b ("MissionType.Tutorial_name");
+      return Localization.Translate ("MissionType.Tutorial_name");
     }
 
     public static string TutorialMissionDescription()
     {
-      return LevelRegistry.b ("MissionType.Tutorial_description");
+      return Localization.Translate ("MissionType.Tutorial_description");
     }
 
     public static string WindSprintConfirmText()
     {
       // The key is matched character for character. Aligning its spelling with the other
       // "_confirm" keys means changing the table entry at the same time.
-      return LevelRegistry.b ("skills.skill_WindSprint_cofirm");
+      return Localization.Translate ("skills.skill_WindSprint_cofirm");
     }
 
     public static string FlamethrowerConfirmText()
     {
-      return LevelRegistry.b ("skills.skill_Flamethrower_confirm");
+      return Localization.Translate ("skills.skill_Flamethrower_confirm");
     }
 
     /// <summary>
@@ -435,68 +434,68 @@ namespace Game
     {
       // Keys under interface.fightui are mixed-case ("Action_..."); the case is significant for
       // the lookup.
-      string str = LevelRegistry.b ("interface.fightui.Action_WillBeAccessibleAfter");
+      string str = Localization.Translate ("interface.fightui.Action_WillBeAccessibleAfter");
       str = str.Replace("{_count}", _count);
       return str;
     }
 
     public static string ActionNotEnoughActionPointsText()
     {
-      return LevelRegistry.b ("interface.fightui.Action_NotEnoughActionPoints");
+      return Localization.Translate ("interface.fightui.Action_NotEnoughActionPoints");
     }
 
     public static string ActionNotEnoughActionPointsForShotText()
     {
-      return LevelRegistry.b ("interface.fightui.Action_NotEnoughActionPointsForShot");
+      return Localization.Translate ("interface.fightui.Action_NotEnoughActionPointsForShot");
     }
 
     public static string ActionNotEnoughActionPointsForShotFromHearText()
     {
-      return LevelRegistry.b ("interface.fightui.Action_NotEnoughActionPointsForShotFromHear");
+      return Localization.Translate ("interface.fightui.Action_NotEnoughActionPointsForShotFromHear");
     }
 
     public static string ActionNoGrenadesText()
     {
-      return LevelRegistry.b ("interface.fightui.Action_NoGrenades");
+      return Localization.Translate ("interface.fightui.Action_NoGrenades");
     }
 
     public static string ActionNoMedkitsText()
     {
-      return LevelRegistry.b ("interface.fightui.Action_NoMedkits");
+      return Localization.Translate ("interface.fightui.Action_NoMedkits");
     }
 
     public static string ActionNoTargetForTreatmentText()
     {
-      return LevelRegistry.b ("interface.fightui.Action_NoTargetForTreatment");
+      return Localization.Translate ("interface.fightui.Action_NoTargetForTreatment");
     }
 
     public static string ActionNoTargetText()
     {
-      return LevelRegistry.b ("interface.fightui.Action_NoTarget");
+      return Localization.Translate ("interface.fightui.Action_NoTarget");
     }
 
     public static string ActionTooFarText()
     {
       // The key is "Action_ToFar", not "Action_TooFar"; the method name and the key differ, and
       // only the key decides the lookup.
-      return LevelRegistry.b ("interface.fightui.Action_ToFar");
+      return Localization.Translate ("interface.fightui.Action_ToFar");
     }
 
     public static string ActionTooCloseText()
     {
       // As with the too-far text, the key spelling "Action_ToClose" is what gets matched, whatever
       // the method is called.
-      return LevelRegistry.b ("interface.fightui.Action_ToClose");
+      return Localization.Translate ("interface.fightui.Action_ToClose");
     }
 
     public static string ActionNoLineOfSightText()
     {
-      return LevelRegistry.b ("interface.fightui.Action_NoLOS");
+      return Localization.Translate ("interface.fightui.Action_NoLOS");
     }
 
     public static string NotReleasedYetText()
     {
-      return LevelRegistry.b ("interface.fightui.NotReleasedYet");
+      return Localization.Translate ("interface.fightui.NotReleasedYet");
     }
 
     /// <summary>
@@ -505,7 +504,7 @@ namespace Game
     /// </summary>
     public static string ActionDefaultTurnCountOverflowText (string _turnMaxCount)
     {
-      string str = LevelRegistry.b ("interface.fightui.Action_DefaultTurnCountOverflow");
+      string str = Localization.Translate ("interface.fightui.Action_DefaultTurnCountOverflow");
       str = str.Replace("{_turnMaxCount}", _turnMaxCount);
       return str;
     }
@@ -513,192 +512,192 @@ namespace Game
     public static string ActionDefaultNotEnoughText()
     {
       // The key ends in "NotAnouth"; it must match the table as written.
-      return LevelRegistry.b ("interface.fightui.Action_DefaultNotAnouth");
+      return Localization.Translate ("interface.fightui.Action_DefaultNotAnouth");
     }
 
     public static string ActionAlreadyAppliedText()
     {
-      return LevelRegistry.b ("interface.fightui.Action_AlreadyApplied");
+      return Localization.Translate ("interface.fightui.Action_AlreadyApplied");
     }
 
     public static string ActionReanimatedUnitIsAliveText()
     {
-      return LevelRegistry.b ("interface.fightui.Action_ReanimatedUnitIsAlive");
+      return Localization.Translate ("interface.fightui.Action_ReanimatedUnitIsAlive");
     }
 
     public static string ActionNoPlaceForGrenadeText()
     {
-      return LevelRegistry.b ("interface.fightui.Action_NoPlaceForGrenade");
+      return Localization.Translate ("interface.fightui.Action_NoPlaceForGrenade");
     }
 
     public static string ActionDualWeaponShotIncompatibleWithPointingText()
     {
-      return LevelRegistry.b ("interface.fightui.Action_DualWeaponShotIncompatibleWithPointing");
+      return Localization.Translate ("interface.fightui.Action_DualWeaponShotIncompatibleWithPointing");
     }
 
     public static string ActionNoTargetsNearText()
     {
-      return LevelRegistry.b ("interface.fightui.Action_NoTargetsNear");
+      return Localization.Translate ("interface.fightui.Action_NoTargetsNear");
     }
 
     public static string DebugShowFpsOption()
     {
-      return LevelRegistry.b ("interface.options.debug_show_fps");
+      return Localization.Translate ("interface.options.debug_show_fps");
     }
 
     public static string OptionsCaptionText()
     {
-      return LevelRegistry.b ("interface.options.caption");
+      return Localization.Translate ("interface.options.caption");
     }
 
     public static string SoundCaptionText()
     {
-      return LevelRegistry.b ("interface.options.sound_caption");
+      return Localization.Translate ("interface.options.sound_caption");
     }
 
     public static string SoundMusicText()
     {
-      return LevelRegistry.b ("interface.options.sound_music");
+      return Localization.Translate ("interface.options.sound_music");
     }
 
     public static string SoundSfxText()
     {
-      return LevelRegistry.b ("interface.options.sound_SFX");
+      return Localization.Translate ("interface.options.sound_SFX");
     }
 
     public static string ControlsCaptionText()
     {
-      return LevelRegistry.b ("interface.options.controls_caption");
+      return Localization.Translate ("interface.options.controls_caption");
     }
 
     public static string SoundMenuCaptionText()
     {
-      return LevelRegistry.b ("interface.options.sound_menu_caption");
+      return Localization.Translate ("interface.options.sound_menu_caption");
     }
 
     public static string ControlsMenuCaptionText()
     {
-      return LevelRegistry.b ("interface.options.controls_menu_caption");
+      return Localization.Translate ("interface.options.controls_menu_caption");
     }
 
     public static string ControlsMovementConfirmText()
     {
-      return LevelRegistry.b ("interface.options.controls_text_movement_confirm");
+      return Localization.Translate ("interface.options.controls_text_movement_confirm");
     }
 
     public static string ControlsShowShotSkillIconText()
     {
-      return LevelRegistry.b ("interface.options.controls_text_show_shot_skill_icon");
+      return Localization.Translate ("interface.options.controls_text_show_shot_skill_icon");
     }
 
     public static string ControlsCameraSpeedLimitText()
     {
-      return LevelRegistry.b ("interface.options.controls_text_camera_speed_limit");
+      return Localization.Translate ("interface.options.controls_text_camera_speed_limit");
     }
 
     public static string ControlsGrenadeSkillConfirmText()
     {
-      return LevelRegistry.b ("interface.options.controls_text_grenade_skill_confirm");
+      return Localization.Translate ("interface.options.controls_text_grenade_skill_confirm");
     }
 
     public static string ControlsShowDetailedDamageInfoText()
     {
-      return LevelRegistry.b ("interface.options.controls_text_show_detailed_damage_info");
+      return Localization.Translate ("interface.options.controls_text_show_detailed_damage_info");
     }
 
     public static string DebugButtonResetText()
     {
-      return LevelRegistry.b ("interface.options.debug_button_reset");
+      return Localization.Translate ("interface.options.debug_button_reset");
     }
 
     public static string DebugButtonSendLogsText()
     {
-      return LevelRegistry.b ("interface.options.debug_button_send_logs");
+      return Localization.Translate ("interface.options.debug_button_send_logs");
     }
 
     public static string DebugButtonDebugViewText()
     {
-      return LevelRegistry.b ("interface.options.debug_button_debugview");
+      return Localization.Translate ("interface.options.debug_button_debugview");
     }
 
     public static string DebugButtonUnlockAllText()
     {
-      return LevelRegistry.b ("interface.options.debug_button_unlockall");
+      return Localization.Translate ("interface.options.debug_button_unlockall");
     }
 
     public static string ControlsRemainedOrSpentApText()
     {
-      return LevelRegistry.b ("interface.options.controls_text_remained_or_spended_AP");
+      return Localization.Translate ("interface.options.controls_text_remained_or_spended_AP");
     }
 
     public static string StartScreenTutorialButtonText()
     {
-      return LevelRegistry.b ("interface.startscreen.button_tutorial");
+      return Localization.Translate ("interface.startscreen.button_tutorial");
     }
 
     public static string StartScreenPvpButtonText()
     {
-      return LevelRegistry.b ("interface.startscreen.button_pvp");
+      return Localization.Translate ("interface.startscreen.button_pvp");
     }
 
     public static string StartScreenPlayButtonText()
     {
-      return LevelRegistry.b ("interface.startscreen.button_play");
+      return Localization.Translate ("interface.startscreen.button_play");
     }
 
     public static string StartScreenKillsStatText()
     {
-      return LevelRegistry.b ("interface.startscreen.stat_kills");
+      return Localization.Translate ("interface.startscreen.stat_kills");
     }
 
     public static string StartScreenAchievementsStatText()
     {
-      return LevelRegistry.b ("interface.startscreen.stat_achievements");
+      return Localization.Translate ("interface.startscreen.stat_achievements");
     }
 
     public static string StartScreenTime1DayStatText()
     {
-      return LevelRegistry.b ("interface.startscreen.stat_time_1day");
+      return Localization.Translate ("interface.startscreen.stat_time_1day");
     }
 
     public static string StartScreenTime2DaysStatText()
     {
-      return LevelRegistry.b ("interface.startscreen.stat_time_2days");
+      return Localization.Translate ("interface.startscreen.stat_time_2days");
     }
 
     public static string StartScreenTimeLastWeekStatText()
     {
-      return LevelRegistry.b ("interface.startscreen.stat_time_last_week");
+      return Localization.Translate ("interface.startscreen.stat_time_last_week");
     }
 
     public static string StartScreenTimeLastMonthStatText()
     {
-      return LevelRegistry.b ("interface.startscreen.stat_time_last_month");
+      return Localization.Translate ("interface.startscreen.stat_time_last_month");
     }
 
     public static string MainMenuOptionsButtonText()
     {
-      return LevelRegistry.b ("interface.mainmenu.button_options");
+      return Localization.Translate ("interface.mainmenu.button_options");
     }
 
     public static string MainMenuUnitsButtonText()
     {
-      return LevelRegistry.b ("interface.mainmenu.button_units");
+      return Localization.Translate ("interface.mainmenu.button_units");
     }
 
     public static string MainMenuAchievementsButtonText()
     {
-      return LevelRegistry.b ("interface.mainmenu.button_achievements");
+      return Localization.Translate ("interface.mainmenu.button_achievements");
     }
 
     public static string MainMenuShopButtonText()
     {
-      return LevelRegistry.b ("interface.mainmenu.button_shop");
+      return Localization.Translate ("interface.mainmenu.button_shop");
     }
 
     public static string MainMenuGiftsButtonText()
     {
-      return LevelRegistry.b ("interface.mainmenu.button_gifts");
+      return Localization.Translate ("interface.mainmenu.button_gifts");
     }
 
     /// <summary>
@@ -707,89 +706,89 @@ namespace Game
     /// </summary>
     public static string MapLocationLevelText(string _level)
     {
-      string str = LevelRegistry.b ("interface.map_screen.location_level");
+      string str = Localization.Translate ("interface.map_screen.location_level");
       str = str.Replace("{_level}", _level);
       return str;
     }
 
     public static string MapBackButtonText()
     {
-      return LevelRegistry.b ("interface.map_screen.button_back");
+      return Localization.Translate ("interface.map_screen.button_back");
     }
 
     public static string UnitsWeaponChangeButtonText()
     {
-      return LevelRegistry.b ("interface.units_screen.button_weapon_change");
+      return Localization.Translate ("interface.units_screen.button_weapon_change");
     }
 
     public static string UnitsWeaponBuyButtonText()
     {
-      return LevelRegistry.b ("interface.units_screen.button_weapon_buy");
+      return Localization.Translate ("interface.units_screen.button_weapon_buy");
     }
 
     public static string UnitsWeaponUpgradeButtonText()
     {
-      return LevelRegistry.b ("interface.units_screen.button_weapon_upgrade");
+      return Localization.Translate ("interface.units_screen.button_weapon_upgrade");
     }
 
     public static string UnitsUnitFreeForWorkText()
     {
-      return LevelRegistry.b ("interface.units_screen.text_unit_free_for_work");
+      return Localization.Translate ("interface.units_screen.text_unit_free_for_work");
     }
 
     public static string UnitsSkillsText()
     {
-      return LevelRegistry.b ("interface.units_screen.text_skills");
+      return Localization.Translate ("interface.units_screen.text_skills");
     }
 
     public static string AchievementsCaptionText()
     {
-      return LevelRegistry.b ("interface.achievements.caption");
+      return Localization.Translate ("interface.achievements.caption");
     }
 
     public static string ShopCaptionText()
     {
-      return LevelRegistry.b ("interface.shop.caption");
+      return Localization.Translate ("interface.shop.caption");
     }
 
     public static string ShopNewWeaponsTabText()
     {
-      return LevelRegistry.b ("interface.shop.tab_new_weapons");
+      return Localization.Translate ("interface.shop.tab_new_weapons");
     }
 
     public static string ShopUpgradeWeaponsTabText()
     {
-      return LevelRegistry.b ("interface.shop.tab_upgrade_weapons");
+      return Localization.Translate ("interface.shop.tab_upgrade_weapons");
     }
 
     public static string ShopPowerupsTabText()
     {
-      return LevelRegistry.b ("interface.shop.tab_powerups");
+      return Localization.Translate ("interface.shop.tab_powerups");
     }
 
     public static string ShopHireUnitsTabText()
     {
-      return LevelRegistry.b ("interface.shop.tab_hire_units");
+      return Localization.Translate ("interface.shop.tab_hire_units");
     }
 
     public static string ShopSpecialTabText()
     {
-      return LevelRegistry.b ("interface.shop.tab_special");
+      return Localization.Translate ("interface.shop.tab_special");
     }
 
     public static string ShopDonateTabText()
     {
-      return LevelRegistry.b ("interface.shop.tab_donate");
+      return Localization.Translate ("interface.shop.tab_donate");
     }
 
     public static string ShopSetsTabText()
     {
-      return LevelRegistry.b ("interface.shop.tab_sets");
+      return Localization.Translate ("interface.shop.tab_sets");
     }
 
     public static string ShopUnknownTabText()
     {
-      return LevelRegistry.b ("interface.shop.tab_unknown");
+      return Localization.Translate ("interface.shop.tab_unknown");
     }
 
     /// <summary>
@@ -798,7 +797,7 @@ namespace Game
     /// </summary>
     public static string ShopNewWeaponObtainedPopupText (string _weapon, string _unit)
     {
-      string str = LevelRegistry.b ("interface.shop.popup_text_new_weapon_obtained");
+      string str = Localization.Translate ("interface.shop.popup_text_new_weapon_obtained");
       // A null weapon name removes the token instead of throwing, leaving the rest of the sentence
       // in place.
       str = str.Replace("{_weapon}", _weapon);
@@ -808,42 +807,42 @@ namespace Game
 
     public static string QuestGoButtonText()
     {
-      return LevelRegistry.b ("interface.quest_description.button_go");
+      return Localization.Translate ("interface.quest_description.button_go");
     }
 
     public static string MissionCompletedCaptionText()
     {
-      return LevelRegistry.b ("interface.mission_completed.caption_completed");
+      return Localization.Translate ("interface.mission_completed.caption_completed");
     }
 
     public static string MissionCompletedRewardText()
     {
-      return LevelRegistry.b ("interface.mission_completed.text_reward");
+      return Localization.Translate ("interface.mission_completed.text_reward");
     }
 
     public static string MissionCompletedUnitsText()
     {
-      return LevelRegistry.b ("interface.mission_completed.text_units");
+      return Localization.Translate ("interface.mission_completed.text_units");
     }
 
     public static string MissionCompletedOkButtonText()
     {
-      return LevelRegistry.b ("interface.mission_completed.button_ok");
+      return Localization.Translate ("interface.mission_completed.button_ok");
     }
 
     public static string MissionFailedCaptionText()
     {
-      return LevelRegistry.b ("interface.mission_completed.caption_failed");
+      return Localization.Translate ("interface.mission_completed.caption_failed");
     }
 
     public static string MissionCompletedUnitDownText()
     {
-      return LevelRegistry.b ("interface.mission_completed.text_unit_down");
+      return Localization.Translate ("interface.mission_completed.text_unit_down");
     }
 
     public static string LocationUnlockedCaptionText()
     {
-      return LevelRegistry.b ("interface.location_unlocked.caption");
+      return Localization.Translate ("interface.location_unlocked.caption");
     }
 
     /// <summary>
@@ -852,39 +851,39 @@ namespace Game
     /// </summary>
     public static string LocationUnlockedLocationText (string _location)
     {
-      string str = LevelRegistry.b ("interface.location_unlocked.text_location");
+      string str = Localization.Translate ("interface.location_unlocked.text_location");
       str = str.Replace("{_location}", _location);
       return str;
     }
 
     public static string LocationUnlockedShowMeButtonText()
     {
-      return LevelRegistry.b ("interface.location_unlocked.button_show_me");
+      return Localization.Translate ("interface.location_unlocked.button_show_me");
     }
 
     public static string LocationUnlockedCloseButtonText()
     {
-      return LevelRegistry.b ("interface.location_unlocked.button_close");
+      return Localization.Translate ("interface.location_unlocked.button_close");
     }
 
     public static string UnitUnlockedCaptionText()
     {
-      return LevelRegistry.b ("interface.unit_unlocked.caption");
+      return Localization.Translate ("interface.unit_unlocked.caption");
     }
 
     public static string UnitUnlockedShowMeButtonText()
     {
-      return LevelRegistry.b ("interface.unit_unlocked.button_show_me");
+      return Localization.Translate ("interface.unit_unlocked.button_show_me");
     }
 
     public static string UnitUnlockedCloseButtonText()
     {
-      return LevelRegistry.b ("interface.unit_unlocked.button_close");
+      return Localization.Translate ("interface.unit_unlocked.button_close");
     }
 
     public static string CityUnlockCaptionText()
     {
-      return LevelRegistry.b ("interface.city_unlock_screen.caption");
+      return Localization.Translate ("interface.city_unlock_screen.caption");
     }
 
     /// <summary>
@@ -893,24 +892,24 @@ namespace Game
     /// </summary>
     public static string UnitUnlockedUnitText(string _unit)
     {
-      string str = LevelRegistry.b ("interface.unit_unlocked.text_unit");
+      string str = Localization.Translate ("interface.unit_unlocked.text_unit");
       str = str.Replace("{_unit}", _unit);
       return str;
     }
 
     public static string CityUnlockCityLockedText()
     {
-      return LevelRegistry.b ("interface.city_unlock_screen.text_city_locked");
+      return Localization.Translate ("interface.city_unlock_screen.text_city_locked");
     }
 
     public static string CityUnlockRequiredItemsText()
     {
-      return LevelRegistry.b ("interface.city_unlock_screen.text_required_items");
+      return Localization.Translate ("interface.city_unlock_screen.text_required_items");
     }
 
     public static string CityUnlockUnlockButtonText()
     {
-      return LevelRegistry.b ("interface.city_unlock_screen.button_unlock");
+      return Localization.Translate ("interface.city_unlock_screen.button_unlock");
     }
 
     /// <summary>
@@ -918,7 +917,7 @@ namespace Game
     /// </summary>
     public static string UnitsStatHealthText (string _health_)
     {
-      string str = LevelRegistry.b ("interface.units_screen.text_stat_health");
+      string str = Localization.Translate ("interface.units_screen.text_stat_health");
       str = str.Replace("{_health_}", _health_);
       return str;
     }
@@ -928,34 +927,34 @@ namespace Game
     /// </summary>
     public static string UnitsStatActionPointsMaxText (string _action_points_)
     {
-      string str = LevelRegistry.b ("interface.units_screen.text_stat_action_points_max");
+      string str = Localization.Translate ("interface.units_screen.text_stat_action_points_max");
       str = str.Replace("{_action_points_}", _action_points_);
       return str;
     }
 
     public static string UnitsActionPointsPerStepText()
     {
-      return LevelRegistry.b ("interface.units_screen.text_action_points_per_step");
+      return Localization.Translate ("interface.units_screen.text_action_points_per_step");
     }
 
     public static string UnitsUnitNotAvailableText()
     {
-      return LevelRegistry.b ("interface.units_screen.text_unit_not_available");
+      return Localization.Translate ("interface.units_screen.text_unit_not_available");
     }
 
     public static string UnitsDreamWeaponText()
     {
-      return LevelRegistry.b ("interface.units_screen.text_dream_weapon");
+      return Localization.Translate ("interface.units_screen.text_dream_weapon");
     }
 
     public static string CheatsTabText()
     {
-      return LevelRegistry.b ("interface.options.cheats_tab");
+      return Localization.Translate ("interface.options.cheats_tab");
     }
 
     public static string CheatsKillAllButtonText()
     {
-      return LevelRegistry.b ("interface.options.cheats_button_kill_all");
+      return Localization.Translate ("interface.options.cheats_button_kill_all");
     }
 
     /// <summary>
@@ -963,52 +962,52 @@ namespace Game
     /// </summary>
     public static string CheatsRescueButtonText()
     {
-      return LevelRegistry.b ("interface.options.cheats_button_resque");
+      return Localization.Translate ("interface.options.cheats_button_resque");
     }
 
     public static string CheatsHealAlliesButtonText()
     {
-      return LevelRegistry.b ("interface.options.cheats_button_heal_allies");
+      return Localization.Translate ("interface.options.cheats_button_heal_allies");
     }
 
     public static string CheatsRestoreSkillsButtonText()
     {
-      return LevelRegistry.b ("interface.options.cheats_button_restore_skills");
+      return Localization.Translate ("interface.options.cheats_button_restore_skills");
     }
 
     public static string CheatsSendLogsText()
     {
-      return LevelRegistry.b ("interface.options.cheats_send_logs");
+      return Localization.Translate ("interface.options.cheats_send_logs");
     }
 
     public static string CheatsCaptionText()
     {
-      return LevelRegistry.b ("interface.options.cheats_caption");
+      return Localization.Translate ("interface.options.cheats_caption");
     }
 
     public static string CheatsHealAlliesCompletedText()
     {
-      return LevelRegistry.b ("interface.options.cheats_text_heal_allies_completed");
+      return Localization.Translate ("interface.options.cheats_text_heal_allies_completed");
     }
 
     public static string CheatsRestoreSkillsCompletedText()
     {
-      return LevelRegistry.b ("interface.options.cheats_text_restore_skills_completed");
+      return Localization.Translate ("interface.options.cheats_text_restore_skills_completed");
     }
 
     public static string CheatsSendLogsCompletedPopupText()
     {
-      return LevelRegistry.b ("interface.options.cheats_popup_send_logs_completed");
+      return Localization.Translate ("interface.options.cheats_popup_send_logs_completed");
     }
 
     public static string UnitsStatWeaponCostText()
     {
-      return LevelRegistry.b ("interface.units_screen.text_stat_weapon_cost");
+      return Localization.Translate ("interface.units_screen.text_stat_weapon_cost");
     }
 
     public static string UnitsStatWeaponCanBuyText()
     {
-      return LevelRegistry.b ("interface.units_screen.text_stat_weapon_can_buy");
+      return Localization.Translate ("interface.units_screen.text_stat_weapon_can_buy");
     }
 
     /// <summary>
@@ -1017,81 +1016,81 @@ namespace Game
     /// </summary>
     public static string ShopNewUnitObtainedPopupText (string _unit)
     {
-      string str = LevelRegistry.b ("interface.shop.popup_text_new_unit_obtained");
+      string str = Localization.Translate ("interface.shop.popup_text_new_unit_obtained");
       str = str.Replace("{_unit}", _unit);
       return str;
     }
 
     public static string ShopNewItemObtainedPopupText(string _item)
     {
-      string str = LevelRegistry.b ("interface.shop.popup_text_new_item_obtained");
+      string str = Localization.Translate ("interface.shop.popup_text_new_item_obtained");
       str = str.Replace("{_item}", _item);
       return str;
     }
 
     public static string LoaderLoadingMenuText()
     {
-      return LevelRegistry.b ("interface.loader.text_loading_menu");
+      return Localization.Translate ("interface.loader.text_loading_menu");
     }
 
     public static string LoaderLoadingLevelText()
     {
-      return LevelRegistry.b ("interface.loader.text_loading_level");
+      return Localization.Translate ("interface.loader.text_loading_level");
     }
 
     public static string LoaderLoadingBundlesText()
     {
-      return LevelRegistry.b ("interface.loader.text_loading_bundles");
+      return Localization.Translate ("interface.loader.text_loading_bundles");
     }
 
     public static string LoaderEnableCloudSavesText()
     {
-      return LevelRegistry.b ("interface.loader.text_enable_cloud_saves");
+      return Localization.Translate ("interface.loader.text_enable_cloud_saves");
     }
 
     public static string LoaderEnableCloudSavesButtonText()
     {
-      return LevelRegistry.b ("interface.loader.button_enable_cloud_saves");
+      return Localization.Translate ("interface.loader.button_enable_cloud_saves");
     }
 
     public static string LoaderDisableCloudSavesButtonText()
     {
-      return LevelRegistry.b ("interface.loader.button_disable_cloud_saves");
+      return Localization.Translate ("interface.loader.button_disable_cloud_saves");
     }
 
     public static string LoaderCloudSavesConflictText()
     {
-      return LevelRegistry.b ("interface.loader.text_cloud_saves_conflict");
+      return Localization.Translate ("interface.loader.text_cloud_saves_conflict");
     }
 
     public static string LoaderErrorText()
     {
-      return LevelRegistry.b ("interface.loader.text_error");
+      return Localization.Translate ("interface.loader.text_error");
     }
 
     public static string LoaderGameStartingText()
     {
-      return LevelRegistry.b ("interface.loader.text_game_starting");
+      return Localization.Translate ("interface.loader.text_game_starting");
     }
 
     public static string LoaderEnableMusicText()
     {
-      return LevelRegistry.b ("interface.loader.text_enable_music");
+      return Localization.Translate ("interface.loader.text_enable_music");
     }
 
     public static string LoaderEnableMusicButtonText()
     {
-      return LevelRegistry.b ("interface.loader.button_enable_music");
+      return Localization.Translate ("interface.loader.button_enable_music");
     }
 
     public static string LoaderDisableMusicButtonText()
     {
-      return LevelRegistry.b ("interface.loader.button_disable_music");
+      return Localization.Translate ("interface.loader.button_disable_music");
     }
 
     public static string StartScreenTimeAllTimeStatText()
     {
-      return LevelRegistry.b ("interface.startscreen.stat_time_alltime");
+      return Localization.Translate ("interface.startscreen.stat_time_alltime");
     }
 
     /// <summary>
@@ -1100,41 +1099,41 @@ namespace Game
     /// </summary>
     public static string MissionDescriptionLocationText(string _location)
     {
-      string str = LevelRegistry.b ("interface.mission_description.text_location");
+      string str = Localization.Translate ("interface.mission_description.text_location");
       str = str.Replace("{_location}", _location);
       return str;
     }
 
     public static string MissionDescriptionWeatherText(string _weather)
     {
-      string str = LevelRegistry.b ("interface.mission_description.text_weather");
+      string str = Localization.Translate ("interface.mission_description.text_weather");
       str = str.Replace("{_weather}", _weather);
       return str;
     }
 
     public static string MissionDescriptionCouldBeObtainedText()
     {
-      return LevelRegistry.b ("interface.mission_description.text_could_be_obtained");
+      return Localization.Translate ("interface.mission_description.text_could_be_obtained");
     }
 
     public static string MissionDescriptionBonusesText()
     {
-      return LevelRegistry.b ("interface.mission_description.text_bonuses");
+      return Localization.Translate ("interface.mission_description.text_bonuses");
     }
 
     public static string StartScreenComingSoonText()
     {
-      return LevelRegistry.b ("interface.startscreen.text_comming_soon");
+      return Localization.Translate ("interface.startscreen.text_comming_soon");
     }
 
     public static string ShopNeedMoreDonateLabelText()
     {
-      return LevelRegistry.b ("interface.shop.need_more_donate_label");
+      return Localization.Translate ("interface.shop.need_more_donate_label");
     }
 
     public static string ShopNotEnoughDonateCaptionText()
     {
-      return LevelRegistry.b ("interface.shop.not_enouth_donate_caption");
+      return Localization.Translate ("interface.shop.not_enouth_donate_caption");
     }
 
     /// <summary>
@@ -1143,7 +1142,7 @@ namespace Game
     /// </summary>
     public static string ShopNotEnoughDonateQuestionText (string _donate_item_, string _donate_value_, string _donate_value_need_)
     {
-      string str = LevelRegistry.b ("interface.shop.not_enouth_donate_question");
+      string str = Localization.Translate ("interface.shop.not_enouth_donate_question");
       str = str.Replace("{_donate_item_}", _donate_item_);
       // "{_donate_value_}" is replaced before "{_donate_value_need_}". The two tokens share a
       // prefix, but the closing brace follows right after "value_" in the first token, so it never
@@ -1158,12 +1157,12 @@ namespace Game
 
     public static string ShopNotEnoughDonateNoButtonText()
     {
-      return LevelRegistry.b ("interface.shop.not_enouth_donate_no");
+      return Localization.Translate ("interface.shop.not_enouth_donate_no");
     }
 
     public static string ShopNotEnoughDonateYesButtonText()
     {
-      return LevelRegistry.b ("interface.shop.not_enouth_donate_yes");
+      return Localization.Translate ("interface.shop.not_enouth_donate_yes");
     }
 
     /// <summary>
@@ -1172,34 +1171,34 @@ namespace Game
     /// </summary>
     public static string AchievementsPopupText (string _text)
     {
-      string str = LevelRegistry.b ("interface.achievements.popup_text");
+      string str = Localization.Translate ("interface.achievements.popup_text");
       str = str.Replace("{_text}", _text);
       return str;
     }
 
     public static string ActionNoPlaceForTeleportationText()
     {
-      return LevelRegistry.b ("interface.fightui.Action_NoPlaceForTeleportation");
+      return Localization.Translate ("interface.fightui.Action_NoPlaceForTeleportation");
     }
 
     public static string ActionNoRemoteMinesText()
     {
-      return LevelRegistry.b ("interface.fightui.Action_NoRemoteMines");
+      return Localization.Translate ("interface.fightui.Action_NoRemoteMines");
     }
 
     public static string UnitIsNotAliveText()
     {
-      return LevelRegistry.b ("interface.fightui.unitIsNotAlive");
+      return Localization.Translate ("interface.fightui.unitIsNotAlive");
     }
 
     public static string UnitIsHiddenText()
     {
-      return LevelRegistry.b ("interface.fightui.unitIsHided");
+      return Localization.Translate ("interface.fightui.unitIsHided");
     }
 
     public static string ActionNoPlaceForBarrelText()
     {
-      return LevelRegistry.b ("interface.fightui.Action_NoPlaceForBarrel");
+      return Localization.Translate ("interface.fightui.Action_NoPlaceForBarrel");
     }
 
     /// <summary>
@@ -1208,74 +1207,74 @@ namespace Game
     /// </summary>
     public static string TempNotLocalizedYetText(string _text_here_)
     {
-      string str = LevelRegistry.b ("interface.temp.not_localizet_yet");
+      string str = Localization.Translate ("interface.temp.not_localizet_yet");
       str = str.Replace("{_text_here_}", _text_here_);
       return str;
     }
 
     public static string ActionNoLineOfSightByUnitText()
     {
-      return LevelRegistry.b ("interface.fightui.Action_NoLOSByUnit");
+      return Localization.Translate ("interface.fightui.Action_NoLOSByUnit");
     }
 
     public static string SoundAmbientText()
     {
-      return LevelRegistry.b ("interface.options.sound_Ambient");
+      return Localization.Translate ("interface.options.sound_Ambient");
     }
 
     public static string MissionDescriptionCaptionText()
     {
-      return LevelRegistry.b ("interface.mission_description.caption");
+      return Localization.Translate ("interface.mission_description.caption");
     }
 
     public static string MissionDescriptionBonusNotActivatedText()
     {
-      return LevelRegistry.b ("interface.mission_description.text_bonus_not_activated");
+      return Localization.Translate ("interface.mission_description.text_bonus_not_activated");
     }
 
     public static string PopupMessageEnemyTurnText()
     {
-      return LevelRegistry.b ("interface.fightui.PopupMessage_enemy_turn");
+      return Localization.Translate ("interface.fightui.PopupMessage_enemy_turn");
     }
 
     public static string PopupMessagePlayerTurnText()
     {
-      return LevelRegistry.b ("interface.fightui.PopupMessage_player_turn");
+      return Localization.Translate ("interface.fightui.PopupMessage_player_turn");
     }
 
     public static string PopupMessageTeam1TurnText()
     {
-      return LevelRegistry.b ("interface.fightui.PopupMessage_team1_turn");
+      return Localization.Translate ("interface.fightui.PopupMessage_team1_turn");
     }
 
     public static string PopupMessageTeam2TurnText()
     {
-      return LevelRegistry.b ("interface.fightui.PopupMessage_team2_turn");
+      return Localization.Translate ("interface.fightui.PopupMessage_team2_turn");
     }
 
     public static string PopupMessageEnemyTurnReplayText()
     {
-      return LevelRegistry.b ("interface.fightui.PopupMessage_enemy_turn_replay");
+      return Localization.Translate ("interface.fightui.PopupMessage_enemy_turn_replay");
     }
 
     public static string PopupMessagePlayerTurnReplayText()
     {
-      return LevelRegistry.b ("interface.fightui.PopupMessage_player_turn_replay");
+      return Localization.Translate ("interface.fightui.PopupMessage_player_turn_replay");
     }
 
     public static string QuestDialogOkButtonText()
     {
-      return LevelRegistry.b ("interface.quest_dialog.button_ok");
+      return Localization.Translate ("interface.quest_dialog.button_ok");
     }
 
     public static string QuestDialogShowMeButtonText()
     {
-      return LevelRegistry.b ("interface.quest_dialog.button_showme");
+      return Localization.Translate ("interface.quest_dialog.button_showme");
     }
 
     public static string UnitUpgradeCaptionText()
     {
-      return LevelRegistry.b ("interface.unit_upgrade.caption");
+      return Localization.Translate ("interface.unit_upgrade.caption");
     }
 
     /// <summary>
@@ -1284,64 +1283,64 @@ namespace Game
     /// </summary>
     public static string UnitUpgradeNewLevelMaleText(string _Level_)
     {
-      string str = LevelRegistry.b ("interface.unit_upgrade.new_level_male");
+      string str = Localization.Translate ("interface.unit_upgrade.new_level_male");
       str = str.Replace("{_Level_}", _Level_);
       return str;
     }
 
     public static string UnitUpgradeOkButtonText()
     {
-      return LevelRegistry.b ("interface.unit_upgrade.button_ok");
+      return Localization.Translate ("interface.unit_upgrade.button_ok");
     }
 
     public static string MapContextPlayButtonText()
     {
-      return LevelRegistry.b ("interface.map_screen.button_context_play");
+      return Localization.Translate ("interface.map_screen.button_context_play");
     }
 
     public static string MapContextShowMeButtonText()
     {
-      return LevelRegistry.b ("interface.map_screen.button_context_showme");
+      return Localization.Translate ("interface.map_screen.button_context_showme");
     }
 
     public static string QuestDescriptionCaptionText()
     {
-      return LevelRegistry.b ("interface.quest_description.caption");
+      return Localization.Translate ("interface.quest_description.caption");
     }
 
     public static string WeaponSelectCaptionText()
     {
-      return LevelRegistry.b ("interface.weapon_select.caption");
+      return Localization.Translate ("interface.weapon_select.caption");
     }
 
     public static string WeaponSelectShopButtonText()
     {
-      return LevelRegistry.b ("interface.weapon_select.button_shop");
+      return Localization.Translate ("interface.weapon_select.button_shop");
     }
 
     public static string WeaponSelectStatsDistanceMinText()
     {
-      return LevelRegistry.b ("interface.weapon_select.stats_distance_min");
+      return Localization.Translate ("interface.weapon_select.stats_distance_min");
     }
 
     public static string WeaponSelectStatsDistanceOptimalText()
     {
-      return LevelRegistry.b ("interface.weapon_select.stats_distance_optimal");
+      return Localization.Translate ("interface.weapon_select.stats_distance_optimal");
     }
 
     public static string WeaponSelectStatsDistanceMaxText()
     {
-      return LevelRegistry.b ("interface.weapon_select.stats_distance_max");
+      return Localization.Translate ("interface.weapon_select.stats_distance_max");
     }
 
     public static string WeaponSelectStatsDamageText()
     {
-      return LevelRegistry.b ("interface.weapon_select.stats_damage");
+      return Localization.Translate ("interface.weapon_select.stats_damage");
     }
 
     public static string WeaponSelectStatsKnockbackText()
     {
-      return LevelRegistry.b ("interface.weapon_select.stats_knockback");
+      return Localization.Translate ("interface.weapon_select.stats_knockback");
     }
 
     /// <summary>
@@ -1349,21 +1348,21 @@ namespace Game
     /// </summary>
     public static string WeaponSelectStatsDistanceMinValueText(string _CloseDistance_)
     {
-      string str = LevelRegistry.b ("interface.weapon_select.stats_distance_min_value");
+      string str = Localization.Translate ("interface.weapon_select.stats_distance_min_value");
       str = str.Replace("{_CloseDistance_}", _CloseDistance_);
       return str;
     }
 
     public static string WeaponSelectStatsDistanceOptimalValueText(string _OptimalDistance_)
     {
-      string str = LevelRegistry.b ("interface.weapon_select.stats_distance_optimal_value");
+      string str = Localization.Translate ("interface.weapon_select.stats_distance_optimal_value");
       str = str.Replace("{_OptimalDistance_}", _OptimalDistance_);
       return str;
     }
 
     public static string WeaponSelectStatsDistanceMaxValueText(string _FarDistance_)
     {
-      string str = LevelRegistry.b ("interface.weapon_select.stats_distance_max_value");
+      string str = Localization.Translate ("interface.weapon_select.stats_distance_max_value");
       str = str.Replace("{_FarDistance_}", _FarDistance_);
       return str;
     }
@@ -1376,7 +1375,7 @@ namespace Game
     /// </summary>
     public static string WeaponSelectStatsDamageValueText (string _CloseDistanceDamageMid_, string _OptimalDistanceDamageMid_, string _FarDistanceDamageMid_)
     {
-      string str = LevelRegistry.b ("interface.weapon_select.stats_damage_value");
+      string str = Localization.Translate ("interface.weapon_select.stats_damage_value");
       // Each token is distinct and none contains another, so the three replacements do not
       // interfere unless an inserted value contains one of the later tokens.
       str = str.Replace("{_CloseDistanceDamageMid_}", _CloseDistanceDamageMid_);
@@ -1387,137 +1386,137 @@ namespace Game
 
     public static string WeaponSelectSelectButtonText()
     {
-      return LevelRegistry.b ("interface.weapon_select.label_button_select");
+      return Localization.Translate ("interface.weapon_select.label_button_select");
     }
 
     public static string WeaponSelectSelectedButtonText()
     {
-      return LevelRegistry.b ("interface.weapon_select.label_button_selected");
+      return Localization.Translate ("interface.weapon_select.label_button_selected");
     }
 
     public static string WeaponSelectBuyButtonText()
     {
-      return LevelRegistry.b ("interface.weapon_select.label_button_buy");
+      return Localization.Translate ("interface.weapon_select.label_button_buy");
     }
 
     public static string PopupMessageMissText()
     {
-      return LevelRegistry.b ("interface.fightui.PopupMessage_miss");
+      return Localization.Translate ("interface.fightui.PopupMessage_miss");
     }
 
     public static string TutorialTaskCompletePopupText()
     {
-      return LevelRegistry.b ("interface.tutorial.popup_task_complete");
+      return Localization.Translate ("interface.tutorial.popup_task_complete");
     }
 
     public static string MissionCompletedRewardFailedText()
     {
-      return LevelRegistry.b ("interface.mission_completed.text_reward_failed");
+      return Localization.Translate ("interface.mission_completed.text_reward_failed");
     }
 
     public static string AutofightResultsCaptionText()
     {
-      return LevelRegistry.b ("interface.autofight.caption_results");
+      return Localization.Translate ("interface.autofight.caption_results");
     }
 
     public static string ActionNeedMoveConfirmationText()
     {
-      return LevelRegistry.b ("interface.fightui.Action_NeedMoveConfirmation");
+      return Localization.Translate ("interface.fightui.Action_NeedMoveConfirmation");
     }
 
     public static string ActionTapToShotText()
     {
-      return LevelRegistry.b ("interface.fightui.Action_TapToShot");
+      return Localization.Translate ("interface.fightui.Action_TapToShot");
     }
 
     public static string EndTurnConfirmText()
     {
-      return LevelRegistry.b ("interface.fightui.EndTurn_confirm");
+      return Localization.Translate ("interface.fightui.EndTurn_confirm");
     }
 
     public static string UnitIsNotAliveCaptionText()
     {
-      return LevelRegistry.b ("interface.fightui.unitIsNotAlive_caption");
+      return Localization.Translate ("interface.fightui.unitIsNotAlive_caption");
     }
 
     public static string LoaderNeedBundlesDownloadText()
     {
-      return LevelRegistry.b ("interface.loader.text_need_bundles_download");
+      return Localization.Translate ("interface.loader.text_need_bundles_download");
     }
 
     public static string LoaderDownloadYesButtonText()
     {
-      return LevelRegistry.b ("interface.loader.button_download_yes");
+      return Localization.Translate ("interface.loader.button_download_yes");
     }
 
     public static string LoaderDownloadNoButtonText()
     {
-      return LevelRegistry.b ("interface.loader.button_download_no");
+      return Localization.Translate ("interface.loader.button_download_no");
     }
 
     public static string AutofightAllUnitsSelectedText()
     {
-      return LevelRegistry.b ("interface.autofight.text_all_units_selected");
+      return Localization.Translate ("interface.autofight.text_all_units_selected");
     }
 
     public static string AutofightAvailableUnitsText()
     {
-      return LevelRegistry.b ("interface.autofight.text_available_units");
+      return Localization.Translate ("interface.autofight.text_available_units");
     }
 
     public static string MissionUnitsTeamPlayerText()
     {
-      return LevelRegistry.b ("interface.mission_units.text_team_player");
+      return Localization.Translate ("interface.mission_units.text_team_player");
     }
 
     public static string MissionUnitsTeamEnemyText()
     {
-      return LevelRegistry.b ("interface.mission_units.text_team_enemy");
+      return Localization.Translate ("interface.mission_units.text_team_enemy");
     }
 
     public static string MissionUnitsVsText()
     {
-      return LevelRegistry.b ("interface.mission_units.text_VS");
+      return Localization.Translate ("interface.mission_units.text_VS");
     }
 
     public static string MissionUnitsAvailableUnitsText()
     {
-      return LevelRegistry.b ("interface.mission_units.text_available_units");
+      return Localization.Translate ("interface.mission_units.text_available_units");
     }
 
     public static string AchievementsSecretTitleText()
     {
-      return LevelRegistry.b ("interface.achievements.secret_title");
+      return Localization.Translate ("interface.achievements.secret_title");
     }
 
     public static string AchievementsSecretDescriptionText()
     {
-      return LevelRegistry.b ("interface.achievements.secret_description");
+      return Localization.Translate ("interface.achievements.secret_description");
     }
 
     public static string SkillLongDescriptionCloseButtonText()
     {
-      return LevelRegistry.b ("interface.fightui.skill_longDescription_button_close");
+      return Localization.Translate ("interface.fightui.skill_longDescription_button_close");
     }
 
     public static string QuestDescriptionPlayButtonText()
     {
-      return LevelRegistry.b ("interface.quest_description.button_play");
+      return Localization.Translate ("interface.quest_description.button_play");
     }
 
     public static string QuestDescriptionShowMeButtonText()
     {
-      return LevelRegistry.b ("interface.quest_description.button_showme");
+      return Localization.Translate ("interface.quest_description.button_showme");
     }
 
     public static string ShopNotAvailableYetText()
     {
-      return LevelRegistry.b ("interface.shop.not_available_yet");
+      return Localization.Translate ("interface.shop.not_available_yet");
     }
 
     public static string ShopPriceFreeText()
     {
-      return LevelRegistry.b ("interface.shop.price_free");
+      return Localization.Translate ("interface.shop.price_free");
     }
 
     /// <summary>
@@ -1526,14 +1525,14 @@ namespace Game
     /// </summary>
     public static string ShopLimitedOfferTimerText (string _timer_)
     {
-      string str = LevelRegistry.b ("interface.shop.limited_offer_timer");
+      string str = Localization.Translate ("interface.shop.limited_offer_timer");
       str = str.Replace("{_timer_}", _timer_);
       return str;
     }
 
     public static string TutorialTryButtonText()
     {
-      return LevelRegistry.b ("interface.tutorial.button_try");
+      return Localization.Translate ("interface.tutorial.button_try");
     }
 
     /// <summary>
@@ -1542,14 +1541,14 @@ namespace Game
     /// </summary>
     public static string DebugMoneySpentText(string _value_)
     {
-      string str = LevelRegistry.b ("interface.options.debug_money_spent");
+      string str = Localization.Translate ("interface.options.debug_money_spent");
       str = str.Replace("{_value_}", _value_);
       return str;
     }
 
     public static string MissionUnitsNoAvailableUnitsText()
     {
-      return LevelRegistry.b ("interface.mission_units.text_no_available_units");
+      return Localization.Translate ("interface.mission_units.text_no_available_units");
     }
 
     /// <summary>
@@ -1558,22 +1557,22 @@ namespace Game
     /// </summary>
     public static string DateShortDaysText()
     {
-      return LevelRegistry.b ("interface.date.ShortDays");
+      return Localization.Translate ("interface.date.ShortDays");
     }
 
     public static string DateShortHoursText()
     {
-      return LevelRegistry.b ("interface.date.ShortHours");
+      return Localization.Translate ("interface.date.ShortHours");
     }
 
     public static string DateShortMinutesText()
     {
-      return LevelRegistry.b ("interface.date.ShortMinutes");
+      return Localization.Translate ("interface.date.ShortMinutes");
     }
 
     public static string DateShortSecondsText()
     {
-      return LevelRegistry.b ("interface.date.ShortSeconds");
+      return Localization.Translate ("interface.date.ShortSeconds");
     }
 
     /// <summary>
@@ -1582,12 +1581,12 @@ namespace Game
     /// </summary>
     public static string DateMinusText()
     {
-      return LevelRegistry.b ("interface.date.Minus");
+      return Localization.Translate ("interface.date.Minus");
     }
 
     public static string TutorialUnitSelectionText()
     {
-      return LevelRegistry.b ("interface.tutorial.unit_selection");
+      return Localization.Translate ("interface.tutorial.unit_selection");
     }
 
     /// <summary>
@@ -1596,7 +1595,7 @@ namespace Game
     /// </summary>
     public static string PopupMessageFirstBloodMaleMaleText (string _killer_, string _victim_)
     {
-      string str = LevelRegistry.b ("interface.fightui.PopupMessage_firstblood_male_male");
+      string str = Localization.Translate ("interface.fightui.PopupMessage_firstblood_male_male");
       // Killer is filled before victim. If the killer's name contained "{_victim_}", the second
       // Replace would rewrite it as well.
       str = str.Replace("{_killer_}", _killer_);
@@ -1606,7 +1605,7 @@ namespace Game
 
     public static string PopupMessageFirstBloodMaleFemaleText (string _killer_, string _victim_)
     {
-      string str = LevelRegistry.b ("interface.fightui.PopupMessage_firstblood_male_female");
+      string str = Localization.Translate ("interface.fightui.PopupMessage_firstblood_male_female");
       str = str.Replace("{_killer_}", _killer_);
       str = str.Replace("{_victim_}", _victim_);
       return str;
@@ -1614,7 +1613,7 @@ namespace Game
 
     public static string PopupMessageFirstBloodFemaleMaleText (string _killer_, string _victim_)
     {
-      string str = LevelRegistry.b ("interface.fightui.PopupMessage_firstblood_female_male");
+      string str = Localization.Translate ("interface.fightui.PopupMessage_firstblood_female_male");
       str = str.Replace("{_killer_}", _killer_);
       str = str.Replace("{_victim_}", _victim_);
       return str;
@@ -1622,7 +1621,7 @@ namespace Game
 
     public static string PopupMessageFirstBloodFemaleFemaleText (string _killer_, string _victim_)
     {
-      string str = LevelRegistry.b ("interface.fightui.PopupMessage_firstblood_female_female");
+      string str = Localization.Translate ("interface.fightui.PopupMessage_firstblood_female_female");
       str = str.Replace("{_killer_}", _killer_);
       str = str.Replace("{_victim_}", _victim_);
       return str;
@@ -1634,7 +1633,7 @@ namespace Game
     /// </summary>
     public static string PopupMessageKillMaleMaleText (string _killer_, string _victim_)
     {
-      string str = LevelRegistry.b ("interface.fightui.PopupMessage_kill_male_male");
+      string str = Localization.Translate ("interface.fightui.PopupMessage_kill_male_male");
       str = str.Replace("{_killer_}", _killer_);
       str = str.Replace("{_victim_}", _victim_);
       return str;
@@ -1642,7 +1641,7 @@ namespace Game
 
     public static string PopupMessageKillFemaleMaleText (string _killer_, string _victim_)
     {
-      string str = LevelRegistry.b ("interface.fightui.PopupMessage_kill_female_male");
+      string str = Localization.Translate ("interface.fightui.PopupMessage_kill_female_male");
       str = str.Replace("{_killer_}", _killer_);
       str = str.Replace("{_victim_}", _victim_);
       return str;
@@ -1650,7 +1649,7 @@ namespace Game
 
     public static string PopupMessageKillMaleFemaleText (string _killer_, string _victim_)
     {
-      string str = LevelRegistry.b ("interface.fightui.PopupMessage_kill_male_female");
+      string str = Localization.Translate ("interface.fightui.PopupMessage_kill_male_female");
       str = str.Replace("{_killer_}", _killer_);
       str = str.Replace("{_victim_}", _victim_);
       return str;
@@ -1658,7 +1657,7 @@ namespace Game
 
     public static string PopupMessageKillFemaleFemaleText (string _killer_, string _victim_)
     {
-      string str = LevelRegistry.b ("interface.fightui.PopupMessage_kill_female_female");
+      string str = Localization.Translate ("interface.fightui.PopupMessage_kill_female_female");
       str = str.Replace("{_killer_}", _killer_);
       str = str.Replace("{_victim_}", _victim_);
       return str;
@@ -1670,7 +1669,7 @@ namespace Game
     /// </summary>
     public static string PopupMessageKillExpMaleMaleText (string _killer_, string _victim_)
     {
-      string str = LevelRegistry.b ("interface.fightui.PopupMessage_kill_exp_male_male");
+      string str = Localization.Translate ("interface.fightui.PopupMessage_kill_exp_male_male");
       str = str.Replace("{_killer_}", _killer_);
       str = str.Replace("{_victim_}", _victim_);
       return str;
@@ -1678,7 +1677,7 @@ namespace Game
 
     public static string PopupMessageKillExpMaleFemaleText (string _killer_, string _victim_)
     {
-      string str = LevelRegistry.b ("interface.fightui.PopupMessage_kill_exp_male_female");
+      string str = Localization.Translate ("interface.fightui.PopupMessage_kill_exp_male_female");
       str = str.Replace("{_killer_}", _killer_);
       str = str.Replace("{_victim_}", _victim_);
       return str;
@@ -1686,7 +1685,7 @@ namespace Game
 
     public static string PopupMessageKillExpFemaleMaleText (string _killer_, string _victim_)
     {
-      string str = LevelRegistry.b ("interface.fightui.PopupMessage_kill_exp_female_male");
+      string str = Localization.Translate ("interface.fightui.PopupMessage_kill_exp_female_male");
       str = str.Replace("{_killer_}", _killer_);
       str = str.Replace("{_victim_}", _victim_);
       return str;
@@ -1694,7 +1693,7 @@ namespace Game
 
     public static string PopupMessageKillExpFemaleFemaleText (string _killer_, string _victim_)
     {
-      string str = LevelRegistry.b ("interface.fightui.PopupMessage_kill_exp_female_female");
+      string str = Localization.Translate ("interface.fightui.PopupMessage_kill_exp_female_female");
       str = str.Replace("{_killer_}", _killer_);
       str = str.Replace("{_victim_}", _victim_);
       return str;
@@ -1707,7 +1706,7 @@ namespace Game
     /// </summary>
     public static string PopupMessageKillLootMaleMaleText (string _victim_, string _killer_, string _loot_)
     {
-      string str = LevelRegistry.b ("interface.fightui.PopupMessage_kill_loot_male_male");
+      string str = Localization.Translate ("interface.fightui.PopupMessage_kill_loot_male_male");
       // The replacement order follows the parameter order; the tokens are distinct, so the order
       // only matters if an inserted name contains a later token.
       str = str.Replace("{_victim_}", _victim_);
@@ -1723,7 +1722,7 @@ namespace Game
     /// </summary>
     public static string PopupMessageKillLootFemaleMaleText (string _victim_, string _killer_, string _loot_)
     {
-      string str = LevelRegistry.b ("interface.fightui.PopupMessage_kill_loot_female_male");
+      string str = Localization.Translate ("interface.fightui.PopupMessage_kill_loot_female_male");
       str = str.Replace("{_victim_}", _victim_);
       str = str.Replace("{_killer_}", _killer_);
       str = str.Replace("{_loot_}", _loot_);
@@ -1732,7 +1731,7 @@ namespace Game
 
     public static string PopupMessageKillLootMaleFemaleText (string _victim_, string _killer_, string _loot_)
     {
-      string str = LevelRegistry.b ("interface.fightui.PopupMessage_kill_loot_male_female");
+      string str = Localization.Translate ("interface.fightui.PopupMessage_kill_loot_male_female");
       str = str.Replace("{_victim_}", _victim_);
       str = str.Replace("{_killer_}", _killer_);
       str = str.Replace("{_loot_}", _loot_);
@@ -1741,7 +1740,7 @@ namespace Game
 
     public static string PopupMessageKillLootFemaleFemaleText (string _victim_, string _killer_, string _loot_)
     {
-      string str = LevelRegistry.b ("interface.fightui.PopupMessage_kill_loot_female_female");
+      string str = Localization.Translate ("interface.fightui.PopupMessage_kill_loot_female_female");
       str = str.Replace("{_victim_}", _victim_);
       str = str.Replace("{_killer_}", _killer_);
       str = str.Replace("{_loot_}", _loot_);
@@ -1753,41 +1752,41 @@ namespace Game
     /// </summary>
     public static string PopupMessageKillYourselfFemaleText (string _killer_)
     {
-      string str = LevelRegistry.b ("interface.fightui.PopupMessage_killyourself_female");
+      string str = Localization.Translate ("interface.fightui.PopupMessage_killyourself_female");
       str = str.Replace("{_killer_}", _killer_);
       return str;
     }
 
     public static string PopupMessageKillYourselfMaleText(string _killer_)
     {
-      string str = LevelRegistry.b ("interface.fightui.PopupMessage_killyourself_male");
+      string str = Localization.Translate ("interface.fightui.PopupMessage_killyourself_male");
       str = str.Replace("{_killer_}", _killer_);
       return str;
     }
 
     public static string PopupMessageReliefAimDropText()
     {
-      return LevelRegistry.b ("interface.fightui.PopupMessage_relief_aim_drop");
+      return Localization.Translate ("interface.fightui.PopupMessage_relief_aim_drop");
     }
 
     public static string PopupMessageSecondChanceText()
     {
-      return LevelRegistry.b ("interface.fightui.PopupMessage_second_chance");
+      return Localization.Translate ("interface.fightui.PopupMessage_second_chance");
     }
 
     public static string UnitsCurrentWeaponText()
     {
-      return LevelRegistry.b ("interface.units_screen.text_current_weapon");
+      return Localization.Translate ("interface.units_screen.text_current_weapon");
     }
 
     public static string UnitsXpToLevelUpText()
     {
-      return LevelRegistry.b ("interface.units_screen.text_xp_to_levelup");
+      return Localization.Translate ("interface.units_screen.text_xp_to_levelup");
     }
 
     public static string CityUnlockShowMeButtonText()
     {
-      return LevelRegistry.b ("interface.city_unlock_screen.button_showme");
+      return Localization.Translate ("interface.city_unlock_screen.button_showme");
     }
 
     /// <summary>
@@ -1795,14 +1794,14 @@ namespace Game
     /// </summary>
     public static string CityUnlockRequiredToUnlockText(string _city_name_)
     {
-      string str = LevelRegistry.b ("interface.city_unlock_screen.text_required_to_unlock");
+      string str = Localization.Translate ("interface.city_unlock_screen.text_required_to_unlock");
       str = str.Replace("{_city_name_}", _city_name_);
       return str;
     }
 
     public static string MainMenuFriendsButtonText()
     {
-      return LevelRegistry.b ("interface.mainmenu.button_friends");
+      return Localization.Translate ("interface.mainmenu.button_friends");
     }
 
     /// <summary>
@@ -1810,7 +1809,7 @@ namespace Game
     /// </summary>
     public static string MissionDescriptionRequiredText (string _item_, string _count_)
     {
-      string str = LevelRegistry.b ("interface.mission_description.text_required");
+      string str = Localization.Translate ("interface.mission_description.text_required");
       str = str.Replace("{_item_}", _item_);
       str = str.Replace("{_count_}", _count_);
       return str;
@@ -1818,24 +1817,24 @@ namespace Game
 
     public static string MissionDescriptionGameModeText(string _gamemode_)
     {
-      string str = LevelRegistry.b ("interface.mission_description.text_gamemode");
+      string str = Localization.Translate ("interface.mission_description.text_gamemode");
       str = str.Replace("{_gamemode_}", _gamemode_);
       return str;
     }
 
     public static string MissionDescriptionRequiredEmptyText()
     {
-      return LevelRegistry.b ("interface.mission_description.text_required_empty");
+      return Localization.Translate ("interface.mission_description.text_required_empty");
     }
 
     public static string MissionDescriptionDailyFightText()
     {
-      return LevelRegistry.b ("interface.mission_description.text_daily_fight");
+      return Localization.Translate ("interface.mission_description.text_daily_fight");
     }
 
     public static string ShopPopupRejectedText()
     {
-      return LevelRegistry.b ("interface.shop.popup_text_rejected");
+      return Localization.Translate ("interface.shop.popup_text_rejected");
     }
 
     /// <summary>
@@ -1843,24 +1842,24 @@ namespace Game
     /// </summary>
     public static string ShopPopupRequiredUnitLevelText(string _unitlevel_)
     {
-      string str = LevelRegistry.b ("interface.shop.popup_text_required_unitlevel");
+      string str = Localization.Translate ("interface.shop.popup_text_required_unitlevel");
       str = str.Replace("{_unitlevel_}", _unitlevel_);
       return str;
     }
 
     public static string ShopPopupNotAvailableText()
     {
-      return LevelRegistry.b ("interface.shop.popup_text_not_available");
+      return Localization.Translate ("interface.shop.popup_text_not_available");
     }
 
     public static string ShopPopupRequiredQuestText()
     {
-      return LevelRegistry.b ("interface.shop.popup_text_required_quest");
+      return Localization.Translate ("interface.shop.popup_text_required_quest");
     }
 
     public static string WeaponSelectCurrentWeaponText()
     {
-      return LevelRegistry.b ("interface.weapon_select.text_current_weapon");
+      return Localization.Translate ("interface.weapon_select.text_current_weapon");
     }
 
     /// <summary>
@@ -1869,106 +1868,106 @@ namespace Game
     /// </summary>
     public static string WeaponSelectRequiredUnitLevelText(string _level_)
     {
-      string str = LevelRegistry.b ("interface.weapon_select.label_required_unit_level");
+      string str = Localization.Translate ("interface.weapon_select.label_required_unit_level");
       str = str.Replace("{_level_}", _level_);
       return str;
     }
 
     public static string WeaponSelectNotFoundInShopText()
     {
-      return LevelRegistry.b ("interface.weapon_select.label_not_found_in_shop");
+      return Localization.Translate ("interface.weapon_select.label_not_found_in_shop");
     }
 
     public static string WeaponSelectUpgradeButtonText()
     {
-      return LevelRegistry.b ("interface.weapon_select.label_button_upgrade");
+      return Localization.Translate ("interface.weapon_select.label_button_upgrade");
     }
 
     public static string TutorialSkillLockedText(string _skill_name_)
     {
-      string str = LevelRegistry.b ("interface.tutorial.skill_locked");
+      string str = Localization.Translate ("interface.tutorial.skill_locked");
       str = str.Replace("{_skill_name_}", _skill_name_);
       return str;
     }
 
     public static string TutorialWaitingForEnemyText()
     {
-      return LevelRegistry.b ("interface.tutorial.waiting_for_enemy");
+      return Localization.Translate ("interface.tutorial.waiting_for_enemy");
     }
 
     public static string FightUiLootTitleText()
     {
-      return LevelRegistry.b ("interface.fightui_loot.title");
+      return Localization.Translate ("interface.fightui_loot.title");
     }
 
     public static string FightUiLootDescriptionText()
     {
-      return LevelRegistry.b ("interface.fightui_loot.description");
+      return Localization.Translate ("interface.fightui_loot.description");
     }
 
     public static string FightUiLootItemsText()
     {
-      return LevelRegistry.b ("interface.fightui_loot.items");
+      return Localization.Translate ("interface.fightui_loot.items");
     }
 
     public static string FightUiLootCloseButtonText()
     {
-      return LevelRegistry.b ("interface.fightui_loot.button_close");
+      return Localization.Translate ("interface.fightui_loot.button_close");
     }
 
     public static string MissionCompletedDescriptionFailedText()
     {
-      return LevelRegistry.b ("interface.mission_completed.description_failed");
+      return Localization.Translate ("interface.mission_completed.description_failed");
     }
 
     public static string ShopWeaponBuyWindowCaptionText()
     {
-      return LevelRegistry.b ("interface.shop.weapon_buy_window_caption");
+      return Localization.Translate ("interface.shop.weapon_buy_window_caption");
     }
 
     public static string ShopWeaponBuyBackButtonText()
     {
-      return LevelRegistry.b ("interface.shop.weapon_buy_button_back");
+      return Localization.Translate ("interface.shop.weapon_buy_button_back");
     }
 
     public static string LoaderDownloaderErrorNoneText()
     {
-      return LevelRegistry.b ("interface.loader.downloader_error.None");
+      return Localization.Translate ("interface.loader.downloader_error.None");
     }
 
     public static string LoaderDownloaderErrorAlreadyDownloadingText()
     {
-      return LevelRegistry.b ("interface.loader.downloader_error.AlreadyDownloading");
+      return Localization.Translate ("interface.loader.downloader_error.AlreadyDownloading");
     }
 
     public static string LoaderDownloaderErrorCantDownloadCacheInfoText()
     {
-      return LevelRegistry.b ("interface.loader.downloader_error.CantDownloadCacheInfo");
+      return Localization.Translate ("interface.loader.downloader_error.CantDownloadCacheInfo");
     }
 
     public static string LoaderDownloaderErrorInvalidCachePathText()
     {
-      return LevelRegistry.b ("interface.loader.downloader_error.InvalidCachePath");
+      return Localization.Translate ("interface.loader.downloader_error.InvalidCachePath");
     }
 
     public static string LoaderDownloaderErrorCantWriteCacheInfoText()
     {
-      return LevelRegistry.b ("interface.loader.downloader_error.CantWriteCacheInfo");
+      return Localization.Translate ("interface.loader.downloader_error.CantWriteCacheInfo");
     }
 
     public static string LoaderDownloaderErrorNetworkUnreachableText()
     {
-      return LevelRegistry.b ("interface.loader.downloader_error.NetworkUnreachable");
+      return Localization.Translate ("interface.loader.downloader_error.NetworkUnreachable");
     }
 
     public static string LoaderDownloaderErrorUserCanceledText()
     {
-      return LevelRegistry.b ("interface.loader.downloader_error.UserCanceled");
+      return Localization.Translate ("interface.loader.downloader_error.UserCanceled");
     }
 
     public static string LoaderDownloaderErrorDownloadText()
     {
-      return LevelRegistry.b ("interface.loader.downloader_error.DownloadError");
+      return Localization.Translate ("interface.loader.downloader_error.DownloadError");
     }
 
     /// <summary>
@@ -1977,39 +1976,39 @@ namespace Game
     /// </summary>
     public static string LoaderDownloaderErrorUnknownText(string _error_)
     {
-      string str = LevelRegistry.b ("interface.loader.downloader_error.Unknown");
+      string str = Localization.Translate ("interface.loader.downloader_error.Unknown");
       str = str.Replace("{_error_}", _error_);
       return str;
     }
 
     public static string LoaderTryAgainButtonText()
     {
-      return LevelRegistry.b ("interface.loader.button_try_again");
+      return Localization.Translate ("interface.loader.button_try_again");
     }
 
     public static string LoaderStartAsIsButtonText()
     {
-      return LevelRegistry.b ("interface.loader.button_start_as_is");
+      return Localization.Translate ("interface.loader.button_start_as_is");
     }
 
     public static string MissionCompletedUnitWoundedText()
     {
-      return LevelRegistry.b ("interface.mission_completed.text_unit_wounded");
+      return Localization.Translate ("interface.mission_completed.text_unit_wounded");
     }
 
     public static string MissionCompletedUnitAliveText()
     {
-      return LevelRegistry.b ("interface.mission_completed.text_unit_alive");
+      return Localization.Translate ("interface.mission_completed.text_unit_alive");
     }
 
     public static string WaitPleaseText()
     {
-      return LevelRegistry.b ("interface.wait.text_wait_please");
+      return Localization.Translate ("interface.wait.text_wait_please");
     }
 
     public static string StartScreenDailyFightButtonText()
     {
-      return LevelRegistry.b ("interface.startscreen.button_daily_fight");
+      return Localization.Translate ("interface.startscreen.button_daily_fight");
     }
 
     /// <summary>
@@ -2017,14 +2016,14 @@ namespace Game
     /// </summary>
     public static string StartScreenDailyFightTimerText(string _timer_)
     {
-      string str = LevelRegistry.b ("interface.startscreen.timer_daily_fight");
+      string str = Localization.Translate ("interface.startscreen.timer_daily_fight");
       str = str.Replace("{_timer_}", _timer_);
       return str;
     }
 
     public static string MapTeamLevelCaptionText(string _teamlevel_)
     {
-      string str = LevelRegistry.b ("interface.map_screen.team_level_caption");
+      string str = Localization.Translate ("interface.map_screen.team_level_caption");
       str = str.Replace("{_teamlevel_}", _teamlevel_);
       return str;
     }
@@ -2035,7 +2034,7 @@ namespace Game
     /// </summary>
     public static string MapAntiEnergyCaptionText (string _value_, string _maxvalue_)
     {
-      string str = LevelRegistry.b ("interface.map_screen.antienergy_caption");
+      string str = Localization.Translate ("interface.map_screen.antienergy_caption");
       // "{_value_}" does not occur inside "{_maxvalue_}", because the brace comes right before
       // "_max", so filling the value first leaves the max token intact.
       str = str.Replace("{_value_}", _value_);
@@ -2045,45 +2044,45 @@ namespace Game
 
     public static string MapTeamLevelCaptionMaxText()
     {
-      return LevelRegistry.b ("interface.map_screen.team_level_caption_max");
+      return Localization.Translate ("interface.map_screen.team_level_caption_max");
     }
 
     public static string MapMenuButtonText()
     {
-      return LevelRegistry.b ("interface.map_screen.button_menu");
+      return Localization.Translate ("interface.map_screen.button_menu");
     }
 
     public static string MainMenuQuestsButtonText()
     {
-      return LevelRegistry.b ("interface.mainmenu.button_quests");
+      return Localization.Translate ("interface.mainmenu.button_quests");
     }
 
     public static string ShopLockedByLevelText(string _level_)
     {
-      string str = LevelRegistry.b ("interface.shop.locked_by_level");
+      string str = Localization.Translate ("interface.shop.locked_by_level");
       str = str.Replace("{_level_}", _level_);
       return str;
     }
 
     public static string QuestRewardCaptionText()
     {
-      return LevelRegistry.b ("interface.quest_reward.caption");
+      return Localization.Translate ("interface.quest_reward.caption");
     }
 
     public static string QuestRewardDefaultText()
     {
       // The key text, including every character up to the closing quote, is what gets matched.
-      return LevelRegistry.b ("interface.quest_reward.default_text ");
+      return Localization.Translate ("interface.quest_reward.default_text ");
     }
 
     public static string QuestRewardLocationText()
     {
-      return LevelRegistry.b ("interface.quest_reward.location_text");
+      return Localization.Translate ("interface.quest_reward.location_text");
     }
 
     public static string QuestRewardQuestCompleteText(string _questname_)
     {
-      string str = LevelRegistry.b ("interface.quest_reward.quest_complete_text");
+      string str = Localization.Translate ("interface.quest_reward.quest_complete_text");
       str = str.Replace("{_questname_}", _questname_);
       return str;
     }
@@ -2091,42 +2090,42 @@ namespace Game
     public static string QuestRewardUnitObtainFemaleText()
     {
       // The key ends with a space before the closing quote, and it is matched exactly as written.
-      return LevelRegistry.b ("interface.quest_reward.unit_obtain_female ");
+      return Localization.Translate ("interface.quest_reward.unit_obtain_female ");
     }
 
     public static string QuestRewardUnitObtainMaleText()
     {
-      return LevelRegistry.b ("interface.quest_reward.unit_obtain_male");
+      return Localization.Translate ("interface.quest_reward.unit_obtain_male");
     }
 
     public static string QuestRewardUnitUnlockFemaleText()
     {
-      return LevelRegistry.b ("interface.quest_reward.unit_unlock_text_female");
+      return Localization.Translate ("interface.quest_reward.unit_unlock_text_female");
     }
 
     public static string QuestRewardUnitUnlockMaleText()
     {
-      return LevelRegistry.b ("interface.quest_reward.unit_unlock_text_male");
+      return Localization.Translate ("interface.quest_reward.unit_unlock_text_male");
     }
 
     public static string MainMenuInventoryButtonText()
     {
-      return LevelRegistry.b ("interface.mainmenu.button_inventory");
+      return Localization.Translate ("interface.mainmenu.button_inventory");
     }
 
     public static string ControlsShowStepGridText()
     {
-      return LevelRegistry.b ("interface.options.controls_text_show_step_grid");
+      return Localization.Translate ("interface.options.controls_text_show_step_grid");
     }
 
     public static string InventoryToShopButtonText()
     {
-      return LevelRegistry.b ("interface.inventory.button_to_shop");
+      return Localization.Translate ("interface.inventory.button_to_shop");
     }
 
     public static string InventoryFarmItButtonText()
     {
-      return LevelRegistry.b ("interface.inventory.button_farm_it");
+      return Localization.Translate ("interface.inventory.button_farm_it");
     }
 
     /// <summary>
@@ -2135,72 +2134,72 @@ namespace Game
     /// </summary>
     public static string InventoryQuantityText(string _items_count_)
     {
-      string str = LevelRegistry.b ("interface.inventory.text_qty");
+      string str = Localization.Translate ("interface.inventory.text_qty");
       str = str.Replace("{_items_count_}", _items_count_);
       return str;
     }
 
     public static string InventoryQuantityNoText()
     {
-      return LevelRegistry.b ("interface.inventory.text_qty_no");
+      return Localization.Translate ("interface.inventory.text_qty_no");
     }
 
     public static string UnitsUnitLevelText(string _unit_level_)
     {
-      string str = LevelRegistry.b ("interface.units_screen.text_unit_level");
+      string str = Localization.Translate ("interface.units_screen.text_unit_level");
       str = str.Replace("{_unit_level_}", _unit_level_);
       return str;
     }
 
     public static string LockedLocationCaptionText()
     {
-      return LevelRegistry.b ("interface.locked_location.caption");
+      return Localization.Translate ("interface.locked_location.caption");
     }
 
     public static string LockedLocationDescriptionText()
     {
-      return LevelRegistry.b ("interface.locked_location.text_description");
+      return Localization.Translate ("interface.locked_location.text_description");
     }
 
     public static string LockedLocationCloseButtonText()
     {
-      return LevelRegistry.b ("interface.locked_location.button_close");
+      return Localization.Translate ("interface.locked_location.button_close");
     }
 
     public static string UnitUpgradeNewWeaponAvailableText(string _weapon_name_)
     {
-      string str = LevelRegistry.b ("interface.unit_upgrade.text_new_weapon_available");
+      string str = Localization.Translate ("interface.unit_upgrade.text_new_weapon_available");
       str = str.Replace("{_weapon_name_}", _weapon_name_);
       return str;
     }
 
     public static string UnitUpgradeWeaponUpgradeAvailableText(string _weapon_name_)
     {
-      string str = LevelRegistry.b ("interface.unit_upgrade.text_weapon_upgrade_available");
+      string str = Localization.Translate ("interface.unit_upgrade.text_weapon_upgrade_available");
       str = str.Replace("{_weapon_name_}", _weapon_name_);
       return str;
     }
 
     public static string UnitUpgradeWeaponObsoleteText()
     {
-      return LevelRegistry.b ("interface.unit_upgrade.text_weapon_obsolete");
+      return Localization.Translate ("interface.unit_upgrade.text_weapon_obsolete");
     }
 
     public static string UnitUpgradeCurrentWeaponText(string _weapon_name_)
     {
-      string str = LevelRegistry.b ("interface.unit_upgrade.text_current_weapon");
+      string str = Localization.Translate ("interface.unit_upgrade.text_current_weapon");
       str = str.Replace("{_weapon_name_}", _weapon_name_);
       return str;
     }
 
     public static string ShopUnitInfoWindowCaptionText()
     {
-      return LevelRegistry.b ("interface.shop_unit_info_window.caption");
+      return Localization.Translate ("interface.shop_unit_info_window.caption");
     }
 
     public static string TeamLevelUpCaptionText()
     {
-      return LevelRegistry.b ("interface.team_levelup.caption");
+      return Localization.Translate ("interface.team_levelup.caption");
     }
 
     /// <summary>
@@ -2208,68 +2207,68 @@ namespace Game
     /// </summary>
     public static string TeamLevelUpDescriptionText(string _teamLevel_)
     {
-      string str = LevelRegistry.b ("interface.team_levelup.description");
+      string str = Localization.Translate ("interface.team_levelup.description");
       str = str.Replace("{_teamLevel_}", _teamLevel_);
       return str;
     }
 
     public static string TeamLevelUpOkButtonText()
     {
-      return LevelRegistry.b ("interface.team_levelup.button_ok");
+      return Localization.Translate ("interface.team_levelup.button_ok");
     }
 
     public static string InventoryCaptionText()
     {
-      return LevelRegistry.b ("interface.inventory.caption");
+      return Localization.Translate ("interface.inventory.caption");
     }
 
     public static string StartScreenArenaNotAvailableText(string _team_level_)
     {
-      string str = LevelRegistry.b ("interface.startscreen.text_arena_not_available");
+      string str = Localization.Translate ("interface.startscreen.text_arena_not_available");
       str = str.Replace("{_team_level_}", _team_level_);
       return str;
     }
 
     public static string MapFastQuestModeText(string _mission_mode_)
     {
-      string str = LevelRegistry.b ("interface.map_screen.fastquest_mode");
+      string str = Localization.Translate ("interface.map_screen.fastquest_mode");
       str = str.Replace("{_mission_mode_}", _mission_mode_);
       return str;
     }
 
     public static string TutorialAdvancedShowQuestsText()
     {
-      return LevelRegistry.b ("interface.tutorial.advanced_show_quests");
+      return Localization.Translate ("interface.tutorial.advanced_show_quests");
     }
 
     public static string TutorialAdvancedStartQuestText()
     {
-      return LevelRegistry.b ("interface.tutorial.advanced_start_quest");
+      return Localization.Translate ("interface.tutorial.advanced_start_quest");
     }
 
     public static string NotifyAntiEnergyDownText()
     {
-      return LevelRegistry.b ("interface.notify_messages.antienergy_down");
+      return Localization.Translate ("interface.notify_messages.antienergy_down");
     }
 
     public static string NotifyArenaAvailableText()
     {
-      return LevelRegistry.b ("interface.notify_messages.arena_available");
+      return Localization.Translate ("interface.notify_messages.arena_available");
     }
 
     public static string EndTurnConfirmActionPointsText()
     {
-      return LevelRegistry.b ("interface.fightui.EndTurn_confirm_actionpoints");
+      return Localization.Translate ("interface.fightui.EndTurn_confirm_actionpoints");
     }
 
     public static string ActionNotEnoughActionPointsUnitText()
     {
-      return LevelRegistry.b ("interface.fightui.Action_NotEnoughActionPoints_unit");
+      return Localization.Translate ("interface.fightui.Action_NotEnoughActionPoints_unit");
     }
 
     public static string OptionsMissionTabText()
     {
-      return LevelRegistry.b ("interface.options.mission_tab");
+      return Localization.Translate ("interface.options.mission_tab");
     }
 
     /// <summary>
@@ -2278,59 +2277,59 @@ namespace Game
     /// </summary>
     public static string UnitUpgradeSkillDamageIncreasedText(string _percent_)
     {
-      string str = LevelRegistry.b ("interface.unit_upgrade.text_skill_damage_increased");
+      string str = Localization.Translate ("interface.unit_upgrade.text_skill_damage_increased");
       str = str.Replace("{_percent_}", _percent_);
       return str;
     }
 
     public static string DebugDebugViewText()
     {
-      return LevelRegistry.b ("interface.options.debug_debug_view");
+      return Localization.Translate ("interface.options.debug_debug_view");
     }
 
     public static string DebugAutofightText()
     {
-      return LevelRegistry.b ("interface.options.debug_autofight");
+      return Localization.Translate ("interface.options.debug_autofight");
     }
 
     public static string DebugAutoQuestsNoMoneyText()
     {
-      return LevelRegistry.b ("interface.options.debug_auto_quests_nomoney");
+      return Localization.Translate ("interface.options.debug_auto_quests_nomoney");
     }
 
     public static string DebugAutoQuestsMoneyText()
     {
-      return LevelRegistry.b ("interface.options.debug_auto_quests_money");
+      return Localization.Translate ("interface.options.debug_auto_quests_money");
     }
 
     public static string DebugShowDebugContentText()
     {
-      return LevelRegistry.b ("interface.options.debug_show_debug_content");
+      return Localization.Translate ("interface.options.debug_show_debug_content");
     }
 
     public static string DebugShowDebugButtonsText()
     {
-      return LevelRegistry.b ("interface.options.debug_show_debug_buttons");
+      return Localization.Translate ("interface.options.debug_show_debug_buttons");
     }
 
     public static string StartScreenGameTitleText()
     {
-      return LevelRegistry.b ("interface.startscreen.text_game_title");
+      return Localization.Translate ("interface.startscreen.text_game_title");
     }
 
     public static string DebugShowSkillsApText()
     {
-      return LevelRegistry.b ("interface.options.debug_show_skills_ap");
+      return Localization.Translate ("interface.options.debug_show_skills_ap");
     }
 
     public static string DebugShowShotsQuantityText()
     {
-      return LevelRegistry.b ("interface.options.debug_show_shots_qty");
+      return Localization.Translate ("interface.options.debug_show_shots_qty");
     }
 
     public static string ResetAntiEnergyCaptionText()
     {
-      return LevelRegistry.b ("interface.reset_antienergy.caption");
+      return Localization.Translate ("interface.reset_antienergy.caption");
     }
 
     /// <summary>
@@ -2339,7 +2338,7 @@ namespace Game
     /// </summary>
     public static string ResetAntiEnergyResetText (string _item_name_, string _item_qty_)
     {
-      string str = LevelRegistry.b ("interface.reset_antienergy.text_reset_antienergy");
+      string str = Localization.Translate ("interface.reset_antienergy.text_reset_antienergy");
       str = str.Replace("{_item_name_}", _item_name_);
       str = str.Replace("{_item_qty_}", _item_qty_);
       return str;
@@ -2347,109 +2346,109 @@ namespace Game
 
     public static string ResetAntiEnergyResetButtonText()
     {
-      return LevelRegistry.b ("interface.reset_antienergy.button_reset");
+      return Localization.Translate ("interface.reset_antienergy.button_reset");
     }
 
     public static string ResetAntiEnergyNotResetButtonText()
     {
-      return LevelRegistry.b ("interface.reset_antienergy.button_not_reset");
+      return Localization.Translate ("interface.reset_antienergy.button_not_reset");
     }
 
     public static string MissionDescriptionAntiEnergyText()
     {
-      return LevelRegistry.b ("interface.mission_description.text_antienergy");
+      return Localization.Translate ("interface.mission_description.text_antienergy");
     }
 
     public static string MissionDescriptionEnemyLevelIncreasedText()
     {
-      return LevelRegistry.b ("interface.mission_description.text_enemy_level_increased");
+      return Localization.Translate ("interface.mission_description.text_enemy_level_increased");
     }
 
     public static string LootBoxesCaptionText()
     {
-      return LevelRegistry.b ("interface.lootboxes.caption");
+      return Localization.Translate ("interface.lootboxes.caption");
     }
 
     public static string MissionCompletedUnitNeedWeaponUpgradeText()
     {
-      return LevelRegistry.b ("interface.mission_completed.text_unit_need_weapon_upgrade");
+      return Localization.Translate ("interface.mission_completed.text_unit_need_weapon_upgrade");
     }
 
     public static string MissionCompletedWeaponObsoleteText()
     {
-      return LevelRegistry.b ("interface.mission_completed.text_weapon_obsolete");
+      return Localization.Translate ("interface.mission_completed.text_weapon_obsolete");
     }
 
     public static string UnitUpgradeNewLevelFemaleText(string _Level_)
     {
-      string str = LevelRegistry.b ("interface.unit_upgrade.new_level_female");
+      string str = Localization.Translate ("interface.unit_upgrade.new_level_female");
       str = str.Replace("{_Level_}", _Level_);
       return str;
     }
 
     public static string MultiplayerMainCaptionText()
     {
-      return LevelRegistry.b ("interface.multiplayer.main.caption");
+      return Localization.Translate ("interface.multiplayer.main.caption");
     }
 
     public static string MultiplayerMainNewDuelButtonText()
     {
-      return LevelRegistry.b ("interface.multiplayer.main.button_new_duel");
+      return Localization.Translate ("interface.multiplayer.main.button_new_duel");
     }
 
     public static string MultiplayerMainAcceptDuelButtonText()
     {
-      return LevelRegistry.b ("interface.multiplayer.main.button_accept_duel");
+      return Localization.Translate ("interface.multiplayer.main.button_accept_duel");
     }
 
     public static string MultiplayerNewDuelTitleText()
     {
-      return LevelRegistry.b ("interface.multiplayer.new_duel.title");
+      return Localization.Translate ("interface.multiplayer.new_duel.title");
     }
 
     public static string MultiplayerNewDuelLocationText()
     {
-      return LevelRegistry.b ("interface.multiplayer.new_duel.text_location");
+      return Localization.Translate ("interface.multiplayer.new_duel.text_location");
     }
 
     public static string MultiplayerNewDuelLightModeText()
     {
-      return LevelRegistry.b ("interface.multiplayer.new_duel.text_lightmode");
+      return Localization.Translate ("interface.multiplayer.new_duel.text_lightmode");
     }
 
     public static string MultiplayerNewDuelInviteFriendButtonText()
     {
-      return LevelRegistry.b ("interface.multiplayer.new_duel.button_invite_friend");
+      return Localization.Translate ("interface.multiplayer.new_duel.button_invite_friend");
     }
 
     public static string MultiplayerNewDuelSelectMapText()
     {
-      return LevelRegistry.b ("interface.multiplayer.new_duel.def_text_select_map");
+      return Localization.Translate ("interface.multiplayer.new_duel.def_text_select_map");
     }
 
     public static string MultiplayerNewDuelNoMapsAvailableText()
     {
-      return LevelRegistry.b ("interface.multiplayer.new_duel.def_text_no_maps_available");
+      return Localization.Translate ("interface.multiplayer.new_duel.def_text_no_maps_available");
     }
 
     public static string MultiplayerNewDuelSelectLightModeMapText()
     {
-      return LevelRegistry.b ("interface.multiplayer.new_duel.def_text_select_lightmode_map");
+      return Localization.Translate ("interface.multiplayer.new_duel.def_text_select_lightmode_map");
     }
 
     public static string MultiplayerUnitsTitleText()
     {
-      return LevelRegistry.b ("interface.multiplayer.units.title");
+      return Localization.Translate ("interface.multiplayer.units.title");
     }
 
     public static string MultiplayerUnitsInSquadText()
     {
-      return LevelRegistry.b ("interface.multiplayer.units.text_units_in_squad");
+      return Localization.Translate ("interface.multiplayer.units.text_units_in_squad");
     }
 
     public static string MultiplayerUnitsAvailableText()
     {
-      return LevelRegistry.b ("interface.multiplayer.units.text_units_available");
+      return Localization.Translate ("interface.multiplayer.units.text_units_available");
     }
 
     /// <summary>
@@ -2457,265 +2456,265 @@ namespace Game
     /// </summary>
     public static string MultiplayerUnitsConfirmButtonText()
     {
-      return LevelRegistry.b ("interface.multiplayer.units.buttoN_confirm");
+      return Localization.Translate ("interface.multiplayer.units.buttoN_confirm");
     }
 
     public static string QuestRewardTaskCompleteText(string _questname_)
     {
-      string str = LevelRegistry.b ("interface.quest_reward.task_complete_text");
+      string str = Localization.Translate ("interface.quest_reward.task_complete_text");
       str = str.Replace("{_questname_}", _questname_);
       return str;
     }
 
     public static string TutorialAdvancedShowAntiEnergyText()
     {
-      return LevelRegistry.b ("interface.tutorial.advanced_show_antienergy");
+      return Localization.Translate ("interface.tutorial.advanced_show_antienergy");
     }
 
     public static string MultiplayerMainWaitOpponentsActionText()
     {
-      return LevelRegistry.b ("interface.multiplayer.main.wait_opponents_action");
+      return Localization.Translate ("interface.multiplayer.main.wait_opponents_action");
     }
 
     public static string LootBoxesOkButtonText()
     {
-      return LevelRegistry.b ("interface.lootboxes.button_ok");
+      return Localization.Translate ("interface.lootboxes.button_ok");
     }
 
     public static string MultiplayerMainWaitOpponentsActionTitleText()
     {
-      return LevelRegistry.b ("interface.multiplayer.main.wait_opponents_action_title");
+      return Localization.Translate ("interface.multiplayer.main.wait_opponents_action_title");
     }
 
     public static string MainMenuPvpButtonText()
     {
-      return LevelRegistry.b ("interface.mainmenu.button_pvp");
+      return Localization.Translate ("interface.mainmenu.button_pvp");
     }
 
     public static string StartScreenOptionsButtonText()
     {
-      return LevelRegistry.b ("interface.startscreen.button_options");
+      return Localization.Translate ("interface.startscreen.button_options");
     }
 
     public static string FightUiPortraitActionPointsText()
     {
-      return LevelRegistry.b ("interface.fightui.stat_portret_action_points");
+      return Localization.Translate ("interface.fightui.stat_portret_action_points");
     }
 
     public static string FightUiSkillActionPointsText()
     {
-      return LevelRegistry.b ("interface.fightui.stat_skill_action_points");
+      return Localization.Translate ("interface.fightui.stat_skill_action_points");
     }
 
     public static string FightUiEndTurnButtonText()
     {
-      return LevelRegistry.b ("interface.fightui.button_end_turn");
+      return Localization.Translate ("interface.fightui.button_end_turn");
     }
 
     public static string FightUiEndTurnConfirmButtonText()
     {
-      return LevelRegistry.b ("interface.fightui.button_end_turn_confirm");
+      return Localization.Translate ("interface.fightui.button_end_turn_confirm");
     }
 
     public static string DebugAutoFightModePlayerVsAiText()
     {
-      return LevelRegistry.b ("interface.options.debug_autofightmode_PlayerVsAi");
+      return Localization.Translate ("interface.options.debug_autofightmode_PlayerVsAi");
     }
 
     public static string DebugAutoFightModePlayerVsAiDebugText()
     {
-      return LevelRegistry.b ("interface.options.debug_autofightmode_PlayerVsAiDebug");
+      return Localization.Translate ("interface.options.debug_autofightmode_PlayerVsAiDebug");
     }
 
     public static string DebugAutoFightModePlayerVsPlayerText()
     {
-      return LevelRegistry.b ("interface.options.debug_autofightmode_PlayerVsPlayer");
+      return Localization.Translate ("interface.options.debug_autofightmode_PlayerVsPlayer");
     }
 
     public static string DebugAutoFightModeAiVsAiText()
     {
-      return LevelRegistry.b ("interface.options.debug_autofightmode_AiVsAi");
+      return Localization.Translate ("interface.options.debug_autofightmode_AiVsAi");
     }
 
     public static string DebugAutoFightModeAiVsAiManyTimesText()
     {
-      return LevelRegistry.b ("interface.options.debug_autofightmode_AiVsAiManyTimes");
+      return Localization.Translate ("interface.options.debug_autofightmode_AiVsAiManyTimes");
     }
 
     public static string DebugAutoFightModeMultiplayerText()
     {
-      return LevelRegistry.b ("interface.options.debug_autofightmode_Multiplayer");
+      return Localization.Translate ("interface.options.debug_autofightmode_Multiplayer");
     }
 
     public static string MainMenuCitiesButtonText()
     {
-      return LevelRegistry.b ("interface.mainmenu.button_cities");
+      return Localization.Translate ("interface.mainmenu.button_cities");
     }
 
     public static string MapAntiEnergyCaptionShortText()
     {
-      return LevelRegistry.b ("interface.map_screen.antienergy_caption_short");
+      return Localization.Translate ("interface.map_screen.antienergy_caption_short");
     }
 
     public static string MapArenaFightText()
     {
-      return LevelRegistry.b ("interface.map_screen.text_arena_fight");
+      return Localization.Translate ("interface.map_screen.text_arena_fight");
     }
 
     public static string MapArenaNotAvailableText(string _team_level_)
     {
-      string str = LevelRegistry.b ("interface.map_screen.text_arena_not_available");
+      string str = Localization.Translate ("interface.map_screen.text_arena_not_available");
       str = str.Replace("{_team_level_}", _team_level_);
       return str;
     }
 
     public static string MapArenaTimerText(string _timer_)
     {
-      string str = LevelRegistry.b ("interface.map_screen.text_arena_timer");
+      string str = Localization.Translate ("interface.map_screen.text_arena_timer");
       str = str.Replace("{_timer_}", _timer_);
       return str;
     }
 
     public static string MissionBonusSelectFightButtonText()
     {
-      return LevelRegistry.b ("interface.mission_bonus_select.button_fight");
+      return Localization.Translate ("interface.mission_bonus_select.button_fight");
     }
 
     public static string MissionBonusSelectBonusesButtonText()
     {
-      return LevelRegistry.b ("interface.mission_bonus_select.button_bonuses");
+      return Localization.Translate ("interface.mission_bonus_select.button_bonuses");
     }
 
     public static string MissionBonusSelectActivateButtonText()
     {
-      return LevelRegistry.b ("interface.mission_bonus_select.button_activate");
+      return Localization.Translate ("interface.mission_bonus_select.button_activate");
     }
 
     public static string MissionBonusSelectDeactivateButtonText()
     {
-      return LevelRegistry.b ("interface.mission_bonus_select.button_deactivate");
+      return Localization.Translate ("interface.mission_bonus_select.button_deactivate");
     }
 
     public static string MissionBonusSelectActivatedText()
     {
-      return LevelRegistry.b ("interface.mission_bonus_select.text_activated");
+      return Localization.Translate ("interface.mission_bonus_select.text_activated");
     }
 
     public static string MissionBonusSelectCountText(string _count_)
     {
-      string str = LevelRegistry.b ("interface.mission_bonus_select.text_count");
+      string str = Localization.Translate ("interface.mission_bonus_select.text_count");
       str = str.Replace("{_count_}", _count_);
       return str;
     }
 
     public static string MissionBonusSelectNoneText()
     {
-      return LevelRegistry.b ("interface.mission_bonus_select.text_none");
+      return Localization.Translate ("interface.mission_bonus_select.text_none");
     }
 
     public static string SocialTitleText()
     {
-      return LevelRegistry.b ("interface.options.social_title");
+      return Localization.Translate ("interface.options.social_title");
     }
 
     public static string SocialFacebookTitleText()
     {
-      return LevelRegistry.b ("interface.options.social_fb_title");
+      return Localization.Translate ("interface.options.social_fb_title");
     }
 
     public static string SocialIosGameCenterTitleText()
     {
-      return LevelRegistry.b ("interface.options.social_iosgc_title");
+      return Localization.Translate ("interface.options.social_iosgc_title");
     }
 
     public static string SocialGooglePlusTitleText()
     {
-      return LevelRegistry.b ("interface.options.social_googleplus_title");
+      return Localization.Translate ("interface.options.social_googleplus_title");
     }
 
     public static string SocialFacebookSignInButtonText()
     {
-      return LevelRegistry.b ("interface.options.social_fb_button_signin");
+      return Localization.Translate ("interface.options.social_fb_button_signin");
     }
 
     public static string SocialFacebookLogoutButtonText()
     {
-      return LevelRegistry.b ("interface.options.social_fb_button_logout");
+      return Localization.Translate ("interface.options.social_fb_button_logout");
     }
 
     public static string SocialFacebookStatusOnText()
     {
-      return LevelRegistry.b ("interface.options.social_fb_status_on");
+      return Localization.Translate ("interface.options.social_fb_status_on");
     }
 
     public static string SocialFacebookStatusOffText()
     {
-      return LevelRegistry.b ("interface.options.social_fb_status_off");
+      return Localization.Translate ("interface.options.social_fb_status_off");
     }
 
     public static string SocialIosGameCenterLogoutButtonText()
     {
-      return LevelRegistry.b ("interface.options.social_iosgc_button_logout");
+      return Localization.Translate ("interface.options.social_iosgc_button_logout");
     }
 
     public static string SocialIosGameCenterSignInButtonText()
     {
-      return LevelRegistry.b ("interface.options.social_iosgc_button_signin");
+      return Localization.Translate ("interface.options.social_iosgc_button_signin");
     }
 
     public static string SocialIosGameCenterStatusOnText()
     {
-      return LevelRegistry.b ("interface.options.social_iosgc_status_on");
+      return Localization.Translate ("interface.options.social_iosgc_status_on");
     }
 
     public static string SocialIosGameCenterStatusOffText()
     {
-      return LevelRegistry.b ("interface.options.social_iosgc_status_off");
+      return Localization.Translate ("interface.options.social_iosgc_status_off");
     }
 
     public static string SocialGooglePlusLogoutButtonText()
     {
-      return LevelRegistry.b ("interface.options.social_googleplus_button_logout");
+      return Localization.Translate ("interface.options.social_googleplus_button_logout");
     }
 
     public static string SocialGooglePlusSignInButtonText()
     {
-      return LevelRegistry.b ("interface.options.social_googleplus_button_signin");
+      return Localization.Translate ("interface.options.social_googleplus_button_signin");
     }
 
     public static string SocialGooglePlusStatusOnText()
     {
-      return LevelRegistry.b ("interface.options.social_googleplus_status_on");
+      return Localization.Translate ("interface.options.social_googleplus_status_on");
     }
 
     public static string SocialGooglePlusStatusOffText()
     {
-      return LevelRegistry.b ("interface.options.social_googleplus_status_off");
+      return Localization.Translate ("interface.options.social_googleplus_status_off");
     }
 
     public static string CheatsKillAllSoftButtonText()
     {
-      return LevelRegistry.b ("interface.options.cheats_button_kill_all_soft");
+      return Localization.Translate ("interface.options.cheats_button_kill_all_soft");
     }
 
     public static string SocialLoginTitleText()
     {
-      return LevelRegistry.b ("interface.social_login.title");
+      return Localization.Translate ("interface.social_login.title");
     }
 
     public static string SocialLoginIosGameCenterText()
     {
-      return LevelRegistry.b ("interface.social_login.text_iosgc");
+      return Localization.Translate ("interface.social_login.text_iosgc");
     }
 
     public static string SocialLoginGooglePlusText()
     {
-      return LevelRegistry.b ("interface.social_login.text_googleplus");
+      return Localization.Translate ("interface.social_login.text_googleplus");
     }
 
     public static string SocialLoginSignInButtonText()
     {
-      return LevelRegistry.b ("interface.social_login.button_signin");
+      return Localization.Translate ("interface.social_login.button_signin");
     }
 
     /// <summary>
@@ -2723,7 +2722,7 @@ namespace Game
     /// </summary>
     public static string MissionCompletedTakeCollectedText (string _item_type_, string _price_)
     {
-      string str = LevelRegistry.b ("interface.mission_completed.take_collected");
+      string str = Localization.Translate ("interface.mission_completed.take_collected");
       str = str.Replace("{_item_type_}", _item_type_);
       str = str.Replace("{_price_}", _price_);
       return str;
@@ -2731,22 +2730,22 @@ namespace Game
 
     public static string QuestDialogRewardItemText()
     {
-      return LevelRegistry.b ("interface.quest_dialog.text_reward_item");
+      return Localization.Translate ("interface.quest_dialog.text_reward_item");
     }
 
     public static string QuestDialogRewardLocationUnlockText()
     {
-      return LevelRegistry.b ("interface.quest_dialog.text_reward_location_unlock");
+      return Localization.Translate ("interface.quest_dialog.text_reward_location_unlock");
     }
 
     public static string QuestDialogRewardUnitUnlockText()
     {
-      return LevelRegistry.b ("interface.quest_dialog.text_reward_unit_unlock");
+      return Localization.Translate ("interface.quest_dialog.text_reward_unit_unlock");
     }
 
     public static string QuestDialogRewardItemCountText (string _item_, string _count_)
     {
-      string str = LevelRegistry.b ("interface.quest_dialog.text_reward_item_count");
+      string str = Localization.Translate ("interface.quest_dialog.text_reward_item_count");
       str = str.Replace("{_item_}", _item_);
       str = str.Replace("{_count_}", _count_);
       return str;
@@ -2754,7 +2753,7 @@ namespace Game
 
     public static string QuestDialogRewardUnitObtainText()
     {
-      return LevelRegistry.b ("interface.quest_dialog.text_reward_unit_obtain");
+      return Localization.Translate ("interface.quest_dialog.text_reward_unit_obtain");
     }
 
     /// <summary>
@@ -2762,7 +2761,7 @@ namespace Game
     /// </summary>
     public static string TeamLevelUpDonateDescriptionText (string _donate_type_, string _count_)
     {
-      string str = LevelRegistry.b ("interface.team_levelup.description_donate");
+      string str = Localization.Translate ("interface.team_levelup.description_donate");
       str = str.Replace("{_donate_type_}", _donate_type_);
       str = str.Replace("{_count_}", _count_);
       return str;
@@ -2770,77 +2769,77 @@ namespace Game
 
     public static string ArenaFightTitleText()
     {
-      return LevelRegistry.b ("interface.arena_fight.title");
+      return Localization.Translate ("interface.arena_fight.title");
     }
 
     public static string ArenaFightRewardWinText()
     {
-      return LevelRegistry.b ("interface.arena_fight.text_reward_win");
+      return Localization.Translate ("interface.arena_fight.text_reward_win");
     }
 
     public static string ArenaFightRewardFacebookText()
     {
-      return LevelRegistry.b ("interface.arena_fight.text_reward_fb");
+      return Localization.Translate ("interface.arena_fight.text_reward_fb");
     }
 
     public static string ArenaFightFacebookSignInButtonText()
     {
-      return LevelRegistry.b ("interface.arena_fight.button_fb_signin");
+      return Localization.Translate ("interface.arena_fight.button_fb_signin");
     }
 
     public static string ArenaFightFacebookStatusOnText()
     {
-      return LevelRegistry.b ("interface.arena_fight.text_fb_status_on");
+      return Localization.Translate ("interface.arena_fight.text_fb_status_on");
     }
 
     public static string ArenaFightRewardIosGameCenterText()
     {
-      return LevelRegistry.b ("interface.arena_fight.text_reward_iosgc");
+      return Localization.Translate ("interface.arena_fight.text_reward_iosgc");
     }
 
     public static string ArenaFightIosGameCenterSignInButtonText()
     {
-      return LevelRegistry.b ("interface.arena_fight.button_iosgc_signin");
+      return Localization.Translate ("interface.arena_fight.button_iosgc_signin");
     }
 
     public static string ArenaFightIosGameCenterStatusOnText()
     {
-      return LevelRegistry.b ("interface.arena_fight.text_iosgc_status_on");
+      return Localization.Translate ("interface.arena_fight.text_iosgc_status_on");
     }
 
     public static string ArenaFightGooglePlusSignInButtonText()
     {
-      return LevelRegistry.b ("interface.arena_fight.button_googleplus_signin");
+      return Localization.Translate ("interface.arena_fight.button_googleplus_signin");
     }
 
     public static string ArenaFightGooglePlusStatusOnText()
     {
-      return LevelRegistry.b ("interface.arena_fight.text_googleplus_status_on");
+      return Localization.Translate ("interface.arena_fight.text_googleplus_status_on");
     }
 
     public static string ArenaFightRewardGooglePlusText()
     {
-      return LevelRegistry.b ("interface.arena_fight.text_reward_googleplus");
+      return Localization.Translate ("interface.arena_fight.text_reward_googleplus");
     }
 
     public static string ArenaFightTotalText()
     {
-      return LevelRegistry.b ("interface.arena_fight.text_total");
+      return Localization.Translate ("interface.arena_fight.text_total");
     }
 
     public static string ArenaFightFacebookStatusOffText()
     {
-      return LevelRegistry.b ("interface.arena_fight.text_fb_status_off");
+      return Localization.Translate ("interface.arena_fight.text_fb_status_off");
     }
 
     public static string ArenaFightGooglePlusStatusOffText()
     {
-      return LevelRegistry.b ("interface.arena_fight.text_googleplus_status_off");
+      return Localization.Translate ("interface.arena_fight.text_googleplus_status_off");
     }
 
     public static string ArenaFightIosGameCenterStatusOffText()
     {
-      return LevelRegistry.b ("interface.arena_fight.text_iosgc_status_off");
+      return Localization.Translate ("interface.arena_fight.text_iosgc_status_off");
     }
 
     /// <summary>
@@ -2849,7 +2848,7 @@ namespace Game
     /// </summary>
     public static string LoaderCloudSavesConflictDataText (string _create_date_, string _write_time_, string _team_level_, string _team_xp_, string _play_time_)
     {
-      string str = LevelRegistry.b ("interface.loader.text_cloud_saves_conflict_data");
+      string str = Localization.Translate ("interface.loader.text_cloud_saves_conflict_data");
       // None of the five tokens contains another, so the order only matters if an inserted value
       // holds a later token literally.
       str = str.Replace("{_create_date_}", _create_date_);
@@ -2862,29 +2861,29 @@ namespace Game
 
     public static string LoaderCloudSavesVersionRemoteText()
     {
-      return LevelRegistry.b ("interface.loader.text_cloud_saves_version_remote");
+      return Localization.Translate ("interface.loader.text_cloud_saves_version_remote");
     }
 
     public static string LoaderCloudSavesVersionLocalText()
     {
-      return LevelRegistry.b ("interface.loader.text_cloud_saves_version_local");
+      return Localization.Translate ("interface.loader.text_cloud_saves_version_local");
     }
 
     public static string MultiplayerPopupNewDuelInviteText(string _inviter_)
     {
-      string str = LevelRegistry.b ("interface.multiplayer.fightui.popup_new_duel_invite");
+      string str = Localization.Translate ("interface.multiplayer.fightui.popup_new_duel_invite");
       str = str.Replace("{_inviter_}", _inviter_);
       return str;
     }
 
     public static string MultiplayerMainWaitOpponentsActionOnStartText()
     {
-      return LevelRegistry.b ("interface.multiplayer.main.wait_opponents_action_on_start");
+      return Localization.Translate ("interface.multiplayer.main.wait_opponents_action_on_start");
     }
 
     public static string MultiplayerMainOpponentTurnText()
     {
-      return LevelRegistry.b ("interface.multiplayer.main.opponent_turn");
+      return Localization.Translate ("interface.multiplayer.main.opponent_turn");
     }
 
     /// <summary>
@@ -2893,7 +2892,7 @@ namespace Game
     /// </summary>
     public static string UnitsXpToNextLevelText (string _xpToNextLevel_, string _unitlevel_)
     {
-      string str = LevelRegistry.b ("interface.units_screen.text_xp_to_next_level");
+      string str = Localization.Translate ("interface.units_screen.text_xp_to_next_level");
       str = str.Replace("{_xpToNextLevel_}", _xpToNextLevel_);
       str = str.Replace("{_unitlevel_}", _unitlevel_);
       return str;
@@ -2906,7 +2905,7 @@ namespace Game
     /// </summary>
     public static string QuestRewardItemsCountText (string _item_CaptionKey_, string _RewardItemCount_)
     {
-      string str = LevelRegistry.b ("interface.quest_reward.text_items_count");
+      string str = Localization.Translate ("interface.quest_reward.text_items_count");
       str = str.Replace("{_item_CaptionKey_}", _item_CaptionKey_);
       str = str.Replace("{_RewardItemCount_}", _RewardItemCount_);
       return str;
@@ -2914,34 +2913,34 @@ namespace Game
 
     public static string MultiplayerDuelRejectedCaptionText()
     {
-      return LevelRegistry.b ("interface.multiplayer.main.duel_rejected_caption");
+      return Localization.Translate ("interface.multiplayer.main.duel_rejected_caption");
     }
 
     public static string MultiplayerUnknownErrorText()
     {
-      return LevelRegistry.b ("interface.multiplayer.main.unknown_error_text");
+      return Localization.Translate ("interface.multiplayer.main.unknown_error_text");
     }
 
     public static string MultiplayerDuelInviteCaptionText()
     {
-      return LevelRegistry.b ("interface.multiplayer.main.duel_invite_caption");
+      return Localization.Translate ("interface.multiplayer.main.duel_invite_caption");
     }
 
     public static string MultiplayerDuelInviteText(string _inviter_)
     {
-      string str = LevelRegistry.b ("interface.multiplayer.main.duel_invite_text");
+      string str = Localization.Translate ("interface.multiplayer.main.duel_invite_text");
       str = str.Replace("{_inviter_}", _inviter_);
       return str;
     }
 
     public static string MultiplayerDuelInviteCloseButtonText()
     {
-      return LevelRegistry.b ("interface.multiplayer.main.duel_invite_button_close");
+      return Localization.Translate ("interface.multiplayer.main.duel_invite_button_close");
     }
 
     public static string MultiplayerDuelInviteStartButtonText()
     {
-      return LevelRegistry.b ("interface.multiplayer.main.duel_invite_button_start");
+      return Localization.Translate ("interface.multiplayer.main.duel_invite_button_start");
     }
 
     /// <summary>
@@ -2949,7 +2948,7 @@ namespace Game
     /// </summary>
     public static string MultiplayerDuelRejectedWrongVersionText (string _YourVersion_, string _FriendVersion_)
     {
-      string str = LevelRegistry.b ("interface.multiplayer.main.duel_rejected_wrong_version_text");
+      string str = Localization.Translate ("interface.multiplayer.main.duel_rejected_wrong_version_text");
       str = str.Replace("{_YourVersion_}", _YourVersion_);
       str = str.Replace("{_FriendVersion_}", _FriendVersion_);
       return str;
@@ -2957,47 +2956,47 @@ namespace Game
 
     public static string MultiplayerDuelRejectedWrongStateText()
     {
-      return LevelRegistry.b ("interface.multiplayer.main.duel_rejected_wrong_state_text");
+      return Localization.Translate ("interface.multiplayer.main.duel_rejected_wrong_state_text");
     }
 
     public static string MultiplayerErrorCaptionText()
     {
-      return LevelRegistry.b ("interface.multiplayer.main.error_caption");
+      return Localization.Translate ("interface.multiplayer.main.error_caption");
     }
 
     public static string MultiplayerShowInfoCloseButtonText()
     {
-      return LevelRegistry.b ("interface.multiplayer.main.show_info_button_close");
+      return Localization.Translate ("interface.multiplayer.main.show_info_button_close");
     }
 
     public static string MultiplayerDuelRejectedOpponentRunAwayText()
     {
-      return LevelRegistry.b ("interface.multiplayer.main.duel_rejected_opponent_run_away_text");
+      return Localization.Translate ("interface.multiplayer.main.duel_rejected_opponent_run_away_text");
     }
 
     public static string MultiplayerDuelInfoCaptionText()
     {
-      return LevelRegistry.b ("interface.multiplayer.main.duel_info_caption");
+      return Localization.Translate ("interface.multiplayer.main.duel_info_caption");
     }
 
     public static string MultiplayerDuelInfoCancelledText()
     {
-      return LevelRegistry.b ("interface.multiplayer.main.duel_info_cancelled");
+      return Localization.Translate ("interface.multiplayer.main.duel_info_cancelled");
     }
 
     public static string MultiplayerDuelInfoCompletedText()
     {
-      return LevelRegistry.b ("interface.multiplayer.main.duel_info_completed");
+      return Localization.Translate ("interface.multiplayer.main.duel_info_completed");
     }
 
     public static string MultiplayerDuelYouWinText()
     {
-      return LevelRegistry.b ("interface.multiplayer.main.duel_you_win");
+      return Localization.Translate ("interface.multiplayer.main.duel_you_win");
     }
 
     public static string MultiplayerDuelYouLoseText()
     {
-      return LevelRegistry.b ("interface.multiplayer.main.duel_you_lose");
+      return Localization.Translate ("interface.multiplayer.main.duel_you_lose");
     }
 
     /// <summary>
@@ -3006,7 +3005,7 @@ namespace Game
     /// </summary>
     public static string AutofightHintText (string _RoundNumber_, string _MissionNumber_, string _MissionsCount_)
     {
-      string str = LevelRegistry.b ("interface.autofight.text_hint");
+      string str = Localization.Translate ("interface.autofight.text_hint");
       str = str.Replace("{_RoundNumber_}", _RoundNumber_);
       str = str.Replace("{_MissionNumber_}", _MissionNumber_);
       str = str.Replace("{_MissionsCount_}", _MissionsCount_);
@@ -3015,42 +3014,42 @@ namespace Game
 
     public static string TutorialAdvancedOkButtonText()
     {
-      return LevelRegistry.b ("interface.tutorial.advanced_button_ok");
+      return Localization.Translate ("interface.tutorial.advanced_button_ok");
     }
 
     public static string MissionCompletedReplayButtonText()
     {
-      return LevelRegistry.b ("interface.mission_completed.button_replay");
+      return Localization.Translate ("interface.mission_completed.button_replay");
     }
 
     public static string MultiplayerUnitSelectedText()
     {
-      return LevelRegistry.b ("interface.multiplayer.units.text_unit_selected");
+      return Localization.Translate ("interface.multiplayer.units.text_unit_selected");
     }
 
     public static string MapAntiEnergyInfoAdd1LevelText()
     {
-      return LevelRegistry.b ("interface.map_screen.antienergy_info_add_1_level");
+      return Localization.Translate ("interface.map_screen.antienergy_info_add_1_level");
     }
 
     public static string MapAntiEnergyInfoAdd2LevelText()
     {
-      return LevelRegistry.b ("interface.map_screen.antienergy_info_add_2_level");
+      return Localization.Translate ("interface.map_screen.antienergy_info_add_2_level");
     }
 
     public static string MapAntiEnergyInfoAdd3LevelText()
     {
-      return LevelRegistry.b ("interface.map_screen.antienergy_info_add_3_level");
+      return Localization.Translate ("interface.map_screen.antienergy_info_add_3_level");
     }
 
     public static string MapAntiEnergyInfoAdd4LevelText()
     {
-      return LevelRegistry.b ("interface.map_screen.antienergy_info_add_4_level");
+      return Localization.Translate ("interface.map_screen.antienergy_info_add_4_level");
     }
 
     public static string MapAntiEnergyInfoCurrentText (string _AntiEnergy_, string _MaxAntiEnergy_)
     {
-      string str = LevelRegistry.b ("interface.map_screen.antienergy_info_current");
+      string str = Localization.Translate ("interface.map_screen.antienergy_info_current");
       str = str.Replace("{_AntiEnergy_}", _AntiEnergy_);
       str = str.Replace("{_MaxAntiEnergy_}", _MaxAntiEnergy_);
       return str;
@@ -3062,7 +3061,7 @@ namespace Game
     /// </summary>
     public static string MapAntiEnergyInfoDecreaseOneText(string _SecondsToDecreaseAntiEnergy_)
     {
-      string str = LevelRegistry.b ("interface.map_screen.antienergy_info_decrease_1");
+      string str = Localization.Translate ("interface.map_screen.antienergy_info_decrease_1");
       str = str.Replace("{_SecondsToDecreaseAntiEnergy_}", _SecondsToDecreaseAntiEnergy_);
       return str;
     }
@@ -3073,136 +3072,136 @@ namespace Game
     /// </summary>
     public static string MapAntiEnergyInfoDecreaseToZeroText(string _SecondsToDecreaseAntiEnergy_)
     {
-      string str = LevelRegistry.b ("interface.map_screen.antienergy_info_decrease_to_0");
+      string str = Localization.Translate ("interface.map_screen.antienergy_info_decrease_to_0");
       str = str.Replace("{_SecondsToDecreaseAntiEnergy_}", _SecondsToDecreaseAntiEnergy_);
       return str;
     }
 
     public static string InventoryUnlockCityButtonText()
     {
-      return LevelRegistry.b ("interface.inventory.button_unlock_city");
+      return Localization.Translate ("interface.inventory.button_unlock_city");
     }
 
     public static string PopupMessageSkillsRestoredText()
     {
-      return LevelRegistry.b ("interface.fightui.PopupMessageskills_restored");
+      return Localization.Translate ("interface.fightui.PopupMessageskills_restored");
     }
 
     public static string MultiplayerRequirementsGooglePlayText()
     {
-      return LevelRegistry.b ("interface.multiplayer.requirements.googleplay");
+      return Localization.Translate ("interface.multiplayer.requirements.googleplay");
     }
 
     public static string MultiplayerRequirementsIosGameCenterText()
     {
-      return LevelRegistry.b ("interface.multiplayer.requirements.iosgamecenter");
+      return Localization.Translate ("interface.multiplayer.requirements.iosgamecenter");
     }
 
     public static string MultiplayerShowMissionErrorCaptionText()
     {
-      return LevelRegistry.b ("interface.multiplayer.errors.ShowMissionError_caption");
+      return Localization.Translate ("interface.multiplayer.errors.ShowMissionError_caption");
     }
 
     public static string MultiplayerShowMissionErrorUnknownText()
     {
-      return LevelRegistry.b ("interface.multiplayer.errors.ShowMissionError_unknown_error");
+      return Localization.Translate ("interface.multiplayer.errors.ShowMissionError_unknown_error");
     }
 
     public static string MultiplayerShowMissionErrorCloseButtonText()
     {
-      return LevelRegistry.b ("interface.multiplayer.errors.ShowMissionError_button_close");
+      return Localization.Translate ("interface.multiplayer.errors.ShowMissionError_button_close");
     }
 
     public static string MultiplayerShowMissionCancelledCloseButtonText()
     {
-      return LevelRegistry.b ("interface.multiplayer.errors.ShowMissionCancelled_button_close");
+      return Localization.Translate ("interface.multiplayer.errors.ShowMissionCancelled_button_close");
     }
 
     public static string MultiplayerShowMissionCancelledText()
     {
-      return LevelRegistry.b ("interface.multiplayer.errors.ShowMissionCancelled_text");
+      return Localization.Translate ("interface.multiplayer.errors.ShowMissionCancelled_text");
     }
 
     public static string MultiplayerShowMissionCancelledCaptionText()
     {
-      return LevelRegistry.b ("interface.multiplayer.errors.ShowMissionCancelled_caption");
+      return Localization.Translate ("interface.multiplayer.errors.ShowMissionCancelled_caption");
     }
 
     public static string MissionUnitsChangeSquadButtonText()
     {
-      return LevelRegistry.b ("interface.mission_units.button_change_squad");
+      return Localization.Translate ("interface.mission_units.button_change_squad");
     }
 
     public static string QuestDescriptionNoQuestsText()
     {
-      return LevelRegistry.b ("interface.quest_description.text_no_quests");
+      return Localization.Translate ("interface.quest_description.text_no_quests");
     }
 
     public static string QuestDescriptionMapButtonText()
     {
-      return LevelRegistry.b ("interface.quest_description.button_map");
+      return Localization.Translate ("interface.quest_description.button_map");
     }
 
     public static string ShopPcsText()
     {
-      return LevelRegistry.b ("interface.shop.pcs_text");
+      return Localization.Translate ("interface.shop.pcs_text");
     }
 
     public static string ShopPurchaseCompleteCaptionText()
     {
-      return LevelRegistry.b ("interface.shop.popup_text_purchase_complete_caption");
+      return Localization.Translate ("interface.shop.popup_text_purchase_complete_caption");
     }
 
     public static string ShopPurchaseCompleteDescriptionText(string _item_name_)
     {
-      string str = LevelRegistry.b ("interface.shop.popup_text_purchase_complete_desc");
+      string str = Localization.Translate ("interface.shop.popup_text_purchase_complete_desc");
       str = str.Replace("{_item_name_}", _item_name_);
       return str;
     }
 
     public static string ControlsEnableRainText()
     {
-      return LevelRegistry.b ("interface.options.controls_text_enable_rain");
+      return Localization.Translate ("interface.options.controls_text_enable_rain");
     }
 
     public static string ControlsEnableBloomText()
     {
-      return LevelRegistry.b ("interface.options.controls_text_enable_bloom");
+      return Localization.Translate ("interface.options.controls_text_enable_bloom");
     }
 
     public static string MapAntiEnergyResetText()
     {
-      return LevelRegistry.b ("interface.map_screen.antienergy_reset_text");
+      return Localization.Translate ("interface.map_screen.antienergy_reset_text");
     }
 
     public static string MapAntiEnergyResetCompleteText()
     {
-      return LevelRegistry.b ("interface.map_screen.antienergy_reset_complete");
+      return Localization.Translate ("interface.map_screen.antienergy_reset_complete");
     }
 
     public static string UnitUnlockedWeaponObsoleteText()
     {
-      return LevelRegistry.b ("interface.unit_unlocked.text_weapon_obsolete");
+      return Localization.Translate ("interface.unit_unlocked.text_weapon_obsolete");
     }
 
     public static string TeamLevelUpShopDescriptionText()
     {
-      return LevelRegistry.b ("interface.team_levelup.description_shop");
+      return Localization.Translate ("interface.team_levelup.description_shop");
     }
 
     public static string TeamLevelUpArenaDescriptionText()
     {
-      return LevelRegistry.b ("interface.team_levelup.description_arena");
+      return Localization.Translate ("interface.team_levelup.description_arena");
     }
 
     public static string MapContextGetItButtonText()
     {
-      return LevelRegistry.b ("interface.map_screen.button_context_getit");
+      return Localization.Translate ("interface.map_screen.button_context_getit");
     }
 
     public static string MapRandomMapText()
     {
-      return LevelRegistry.b ("interface.map_screen.text_random_map");
+      return Localization.Translate ("interface.map_screen.text_random_map");
     }
 
     /// <summary>
@@ -3211,7 +3210,7 @@ namespace Game
     /// </summary>
     public static string MissionDescriptionRequiredNewText (string _count_, string _have_)
     {
-      string str = LevelRegistry.b ("interface.mission_description.text_required_new");
+      string str = Localization.Translate ("interface.mission_description.text_required_new");
       str = str.Replace("{_count_}", _count_);
       str = str.Replace("{_have_}", _have_);
       return str;
@@ -3219,139 +3218,139 @@ namespace Game
 
     public static string ShopProgressText()
     {
-      return LevelRegistry.b ("interface.shop.text_progress");
+      return Localization.Translate ("interface.shop.text_progress");
     }
 
     public static string UnitsIncreaseSkillsLevelButtonText()
     {
-      return LevelRegistry.b ("interface.units_screen.button_increase_skills_level");
+      return Localization.Translate ("interface.units_screen.button_increase_skills_level");
     }
 
     public static string MissionUnitsHireMoreButtonText()
     {
-      return LevelRegistry.b ("interface.mission_units.button_hire_more");
+      return Localization.Translate ("interface.mission_units.button_hire_more");
     }
 
     public static string MissionBonusSelectNeedDonateText()
     {
-      return LevelRegistry.b ("interface.mission_bonus_select.text_need_donate");
+      return Localization.Translate ("interface.mission_bonus_select.text_need_donate");
     }
 
     public static string MissionBonusSelectRandomFreeBonusText()
     {
-      return LevelRegistry.b ("interface.mission_bonus_select.text_random_free_bonus");
+      return Localization.Translate ("interface.mission_bonus_select.text_random_free_bonus");
     }
 
     public static string MissionBonusSelectFreeText()
     {
-      return LevelRegistry.b ("interface.mission_bonus_select.text_free");
+      return Localization.Translate ("interface.mission_bonus_select.text_free");
     }
 
     public static string CreditsCaptionText()
     {
-      return LevelRegistry.b ("interface.options.credits_caption");
+      return Localization.Translate ("interface.options.credits_caption");
     }
 
     public static string CreditsDeveloperText()
     {
-      return LevelRegistry.b ("interface.options.credits_developer");
+      return Localization.Translate ("interface.options.credits_developer");
     }
 
     public static string CreditsDeveloperObmerelText()
     {
-      return LevelRegistry.b ("interface.options.credits_developer_obmerel");
+      return Localization.Translate ("interface.options.credits_developer_obmerel");
     }
 
     public static string CreditsOwnerText()
     {
-      return LevelRegistry.b ("interface.options.credits_owner");
+      return Localization.Translate ("interface.options.credits_owner");
     }
 
     public static string CreditsOwnerBridatiaText()
     {
-      return LevelRegistry.b ("interface.options.credits_owner_bridatia");
+      return Localization.Translate ("interface.options.credits_owner_bridatia");
     }
 
     public static string CreditsOwnerEmailText()
     {
-      return LevelRegistry.b ("interface.options.credits_owner_email");
+      return Localization.Translate ("interface.options.credits_owner_email");
     }
 
     public static string CreditsCommunityText()
     {
-      return LevelRegistry.b ("interface.options.credits_community");
+      return Localization.Translate ("interface.options.credits_community");
     }
 
     public static string CreditsCommunityLinkText()
     {
-      return LevelRegistry.b ("interface.options.credits_community_link");
+      return Localization.Translate ("interface.options.credits_community_link");
     }
 
     public static string CreditsOwnerEmailAddressText()
     {
-      return LevelRegistry.b ("interface.options.credits_owner_email_address");
+      return Localization.Translate ("interface.options.credits_owner_email_address");
     }
 
     public static string CreditsVersionText()
     {
-      return LevelRegistry.b ("interface.options.credits_version");
+      return Localization.Translate ("interface.options.credits_version");
     }
 
     public static string UnitUpgradeIncreaseSkillsText()
     {
-      return LevelRegistry.b ("interface.unit_upgrade.text_increase_skills");
+      return Localization.Translate ("interface.unit_upgrade.text_increase_skills");
     }
 
     public static string ShopNewWeaponObtainedEmptyPopupText()
     {
-      return LevelRegistry.b ("interface.shop.popup_text_new_weapon_obtained_empty");
+      return Localization.Translate ("interface.shop.popup_text_new_weapon_obtained_empty");
     }
 
     public static string SkillsIncreaseSkillLevelText(string _skill_level_)
     {
-      string str = LevelRegistry.b ("interface.skills_increase.skill_level_text");
+      string str = Localization.Translate ("interface.skills_increase.skill_level_text");
       str = str.Replace("{_skill_level_}", _skill_level_);
       return str;
     }
 
     public static string StartScreenExitConfirmText()
     {
-      return LevelRegistry.b ("interface.startscreen.text_exit_are_you_sure");
+      return Localization.Translate ("interface.startscreen.text_exit_are_you_sure");
     }
 
     public static string StartScreenConfirmationCaptionText()
     {
-      return LevelRegistry.b ("interface.startscreen.text_confirmation_caption");
+      return Localization.Translate ("interface.startscreen.text_confirmation_caption");
     }
 
     public static string StartScreenConfirmationYesText()
     {
-      return LevelRegistry.b ("interface.startscreen.text_confirmation_yes");
+      return Localization.Translate ("interface.startscreen.text_confirmation_yes");
     }
 
     public static string StartScreenConfirmationNoText()
     {
-      return LevelRegistry.b ("interface.startscreen.text_confirmation_no");
+      return Localization.Translate ("interface.startscreen.text_confirmation_no");
     }
 
     public static string LoaderUnsupportedResolutionCaptionText()
     {
-      return LevelRegistry.b ("interface.loader.unsupported_resolution_caption");
+      return Localization.Translate ("interface.loader.unsupported_resolution_caption");
     }
 
     public static string LoaderUnsupportedResolutionDescriptionText()
     {
-      return LevelRegistry.b ("interface.loader.unsupported_resolution_description");
+      return Localization.Translate ("interface.loader.unsupported_resolution_description");
     }
 
     public static string LoaderUnsupportedResolutionCloseButtonText()
     {
-      return LevelRegistry.b ("interface.loader.unsupported_resolution_close");
+      return Localization.Translate ("interface.loader.unsupported_resolution_close");
     }
 
     public static string ResetAntiEnergyPriceText(string _AntiEnergyResetDonatePrice_)
     {
-      string str = LevelRegistry.b ("interface.reset_antienergy.price");
+      string str = Localization.Translate ("interface.reset_antienergy.price");
       str = str.Replace("{_AntiEnergyResetDonatePrice_}", _AntiEnergyResetDonatePrice_);
       return str;
     }
@@ -3362,7 +3361,7 @@ namespace Game
     /// </summary>
     public static string SkillsIncreaseButtonText(string _icon_, string _real_)
     {
-      string str = LevelRegistry.b ("interface.skills_increase.button_increase");
+      string str = Localization.Translate ("interface.skills_increase.button_increase");
       str = str.Replace("{_icon_}", _icon_);
       str = str.Replace("{_real_}", _real_);
       return str;
@@ -3370,26 +3369,26 @@ namespace Game
 
     public static string SkillsIncreaseFreeButtonText()
     {
-      return LevelRegistry.b ("interface.skills_increase.button_increase_free");
+      return Localization.Translate ("interface.skills_increase.button_increase_free");
     }
 
     public static string SkillsIncreaseSkillLevelPersonalMessageText(string _skill_level_)
     {
-      string str = LevelRegistry.b ("interface.skills_increase.skill_level_personal_message");
+      string str = Localization.Translate ("interface.skills_increase.skill_level_personal_message");
       str = str.Replace("{_skill_level_}", _skill_level_);
       return str;
     }
 
     public static string SkillsIncreaseSkillLevelShortText(string _skill_level_)
     {
-      string str = LevelRegistry.b ("interface.skills_increase.skill_level_short");
+      string str = Localization.Translate ("interface.skills_increase.skill_level_short");
       str = str.Replace("{_skill_level_}", _skill_level_);
       return str;
     }
 
     public static string NewVersionCaptionText()
     {
-      return LevelRegistry.b ("interface.new_version.caption");
+      return Localization.Translate ("interface.new_version.caption");
     }
 
     /// <summary>
@@ -3397,34 +3396,34 @@ namespace Game
     /// </summary>
     public static string NewVersionDescriptionText(string _new_build_version_)
     {
-      string str = LevelRegistry.b ("interface.new_version.description");
+      string str = Localization.Translate ("interface.new_version.description");
       str = str.Replace("{_new_build_version_}", _new_build_version_);
       return str;
     }
 
     public static string NewVersionUpdateButtonText()
     {
-      return LevelRegistry.b ("interface.new_version.button_update");
+      return Localization.Translate ("interface.new_version.button_update");
     }
 
     public static string ErrorDiskFullDescriptionText()
     {
-      return LevelRegistry.b ("interface.error.disk_full_description");
+      return Localization.Translate ("interface.error.disk_full_description");
     }
 
     public static string ErrorRetryButtonText()
     {
-      return LevelRegistry.b ("interface.error.button_retry");
+      return Localization.Translate ("interface.error.button_retry");
     }
 
     public static string ErrorExitButtonText()
     {
-      return LevelRegistry.b ("interface.error.button_exit");
+      return Localization.Translate ("interface.error.button_exit");
     }
 
     public static string ErrorSavesObsoleteCaptionText()
     {
-      return LevelRegistry.b ("interface.error.saves_obsolete_caption");
+      return Localization.Translate ("interface.error.saves_obsolete_caption");
     }
 
     /// <summary>
@@ -3433,7 +3432,7 @@ namespace Game
     /// </summary>
     public static string ErrorSavesObsoleteDescriptionText(string _NewAppVersion_, string _CurrentAppVersion_)
     {
-      string str = LevelRegistry.b ("interface.error.saves_obsolete_description");
+      string str = Localization.Translate ("interface.error.saves_obsolete_description");
       str = str.Replace("{_NewAppVersion_}", _NewAppVersion_);
       str = str.Replace("{_CurrentAppVersion_}", _CurrentAppVersion_);
       return str;
@@ -3441,199 +3440,199 @@ namespace Game
 
     public static string TutorialBadGoodShotPositionText()
     {
-      return LevelRegistry.b ("interface.tutorial.bad_goodshot_position");
+      return Localization.Translate ("interface.tutorial.bad_goodshot_position");
     }
 
     public static string TutorialBadCoverPositionText()
     {
-      return LevelRegistry.b ("interface.tutorial.bad_cover_position");
+      return Localization.Translate ("interface.tutorial.bad_cover_position");
     }
 
     public static string TutorialUseOverwatchPleaseText()
     {
-      return LevelRegistry.b ("interface.tutorial.use_overwatch_please");
+      return Localization.Translate ("interface.tutorial.use_overwatch_please");
     }
 
     public static string AchievementsRewardButtonText(string _rewardToTake_)
     {
-      string str = LevelRegistry.b ("interface.achievements.button_reward");
+      string str = Localization.Translate ("interface.achievements.button_reward");
       str = str.Replace("{_rewardToTake_}", _rewardToTake_);
       return str;
     }
 
     public static string ShopPurchaseWaitPopupText()
     {
-      return LevelRegistry.b ("interface.shop.popup_text_purchase_wait");
+      return Localization.Translate ("interface.shop.popup_text_purchase_wait");
     }
 
     public static string AchievementsShowInGooglePlayText()
     {
-      return LevelRegistry.b ("interface.achievements.show_in_googleplay");
+      return Localization.Translate ("interface.achievements.show_in_googleplay");
     }
 
     public static string AchievementsShowInGameCenterText()
     {
-      return LevelRegistry.b ("interface.achievements.show_in_gamecenter");
+      return Localization.Translate ("interface.achievements.show_in_gamecenter");
     }
 
     public static string StorySubtitlesTapToContinueText()
     {
-      return LevelRegistry.b ("story_subtitles.tap_to_continue");
+      return Localization.Translate ("story_subtitles.tap_to_continue");
     }
 
     public static string StoryBackgroundSubtitle1Text()
     {
-      return LevelRegistry.b ("story_subtitles.first.background.subtitle_1");
+      return Localization.Translate ("story_subtitles.first.background.subtitle_1");
     }
 
     public static string StoryBackgroundSubtitle2Text()
     {
-      return LevelRegistry.b ("story_subtitles.first.background.subtitle_2");
+      return Localization.Translate ("story_subtitles.first.background.subtitle_2");
     }
 
     public static string StoryBackgroundSubtitle3Text()
     {
-      return LevelRegistry.b ("story_subtitles.first.background.subtitle_3");
+      return Localization.Translate ("story_subtitles.first.background.subtitle_3");
     }
 
     public static string StoryBackgroundSubtitle4Text()
     {
-      return LevelRegistry.b ("story_subtitles.first.background.subtitle_4");
+      return Localization.Translate ("story_subtitles.first.background.subtitle_4");
     }
 
     public static string StoryBackgroundSubtitle5Text()
     {
-      return LevelRegistry.b ("story_subtitles.first.background.subtitle_5");
+      return Localization.Translate ("story_subtitles.first.background.subtitle_5");
     }
 
     public static string StoryBackgroundSubtitle6Text()
     {
-      return LevelRegistry.b ("story_subtitles.first.background.subtitle_6");
+      return Localization.Translate ("story_subtitles.first.background.subtitle_6");
     }
 
     public static string StoryBackgroundSubtitle7Text()
     {
-      return LevelRegistry.b ("story_subtitles.first.background.subtitle_7");
+      return Localization.Translate ("story_subtitles.first.background.subtitle_7");
     }
 
     public static string StoryBackgroundSubtitle8Text()
     {
-      return LevelRegistry.b ("story_subtitles.first.background.subtitle_8");
+      return Localization.Translate ("story_subtitles.first.background.subtitle_8");
     }
 
     public static string StoryBackgroundSubtitle9Text()
     {
-      return LevelRegistry.b ("story_subtitles.first.background.subtitle_9");
+      return Localization.Translate ("story_subtitles.first.background.subtitle_9");
     }
 
     public static string StoryMainSubtitle1Text()
     {
-      return LevelRegistry.b ("story_subtitles.first.main.subtitle_1");
+      return Localization.Translate ("story_subtitles.first.main.subtitle_1");
     }
 
     public static string StoryMainSubtitle2Text()
     {
-      return LevelRegistry.b ("story_subtitles.first.main.subtitle_2");
+      return Localization.Translate ("story_subtitles.first.main.subtitle_2");
     }
 
     public static string StoryMainSubtitle3Text()
     {
-      return LevelRegistry.b ("story_subtitles.first.main.subtitle_3");
+      return Localization.Translate ("story_subtitles.first.main.subtitle_3");
     }
 
     public static string StoryMainSubtitle4Text()
     {
-      return LevelRegistry.b ("story_subtitles.first.main.subtitle_4");
+      return Localization.Translate ("story_subtitles.first.main.subtitle_4");
     }
 
     public static string StoryMainSubtitle5Text()
     {
-      return LevelRegistry.b ("story_subtitles.first.main.subtitle_5");
+      return Localization.Translate ("story_subtitles.first.main.subtitle_5");
     }
 
     public static string ControlsShowOverwatchedCellsText()
     {
-      return LevelRegistry.b ("interface.options.controls_text_show_overwatched_cells");
+      return Localization.Translate ("interface.options.controls_text_show_overwatched_cells");
     }
 
     public static string CheatsSendGameStateToDevText()
     {
-      return LevelRegistry.b ("interface.options.cheats_send_gamestate_to_dev");
+      return Localization.Translate ("interface.options.cheats_send_gamestate_to_dev");
     }
 
     public static string CheatsSendGameStateDoneText()
     {
-      return LevelRegistry.b ("interface.options.cheats_send_gamestate_done");
+      return Localization.Translate ("interface.options.cheats_send_gamestate_done");
     }
 
     public static string LanguageNameText()
     {
-      return LevelRegistry.b ("interface.language.name");
+      return Localization.Translate ("interface.language.name");
     }
 
     public static string LanguageSelectLanguageText()
     {
-      return LevelRegistry.b ("interface.language.select_language");
+      return Localization.Translate ("interface.language.select_language");
     }
 
     public static string LanguageSelectButtonText()
     {
-      return LevelRegistry.b ("interface.language.button_select");
+      return Localization.Translate ("interface.language.button_select");
     }
 
     public static string StorySubtitlesSkipAllText()
     {
-      return LevelRegistry.b ("story_subtitles.skip_all");
+      return Localization.Translate ("story_subtitles.skip_all");
     }
 
     public static string StorySubtitlesNextText()
     {
-      return LevelRegistry.b ("story_subtitles.next");
+      return Localization.Translate ("story_subtitles.next");
     }
 
     public static string ControlsAutoTurnEndText()
     {
-      return LevelRegistry.b ("interface.options.controls_text_autoturnend");
+      return Localization.Translate ("interface.options.controls_text_autoturnend");
     }
 
     public static string GiftsConnectGooglePlayText()
     {
-      return LevelRegistry.b ("interface.gifts.text_connect_googleplay");
+      return Localization.Translate ("interface.gifts.text_connect_googleplay");
     }
 
     public static string GiftsOpenGiftButtonText()
     {
-      return LevelRegistry.b ("interface.gifts.button_open_gift");
+      return Localization.Translate ("interface.gifts.button_open_gift");
     }
 
     public static string RateAppGooglePlayCaptionText()
     {
-      return LevelRegistry.b ("interface.rate_app.text_rate_google_play_caption");
+      return Localization.Translate ("interface.rate_app.text_rate_google_play_caption");
     }
 
     public static string RateAppGooglePlayDescriptionText()
     {
-      return LevelRegistry.b ("interface.rate_app.text_rate_google_play_description");
+      return Localization.Translate ("interface.rate_app.text_rate_google_play_description");
     }
 
     public static string RateAppGooglePlayButtonText()
     {
-      return LevelRegistry.b ("interface.rate_app.button_rate_google_play");
+      return Localization.Translate ("interface.rate_app.button_rate_google_play");
     }
 
     public static string RateAppNoButtonText()
     {
-      return LevelRegistry.b ("interface.rate_app.button_no");
+      return Localization.Translate ("interface.rate_app.button_no");
     }
 
     public static string GiftsOneChestOpenedText()
     {
-      return LevelRegistry.b ("interface.gifts.text_1chest_opened");
+      return Localization.Translate ("interface.gifts.text_1chest_opened");
     }
 
     public static string GiftsChestText()
     {
-      return LevelRegistry.b ("interface.gifts.text_chest");
+      return Localization.Translate ("interface.gifts.text_chest");
     }
 
     /// <summary>
@@ -3641,109 +3640,109 @@ namespace Game
     /// </summary>
     public static string GiftsOpenChestDonateButtonText(string _OpenDonatePrice_)
     {
-      string str = LevelRegistry.b ("interface.gifts.button_open_chest_donate");
+      string str = Localization.Translate ("interface.gifts.button_open_chest_donate");
       str = str.Replace("{_OpenDonatePrice_}", _OpenDonatePrice_);
       return str;
     }
 
     public static string GiftsSendRandomChestDescriptionText()
     {
-      return LevelRegistry.b ("interface.gifts.text_send_random_chest_description");
+      return Localization.Translate ("interface.gifts.text_send_random_chest_description");
     }
 
     public static string GiftsSendRandomChestButtonText()
     {
-      return LevelRegistry.b ("interface.gifts.text_send_random_chest_button");
+      return Localization.Translate ("interface.gifts.text_send_random_chest_button");
     }
 
     public static string GiftsTakeButtonText()
     {
-      return LevelRegistry.b ("interface.gifts.button_take");
+      return Localization.Translate ("interface.gifts.button_take");
     }
 
     public static string GiftsFromFriendsText()
     {
-      return LevelRegistry.b ("interface.gifts.text_gifts_from_friends");
+      return Localization.Translate ("interface.gifts.text_gifts_from_friends");
     }
 
     public static string GiftsHeadlineMainText()
     {
-      return LevelRegistry.b ("interface.gifts.text_headline_main");
+      return Localization.Translate ("interface.gifts.text_headline_main");
     }
 
     public static string GiftsMapText()
     {
-      return LevelRegistry.b ("interface.gifts.text_maptext");
+      return Localization.Translate ("interface.gifts.text_maptext");
     }
 
     public static string GraphicsCaptionText()
     {
-      return LevelRegistry.b ("interface.options.graphics_caption");
+      return Localization.Translate ("interface.options.graphics_caption");
     }
 
     public static string GraphicsQualityText()
     {
-      return LevelRegistry.b ("interface.options.graphics_quality_text");
+      return Localization.Translate ("interface.options.graphics_quality_text");
     }
 
     public static string GraphicsQualityLowText()
     {
-      return LevelRegistry.b ("interface.options.graphics_quality_low");
+      return Localization.Translate ("interface.options.graphics_quality_low");
     }
 
     public static string GraphicsQualityAverageText()
     {
-      return LevelRegistry.b ("interface.options.graphics_quality_average");
+      return Localization.Translate ("interface.options.graphics_quality_average");
     }
 
     public static string GraphicsQualityHighText()
     {
-      return LevelRegistry.b ("interface.options.graphics_quality_high");
+      return Localization.Translate ("interface.options.graphics_quality_high");
     }
 
     public static string GraphicsQualityCustomText()
     {
-      return LevelRegistry.b ("interface.options.graphics_quality_custom");
+      return Localization.Translate ("interface.options.graphics_quality_custom");
     }
 
     public static string GraphicsQualityUltraText()
     {
-      return LevelRegistry.b ("interface.options.graphics_quality_ultra");
+      return Localization.Translate ("interface.options.graphics_quality_ultra");
     }
 
     public static string GraphicsTabText()
     {
-      return LevelRegistry.b ("interface.options.graphics_tab");
+      return Localization.Translate ("interface.options.graphics_tab");
     }
 
     public static string GraphicsDetailsText()
     {
-      return LevelRegistry.b ("interface.options.graphics_details_text");
+      return Localization.Translate ("interface.options.graphics_details_text");
     }
 
     public static string GiftsNoGiftsText()
     {
-      return LevelRegistry.b ("interface.gifts.text_no_gifts");
+      return Localization.Translate ("interface.gifts.text_no_gifts");
     }
 
     public static string GiftsCanOpenCountLabelText()
     {
-      return LevelRegistry.b ("interface.gifts.text_countCanOpenLabel");
+      return Localization.Translate ("interface.gifts.text_countCanOpenLabel");
     }
 
     public static string GiftsOpenHeadlineText()
     {
-      return LevelRegistry.b ("interface.gifts.text_open_headline");
+      return Localization.Translate ("interface.gifts.text_open_headline");
     }
 
     public static string GiftsIncomingGiftCaptionText()
     {
-      return LevelRegistry.b ("interface.gifts.text_incomming_gift_caption");
+      return Localization.Translate ("interface.gifts.text_incomming_gift_caption");
     }
 
     public static string GiftsIncomingGiftDescriptionText()
     {
-      return LevelRegistry.b ("interface.gifts.text_incomming_gift_description");
+      return Localization.Translate ("interface.gifts.text_incomming_gift_description");
     }
 
     /// <summary>
@@ -3751,7 +3750,7 @@ namespace Game
     /// </summary>
     public static string GiftsSenderText(string _request_From_)
     {
-      string str = LevelRegistry.b ("interface.gifts.text_sender");
+      string str = Localization.Translate ("interface.gifts.text_sender");
       str = str.Replace("{_request_From_}", _request_From_);
       return str;
     }
@@ -3761,151 +3760,151 @@ namespace Game
     /// </summary>
     public static string GiftsTimeToSeparatedText(string _timer_separated_)
     {
-      string str = LevelRegistry.b ("interface.gifts.text_time_to_separated");
+      string str = Localization.Translate ("interface.gifts.text_time_to_separated");
       str = str.Replace("{_timer_separated_}", _timer_separated_);
       return str;
     }
 
     public static string GiftsTimeIsOutText()
     {
-      return LevelRegistry.b ("interface.gifts.text_time_is_out");
+      return Localization.Translate ("interface.gifts.text_time_is_out");
     }
 
     public static string MultiplayerDuelInviteRejectButtonText()
     {
-      return LevelRegistry.b ("interface.multiplayer.main.duel_invite_button_reject");
+      return Localization.Translate ("interface.multiplayer.main.duel_invite_button_reject");
     }
 
     public static string MultiplayerDuelInviteWaitButtonText()
     {
-      return LevelRegistry.b ("interface.multiplayer.main.duel_invite_button_wait");
+      return Localization.Translate ("interface.multiplayer.main.duel_invite_button_wait");
     }
 
     public static string MultiplayerDuelInviteStopCurrentAndAcceptButtonText()
     {
-      return LevelRegistry.b ("interface.multiplayer.main.duel_invite_button_stop_current_and_accept");
+      return Localization.Translate ("interface.multiplayer.main.duel_invite_button_stop_current_and_accept");
     }
 
     public static string ControlsSelectLanguageButtonText()
     {
-      return LevelRegistry.b ("interface.options.controls_button_select_language");
+      return Localization.Translate ("interface.options.controls_button_select_language");
     }
 
     public static string ControlsSelectLanguageDescriptionText()
     {
-      return LevelRegistry.b ("interface.options.controls_text_select_language_description");
+      return Localization.Translate ("interface.options.controls_text_select_language_description");
     }
 
     public static string ControlsChangeLanguageButtonText()
     {
-      return LevelRegistry.b ("interface.options.controls_button_change_language");
+      return Localization.Translate ("interface.options.controls_button_change_language");
     }
 
     public static string ControlsChangeLanguageCancelButtonText()
     {
-      return LevelRegistry.b ("interface.options.controls_button_change_language_cancel");
+      return Localization.Translate ("interface.options.controls_button_change_language_cancel");
     }
 
     public static string FacebookNewsCaptionText()
     {
-      return LevelRegistry.b ("interface.facebook.caption_news");
+      return Localization.Translate ("interface.facebook.caption_news");
     }
 
     public static string FacebookFriendsListText()
     {
-      return LevelRegistry.b ("interface.facebook.text_friends_list");
+      return Localization.Translate ("interface.facebook.text_friends_list");
     }
 
     public static string FacebookShareTimelineButtonText()
     {
-      return LevelRegistry.b ("interface.facebook.button_share_timeline");
+      return Localization.Translate ("interface.facebook.button_share_timeline");
     }
 
     public static string FacebookPostNewTeamLevelCaptionText()
     {
-      return LevelRegistry.b ("interface.facebook.post_timeline.new_team_level_caption");
+      return Localization.Translate ("interface.facebook.post_timeline.new_team_level_caption");
     }
 
     public static string FacebookPostNewTeamLevelText(string _level_)
     {
-      string str = LevelRegistry.b ("interface.facebook.post_timeline.new_team_level_text");
+      string str = Localization.Translate ("interface.facebook.post_timeline.new_team_level_text");
       str = str.Replace("{_level_}", _level_);
       return str;
     }
 
     public static string AdvRewardedTimerText(string _timer_)
     {
-      string str = LevelRegistry.b ("interface.adv.rewarded_adv_timer");
+      string str = Localization.Translate ("interface.adv.rewarded_adv_timer");
       str = str.Replace("{_timer_}", _timer_);
       return str;
     }
 
     public static string AdvRewardedVideoButtonText()
     {
-      return LevelRegistry.b ("interface.adv.rewarded_adv_button_video");
+      return Localization.Translate ("interface.adv.rewarded_adv_button_video");
     }
 
     public static string FacebookPostNewUnitCaptionText()
     {
-      return LevelRegistry.b ("interface.facebook.post_timeline.new_unit_caption");
+      return Localization.Translate ("interface.facebook.post_timeline.new_unit_caption");
     }
 
     public static string FacebookPostNewWeaponCaptionText()
     {
-      return LevelRegistry.b ("interface.facebook.post_timeline.new_weapon_caption");
+      return Localization.Translate ("interface.facebook.post_timeline.new_weapon_caption");
     }
 
     public static string FacebookPostNewWeaponText(string _weapon_name_)
     {
-      string str = LevelRegistry.b ("interface.facebook.post_timeline.new_weapon_text");
+      string str = Localization.Translate ("interface.facebook.post_timeline.new_weapon_text");
       str = str.Replace("{_weapon_name_}", _weapon_name_);
       return str;
     }
 
     public static string FacebookPostNewUnitText(string _unit_name_)
     {
-      string str = LevelRegistry.b ("interface.facebook.post_timeline.new_unit_text");
+      string str = Localization.Translate ("interface.facebook.post_timeline.new_unit_text");
       str = str.Replace("{_unit_name_}", _unit_name_);
       return str;
     }
 
     public static string ShopToStoreButtonText()
     {
-      return LevelRegistry.b ("interface.shop.button_to_store");
+      return Localization.Translate ("interface.shop.button_to_store");
     }
 
     public static string ShopToFightButtonText()
     {
-      return LevelRegistry.b ("interface.shop.button_to_fight");
+      return Localization.Translate ("interface.shop.button_to_fight");
     }
 
     public static string ShopToQuestsButtonText()
     {
-      return LevelRegistry.b ("interface.shop.button_to_quests");
+      return Localization.Translate ("interface.shop.button_to_quests");
     }
 
     public static string ShopUnitUnlockDonateButtonText(string _price_donate_)
     {
-      string str = LevelRegistry.b ("interface.shop.button_unit_unlock_donate");
+      string str = Localization.Translate ("interface.shop.button_unit_unlock_donate");
       str = str.Replace("{_price_donate_}", _price_donate_);
       return str;
     }
 
     public static string ShopLocationUnlockDonateButtonText(string _price_donate_)
     {
-      string str = LevelRegistry.b ("interface.shop.button_location_unlock_donate");
+      string str = Localization.Translate ("interface.shop.button_location_unlock_donate");
       str = str.Replace("{_price_donate_}", _price_donate_);
       return str;
     }
 
     public static string ChapterRewardTitleText()
     {
-      return LevelRegistry.b ("interface.chapter_reward.title_reward");
+      return Localization.Translate ("interface.chapter_reward.title_reward");
     }
 
     public static string ChapterRewardUnlockNowButtonText()
     {
-      return LevelRegistry.b ("interface.chapter_reward.button_unlock_now");
+      return Localization.Translate ("interface.chapter_reward.button_unlock_now");
     }
 
     /// <summary>
@@ -3914,7 +3913,7 @@ namespace Game
     /// </summary>
     public static string ChapterRewardQuestsText (string _completed_quests_, string _total_quests_)
     {
-      string str = LevelRegistry.b ("interface.chapter_reward.text_quests");
+      string str = Localization.Translate ("interface.chapter_reward.text_quests");
       str = str.Replace("{_completed_quests_}", _completed_quests_);
       str = str.Replace("{_total_quests_}", _total_quests_);
       return str;
@@ -3922,120 +3921,120 @@ namespace Game
 
     public static string ChapterRewardUnlockLocationText(string _location_)
     {
-      string str = LevelRegistry.b ("interface.chapter_reward.text_reward_unlock_location");
+      string str = Localization.Translate ("interface.chapter_reward.text_reward_unlock_location");
       str = str.Replace("{_location_}", _location_);
       return str;
     }
 
     public static string ChapterRewardUnlockUnitText(string _unit_)
     {
-      string str = LevelRegistry.b ("interface.chapter_reward.text_reward_unlock_unit");
+      string str = Localization.Translate ("interface.chapter_reward.text_reward_unlock_unit");
       str = str.Replace("{_unit_}", _unit_);
       return str;
     }
 
     public static string QuestDescriptionChaptersButtonText()
     {
-      return LevelRegistry.b ("interface.quest_description.button_chapters");
+      return Localization.Translate ("interface.quest_description.button_chapters");
     }
 
     public static string LanguageRestartCaptionText()
     {
-      return LevelRegistry.b ("interface.language.restart_caption");
+      return Localization.Translate ("interface.language.restart_caption");
     }
 
     public static string LanguageRestartText()
     {
-      return LevelRegistry.b ("interface.language.restart_text");
+      return Localization.Translate ("interface.language.restart_text");
     }
 
     public static string LanguageRestartOkButtonText()
     {
-      return LevelRegistry.b ("interface.language.restart_button_ok");
+      return Localization.Translate ("interface.language.restart_button_ok");
     }
 
     public static string MissionBonusSelectBuyText(string _count_)
     {
-      string str = LevelRegistry.b ("interface.mission_bonus_select.text_buy");
+      string str = Localization.Translate ("interface.mission_bonus_select.text_buy");
       str = str.Replace("{_count_}", _count_);
       return str;
     }
 
     public static string ShopNewItemObtainedPopupCaptionText()
     {
-      return LevelRegistry.b ("interface.shop.popup_caption_new_item_obtained");
+      return Localization.Translate ("interface.shop.popup_caption_new_item_obtained");
     }
 
     public static string FacebookHelloText(string _facebook_user_name_)
     {
-      string str = LevelRegistry.b ("interface.facebook.text_hello");
+      string str = Localization.Translate ("interface.facebook.text_hello");
       str = str.Replace("{_facebook_user_name_}", _facebook_user_name_);
       return str;
     }
 
     public static string AdsOffCaptionText()
     {
-      return LevelRegistry.b ("interface.adv.ads_off_caption");
+      return Localization.Translate ("interface.adv.ads_off_caption");
     }
 
     public static string AdsOffDescriptionText()
     {
-      return LevelRegistry.b ("interface.adv.ads_off_description");
+      return Localization.Translate ("interface.adv.ads_off_description");
     }
 
     public static string AdsOffStoreButtonText()
     {
-      return LevelRegistry.b ("interface.adv.ads_off_button_store");
+      return Localization.Translate ("interface.adv.ads_off_button_store");
     }
 
     public static string AdsOffCancelButtonText()
     {
-      return LevelRegistry.b ("interface.adv.ads_off_button_cancel");
+      return Localization.Translate ("interface.adv.ads_off_button_cancel");
     }
 
     public static string NewVersionLaterButtonText()
     {
-      return LevelRegistry.b ("interface.new_version.button_later");
+      return Localization.Translate ("interface.new_version.button_later");
     }
 
     public static string SoundVibroOnText()
     {
-      return LevelRegistry.b ("interface.options.sound_vibro_on");
+      return Localization.Translate ("interface.options.sound_vibro_on");
     }
 
     public static string ArenaFightRewardOrDividerText()
     {
-      return LevelRegistry.b ("interface.arena_fight.text_reward_or_divider");
+      return Localization.Translate ("interface.arena_fight.text_reward_or_divider");
     }
 
     public static string MapAntiEnergyOffCaptionText()
     {
-      return LevelRegistry.b ("interface.map_screen.antienergy_off_caption");
+      return Localization.Translate ("interface.map_screen.antienergy_off_caption");
     }
 
     public static string MapAntiEnergyOffDescriptionText()
     {
-      return LevelRegistry.b ("interface.map_screen.antienergy_off_description");
+      return Localization.Translate ("interface.map_screen.antienergy_off_description");
     }
 
     public static string MapAntiEnergyOffToShopButtonText()
     {
-      return LevelRegistry.b ("interface.map_screen.antienergy_off_button_to_shop");
+      return Localization.Translate ("interface.map_screen.antienergy_off_button_to_shop");
     }
 
     public static string MapAntiEnergyOffLaterButtonText()
     {
-      return LevelRegistry.b ("interface.map_screen.antienergy_off_button_later");
+      return Localization.Translate ("interface.map_screen.antienergy_off_button_later");
     }
 
     public static string MapAntiEnergyOffDoNotShowCheckboxText()
     {
-      return LevelRegistry.b ("interface.map_screen.antienergy_off_cheker_donot_show");
+      return Localization.Translate ("interface.map_screen.antienergy_off_cheker_donot_show");
     }
 
     public static string MultiplayerSelectOpponentTitleText()
     {
-      return LevelRegistry.b ("interface.multiplayer.select_opponent.title");
+      return Localization.Translate ("interface.multiplayer.select_opponent.title");
     }
 
     /// <summary>
@@ -4045,7 +4044,7 @@ namespace Game
     /// </summary>
     public static string MultiplayerSelectOpponentDescriptionText (string _button_add_autopick_, string _button_play_)
     {
-      string str = LevelRegistry.b ("interface.multiplayer.select_opponent.description");
+      string str = Localization.Translate ("interface.multiplayer.select_opponent.description");
       // Autopick is filled before play. If the autopick caption contained "{_button_play_}", the
       // next Replace would alter it.
       str = str.Replace("{_button_add_autopick_}", _button_add_autopick_);
@@ -4055,42 +4054,42 @@ namespace Game
 
     public static string MultiplayerSelectOpponentAddAutopickButtonText()
     {
-      return LevelRegistry.b ("interface.multiplayer.select_opponent.button_add_autopick");
+      return Localization.Translate ("interface.multiplayer.select_opponent.button_add_autopick");
     }
 
     public static string MultiplayerSelectOpponentPlayButtonText()
     {
-      return LevelRegistry.b ("interface.multiplayer.select_opponent.button_play");
+      return Localization.Translate ("interface.multiplayer.select_opponent.button_play");
     }
 
     public static string MultiplayerRandomDuelButtonText()
     {
-      return LevelRegistry.b ("interface.multiplayer.main.button_random_duel");
+      return Localization.Translate ("interface.multiplayer.main.button_random_duel");
     }
 
     public static string ControlsOnlyFriendsPvpText()
     {
-      return LevelRegistry.b ("interface.options.controls_text_only_friends_pvp");
+      return Localization.Translate ("interface.options.controls_text_only_friends_pvp");
     }
 
     public static string MultiplayerRandomOpponentNotFoundCaptionText()
     {
-      return LevelRegistry.b ("interface.multiplayer.main.random_opponent_not_found_caption");
+      return Localization.Translate ("interface.multiplayer.main.random_opponent_not_found_caption");
     }
 
     public static string MultiplayerRandomOpponentNotFoundDescriptionText()
     {
-      return LevelRegistry.b ("interface.multiplayer.main.random_opponent_not_found_description");
+      return Localization.Translate ("interface.multiplayer.main.random_opponent_not_found_description");
     }
 
     public static string ControlsEnableCloudSaveText()
     {
-      return LevelRegistry.b ("interface.options.controls_text_enable_cloud_save");
+      return Localization.Translate ("interface.options.controls_text_enable_cloud_save");
     }
 
     public static string QuestsEmptyDescriptionText()
     {
-      return LevelRegistry.b ("quests.empty_description");
+      return Localization.Translate ("quests.empty_description");
     }
   }
 }

@@ -1,9 +1,9 @@
-namespace A
+namespace Game
 {
 	/// <summary>
 	/// The cloud-save conflict: GuiStyles.ShowCopyDialog asks which copy of the saves to keep.
 	/// </summary>
-	public class i
+	public class CloudSaveConflict
 	{
 		public enum CopyOrigin
 		{

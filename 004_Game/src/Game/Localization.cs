@@ -1,19 +1,19 @@
 using App.Data;
 using UnityEngine;
 
-namespace A
+namespace Game
 {
 	/// <summary>
 	/// The game's texts, over the localisation storage: the language in use and the text of a key in
 	/// it. LocalizedStrings derives from it and names each key.
 	/// </summary>
-	public class LevelRegistry
+	public class Localization
 	{
 		/// <summary>
 		/// Selects the language. With onlyAllowed, a language the storage does not allow gives way to
 		/// the default one; a language the storage does not hold always does.
 		/// </summary>
-		public static void A(string language, bool onlyAllowed)
+		public static void SelectLanguage(string language, bool onlyAllowed)
 		{
 			if (onlyAllowed && !LocalizationManager.IsAllowed(language))
 			{
@@ -26,7 +26,7 @@ namespace A
 		/// <summary>
 		/// The text of the key in the current language; a missing text reads as "[key]".
 		/// </summary>
-		public static string b(string key)
+		public static string Translate(string key)
 		{
 			return LocalizationManager.Translate(key);
 		}
