@@ -362,7 +362,7 @@ public class LevelLoader : ImmortalBehaviour
             return;
         }
 
-        SceneManager.b(levelName);
+        SceneManager.LoadStarted(levelName);
         SetLoading(true);
         SetLightMode(lightMode);
         SetLocationUid(locationUid);
@@ -446,7 +446,7 @@ public class LevelLoader : ImmortalBehaviour
         }
         Resources.UnloadUnusedAssets();
         
-        SceneManager.C(GetLevelName());
+        SceneManager.LoadFinished(GetLevelName());
         
         if (Callbacks != null)
         {

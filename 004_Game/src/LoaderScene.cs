@@ -14,9 +14,9 @@ internal class LoaderScene : MonoBehaviour
 	{
 		DebugLog.Flush();
 		AnalyticsService.StartSession();
-		SceneManager.B();
+		SceneManager.Init();
 		// The cap is 30 fps unless the config enables its own value.
-		SceneManager.A("loader", true);
+		SceneManager.SetCurrent("loader", true);
 		Localization.SelectLanguage(GameConfig.DefaultLanguage() + string.Empty, false);
 
 		if (GameConfig.IsDebugBuildCached())

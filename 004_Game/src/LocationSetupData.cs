@@ -222,8 +222,8 @@ public class LocationSetupData : SerializableObject
   private static Dictionary<string, LocationSetupPart> FindPartsByUid()
   {
     LocationSetupPart[] parts = (LocationSetupPart[]) UnityEngine.Object.FindObjectsOfType(typeof (LocationSetupPart));
-    // ToDictionary throws if two parts in the scene return the same key from A().
-    return ((IEnumerable<LocationSetupPart>) parts).ToDictionary<LocationSetupPart, string>((Func<LocationSetupPart, string>) (x => x.A()));
+    // ToDictionary throws if two parts in the scene return the same key from GetUid().
+    return ((IEnumerable<LocationSetupPart>) parts).ToDictionary<LocationSetupPart, string>((Func<LocationSetupPart, string>) (x => x.GetUid()));
   }
 
   private static IEnumerable<LocationSetupPart> FindParts()

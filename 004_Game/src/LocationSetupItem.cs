@@ -23,7 +23,7 @@ public class LocationSetupItem : SerializableObject
   {
     // Each capture gets a new Id; Deserialize replaces it with the key the item was stored under.
     this.Id = Guid.NewGuid().ToString();
-    this.ObjectUid = part.A();
+    this.ObjectUid = part.GetUid();
     this.Position = part.transform.position;
     this.Scale = part.transform.localScale;
     this.Rotation = part.transform.rotation;

@@ -14,7 +14,7 @@ namespace Game
 		/// <summary>
 		/// At boot: the record starts from the scene the player opened.
 		/// </summary>
-		public static void B()
+		public static void Init()
 		{
 			current = Application.loadedLevelName;
 			loading = null;
@@ -23,7 +23,7 @@ namespace Game
 		/// <summary>
 		/// Records the current scene under the game's name for it; with loaded, no load is pending.
 		/// </summary>
-		public static void A(string name, bool loaded)
+		public static void SetCurrent(string name, bool loaded)
 		{
 			current = name;
 			if (loaded)
@@ -36,7 +36,7 @@ namespace Game
 		/// <summary>
 		/// A level starts to load.
 		/// </summary>
-		public static void b(string level)
+		public static void LoadStarted(string level)
 		{
 			loading = level;
 			Debug.Log("Scene: " + current + ", loading " + loading);
@@ -45,7 +45,7 @@ namespace Game
 		/// <summary>
 		/// A level has loaded and is the current scene.
 		/// </summary>
-		public static void C(string level)
+		public static void LoadFinished(string level)
 		{
 			current = level;
 			loading = null;

@@ -22,7 +22,7 @@ namespace Tools.Components
 		/// The part's uid, unique in its scene: the one saved with the scene, or a new one the first
 		/// time a part without one is asked.
 		/// </summary>
-		public string A()
+		public string GetUid()
 		{
 			if (string.IsNullOrEmpty(this.uid))
 				this.uid = Guid.NewGuid().ToString();
