@@ -23,38 +23,38 @@ public class LevelLoader : ImmortalBehaviour
     private bool levelLoadedPending;
     private bool proxyLoading;
     private string displayText;
-    private string lastloadLevelName;
+    private string targetLevelName;
     private System.Action nextLevelLoaded;
-    private static System.Action OnLevelLoaded;
-    private static System.Action OnLevelLoading;
+    private static System.Action levelReady;
+    private static System.Action levelPostLoad;
     private static LightMode lightMode = LightMode.Undefined;
     private static string locationUid = null;
-    private static int nextSideId = 0;
+    private static int sideId = 0;
     private static bool loading = false;
-    private static bool showBackground;
-    private static bool hideGui;
+    private static bool blankScreenEnabled;
+    private static bool levelVisible;
     #endregion
 
     #region events
 
     public static void SubscribeLevelReady(System.Action handler)
     {
-        OnLevelLoaded += handler;
+        levelReady += handler;
     }
 
     public static void UnsubscribeLevelReady(System.Action handler)
     {
-        OnLevelLoaded -= handler;
+        levelReady -= handler;
     }
 
     public static void SubscribeLevelPostLoad(System.Action handler)
     {
-        OnLevelLoading += handler;
+        levelPostLoad += handler;
     }
 
     public static void UnsubscribeLevelPostLoad(System.Action handler)
     {
-        OnLevelLoading -= handler;
+        levelPostLoad -= handler;
     }
 
     #endregion
@@ -71,21 +71,21 @@ public class LevelLoader : ImmortalBehaviour
 
     private static void SetLocationUid(string value) { locationUid = value; }
 
-    public static int GetLocationIndex() { return nextSideId; }
+    public static int GetSideId() { return sideId; }
 
-    private static void SetNextSideId(int value) { nextSideId = value; }
+    private static void SetSideId(int value) { sideId = value; }
 
-    public static bool GetBlankScreenEnabled() { return showBackground; }
+    public static bool GetBlankScreenEnabled() { return blankScreenEnabled; }
 
-    public static void SetBlankScreenEnabled(bool value) { showBackground = value; }
+    public static void SetBlankScreenEnabled(bool value) { blankScreenEnabled = value; }
 
     public static bool IsLoading() { return loading; }
 
     private static void SetLoading(bool value) { loading = value; }
 
-    public static bool GetLevelVisible() { return hideGui; }
+    public static bool GetLevelVisible() { return levelVisible; }
 
-    public static void SetLevelVisible(bool value) { hideGui = value; }
+    public static void SetLevelVisible(bool value) { levelVisible = value; }
 
     public static float GetLoadProgress() { return Instance.CurrentProgress; }
 
@@ -225,9 +225,9 @@ public class LevelLoader : ImmortalBehaviour
             yield return new WaitForEndOfFrame();
         }
 
-        if (OnLevelLoading != null)
+        if (levelPostLoad != null)
         {
-            OnLevelLoading();
+            levelPostLoad();
 
             yield return new WaitForEndOfFrame();
         }
@@ -353,7 +353,7 @@ public class LevelLoader : ImmortalBehaviour
     #endregion
 #region LoadMethods
 
-    private void StartLoading(string levelName, string displayText, LightMode lightMode, string locationUid, int nextSideId, System.Action nextLevelLoaded)
+    private void StartLoading(string levelName, string displayText, LightMode lightMode, string locationUid, int sideId, System.Action nextLevelLoaded)
     {
         // Only one load at a time; a second request while loading is logged and dropped.
         if (LevelLoader.IsLoading())
@@ -366,10 +366,10 @@ public class LevelLoader : ImmortalBehaviour
         SetLoading(true);
         SetLightMode(lightMode);
         SetLocationUid(locationUid);
-        SetNextSideId(nextSideId);
+        SetSideId(sideId);
         levelLoadedPending = false;
         this.displayText = displayText;
-        lastloadLevelName = levelName;
+        targetLevelName = levelName;
         this.nextLevelLoaded = nextLevelLoaded;
 
         // Goes through the callback object when one exists so the proxy load starts on its
@@ -395,9 +395,9 @@ public class LevelLoader : ImmortalBehaviour
     private void LoadTargetLevel()
     {
         // Set so CurrentLevelName reports the target during loading.
-        levelName = lastloadLevelName;
-        Core.AnalyticsService.LogScreen("load_" + lastloadLevelName);
-        inProgress = Application.LoadLevelAsync(lastloadLevelName);
+        levelName = targetLevelName;
+        Core.AnalyticsService.LogScreen("load_" + targetLevelName);
+        inProgress = Application.LoadLevelAsync(targetLevelName);
     }
 
     #endregion
@@ -435,7 +435,7 @@ public class LevelLoader : ImmortalBehaviour
             if (setupData != null)
             {
                 // Chooses the variant for the side id passed to LoadLevel.
-                setupData.ActivateVariant(GetLocationIndex());
+                setupData.ActivateVariant(GetSideId());
             }
             else
             {
@@ -465,9 +465,9 @@ public class LevelLoader : ImmortalBehaviour
     {
 		// Clearing this flag hides the loading screen before listeners run.
 		SetLoading(false);
-        if (null != OnLevelLoaded)
+        if (null != levelReady)
         {
-            OnLevelLoaded();
+            levelReady();
         }
     }
 }

@@ -30,11 +30,11 @@ internal class LoaderScene : MonoBehaviour
 
 		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
-		GameObject gameObject = BundleLoader.Load<GameObject>("Loadscreen/loadscreen", true);
+		GameObject loadscreen = BundleLoader.Load<GameObject>("Loadscreen/loadscreen", true);
 
-		if (gameObject != null)
+		if (loadscreen != null)
 		{
-			SetLoadscreenBackground(gameObject);
+			SetLoadscreenBackground(loadscreen);
 		}
 	}
 

@@ -38,8 +38,8 @@ public class LocationSetupData : SerializableObject
   {
     try
     {
-      DataReader br = new DataReader(data, new DataReader.ObjectFactory(ObjectFactory.Create));
-      return br.GetObject<LocationSetupData>("data");
+      DataReader reader = new DataReader(data, new DataReader.ObjectFactory(ObjectFactory.Create));
+      return reader.GetObject<LocationSetupData>("data");
     }
     catch (Exception)
     {
@@ -53,8 +53,8 @@ public class LocationSetupData : SerializableObject
     try
     {
       byte[] data = TextFile.ReadBytes(name);
-      DataReader br = new DataReader(data, new DataReader.ObjectFactory(ObjectFactory.Create));
-      return br.GetObject<LocationSetupData>("data");
+      DataReader reader = new DataReader(data, new DataReader.ObjectFactory(ObjectFactory.Create));
+      return reader.GetObject<LocationSetupData>("data");
     }
     catch (Exception)
     {
@@ -177,18 +177,18 @@ public class LocationSetupData : SerializableObject
     this.SelectedVariant = index;
     // Parts absent from the scene are skipped, and scene parts with no saved item keep their
     // current transform.
-    Dictionary<string, LocationSetupPart> dictionary = LocationSetupData.FindPartsByUid();
+    Dictionary<string, LocationSetupPart> partsByUid = LocationSetupData.FindPartsByUid();
     foreach (LocationSetupItem item in this.sharedItems)
     {
-      if (dictionary.ContainsKey(item.ObjectUid))
-        item.ApplyTo(dictionary[item.ObjectUid]);
+      if (partsByUid.ContainsKey(item.ObjectUid))
+        item.ApplyTo(partsByUid[item.ObjectUid]);
     }
     // Variant items are applied after shared items, so a part stored in both ends up with the
     // variant transform.
-    foreach (LocationSetupItem current in this.variants[this.SelectedVariant])
+    foreach (LocationSetupItem item in this.variants[this.SelectedVariant])
     {
-      if (dictionary.ContainsKey(current.ObjectUid))
-        current.ApplyTo(dictionary[current.ObjectUid]);
+      if (partsByUid.ContainsKey(item.ObjectUid))
+        item.ApplyTo(partsByUid[item.ObjectUid]);
     }
   }
 
@@ -237,20 +237,20 @@ public class LocationSetupData : SerializableObject
     this.Name = importer.GetString("Name", (string) null);
     this.sharedItems.Clear();
     this.variants.Clear();
-    int nP = 0;
+    int sharedIndex = 0;
     // Shared items are keyed by bare indices "0", "1", ...; reading stops at the first missing
     // index, so a gap in the keys drops every later item.
-    while (importer.HasKey(string.Concat("", (object) nP)))
-      this.sharedItems.Add(importer.GetObject<LocationSetupItem>(string.Concat("", (object) nP++)));
+    while (importer.HasKey(string.Concat("", (object) sharedIndex)))
+      this.sharedItems.Add(importer.GetObject<LocationSetupItem>(string.Concat("", (object) sharedIndex++)));
     // A variant exists when its first item "s{i}p0" or a "n{i}" key is present, so a variant
     // stored with neither ends the loop and hides any later variants.
-    for (int index1 = 0; importer.HasKey(string.Concat("s", index1, "p0")) || importer.HasKey(string.Concat("n", index1)); ++index1)
+    for (int variantIndex = 0; importer.HasKey(string.Concat("s", variantIndex, "p0")) || importer.HasKey(string.Concat("n", variantIndex)); ++variantIndex)
     {
-      List<LocationSetupItem> locationSetupItemList = new List<LocationSetupItem>();
-      this.variants.Add(locationSetupItemList);
-      int index2 = 0;
-      while (importer.HasKey(string.Concat("s", index1, "p", index2)))
-        locationSetupItemList.Add(importer.GetObject<LocationSetupItem>(string.Concat("s", index1, "p", index2++)));
+      List<LocationSetupItem> variantItems = new List<LocationSetupItem>();
+      this.variants.Add(variantItems);
+      int itemIndex = 0;
+      while (importer.HasKey(string.Concat("s", variantIndex, "p", itemIndex)))
+        variantItems.Add(importer.GetObject<LocationSetupItem>(string.Concat("s", variantIndex, "p", itemIndex++)));
     }
     // Every instance keeps at least one variant; ActivateVariant and CaptureVariant index into the
     // list and would fail on an empty one.
@@ -268,11 +268,11 @@ public class LocationSetupData : SerializableObject
       exporter.WriteSerializable(string.Concat("", (object) index), (SerializableObject) this.sharedItems[index]);
     // Each variant writes its "n{i}" marker (its item count), so a variant with no items is read
     // back too and does not cut off the variants after it.
-    for (int index1 = 0; index1 < this.variants.Count; ++index1)
+    for (int variantIndex = 0; variantIndex < this.variants.Count; ++variantIndex)
     {
-      exporter.WriteInt(string.Concat("n", index1), this.variants[index1].Count);
-      for (int index2 = 0; index2 < this.variants[index1].Count; ++index2)
-        exporter.WriteSerializable(string.Concat("s", index1, "p", index2), (SerializableObject) this.variants[index1][index2]);
+      exporter.WriteInt(string.Concat("n", variantIndex), this.variants[variantIndex].Count);
+      for (int itemIndex = 0; itemIndex < this.variants[variantIndex].Count; ++itemIndex)
+        exporter.WriteSerializable(string.Concat("s", variantIndex, "p", itemIndex), (SerializableObject) this.variants[variantIndex][itemIndex]);
     }
   }
 }

@@ -57,9 +57,9 @@ namespace Game
     
     public static T LoadComponent<T>(string name, bool useAsBundle = false) where T : Component
     {
-      var V = DpiAssets.LoadAsset<GameObject>(name, useAsBundle);
+      var prefab = DpiAssets.LoadAsset<GameObject>(name, useAsBundle);
 
-      return V != null ? V.GetComponent<T>() : null;
+      return prefab != null ? prefab.GetComponent<T>() : null;
     }
 
     /// <summary>
@@ -218,25 +218,25 @@ namespace Game
       // ldpi, with negative-infinity limits, matches any screen, so it is the result when no other
       // bucket fits.
       selected = buckets.Last();
-      foreach(var rss in buckets)
+      foreach(var bucket in buckets)
       {
-        if (rss.Name == MdpiTag)
+        if (bucket.Name == MdpiTag)
         {
-          defaultBucket = rss;
+          defaultBucket = bucket;
           break;
         }
       }
-      foreach (var rss in buckets)
+      foreach (var bucket in buckets)
       {
         // Width and height already include the scale; with scale 1 a 1280x720 screen at 200 dpi
         // picks hdpi.
-        if (float.IsNaN(dpi) || rss.MinDpi <= dpi)
+        if (float.IsNaN(dpi) || bucket.MinDpi <= dpi)
         {
-          var correctWidth = rss.Width <= width;
-          var correctHeight = rss.Height <= height;
+          var correctWidth = bucket.Width <= width;
+          var correctHeight = bucket.Height <= height;
           if (correctWidth && correctHeight)
           {
-            selected = rss;
+            selected = bucket;
             break;
           }
         }

@@ -568,9 +568,9 @@ namespace Game
 				{
 					result = Resources.Load<T>("gui/mdpi/" + assetName);
 				}
-				catch (InvalidCastException ex2)
+				catch (InvalidCastException ex)
 				{
-					Debug.LogWarning(ex2.Message);
+					Debug.LogWarning(ex.Message);
 				}
 			}
 

@@ -146,10 +146,10 @@ namespace App.Data {
       // For "Unknown", the longest text across all languages is returned instead, which can be
       // used to size text for the worst case.
       if (GetCurrentLanguage() == "Unknown") return GetLongestText(name);
-      var t = NodeExtensions.GetString(_current, name);
+      var text = NodeExtensions.GetString(_current, name);
       // A missing or empty text is shown as the key in brackets, for example "[menu.play]", so
       // gaps stay visible.
-      return !String.IsNullOrEmpty(t) ? t : "[" + name + "]";
+      return !String.IsNullOrEmpty(text) ? text : "[" + name + "]";
     }
 
     /// <summary>
@@ -161,11 +161,11 @@ namespace App.Data {
       if (!_longestTexts.ContainsKey(name)) {
         var longestText = "";
         // Every top-level node is scanned, including ones whose Allowed flag is false.
-        foreach (var s in _storage.NodeFields.Values) {
-          var t = NodeExtensions.GetString(s, name);
+        foreach (var languageNode in _storage.NodeFields.Values) {
+          var text = NodeExtensions.GetString(languageNode, name);
           // The strict comparison keeps the first text found when two have equal length.
-          if (!String.IsNullOrEmpty(t) && t.Length > longestText.Length) {
-            longestText = t;
+          if (!String.IsNullOrEmpty(text) && text.Length > longestText.Length) {
+            longestText = text;
           }
         }
         // A key with no text in any language is cached as its bracketed form.
@@ -201,12 +201,12 @@ namespace App.Data {
     /// </summary>
     public static SystemLanguage DetectSystemLanguage()
     {
-      var locale = new AndroidJavaClass("java/util/Locale");
+      var localeClass = new AndroidJavaClass("java/util/Locale");
       AndroidJavaObject defaultLocale = null;
       // Asks the Java Locale for the default locale, so this is only usable where the Android Java
       // bridge exists.
-      defaultLocale = locale.CallStatic<AndroidJavaObject>("getDefault");
-      var usLocale = locale.GetStatic<AndroidJavaObject>("US");
+      defaultLocale = localeClass.CallStatic<AndroidJavaObject>("getDefault");
+      var usLocale = localeClass.GetStatic<AndroidJavaObject>("US");
       // The language name is given in the US locale, so it is English text such as "French",
       // matching the names of SystemLanguage.
       var displayLanguage = defaultLocale.Call<String>("getDisplayLanguage", usLocale);
