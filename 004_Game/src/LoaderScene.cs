@@ -63,6 +63,6 @@ internal class LoaderScene : MonoBehaviour
 		
 		// Converts the sprite's pixel rect into UV space. Atlas y counts from the top and UV y
 		// from the bottom, so y is flipped: 1 - (y + height) / texture height.
-		LevelLoader.SetBackground(atlas.texture, new Rect((float)spriteData.x / (float)atlas.texture.width, 1f - (float)spriteData.y / (float)atlas.texture.height - (float)spriteData.height / (float)atlas.texture.height, (float)spriteData.width / (float)atlas.texture.width, (float)spriteData.height / (float)atlas.texture.height));
+		LevelLoader.SetBackground(atlas.texture, new Rect((float)spriteData.x / atlas.texture.width, 1f - (float)spriteData.y / atlas.texture.height - (float)spriteData.height / atlas.texture.height, (float)spriteData.width / atlas.texture.width, (float)spriteData.height / atlas.texture.height));
 	}
 }

@@ -19,7 +19,7 @@ public class LocationSetupData : SerializableObject
   {
     this.variants.Add(new List<LocationSetupItem>());
     this.SelectedVariant = 0;
-    this.Name = (string) null;
+    this.Name = null;
     this.Id = Guid.NewGuid().ToString();
   }
 
@@ -43,7 +43,7 @@ public class LocationSetupData : SerializableObject
     }
     catch (Exception)
     {
-      Debug.LogWarning((object) ("Can't load setup data " + id + ". Fallback to legacy format"));
+      Debug.LogWarning("Can't load setup data " + id + ". Fallback to legacy format");
       return LocationSetupData.LoadLegacy(id, data);
     }
   }
@@ -58,7 +58,7 @@ public class LocationSetupData : SerializableObject
     }
     catch (Exception)
     {
-      Debug.LogWarning((object) ("Can't load setup data " + path + ". Fallback to legacy format"));
+      Debug.LogWarning("Can't load setup data " + path + ". Fallback to legacy format");
       return LocationSetupData.LoadLegacy(name, path);
     }
   }
@@ -143,7 +143,7 @@ public class LocationSetupData : SerializableObject
     try
     {
       DataWriter writer = new DataWriter();
-      writer.WriteSerializable("data", (SerializableObject) this);
+      writer.WriteSerializable("data", this);
       TextFile.WriteBytes(name, writer.ToBytes());
     }
     catch (Exception ex)
@@ -223,25 +223,25 @@ public class LocationSetupData : SerializableObject
   {
     LocationSetupPart[] parts = (LocationSetupPart[]) UnityEngine.Object.FindObjectsOfType(typeof (LocationSetupPart));
     // ToDictionary throws if two parts in the scene return the same key from GetUid().
-    return ((IEnumerable<LocationSetupPart>) parts).ToDictionary<LocationSetupPart, string>((Func<LocationSetupPart, string>) (x => x.GetUid()));
+    return parts.ToDictionary(x => x.GetUid());
   }
 
   private static IEnumerable<LocationSetupPart> FindParts()
   {
-    return (IEnumerable<LocationSetupPart>) (LocationSetupPart[]) UnityEngine.Object.FindObjectsOfType(typeof (LocationSetupPart));
+    return (LocationSetupPart[]) UnityEngine.Object.FindObjectsOfType(typeof (LocationSetupPart));
   }
 
   public void Deserialize(string id, DataReader importer)
   {
     this.Id = id;
-    this.Name = importer.GetString("Name", (string) null);
+    this.Name = importer.GetString("Name", null);
     this.sharedItems.Clear();
     this.variants.Clear();
     int sharedIndex = 0;
     // Shared items are keyed by bare indices "0", "1", ...; reading stops at the first missing
     // index, so a gap in the keys drops every later item.
-    while (importer.HasKey(string.Concat("", (object) sharedIndex)))
-      this.sharedItems.Add(importer.GetObject<LocationSetupItem>(string.Concat("", (object) sharedIndex++)));
+    while (importer.HasKey(string.Concat("", sharedIndex)))
+      this.sharedItems.Add(importer.GetObject<LocationSetupItem>(string.Concat("", sharedIndex++)));
     // A variant exists when its first item "s{i}p0" or a "n{i}" key is present, so a variant
     // stored with neither ends the loop and hides any later variants.
     for (int variantIndex = 0; importer.HasKey(string.Concat("s", variantIndex, "p0")) || importer.HasKey(string.Concat("n", variantIndex)); ++variantIndex)
@@ -265,14 +265,14 @@ public class LocationSetupData : SerializableObject
     if (!string.IsNullOrEmpty(this.Name))
       exporter.WriteString("Name", this.Name);
     for (int index = 0; index < this.sharedItems.Count; ++index)
-      exporter.WriteSerializable(string.Concat("", (object) index), (SerializableObject) this.sharedItems[index]);
+      exporter.WriteSerializable(string.Concat("", index), this.sharedItems[index]);
     // Each variant writes its "n{i}" marker (its item count), so a variant with no items is read
     // back too and does not cut off the variants after it.
     for (int variantIndex = 0; variantIndex < this.variants.Count; ++variantIndex)
     {
       exporter.WriteInt(string.Concat("n", variantIndex), this.variants[variantIndex].Count);
       for (int itemIndex = 0; itemIndex < this.variants[variantIndex].Count; ++itemIndex)
-        exporter.WriteSerializable(string.Concat("s", variantIndex, "p", itemIndex), (SerializableObject) this.variants[variantIndex][itemIndex]);
+        exporter.WriteSerializable(string.Concat("s", variantIndex, "p", itemIndex), this.variants[variantIndex][itemIndex]);
     }
   }
 }

@@ -105,7 +105,7 @@ public class LocationSetupItem : SerializableObject
   public void Deserialize(string id, DataReader importer)
   {
     this.Id = id;
-    this.ObjectUid = importer.GetString("ObjectUid", (string) null);
+    this.ObjectUid = importer.GetString("ObjectUid", null);
     this.Position = importer.GetVector3("Position");
     this.Scale = importer.GetVector3("Scale");
     // Rotation is stored as a Vector4 in x, y, z, w order, matching serialize.

@@ -297,7 +297,7 @@ namespace Game
 			// anchored 5 scaled pixels from the top right.
 			string text = LevelLoader.GetLevelName() + "\nv" + ReleaseInfo.Version + "\nDPI: " + DpiAssets.SelectedBucket().Name + " FPS: " + ((fps <= 999f) ? fps.ToString("000") : ("999"));
 			Vector2 textSize = FpsStyle().CalcSize(new GUIContent(text));
-			Rect rect = new Rect((float)Screen.width - textSize.x - (float)DpiScale.Scale(5), (float)DpiScale.Scale(5), textSize.x, textSize.y);
+			Rect rect = new Rect(Screen.width - textSize.x - DpiScale.Scale(5), DpiScale.Scale(5), textSize.x, textSize.y);
 			GUI.Label(rect, text, FpsStyle());
 
 			// Two clicks within 0.3 s send the debug log. Resetting lastClickTime to 0 stops a
@@ -325,7 +325,7 @@ namespace Game
 			if (ShowFrameGraph)
 			{
 				LoadFpsTextures();
-				GUI.DrawTexture(new Rect(0f, (float)(Screen.height - 3), (float)Screen.width, 3f), fpsBackground);
+				GUI.DrawTexture(new Rect(0f, Screen.height - 3, Screen.width, 3f), fpsBackground);
 				Texture2D texture = fpsTexture1;
 				// Lower frame rates pick higher-numbered textures: 15 or less uses texture 6, and
 				// above 30 keeps texture 1.
@@ -353,7 +353,7 @@ namespace Game
 				int maxFps = 60;
 				// The bar's length is proportional to fps and caps at 60. For example, 30 fps on a
 				// 1000 px screen gives 500 px.
-				GUI.DrawTexture(new Rect(0f, (float)(Screen.height - 3), (float)Screen.width * Mathf.Min((float)maxFps, fps) / (float)maxFps, 3f), texture);
+				GUI.DrawTexture(new Rect(0f, Screen.height - 3, Screen.width * Mathf.Min(maxFps, fps) / maxFps, 3f), texture);
 			}
 		}
 
@@ -378,10 +378,10 @@ namespace Game
 
 			float width = textSize.x + (float)margin * 2;
 			float height = textSize.y + (float)margin * 2;
-			float left = ((float)Screen.width - width) / 2f;
-			float top = ((float)Screen.height - height) / 2f;
+			float left = (Screen.width - width) / 2f;
+			float top = (Screen.height - height) / 2f;
 			GUI.Box(new Rect(left, top, width, height), "", FrameStyle());
-			GUI.Label(new Rect(left + (float)margin, top + (float)margin, textSize.x, textSize.y), message, WinTextStyle());
+			GUI.Label(new Rect(left + margin, top + margin, textSize.x, textSize.y), message, WinTextStyle());
 		}
 
 		/// <summary>
@@ -413,29 +413,29 @@ namespace Game
 			float width = Mathf.Max(messageSize.x, localButtonSize.x + remoteButtonSize.x + (float)margin) + (float)margin * 2;
 			// Four margins: top, below the message, above the buttons, and bottom.
 			float height = messageSize.y + Mathf.Max(localCaptionSize.y, remoteCaptionSize.y) + Mathf.Max(localInfoSize.y, remoteInfoSize.y) + Mathf.Max(localButtonSize.y, remoteButtonSize.y) + (float)margin * 4;
-			float left = ((float)Screen.width - width) / 2f;
-			float top = ((float)Screen.height - height) / 2f;
-			float buttonsOffset = (width - (localButtonSize.x + remoteButtonSize.x + (float)margin)) / 2f;
+			float left = (Screen.width - width) / 2f;
+			float top = (Screen.height - height) / 2f;
+			float buttonsOffset = (width - (localButtonSize.x + remoteButtonSize.x + margin)) / 2f;
 			// The remote column starts half a margin right of the centre line.
-			float columnOffset = width / 2f + (float)margin / 2f;
+			float columnOffset = width / 2f + margin / 2f;
 			GUI.Box(new Rect(left, top, width, height), "", FrameStyle());
-			float y = top + (float)margin;
-			GUI.Label(new Rect(left + (float)margin, y, messageSize.x, messageSize.y), message, ConflictCommonStyle());
-			y += messageSize.y + (float)margin;
-			GUI.Label(new Rect(left + (float)margin, y, localCaptionSize.x, localCaptionSize.y), localText + ":", ConflictCommonStyle());
+			float y = top + margin;
+			GUI.Label(new Rect(left + margin, y, messageSize.x, messageSize.y), message, ConflictCommonStyle());
+			y += messageSize.y + margin;
+			GUI.Label(new Rect(left + margin, y, localCaptionSize.x, localCaptionSize.y), localText + ":", ConflictCommonStyle());
 			GUI.Label(new Rect(left + columnOffset, y, remoteCaptionSize.x, remoteCaptionSize.y), remoteText + ":", ConflictCommonStyle());
 			y += Mathf.Max(localCaptionSize.y, remoteCaptionSize.y);
-			GUI.Label(new Rect(left + (float)margin, y, localInfoSize.x, localInfoSize.y), localInfo, ConflictInfoStyle());
+			GUI.Label(new Rect(left + margin, y, localInfoSize.x, localInfoSize.y), localInfo, ConflictInfoStyle());
 			GUI.Label(new Rect(left + columnOffset, y, remoteInfoSize.x, remoteInfoSize.y), remoteInfo, ConflictInfoStyle());
 			y += Mathf.Max(localInfoSize.y, remoteInfoSize.y);
-			y += (float)margin;
+			y += margin;
 
 			if (GUI.Button(new Rect(left + buttonsOffset, y, localButtonSize.x, localButtonSize.y), localText, ConflictWindowButtonStyle()))
 			{
 				result = CloudSaveConflict.CopyOrigin.Local;
 			}
 
-			if (GUI.Button(new Rect(left + buttonsOffset + (float)margin + localButtonSize.x, y, remoteButtonSize.x, remoteButtonSize.y), remoteText, ConflictWindowButtonStyle()))
+			if (GUI.Button(new Rect(left + buttonsOffset + margin + localButtonSize.x, y, remoteButtonSize.x, remoteButtonSize.y), remoteText, ConflictWindowButtonStyle()))
 			{
 				result = CloudSaveConflict.CopyOrigin.Remote;
 			}
@@ -462,22 +462,22 @@ namespace Game
 			Vector2 noSize = WindowButtonStyle().CalcSize(new GUIContent(noText));
 			float width = Mathf.Max(messageSize.x, yesSize.x + noSize.x + (float)margin) + (float)margin * 2;
 			float height = messageSize.y + Mathf.Max(yesSize.y, noSize.y) + (float)margin * 3;
-			float left = ((float)Screen.width - width) / 2f;
-			float top = ((float)Screen.height - height) / 2f;
-			float buttonsOffset = (width - (yesSize.x + noSize.x + (float)margin)) / 2f;
+			float left = (Screen.width - width) / 2f;
+			float top = (Screen.height - height) / 2f;
+			float buttonsOffset = (width - (yesSize.x + noSize.x + margin)) / 2f;
 			GUI.Box(new Rect(left, top, width, height), "", FrameStyle());
 			// The label box spans the whole inner area, but the buttons are placed one margin
 			// below the measured message height.
-			GUI.Label(new Rect(left + (float)margin, top + (float)margin, width - (float)(2 * margin), height - (float)margin * 2f), message, WinTextStyle());
+			GUI.Label(new Rect(left + margin, top + margin, width - 2 * margin, height - margin * 2f), message, WinTextStyle());
 
-			if (GUI.Button(new Rect(left + buttonsOffset, top + messageSize.y + (float)margin * 2f, yesSize.x, yesSize.y), yesText, WindowButtonStyle()))
+			if (GUI.Button(new Rect(left + buttonsOffset, top + messageSize.y + margin * 2f, yesSize.x, yesSize.y), yesText, WindowButtonStyle()))
 			{
-				result = new bool?(true);
+				result = true;
 			}
 
-			if (GUI.Button(new Rect(left + buttonsOffset + (float)margin + yesSize.x, top + messageSize.y + (float)margin * 2f, noSize.x, noSize.y), noText, WindowButtonStyle()))
+			if (GUI.Button(new Rect(left + buttonsOffset + margin + yesSize.x, top + messageSize.y + margin * 2f, noSize.x, noSize.y), noText, WindowButtonStyle()))
 			{
-				result = new bool?(false);
+				result = false;
 			}
 
 			return result;

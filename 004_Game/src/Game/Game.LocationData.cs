@@ -167,9 +167,8 @@ namespace Game
 						{
 							Material copy = new Material(material);
 							copy.name = material.name + " /CUBEMAP/";
-							Material cubemapMaterial = copy;
-							cubemapMaterial.SetTexture("_GlobalCubemap", texture);
-							dictionary[material] = cubemapMaterial;
+							copy.SetTexture("_GlobalCubemap", texture);
+							dictionary[material] = copy;
 						}
 						materials[i] = dictionary[material];
 					}
@@ -193,8 +192,7 @@ namespace Game
 				TextAsset textAsset = LocationData.LoadLocationAsset<TextAsset>("setup." + setupId, true);
 				if (textAsset != null)
 				{
-					LocationSetupData locationSetupData = LocationSetupData.Load(setupId, textAsset.bytes);
-					cachedSetup = locationSetupData;
+					cachedSetup = LocationSetupData.Load(setupId, textAsset.bytes);
 				}
 			}
 

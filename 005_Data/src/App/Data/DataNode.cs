@@ -333,7 +333,7 @@ namespace App.Data {
       using (MemoryStream stream = new MemoryStream()) {
         BinaryWriter writer = new BinaryWriter(stream, Encoding.UTF8);
         writer.Write(Signature);
-        writer.Write(strings.Count); foreach (var s in strings) writer.Write(s); writer.Write((byte)StartMarker);
+        writer.Write(strings.Count); foreach (var s in strings) writer.Write(s); writer.Write(StartMarker);
 
         // -1 marks a null root; with a null root the node table is empty.
         writer.Write(root == null ? -1 : nodeIndexes[root]);
@@ -341,7 +341,7 @@ namespace App.Data {
         // Each node refers to children by index, so all nodes can be written flat before any child
         // is rebuilt.
         foreach (var node in nodes) node.Write(writer, strings, stringIndexes, nodes, nodeIndexes);
-        writer.Write((byte)EndMarker);
+        writer.Write(EndMarker);
         result = stream.ToArray();
       }
       return result;
@@ -506,8 +506,7 @@ namespace App.Data {
         BinaryReader reader = new BinaryReader(stream, Encoding.UTF8);
 
         // signature
-        String signature = null;
-        signature = reader.ReadString();
+        String signature = reader.ReadString();
         // The signature string is checked first, so data in another layout is rejected before
         // anything else is read.
         if (signature != Signature) {
@@ -525,8 +524,8 @@ namespace App.Data {
         // start marker
         byte startMarker = reader.ReadByte();
         // The start marker checks that the string table was read with the expected length.
-        if (startMarker != (byte)StartMarker) {
-          error = "Uncorrect marker: " + startMarker + ", expected: " + (byte)StartMarker;
+        if (startMarker != StartMarker) {
+          error = "Uncorrect marker: " + startMarker + ", expected: " + StartMarker;
           return null;
         }
 
@@ -673,8 +672,8 @@ namespace App.Data {
         // end marker
         byte endMarker = reader.ReadByte();
         // A wrong end marker means the node data did not read back to its exact length.
-        if (endMarker != (byte)EndMarker) {
-          error = "Uncorrect marker: " + endMarker + ", expected: " + (byte)EndMarker;
+        if (endMarker != EndMarker) {
+          error = "Uncorrect marker: " + endMarker + ", expected: " + EndMarker;
           return null;
         }
         // -1 gives a null root even when the data is valid.

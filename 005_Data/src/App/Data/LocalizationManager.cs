@@ -202,10 +202,9 @@ namespace App.Data {
     public static SystemLanguage DetectSystemLanguage()
     {
       var localeClass = new AndroidJavaClass("java/util/Locale");
-      AndroidJavaObject defaultLocale = null;
       // Asks the Java Locale for the default locale, so this is only usable where the Android Java
       // bridge exists.
-      defaultLocale = localeClass.CallStatic<AndroidJavaObject>("getDefault");
+      AndroidJavaObject defaultLocale = localeClass.CallStatic<AndroidJavaObject>("getDefault");
       var usLocale = localeClass.GetStatic<AndroidJavaObject>("US");
       // The language name is given in the US locale, so it is English text such as "French",
       // matching the names of SystemLanguage.

@@ -89,7 +89,7 @@ namespace App.Data {
             var nested = "";
             // Nested records are written as key=value with their own braces, recursing through
             // Describe, so a record that contains itself would never return.
-            foreach (var entry in node.NodeFields) { var prefix = nested; nested = prefix + (nested == "" ? "" : ", ") + entry.Key + "=" + Describe (entry.Value); }
+            foreach (var entry in node.NodeFields) { nested += (nested == "" ? "" : ", ") + entry.Key + "=" + Describe (entry.Value); }
             if (nested != "") { text += (text == "" ? "" : ", ") + nested; }
             AppendList<int> (ref text, node.IntLists, "int");
             AppendList<float> (ref text, node.FloatLists, "float");
@@ -99,24 +99,23 @@ namespace App.Data {
             foreach (var child in node.NodeLists) { children = children + (children == "" ? "" : ", ") + Describe (child); }
             // All list children go in one bracketed group after the typed lists, each child in its
             // own braces.
-            if (children != "") { var prefix = text; text = prefix + (text == "" ? "" : ", ") + "[" + children + "]"; }
+            if (children != "") { text += (text == "" ? "" : ", ") + "[" + children + "]"; }
             // Only the blob length is shown, never its bytes, to keep the dump short.
-            if (node.Blob != null) { var prefix = text; text = prefix + (text == "" ? "" : ", ") + "byte[" + node.Blob.Length + "]=[...]"; }
+            if (node.Blob != null) { text += (text == "" ? "" : ", ") + "byte[" + node.Blob.Length + "]=[...]"; }
             // A zero long is treated as unset and left out of the dump, so a stored value of 0
             // cannot be told apart from none.
-            if (node.LongValue != 0L) { var prefix = text; text = prefix + (text == "" ? "" : ", ") + "long=" + node.LongValue; }
+            if (node.LongValue != 0L) { text += (text == "" ? "" : ", ") + "long=" + node.LongValue; }
             // Unlike the long, the double is nullable, so an explicit 0 is still shown; only a
             // null double is skipped.
-            if (node.DoubleValue != null) { var prefix = text; text = prefix + (text == "" ? "" : ", ") + "double=" + node.DoubleValue; }
+            if (node.DoubleValue != null) { text += (text == "" ? "" : ", ") + "double=" + node.DoubleValue; }
             return "{" + text + "}";
         }
         private static void AppendFields<T> (ref string text, DataNode.NamedValues<T> fields, string typeName) {
             var part = "";
             foreach (var entry in fields) { 
-                var prefix = part;
                 // Each entry is written as key:type=value; a null value prints as the word null
                 // instead of an empty string.
-                part = prefix + (part == "" ? "" : ", ") + entry.Key + ":" + typeName + "=" + (entry.Value == null ? "null" : entry.Value + "");
+                part += (part == "" ? "" : ", ") + entry.Key + ":" + typeName + "=" + (entry.Value == null ? "null" : entry.Value + "");
             }
             if (part != "") { text += (text == "" ? "" : ", ") + part; } 
         }
