@@ -30,7 +30,7 @@ internal class LoaderScene : MonoBehaviour
 
 		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
-		GameObject loadscreen = BundleLoader.Load<GameObject>("Loadscreen/loadscreen", true);
+		GameObject loadscreen = BundleLoader.Load<GameObject>(BundleLoader.LoadscreenName, true);
 
 		if (loadscreen != null)
 		{

@@ -58,9 +58,9 @@ namespace App.Data {
     /// Load storage and init languages
     /// </summary>
     static void Init() {
-      // Loads the runtime resource by its literal name; a missing asset gives null bytes,
+      // Loads the runtime resource by RuntimeStorageAssetName; a missing asset gives null bytes,
       // Deserialize returns null, and the reads below then run against a null storage.
-      TextAsset asset = (TextAsset)Resources.Load("LLRuntimeStorage");
+      TextAsset asset = (TextAsset)Resources.Load(RuntimeStorageAssetName);
       _storage          = DataNode.Deserialize(asset == null ? null : asset.bytes);
       _baseLanguage     = NodeExtensions.GetString(_storage, "baseLang");
       // A stored default language is optional; without one, the base language is the fallback used
