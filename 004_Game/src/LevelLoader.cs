@@ -424,7 +424,7 @@ public class LevelLoader : ImmortalBehaviour
         // Location setup runs only for levels started with a location uid.
         if (!string.IsNullOrEmpty(GetLocationUid()))
         {
-            SceneRegistrar.Register(GetLevelName(), GetLightMode(), GetLocationUid());
+            SceneRegistrar.ApplyLightmaps(GetLevelName(), GetLightMode(), GetLocationUid());
             Material skyMaterial = LocationData.LoadSkybox(GetLightMode());
             if (skyMaterial != null)
             {

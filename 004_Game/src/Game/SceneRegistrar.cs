@@ -4,7 +4,7 @@ namespace Game
 {
   public static class SceneRegistrar
   {
-    public static void Register (string sceneName, LightMode lightMode, string locationUid)
+    public static void ApplyLightmaps (string sceneName, LightMode lightMode, string locationUid)
     {
       // Lightmaps apply only when both a light mode and a location are known.
       if (lightMode == LightMode.Undefined || string.IsNullOrEmpty (locationUid))
