@@ -37,13 +37,11 @@ namespace Tools.GoogleApi
             {
                 api = owner;
                 callback = onDone;
-                TurnBasedMultiplayerApi mapi = api;
                 // Subscribing before the native call matters: a plugin that answers synchronously
                 // would otherwise fire its event before anyone is listening, and the callback
                 // would never run.
-                mapi.takeTurnResult += new Action<GameState>(this.OnResult);
-                TurnBasedMultiplayerApi mapi2 = this.api;
-                mapi2.takeTurnError += new Action<MatchError>(this.OnError);
+                api.takeTurnResult += new Action<GameState>(this.OnResult);
+                this.api.takeTurnError += new Action<MatchError>(this.OnError);
                 // A false return means the plugin did not accept the request, so no event will
                 // follow. The operation completes at once with a synthetic error, code -1 and null
                 // for the last argument.
@@ -71,10 +69,8 @@ namespace Tools.GoogleApi
             /// </summary>
             private void Complete(GameState state, MatchError error)
             {
-                TurnBasedMultiplayerApi mapi = this.api;
-                mapi.takeTurnResult -= new Action<GameState>(this.OnResult);
-                TurnBasedMultiplayerApi mapi2 = this.api;
-                mapi2.takeTurnError -= new Action<MatchError>(this.OnError);
+                this.api.takeTurnResult -= new Action<GameState>(this.OnResult);
+                this.api.takeTurnError -= new Action<MatchError>(this.OnError);
                 // The callback is optional. With null, the operation still detaches itself from
                 // the events.
                 if (this.callback != null)
@@ -102,10 +98,8 @@ namespace Tools.GoogleApi
             {
                 api = owner;
                 callback = onDone;
-                TurnBasedMultiplayerApi mapi = api;
-                mapi.finishMatchResult += new Action<GameState>(OnResult);
-                TurnBasedMultiplayerApi mapi2 = api;
-                mapi2.finishMatchError += new Action<MatchError>(OnError);
+                api.finishMatchResult += new Action<GameState>(OnResult);
+                api.finishMatchError += new Action<MatchError>(OnError);
                 // A false return means the native side rejected the call and no finish event will
                 // come, so the operation completes immediately with a -1 error.
                 if(!api.TryFinishMatchWithResult(matchId, data, won, finished))
@@ -130,10 +124,8 @@ namespace Tools.GoogleApi
             /// </summary>
             private void Complete(GameState state, MatchError error)
             {
-                TurnBasedMultiplayerApi mapi = api;
-                mapi.finishMatchResult -= new Action<GameState>(OnResult);
-                TurnBasedMultiplayerApi mapi2 = api;
-                mapi2.finishMatchError -= new Action<MatchError>(OnError);
+                api.finishMatchResult -= new Action<GameState>(OnResult);
+                api.finishMatchError -= new Action<MatchError>(OnError);
                 if(callback != null)
                 {
                     callback(state, error);
@@ -158,10 +150,8 @@ namespace Tools.GoogleApi
             {
                 api = owner;
                 callback = onDone;
-                TurnBasedMultiplayerApi mapi = api;
-                mapi.finishMatchResult += new Action<GameState>(OnResult);
-                TurnBasedMultiplayerApi mapi2 = api;
-                mapi2.finishMatchError += new Action<MatchError>(OnError);
+                api.finishMatchResult += new Action<GameState>(OnResult);
+                api.finishMatchError += new Action<MatchError>(OnError);
                 // When this returns false, no native callback will arrive, so the operation
                 // completes here with a -1 error rather than staying subscribed.
                 if(!api.TryFinishMatch(matchId))
@@ -186,10 +176,8 @@ namespace Tools.GoogleApi
             /// </summary>
             private void Complete(GameState state, MatchError error)
             {
-                TurnBasedMultiplayerApi mapi = api;
-                mapi.finishMatchResult -= new Action<GameState>(OnResult);
-                TurnBasedMultiplayerApi mapi2 = api;
-                mapi2.finishMatchError -= new Action<MatchError>(OnError);
+                api.finishMatchResult -= new Action<GameState>(OnResult);
+                api.finishMatchError -= new Action<MatchError>(OnError);
                 if(callback != null)
                 {
                     callback(state, error);
@@ -214,10 +202,8 @@ namespace Tools.GoogleApi
             {
                 api = owner;
                 callback = onDone;
-                TurnBasedMultiplayerApi mapi = api;
-                mapi.leaveMatchResult += new Action<GameState>(OnResult);
-                TurnBasedMultiplayerApi mapi2 = api;
-                mapi2.leaveMatchError += new Action<MatchError>(OnError);
+                api.leaveMatchResult += new Action<GameState>(OnResult);
+                api.leaveMatchError += new Action<MatchError>(OnError);
                 // A rejected leave request produces no event, so the operation finishes locally
                 // with a -1 error.
                 if(!api.TryLeaveMatch(matchId))
@@ -238,10 +224,8 @@ namespace Tools.GoogleApi
 
             private void Complete(GameState state, MatchError error)
             {
-                TurnBasedMultiplayerApi mapi = api;
-                mapi.leaveMatchResult -= new Action<GameState>(OnResult);
-                TurnBasedMultiplayerApi mapi2 = api;
-                mapi2.leaveMatchError -= new Action<MatchError>(OnError);
+                api.leaveMatchResult -= new Action<GameState>(OnResult);
+                api.leaveMatchError -= new Action<MatchError>(OnError);
                 if(callback != null)
                 {
                     callback(state, error);
@@ -270,12 +254,9 @@ namespace Tools.GoogleApi
             {
                 api = owner;
                 callback = onDone;
-                TurnBasedMultiplayerApi mapi = api;
-                mapi.startMatchResult += new Action<GameState>(OnResult);
-                TurnBasedMultiplayerApi mapi2 = api;
-                mapi2.startMatchError += new Action<MatchError>(OnError);
-                TurnBasedMultiplayerApi mapi3 = api;
-                mapi3.startMatchRandomError += new Action<MatchError>(OnRandomError);
+                api.startMatchResult += new Action<GameState>(OnResult);
+                api.startMatchError += new Action<MatchError>(OnError);
+                api.startMatchRandomError += new Action<MatchError>(OnRandomError);
                 // Both start calls return nothing, so there is no immediate failure path. The
                 // operation completes only when the native side raises one of the three start
                 // events.
@@ -313,12 +294,9 @@ namespace Tools.GoogleApi
             /// </summary>
             private void Complete(GameState state, MatchError error, bool randomFailed)
             {
-                TurnBasedMultiplayerApi mapi = api;
-                mapi.startMatchResult -= new Action<GameState>(OnResult);
-                TurnBasedMultiplayerApi mapi2 = api;
-                mapi2.startMatchError -= new Action<MatchError>(OnError);
-                TurnBasedMultiplayerApi mapi3 = api;
-                mapi3.startMatchRandomError -= new Action<MatchError>(OnRandomError);
+                api.startMatchResult -= new Action<GameState>(OnResult);
+                api.startMatchError -= new Action<MatchError>(OnError);
+                api.startMatchRandomError -= new Action<MatchError>(OnRandomError);
                 if(callback != null)
                 {
                     callback(state, error, randomFailed);
@@ -343,10 +321,8 @@ namespace Tools.GoogleApi
             {
                 api = owner;
                 callback = onDone;
-                TurnBasedMultiplayerApi mapi = api;
-                mapi.selectInviteResult += new Action<GameState>(OnResult);
-                TurnBasedMultiplayerApi mapi2 = api;
-                mapi2.selectInviteError += new Action<MatchError>(OnError);
+                api.selectInviteResult += new Action<GameState>(OnResult);
+                api.selectInviteError += new Action<MatchError>(OnError);
                 api.SelectInvite();
             }
 
@@ -362,10 +338,8 @@ namespace Tools.GoogleApi
 
             private void Complete(GameState state, MatchError error)
             {
-                TurnBasedMultiplayerApi mapi = api;
-                mapi.selectInviteResult -= new Action<GameState>(OnResult);
-                TurnBasedMultiplayerApi mapi2 = api;
-                mapi2.selectInviteError -= new Action<MatchError>(OnError);
+                api.selectInviteResult -= new Action<GameState>(OnResult);
+                api.selectInviteError -= new Action<MatchError>(OnError);
                 if(callback != null)
                 {
                     callback(state, error);
