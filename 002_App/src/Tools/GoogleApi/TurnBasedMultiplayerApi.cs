@@ -427,49 +427,49 @@ namespace Tools.GoogleApi
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]
-        public void AddMatchStateChangedHandler(Action<GameState> handler)
+        public void AddSelectInviteResultHandler(Action<GameState> handler)
         {
             selectInviteResult += handler;
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]
-        public void RemoveMatchStateChangedHandler(Action<GameState> handler)
+        public void RemoveSelectInviteResultHandler(Action<GameState> handler)
         {
             selectInviteResult -= handler;
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]
-        public void AddMatchIdsLoadedHandler(Action<MatchError> handler)
+        public void AddSelectInviteErrorHandler(Action<MatchError> handler)
         {
             selectInviteError += handler;
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]
-        public void RemoveMatchIdsLoadedHandler(Action<MatchError> handler)
+        public void RemoveSelectInviteErrorHandler(Action<MatchError> handler)
         {
             selectInviteError -= handler;
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]
-        public void AddDeclineInvitationErrorHandler(Action handler)
+        public void AddTurnBasedReadyHandler(Action handler)
         {
             turnBasedReady += handler;
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]
-        public void RemoveDeclineInvitationErrorHandler(Action handler)
+        public void RemoveTurnBasedReadyHandler(Action handler)
         {
             turnBasedReady -= handler;
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]
-        public void AddMatchStateChangedHandler(Action<MatchError> handler)
+        public void AddStartMatchRandomErrorHandler(Action<MatchError> handler)
         {
             startMatchRandomError += handler;
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]
-        public void RemoveMatchStateChangedHandler(Action<MatchError> handler)
+        public void RemoveStartMatchRandomErrorHandler(Action<MatchError> handler)
         {
             startMatchRandomError -= handler;
         }
@@ -531,25 +531,25 @@ namespace Tools.GoogleApi
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]
-        public void AddInviteListChangedHandler(Action<GameState> handler)
+        public void AddStartMatchResultHandler(Action<GameState> handler)
         {
             startMatchResult += handler;
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]
-        public void RemoveInviteListChangedHandler(Action<GameState> handler)
+        public void RemoveStartMatchResultHandler(Action<GameState> handler)
         {
             startMatchResult -= handler;
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]
-        public void AddLeaveMatchResultHandler(Action<MatchError> handler)
+        public void AddStartMatchErrorHandler(Action<MatchError> handler)
         {
             startMatchError += handler;
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]
-        public void RemoveLeaveMatchResultHandler(Action<MatchError> handler)
+        public void RemoveStartMatchErrorHandler(Action<MatchError> handler)
         {
             startMatchError -= handler;
         }
@@ -627,13 +627,13 @@ namespace Tools.GoogleApi
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]
-        public void AddLeaveMatchErrorHandler(Action<GameState> handler)
+        public void AddTakeTurnResultHandler(Action<GameState> handler)
         {
             takeTurnResult += handler;
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]
-        public void RemoveLeaveMatchErrorHandler(Action<GameState> handler)
+        public void RemoveTakeTurnResultHandler(Action<GameState> handler)
         {
             takeTurnResult -= handler;
         }
