@@ -30,7 +30,7 @@ namespace App {
         /// 清除格网.
         /// </summary>
         public void ClearBlocked() {
-            this.grid.Clear2();
+            this.grid.Clear();
         }
 
         /// <summary>

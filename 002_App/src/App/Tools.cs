@@ -407,7 +407,7 @@ public class ChunkedGrid<T> {
 
 	#region API
 
-	public virtual void Clear2() {
+	public virtual void Clear() {
 		this.chunks.Clear();
 	}
 

@@ -150,8 +150,8 @@ namespace Core {
             covers = value;
         }
 
-        public override void Clear2() {
-            base.Clear2();
+        public override void Clear() {
+            base.Clear();
             GetCovers().Clear();
         }
 
