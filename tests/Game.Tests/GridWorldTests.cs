@@ -154,8 +154,8 @@ namespace Game.Tests
         [InlineData(0f, 1f, 2f, 1f, 1f, float.NaN)]
         public void LineSegmentCrossesOnlyWithinItsEnds(float startX, float startZ, float endX, float endZ, float z, float x)
         {
-            Assert.Equal(x, new GridLocker.LineSegment2D(startX, startZ, endX, endZ).ZAtX(z));
-            Assert.Equal(x, new GridLocker.LineSegment2D(startZ, startX, endZ, endX).XAtZ(z));
+            Assert.Equal(x, new GridLocker.LineSegment2D(startX, startZ, endX, endZ).XAtZ(z));
+            Assert.Equal(x, new GridLocker.LineSegment2D(startZ, startX, endZ, endX).ZAtX(z));
         }
 
         [Fact]

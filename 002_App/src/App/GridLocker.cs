@@ -246,7 +246,7 @@ namespace App {
                 if (side == 0) {
                     normal = new Vector3(0f, 0f, 1f);
 
-                    float crossX = line.ZAtX(center.z + half);
+                    float crossX = line.XAtZ(center.z + half);
                     // The open interval skips crossings exactly at a corner, and a corner-only
                     // crossing yields no hit.
                     if (!float.IsNaN(crossX) && crossX > center.x - half && crossX < center.x + half) {
@@ -255,21 +255,21 @@ namespace App {
                 } else if (side == 1) {
                     normal = new Vector3(0f, 0f, -1f);
 
-                    float crossX = line.ZAtX(center.z - half);
+                    float crossX = line.XAtZ(center.z - half);
                     if (!float.IsNaN(crossX) && crossX > center.x - half && crossX < center.x + half) {
                         hit = new Vector3(crossX, 0f, center.z - half);
                     }
                 } else if (side == 2) {
                     normal = new Vector3(1f, 0f, 0f);
 
-                    float crossZ = line.XAtZ(center.x + half);
+                    float crossZ = line.ZAtX(center.x + half);
                     if (!float.IsNaN(crossZ) && crossZ > center.z - half && crossZ < center.z + half) {
                         hit = new Vector3(center.x + half, 0f, crossZ);
                     }
                 } else {
                     normal = new Vector3(-1f, 0f, 0f);
 
-                    float crossZ = line.XAtZ(center.x - half);
+                    float crossZ = line.ZAtX(center.x - half);
                     if (!float.IsNaN(crossZ) && crossZ > center.z - half && crossZ < center.z + half) {
                         hit = new Vector3(center.x - half, 0f, crossZ);
                     }
@@ -346,7 +346,7 @@ namespace App {
             /// <summary>
             /// 求y=z的交点x.
             /// </summary>
-            public float ZAtX(float z) {
+            public float XAtZ(float z) {
                 float result = float.NaN;
 
                 // NaN marks a segment that never reaches this z. A segment lying flat on z divides
@@ -361,10 +361,10 @@ namespace App {
             /// <summary>
             /// 求x=x的交点y.
             /// </summary>
-            public float XAtZ(float x) {
+            public float ZAtX(float x) {
                 float result = float.NaN;
 
-                // As in ZAtX, NaN means no crossing, including a segment that runs along x.
+                // As in XAtZ, NaN means no crossing, including a segment that runs along x.
                 if ((this.StartX <= x && this.EndX >= x) || (this.StartX >= x && this.EndX <= x)) {
                     result = this.StartZ + (x - this.StartX) * (this.EndZ - this.StartZ) / (this.EndX - this.StartX);
                 }
