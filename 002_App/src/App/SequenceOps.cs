@@ -12,36 +12,36 @@ namespace App {
         // min-max Int
 
         public static T MaxBy<T>(IEnumerable<T> array, Func<T, int> predicate1, T def) {
-            return flag(array, null, new[] { predicate1 }, def);
+            return MaxByCore(array, null, new[] { predicate1 }, def);
         }
 
         public static T MaxBy<T>(IEnumerable<T> array, Func<T, int> predicate1, Func<T, int> predicate2, T def) {
-            return flag(array, null, new[] { predicate1, predicate2 }, def);
+            return MaxByCore(array, null, new[] { predicate1, predicate2 }, def);
         }
 
         public static T MaxBy<T>(IEnumerable<T> array, Func<T, int> predicate1, Func<T, int> predicate2, Func<T, int> predicate3, T def) {
-            return flag(array, null, new[] { predicate1, predicate2, predicate3 }, def);
+            return MaxByCore(array, null, new[] { predicate1, predicate2, predicate3 }, def);
         }
 
         public static T MaxBy<T>(IEnumerable<T> array, Predicate<T> filter, T def) {
-            return flag(array, filter, null, def);
+            return MaxByCore(array, filter, null, def);
         }
 
         public static T MaxBy<T>(IEnumerable<T> array, Predicate<T> filter, Func<T, int> predicate1, T def) {
-            return flag(array, filter, new[] { predicate1 }, def);
+            return MaxByCore(array, filter, new[] { predicate1 }, def);
         }
 
         public static T MaxBy<T>(IEnumerable<T> array, Predicate<T> filter, Func<T, int> predicate1, Func<T, int> predicate2, T def) {
-            return flag(array, filter, new[] { predicate1, predicate2 }, def);
+            return MaxByCore(array, filter, new[] { predicate1, predicate2 }, def);
         }
 
         public static T MaxBy<T>(IEnumerable<T> array, Predicate<T> filter, Func<T, int> predicate1, Func<T, int> predicate2,
                 Func<T, int> predicate3, T def) {
-            return flag(array, filter, new[] { predicate1, predicate2, predicate3 }, def);
+            return MaxByCore(array, filter, new[] { predicate1, predicate2, predicate3 }, def);
         }
 
         public static T MaxBy<T>(IEnumerable<T> array, Predicate<T> filter, Func<T, int>[] predicates, T def) {
-            return flag(array, filter, predicates, def);
+            return MaxByCore(array, filter, predicates, def);
         }
 
         /// <summary>
@@ -49,7 +49,7 @@ namespace App {
         /// pick the second. Ties on every predicate keep the earliest element, and if nothing
         /// passes the filter, def is returned.
         /// </summary>
-        static T flag<T>(IEnumerable<T> array, Predicate<T> filter, Func<T, int>[] predicates, T def) {
+        static T MaxByCore<T>(IEnumerable<T> array, Predicate<T> filter, Func<T, int>[] predicates, T def) {
             if (array == null) return def;
 
             bool reset = true;
@@ -106,39 +106,39 @@ namespace App {
 
         public static T? MaxByOrNull<T>(IEnumerable<T> array, Func<T, int> predicate1)
             where T : struct {
-            return nulled(array, null, new[] { predicate1 });
+            return MaxByOrNullCore(array, null, new[] { predicate1 });
         }
 
         public static T? MaxByOrNull<T>(IEnumerable<T> array, Func<T, int> predicate1, Func<T, int> predicate2)
             where T : struct {
-            return nulled(array, null, new[] { predicate1, predicate2 });
+            return MaxByOrNullCore(array, null, new[] { predicate1, predicate2 });
         }
 
         public static T? MaxByOrNull<T>(IEnumerable<T> array, Predicate<T> filter)
             where T : struct {
-            return nulled(array, filter, null);
+            return MaxByOrNullCore(array, filter, null);
         }
 
         public static T? MaxByOrNull<T>(IEnumerable<T> array, Predicate<T> filter, Func<T, int> predicate1)
             where T : struct {
-            return nulled(array, filter, new[] { predicate1 });
+            return MaxByOrNullCore(array, filter, new[] { predicate1 });
         }
 
         public static T? MaxByOrNull<T>(IEnumerable<T> array, Predicate<T> filter, Func<T, int> predicate1, Func<T, int> predicate2)
             where T : struct {
-            return nulled(array, filter, new[] { predicate1, predicate2 });
+            return MaxByOrNullCore(array, filter, new[] { predicate1, predicate2 });
         }
 
         public static T? MaxByOrNull<T>(IEnumerable<T> array, Predicate<T> filter, Func<T, int>[] predicates)
             where T : struct {
-            return nulled(array, filter, predicates);
+            return MaxByOrNullCore(array, filter, predicates);
         }
 
         /// <summary>
-        /// Same selection as flag, but returns null when the collection is null or nothing passes
+        /// Same selection as MaxByCore, but returns null when the collection is null or nothing passes
         /// the filter.
         /// </summary>
-        static T? nulled<T>(IEnumerable<T> array, Predicate<T> filter, Func<T, int>[] predicates)
+        static T? MaxByOrNullCore<T>(IEnumerable<T> array, Predicate<T> filter, Func<T, int>[] predicates)
             where T : struct {
             if (array == null) return null;
 
