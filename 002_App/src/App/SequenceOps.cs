@@ -276,9 +276,7 @@ namespace App {
 
         // min-max Int value
 
-        public static int MaxByScore<T>(Func<T, int> predicate, IEnumerable<T> array) {
-            // Although named MaxByScore, this returns the largest int score itself, not the
-            // element that has it.
+        public static int MaxOf<T>(Func<T, int> predicate, IEnumerable<T> array) {
             return MaxOf(predicate, 0, array);
         }
 
