@@ -162,46 +162,46 @@ namespace App
         rowPositions_[rowLabels_[i]] = 0;
       }
 
-      int v, w;
-      LayoutItem l;
-      int q = 0;
+      int columnPosition, columnItemIndex;
+      LayoutItem columnItem;
+      int previousColumnPosition = 0;
 
       for(i = 1; i < columnLabels_.Length; i++)
       {
-        string t = columnLabels_[i];     // текущая граничная точка
-        v = q;                // отобразим координату полагая, что нет смещений из-за конечных точек
-        for(w = 0; w < items_.Count; w++)   // посмотрим на наличие смещений, изза конечных точек
+        string columnLabel = columnLabels_[i];     // текущая граничная точка
+        columnPosition = previousColumnPosition;                // отобразим координату полагая, что нет смещений из-за конечных точек
+        for(columnItemIndex = 0; columnItemIndex < items_.Count; columnItemIndex++)   // посмотрим на наличие смещений, изза конечных точек
         {
-          l = items_[w];
-          if(l.EndColumn == t)
+          columnItem = items_[columnItemIndex];
+          if(columnItem.EndColumn == columnLabel)
           {
-            if(v < columnPositions_[l.StartColumn] + l.ColumnSpan)
-              v = columnPositions_[l.StartColumn] + l.ColumnSpan;
+            if(columnPosition < columnPositions_[columnItem.StartColumn] + columnItem.ColumnSpan)
+              columnPosition = columnPositions_[columnItem.StartColumn] + columnItem.ColumnSpan;
           }
         }
-        columnPositions_[t] = v;
-        // Carrying q forward means positions never decrease along the sequence.
-        q = v;            // перейдем к новому отображению
+        columnPositions_[columnLabel] = columnPosition;
+        // Carrying previousColumnPosition forward means positions never decrease along the sequence.
+        previousColumnPosition = columnPosition;            // перейдем к новому отображению
       }
       //расчитаем вертикальное позиционирование
       int j = 1;
-      int o = 0;
+      int previousRowPosition = 0;
       // Rows follow the same rule as columns.
       for(; j < rowLabels_.Length; j++)
       {
-        string y = rowLabels_[j];
-        int h = o;
-        for(int u = 0; u < items_.Count; u++)
+        string rowLabel = rowLabels_[j];
+        int rowPosition = previousRowPosition;
+        for(int rowItemIndex = 0; rowItemIndex < items_.Count; rowItemIndex++)
         {
-          LayoutItem ph = items_[u];
-          if(ph.EndRow == y)
+          LayoutItem rowItem = items_[rowItemIndex];
+          if(rowItem.EndRow == rowLabel)
           {
-            if(h < rowPositions_[ph.StartRow] + ph.RowSpan)
-              h = rowPositions_[ph.StartRow] + ph.RowSpan;
+            if(rowPosition < rowPositions_[rowItem.StartRow] + rowItem.RowSpan)
+              rowPosition = rowPositions_[rowItem.StartRow] + rowItem.RowSpan;
           }
         }
-        rowPositions_[y] = h;
-        o = h;
+        rowPositions_[rowLabel] = rowPosition;
+        previousRowPosition = rowPosition;
       }
 
       // теперь, когда у нас есть базовое отображение, растянем его
@@ -219,15 +219,15 @@ namespace App
 
       for(int k = 0; k < items_.Count; k++)
       {
-        LayoutItem m = items_[k];
+        LayoutItem item = items_[k];
         // Items without a Target are not moved but still count toward the sizes.
-        if(m.Target != null)
+        if(item.Target != null)
         {
-          Vector3 g = new Vector3(columnPositions_[m.StartColumn], rowPositions_[m.StartRow], 0);
-          Vector3 iv = new Vector3(columnPositions_[m.EndColumn] - g.x, rowPositions_[m.EndRow] - g.y, 0);
+          Vector3 start = new Vector3(columnPositions_[item.StartColumn], rowPositions_[item.StartRow], 0);
+          Vector3 span = new Vector3(columnPositions_[item.EndColumn] - start.x, rowPositions_[item.EndRow] - start.y, 0);
           // Offset plus start point plus the item's Scale fraction of its span plus its own
           // Offset; z is always 0. Start 0, end 3, Scale.x 0.5, offset.x -2 gives x = -0.5.
-          m.Target.localPosition = new Vector3(offset_.x + g.x + iv.x * m.Scale.x + m.Offset.x, offset_.y + g.y + iv.y * m.Scale.y + m.Offset.y, 0);
+          item.Target.localPosition = new Vector3(offset_.x + start.x + span.x * item.Scale.x + item.Offset.x, offset_.y + start.y + span.y * item.Scale.y + item.Offset.y, 0);
         }
       }
 
