@@ -109,10 +109,10 @@ public class CameraFS : MonoBehaviour
 
 			// At t = 1, target + LookRotation(-target) * (0, 0, |target|) is the rig origin. For
 			// example, target (0, 0, 10) gives an end offset of (0, 0, -10) at distance 10.
-			Vector3 vector3Destcamera = Vector3.zero - this.cameraTarget0;
+			Vector3 endOffset = Vector3.zero - this.cameraTarget0;
 			this.helperRotationDest = Quaternion.identity;
-			this.cameraRotationDest = Quaternion.LookRotation(vector3Destcamera);
-			this.distanceDest = vector3Destcamera.magnitude;
+			this.cameraRotationDest = Quaternion.LookRotation(endOffset);
+			this.distanceDest = endOffset.magnitude;
 
 			this.fieldOfViewDest = this.defaultFieldOfView;
 
@@ -160,15 +160,15 @@ public class CameraFS : MonoBehaviour
 			Tween.Kill(this.blendTweenKey, false);
 			return;
 		}
-		float num = tween.CurrentValue;
+		float progress = tween.CurrentValue;
 
-		float distance = Mathf.Lerp(this.distance0, this.distanceDest, num);
+		float distance = Mathf.Lerp(this.distance0, this.distanceDest, progress);
 
-		this.cameraHelper.localPosition = this.cameraTarget0 + Quaternion.Slerp(this.offsetRotation0, this.cameraRotationDest, num) * new Vector3(0f, 0f, distance);
+		this.cameraHelper.localPosition = this.cameraTarget0 + Quaternion.Slerp(this.offsetRotation0, this.cameraRotationDest, progress) * new Vector3(0f, 0f, distance);
 
-		this.cameraHelper.localRotation = Quaternion.Slerp(this.cameraRotation0, this.helperRotationDest, num);
+		this.cameraHelper.localRotation = Quaternion.Slerp(this.cameraRotation0, this.helperRotationDest, progress);
 
-		this.Camera.camera.fieldOfView = Mathf.Lerp(this.fieldOfView0, this.fieldOfViewDest, num);
+		this.Camera.camera.fieldOfView = Mathf.Lerp(this.fieldOfView0, this.fieldOfViewDest, progress);
 	}
 
 	public void TransitionToCamera(Camera newCamera, float duration)
@@ -214,10 +214,10 @@ public class CameraFS : MonoBehaviour
 			return;
 		}
 
-		float num = tween.CurrentValue;
-		this.cameraHelper.localPosition = Vector3.Lerp(this.positionStart,this.positionDest,num);
-		this.cameraHelper.localRotation = Quaternion.Lerp(this.cameraRotation0,this.helperRotationDest,num);
-		this.Camera.camera.fieldOfView = Mathf.Lerp(this.fieldOfView0,this.fieldOfViewDest,num);
+		float progress = tween.CurrentValue;
+		this.cameraHelper.localPosition = Vector3.Lerp(this.positionStart,this.positionDest,progress);
+		this.cameraHelper.localRotation = Quaternion.Lerp(this.cameraRotation0,this.helperRotationDest,progress);
+		this.Camera.camera.fieldOfView = Mathf.Lerp(this.fieldOfView0,this.fieldOfViewDest,progress);
 	}
 
 	public void SetCameraImmediate(Camera newCamera)
@@ -251,7 +251,7 @@ public class CameraFS : MonoBehaviour
 		{
 			Transform transform = this.Camera.transform;
 
-			bool collider = false;
+			bool blocked = false;
 
 			if(MoveCloserIfCollider)
 			{
@@ -260,38 +260,38 @@ public class CameraFS : MonoBehaviour
 
 				Vector3 rayDir = targetWorld - helperWorld;
 				
-				Vector3 rayDirNormalized3 = rayDir.normalized;
+				Vector3 rayDirection = rayDir.normalized;
 				
-				float num = rayDir.magnitude;
+				float rayLength = rayDir.magnitude;
 				
 				// The last 1.5 units before the target are never tested. With the helper 10 units
 				// away, the ray starts 1.5 from the target and runs 8.5 toward the helper.
-				float num4 = 1.5f;
+				float targetClearance = 1.5f;
 				
-				if(num4 < num)
+				if(targetClearance < rayLength)
 				{
-					RaycastHit[] raycastHits = Physics.RaycastAll(new Ray(targetWorld - rayDirNormalized3 * num4, -rayDirNormalized3), num - num4, 1 << GameLayers.GetDefaultLayer() | 1 << GameLayers.GetInvisibleLayer());
+					RaycastHit[] raycastHits = Physics.RaycastAll(new Ray(targetWorld - rayDirection * targetClearance, -rayDirection), rayLength - targetClearance, 1 << GameLayers.GetDefaultLayer() | 1 << GameLayers.GetInvisibleLayer());
 
-					RaycastHit? nullable1 = FindFarthestObstacle(raycastHits);
+					RaycastHit? obstacleHit = FindFarthestObstacle(raycastHits);
 
-					if(nullable1.HasValue)
+					if(obstacleHit.HasValue)
 					{
 						// One unit past the chosen hit toward the target, so the camera sits in
 						// front of every counted obstacle.
-						transform.localPosition = WorldToLocal(nullable1.Value.point + rayDirNormalized3 * 1f);
+						transform.localPosition = WorldToLocal(obstacleHit.Value.point + rayDirection * 1f);
 						
 						// The camera lies on the helper-to-target line, so this keeps the view
 						// direction unchanged as it slides.
 						transform.localRotation = Quaternion.LookRotation(this.target - this.cameraHelper.localPosition);
 
-						collider = true;
+						blocked = true;
 					}
 				}
 			}
 
-			if(collider != this.colliding)
+			if(blocked != this.colliding)
 			{
-				this.colliding = collider;
+				this.colliding = blocked;
 				
 				if(this.colliding)
 				{
@@ -299,10 +299,10 @@ public class CameraFS : MonoBehaviour
 				}
 				else
 				{
-					Vector3 positionDx = (this.target - this.cameraHelper.localPosition).normalized;
+					Vector3 towardTarget = (this.target - this.cameraHelper.localPosition).normalized;
 					// How far in front of the helper the camera stopped. A camera 4 units in front
 					// gives 4, which the release eases to 0 over 0.5 s.
-					this.higherPosition = Vector3.Dot(positionDx, transform.localPosition - this.cameraHelper.localPosition);
+					this.higherPosition = Vector3.Dot(towardTarget, transform.localPosition - this.cameraHelper.localPosition);
 
 					Tween.Prepare(this.collisionTweenKey, 0.5f, 0f, 1f).OnUpdate(this.UpdateCollisionRelease).ResetOnNextUpdate(true);
 				}
@@ -310,19 +310,19 @@ public class CameraFS : MonoBehaviour
 
 			// The camera follows the helper, and shakes, only when it is neither blocked nor
 			// easing back.
-			if(!collider && !Tween.IsRunning(this.collisionTweenKey))
+			if(!blocked && !Tween.IsRunning(this.collisionTweenKey))
 			{
 				CameraFS.CopyLocalPose(transform, this.cameraHelper);
 
 				if(shaking)
 				{
-					Vector3 vector3Up = new Vector3(UnityEngine.Random.Range(-shakeAmount, shakeAmount), UnityEngine.Random.Range(-shakeAmount, shakeAmount));
-					Vector3 vector3Up2 = vector3Up - this.shakeOffset;
+					Vector3 shakeGoal = new Vector3(UnityEngine.Random.Range(-shakeAmount, shakeAmount), UnityEngine.Random.Range(-shakeAmount, shakeAmount));
+					Vector3 shakeStep = shakeGoal - this.shakeOffset;
 					// The offset chases a random point in a ±amount square but moves at most
 					// amount * 20 * deltaTime per frame. With amount 0.2 at 60 fps, that is about
 					// 0.067 units per frame.
-					vector3Up2 = vector3Up2.normalized * Mathf.Min(this.shakeAmount * UnityEngine.Time.deltaTime * 20f, vector3Up2.magnitude);
-					this.shakeOffset += vector3Up2;
+					shakeStep = shakeStep.normalized * Mathf.Min(this.shakeAmount * UnityEngine.Time.deltaTime * 20f, shakeStep.magnitude);
+					this.shakeOffset += shakeStep;
 					
 					transform.localPosition += this.shakeOffset;
 				}
@@ -334,9 +334,9 @@ public class CameraFS : MonoBehaviour
 	{
 		if(this.Camera != null)
 		{
-			Vector3 vector3 = (this.target - this.cameraHelper.localPosition).normalized;
+			Vector3 towardTarget = (this.target - this.cameraHelper.localPosition).normalized;
 
-			this.Camera.transform.localPosition = Vector3.Lerp(this.cameraHelper.localPosition + vector3 * this.higherPosition, 
+			this.Camera.transform.localPosition = Vector3.Lerp(this.cameraHelper.localPosition + towardTarget * this.higherPosition, 
 			                                                   this.cameraHelper.localPosition, tween.CurrentValue);
 		}else{
 			Tween.Kill(this.collisionTweenKey, false);
@@ -349,9 +349,9 @@ public class CameraFS : MonoBehaviour
 		{
 			return null;
 		}
-		RaycastHit? raycastHit1;
-		float num = 0f;
-		raycastHit1 = null;
+		RaycastHit? farthest;
+		float farthestDistance = 0f;
+		farthest = null;
 		foreach(RaycastHit raycastHit in raycastHits)
 		{
 			// Units never count. Only colliders whose GameObject carries CameraObstacle can block.
@@ -367,13 +367,13 @@ public class CameraFS : MonoBehaviour
 
 			// Measured from the helper, so the largest distance is the hit nearest the target.
 			float magnitude = (raycastHit.point - this.LocalToWorld(this.cameraHelper.localPosition)).magnitude;
-			if(raycastHit1 == null || magnitude > num)
+			if(farthest == null || magnitude > farthestDistance)
 			{
-				num = magnitude;
-				raycastHit1 = raycastHit;
+				farthestDistance = magnitude;
+				farthest = raycastHit;
 			}
 		}
-		return raycastHit1;
+		return farthest;
 	}
 
 	protected void OnDrawGizmos()
