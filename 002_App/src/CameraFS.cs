@@ -9,7 +9,7 @@ using Core;
 /// </summary>
 public class CameraFS : MonoBehaviour
 {
-	private const float TransitionDuration1 = 1.0f;
+	private const float DefaultBlendDuration = 1.0f;
 
 	/// <summary>
 	/// When false, no rays are cast and the camera always follows cameraHelper.
@@ -30,14 +30,14 @@ public class CameraFS : MonoBehaviour
 		set
 		{
 			this.defaultFieldOfView = value;
-			if(this.Camera != null)
+			if(this.currentCamera != null)
 			{
-				this.Camera.fieldOfView = this.defaultFieldOfView;
+				this.currentCamera.fieldOfView = this.defaultFieldOfView;
 			}
 		}
 	}
 
-	private Camera Camera;
+	private Camera currentCamera;
 	private Transform cameraHelper;
 
 	private Vector3 target;
@@ -58,7 +58,7 @@ public class CameraFS : MonoBehaviour
 	private Vector3 positionStart;
 	private Vector3 positionDest;
 	private bool colliding = false;
-	private float higherPosition;
+	private float pullInDistance;
 
 	/// <summary>
 	/// Used only as tween identities. Blends and transitions share one key, so SetCameraImmediate
@@ -80,21 +80,21 @@ public class CameraFS : MonoBehaviour
 		this.target = this.transform.InverseTransformPoint(lookAt);
 	}
 
-	public void BlendToCamera(Camera newCamera, float duration = TransitionDuration1, System.Action<CameraFS> onComplete = null)
+	public void BlendToCamera(Camera newCamera, float duration = DefaultBlendDuration, System.Action<CameraFS> onComplete = null)
 	{
 		// The old camera is released only if this rig still parents it; one already moved
 		// elsewhere is left alone.
-		if(this.Camera != null && this.Camera.transform.parent == this.transform)
+		if(this.currentCamera != null && this.currentCamera.transform.parent == this.transform)
 		{
-			this.Camera.transform.parent = null;
+			this.currentCamera.transform.parent = null;
 		}
 
-		this.Camera = newCamera;
+		this.currentCamera = newCamera;
 
-		if(this.Camera != null)
+		if(this.currentCamera != null)
 		{
-			this.Camera.transform.parent = this.transform;
-			CameraFS.CopyLocalPose(this.cameraHelper, this.Camera.transform);
+			this.currentCamera.transform.parent = this.transform;
+			CameraFS.CopyLocalPose(this.cameraHelper, this.currentCamera.transform);
 
 			this.cameraTarget0 = this.target;
 
@@ -105,7 +105,7 @@ public class CameraFS : MonoBehaviour
 			this.offsetRotation0 = Quaternion.LookRotation(localOffset0);
 			this.distance0 = localOffset0.magnitude;
 
-			this.fieldOfView0 = this.Camera.fieldOfView;
+			this.fieldOfView0 = this.currentCamera.fieldOfView;
 
 			// At t = 1, target + LookRotation(-target) * (0, 0, |target|) is the rig origin. For
 			// example, target (0, 0, 10) gives an end offset of (0, 0, -10) at distance 10.
@@ -150,12 +150,12 @@ public class CameraFS : MonoBehaviour
 		}
 
 		// If something else has taken over the camera, stop blending it.
-		if(this.Camera != null && this.Camera.transform.parent != this.transform)
+		if(this.currentCamera != null && this.currentCamera.transform.parent != this.transform)
 		{
-			this.Camera = null;
+			this.currentCamera = null;
 		}
 
-		if(this.Camera == null)
+		if(this.currentCamera == null)
 		{
 			Tween.Kill(this.blendTweenKey, false);
 			return;
@@ -168,26 +168,26 @@ public class CameraFS : MonoBehaviour
 
 		this.cameraHelper.localRotation = Quaternion.Slerp(this.cameraRotation0, this.helperRotationDest, progress);
 
-		this.Camera.camera.fieldOfView = Mathf.Lerp(this.fieldOfView0, this.fieldOfViewDest, progress);
+		this.currentCamera.camera.fieldOfView = Mathf.Lerp(this.fieldOfView0, this.fieldOfViewDest, progress);
 	}
 
 	public void TransitionToCamera(Camera newCamera, float duration)
 	{
-		if(this.Camera != null && this.Camera.transform.parent == this.transform)
+		if(this.currentCamera != null && this.currentCamera.transform.parent == this.transform)
 		{
-			this.Camera.transform.parent = null;
+			this.currentCamera.transform.parent = null;
 		}
 
-		this.Camera = newCamera;
+		this.currentCamera = newCamera;
 
-		if(this.Camera != null)
+		if(this.currentCamera != null)
 		{
-			this.Camera.transform.parent = this.transform;
-			CopyLocalPose(this.cameraHelper, this.Camera.transform);
+			this.currentCamera.transform.parent = this.transform;
+			CopyLocalPose(this.cameraHelper, this.currentCamera.transform);
 
 			this.positionStart = this.cameraHelper.localPosition;
 			this.cameraRotation0 = this.cameraHelper.localRotation;
-			this.fieldOfView0 = this.Camera.fieldOfView;
+			this.fieldOfView0 = this.currentCamera.fieldOfView;
 
 			this.positionDest = Vector3.zero;
 			this.helperRotationDest = Quaternion.identity;
@@ -204,11 +204,11 @@ public class CameraFS : MonoBehaviour
 
 	private void UpdateTransition(Tween tween)
 	{
-		if(this.Camera != null && this.Camera.transform.parent != this.transform)
+		if(this.currentCamera != null && this.currentCamera.transform.parent != this.transform)
 		{
-			this.Camera = null;
+			this.currentCamera = null;
 		}
-		if(this.Camera == null)
+		if(this.currentCamera == null)
 		{
 			Tween.Kill(this.blendTweenKey, false);
 			return;
@@ -217,39 +217,39 @@ public class CameraFS : MonoBehaviour
 		float progress = tween.CurrentValue;
 		this.cameraHelper.localPosition = Vector3.Lerp(this.positionStart,this.positionDest,progress);
 		this.cameraHelper.localRotation = Quaternion.Lerp(this.cameraRotation0,this.helperRotationDest,progress);
-		this.Camera.camera.fieldOfView = Mathf.Lerp(this.fieldOfView0,this.fieldOfViewDest,progress);
+		this.currentCamera.camera.fieldOfView = Mathf.Lerp(this.fieldOfView0,this.fieldOfViewDest,progress);
 	}
 
 	public void SetCameraImmediate(Camera newCamera)
 	{
 		// Killed first so a running blend cannot overwrite the snapped pose on its next update.
 		Tween.Kill(this.blendTweenKey, false);
-		if(this.Camera != null && this.Camera.transform.parent == this.transform)
+		if(this.currentCamera != null && this.currentCamera.transform.parent == this.transform)
 		{
-			this.Camera.transform.parent = null;
+			this.currentCamera.transform.parent = null;
 		}
 
-		this.Camera = newCamera;
-		if(this.Camera != null)
+		this.currentCamera = newCamera;
+		if(this.currentCamera != null)
 		{
-			this.Camera.transform.parent = this.transform;
-			CameraFS.CopyLocalPose(this.cameraHelper, this.Camera.transform);
+			this.currentCamera.transform.parent = this.transform;
+			CameraFS.CopyLocalPose(this.cameraHelper, this.currentCamera.transform);
 			this.cameraHelper.localPosition = this.positionDest;
 			this.cameraHelper.localRotation = this.helperRotationDest;
-			this.Camera.fieldOfView = this.defaultFieldOfView;
+			this.currentCamera.fieldOfView = this.defaultFieldOfView;
 		}
 	}
 
 	protected void Update()
 	{
-		if(this.Camera != null && this.Camera.transform.parent != this.transform)
+		if(this.currentCamera != null && this.currentCamera.transform.parent != this.transform)
 		{
-			this.Camera = null;
+			this.currentCamera = null;
 		}
 		
-		if(this.Camera != null)
+		if(this.currentCamera != null)
 		{
-			Transform transform = this.Camera.transform;
+			Transform transform = this.currentCamera.transform;
 
 			bool blocked = false;
 
@@ -302,7 +302,7 @@ public class CameraFS : MonoBehaviour
 					Vector3 towardTarget = (this.target - this.cameraHelper.localPosition).normalized;
 					// How far in front of the helper the camera stopped. A camera 4 units in front
 					// gives 4, which the release eases to 0 over 0.5 s.
-					this.higherPosition = Vector3.Dot(towardTarget, transform.localPosition - this.cameraHelper.localPosition);
+					this.pullInDistance = Vector3.Dot(towardTarget, transform.localPosition - this.cameraHelper.localPosition);
 
 					Tween.Prepare(this.collisionTweenKey, 0.5f, 0f, 1f).OnUpdate(this.UpdateCollisionRelease).ResetOnNextUpdate(true);
 				}
@@ -332,11 +332,11 @@ public class CameraFS : MonoBehaviour
 
 	private void UpdateCollisionRelease(Tween tween)
 	{
-		if(this.Camera != null)
+		if(this.currentCamera != null)
 		{
 			Vector3 towardTarget = (this.target - this.cameraHelper.localPosition).normalized;
 
-			this.Camera.transform.localPosition = Vector3.Lerp(this.cameraHelper.localPosition + towardTarget * this.higherPosition, 
+			this.currentCamera.transform.localPosition = Vector3.Lerp(this.cameraHelper.localPosition + towardTarget * this.pullInDistance, 
 			                                                   this.cameraHelper.localPosition, tween.CurrentValue);
 		}else{
 			Tween.Kill(this.collisionTweenKey, false);
@@ -381,10 +381,10 @@ public class CameraFS : MonoBehaviour
 		Gizmos.DrawSphere(this.cameraHelper.position, 0.1f);
 		Gizmos.DrawLine(this.transform.TransformPoint(this.cameraHelper.localPosition), this.transform.TransformPoint(this.cameraTarget0));
 		
-		if(this.Camera != null)
+		if(this.currentCamera != null)
 		{
 			Gizmos.color = Color.red;
-			Gizmos.DrawLine(this.LocalToWorld(this.cameraHelper.localPosition), this.LocalToWorld(this.Camera.transform.localPosition));
+			Gizmos.DrawLine(this.LocalToWorld(this.cameraHelper.localPosition), this.LocalToWorld(this.currentCamera.transform.localPosition));
 		}
 	}
 
@@ -420,7 +420,7 @@ public class CameraFS : MonoBehaviour
 	public void ApplyCamera()
 	{	
 		// Re-snaps the current camera to the stored destination pose and default field of view.
-		this.SetCameraImmediate(this.Camera);
+		this.SetCameraImmediate(this.currentCamera);
 	}
 
 	private void StopShake()
