@@ -33,10 +33,10 @@ namespace App
 
 			private readonly float endValue;
 
-			public TweenTimer(float duration, EaseFunction type = null, float beginValue = 0f, float endValue = 1f)
+			public TweenTimer(float duration, EaseFunction easing = null, float beginValue = 0f, float endValue = 1f)
 			{
 				this.duration = duration;
-				ease = (type ?? new EaseFunction(EaseOutCubic));
+				ease = (easing ?? new EaseFunction(EaseOutCubic));
 				this.beginValue = beginValue;
 				this.endValue = endValue;
 				startTime = Time.realtimeSinceStartup;
@@ -116,24 +116,24 @@ namespace App
 
 		public static float EaseInCubic(float time, float begin, float change, float duration)
 		{
-			float num = time / duration;
-			return change * num * num * num + begin;
+			float progress = time / duration;
+			return change * progress * progress * progress + begin;
 		}
 
 		public static float EaseOutCubic(float time, float begin, float change, float duration)
 		{
 			// Uses the remaining fraction; at time 0 it returns begin and at duration it returns
 			// begin + change.
-			float num = (duration - time) / duration;
-			return (0f - change) * num * num * num + begin + change;
+			float remaining = (duration - time) / duration;
+			return (0f - change) * remaining * remaining * remaining + begin + change;
 		}
 
 		public static float EaseInOutCubic(float time, float begin, float change, float duration)
 		{
-			float num = 0.5f * duration;
+			float halfDuration = 0.5f * duration;
 			// Each half runs EaseInCubic at double speed over half the change; the second half is
 			// mirrored from the end value.
-			return (!(time < num)) ? EaseInCubic(2f * (duration - time), begin + change, -0.5f * change, duration) : EaseInCubic(2f * time, begin, 0.5f * change, duration);
+			return (!(time < halfDuration)) ? EaseInCubic(2f * (duration - time), begin + change, -0.5f * change, duration) : EaseInCubic(2f * time, begin, 0.5f * change, duration);
 		}
 
 		public static float EaseLinear(float time, float begin, float change, float duration)
@@ -283,9 +283,9 @@ namespace App
 			return this;
 		}
 
-		public Tween SetEase(EaseFunction newType)
+		public Tween SetEase(EaseFunction easing)
 		{
-			ease = newType;
+			ease = easing;
 			RefreshValue();
 			return this;
 		}
