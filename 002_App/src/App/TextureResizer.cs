@@ -22,19 +22,19 @@ namespace App
 
     public static void Resize(Texture2D input, int width, int height)
     {
-      Fresize(input, width, height, false);
+      ResizeCore(input, width, height, false);
     }
 
     public static void ResizeBilinear(Texture2D input, int width, int height)
     {
-      Fresize(input, width, height, true);
+      ResizeCore(input, width, height, true);
     }
 
     /// <summary>
     /// The factors map a destination pixel to its source coordinate: nearest uses
     /// source/destination (256 to 128 gives 2), bilinear uses (source-1)/destination.
     /// </summary>
-    private static void Fresize(Texture2D input, int width, int height, bool filter)
+    private static void ResizeCore(Texture2D input, int width, int height, bool filter)
     {
       originalPixelBuffer_ = input.GetPixels();
       resizedPixelBuffer_ = new Color[width * height];
@@ -69,16 +69,16 @@ namespace App
         int i = 0;
         for (i = 0; i < processorCount - 1; ++i)
         {
-          var lp = new RowRange(threadHeight * i, threadHeight * (i + 1));
+          var rows = new RowRange(threadHeight * i, threadHeight * (i + 1));
           ParameterizedThreadStart threadFunc = filter ? (ParameterizedThreadStart)ResizeRowsBilinear : ResizeRowsNearest;
           var thread = new Thread(threadFunc);
-          thread.Start(lp);
+          thread.Start(rows);
         }
-        var lpLast = new RowRange(threadHeight * i, height);
+        var lastRows = new RowRange(threadHeight * i, height);
         // The calling thread does the last band itself, then waits until every band, its own
         // included, has counted in.
-        if (filter) ResizeRowsBilinear(lpLast);
-        else ResizeRowsNearest(lpLast);
+        if (filter) ResizeRowsBilinear(lastRows);
+        else ResizeRowsNearest(lastRows);
 
         while (handledThreadsCount_ < processorCount)
         {
@@ -88,9 +88,9 @@ namespace App
       else
       {
         // для однопоточной версии даем все в один поток
-        var lp = new RowRange(0, height);
-        if (filter) ResizeRowsBilinear(lp);
-        else ResizeRowsNearest(lp);
+        var rows = new RowRange(0, height);
+        if (filter) ResizeRowsBilinear(rows);
+        else ResizeRowsNearest(rows);
       }
 
       // The buffer holds width*height pixels and must be applied after the resize.
@@ -101,8 +101,8 @@ namespace App
 
     public static void ResizeRowsBilinear(System.Object threadParam)
     {
-      RowRange lp = (RowRange)threadParam;
-      for (int y = lp.StartRow; y < lp.EndRow; ++y)
+      RowRange rows = (RowRange)threadParam;
+      for (int y = rows.StartRow; y < rows.EndRow; ++y)
       {
         int ay = (int)Mathf.Floor(y * factorY_);
         int ayOffset0 = ay * pixOriginalRowSize_;
@@ -132,8 +132,8 @@ namespace App
 
     public static void ResizeRowsNearest(System.Object threadParam)
     {
-      RowRange lp = (RowRange)threadParam;
-      for (int y = lp.StartRow; y < lp.EndRow; ++y)
+      RowRange rows = (RowRange)threadParam;
+      for (int y = rows.StartRow; y < rows.EndRow; ++y)
       {
         // Truncation picks the source row; 1.99 * 3 selects row 5.
         int offset0 = (int)(factorY_ * y) * pixOriginalRowSize_;
@@ -164,10 +164,10 @@ namespace App
       public int StartRow;
       public int EndRow;
 
-      public RowRange(int f, int t)
+      public RowRange(int startRow, int endRow)
       {
-        StartRow = f;
-        EndRow = t;
+        StartRow = startRow;
+        EndRow = endRow;
       }
     }
   }
