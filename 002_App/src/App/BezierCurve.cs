@@ -28,9 +28,9 @@ namespace App
 		/// </summary>
 		public Vector3 Evaluate(float t)
 		{
-			Vector3 a = this.Start + (this.Control - this.Start) * t;
-			Vector3 b2 = this.Control + (this.End - this.Control) * t;
-			return a + (b2 - a) * t;
+			Vector3 startToControl = this.Start + (this.Control - this.Start) * t;
+			Vector3 controlToEnd = this.Control + (this.End - this.Control) * t;
+			return startToControl + (controlToEnd - startToControl) * t;
 		}
 
 		/// <summary>

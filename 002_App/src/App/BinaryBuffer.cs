@@ -41,10 +41,10 @@ namespace App
 
     public int ReadInt32()
     {
-      var rr = new byte[4];
-      stream_.Read(rr, 0, rr.Length);
+      var bytes = new byte[4];
+      stream_.Read(bytes, 0, bytes.Length);
       // Bytes 01 02 00 00 give 513. Bytes a short read didn't fill stay zero.
-      return rr[0] | (rr[1] << 8) | (rr[2] << 16) | (rr[3] << 24);
+      return bytes[0] | (bytes[1] << 8) | (bytes[2] << 16) | (bytes[3] << 24);
     }
 
     public string ReadString()
@@ -85,12 +85,12 @@ namespace App
       }
     }
 
-    public void WriteInt32(int dd)
+    public void WriteInt32(int value)
     {
-      stream_.WriteByte((byte)(dd & 0xFF));
-      stream_.WriteByte((byte)((dd >> 8) & 0xFF));
-      stream_.WriteByte((byte)((dd >> 16) & 0xFF));
-      stream_.WriteByte((byte)((dd >> 24) & 0xFF));
+      stream_.WriteByte((byte)(value & 0xFF));
+      stream_.WriteByte((byte)((value >> 8) & 0xFF));
+      stream_.WriteByte((byte)((value >> 16) & 0xFF));
+      stream_.WriteByte((byte)((value >> 24) & 0xFF));
     }
 
     public byte[] ReadBytes()

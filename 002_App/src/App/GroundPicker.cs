@@ -13,7 +13,7 @@ namespace App
 		/// tagged "Walkable". A non-walkable hit stops the search when the predicate returns false;
 		/// otherwise it sets anyInteract and the search goes on.
 		/// </summary>
-		public static Vector3? PickWalkablePoint(Vector2 screenPos, Predicate<Transform> intereactDoNotContinue, out bool anyInteract)
+		public static Vector3? PickWalkablePoint(Vector2 screenPos, Predicate<Transform> continuePastHit, out bool anyInteract)
 		{
 			Ray ray = Camera.main.ScreenPointToRay(screenPos);
 			RaycastHit[] array = Physics.RaycastAll(ray, float.PositiveInfinity, (1 << GameLayers.GetDefaultLayer()) | (1 << GameLayers.GetInvisibleLayer()));
@@ -29,7 +29,7 @@ namespace App
 					{
 						return raycastHit.point;
 					}
-					if (intereactDoNotContinue != null && !intereactDoNotContinue(raycastHit.transform))
+					if (continuePastHit != null && !continuePastHit(raycastHit.transform))
 					{
 						break;
 					}
@@ -38,10 +38,10 @@ namespace App
 			}
 			return null;
 		}
-		public static Vector3? PickWalkablePoint(Vector2 screenPos, Predicate<Transform> intereactDoNotContinue)
+		public static Vector3? PickWalkablePoint(Vector2 screenPos, Predicate<Transform> continuePastHit)
 		{
 			bool anyInteract;
-			return PickWalkablePoint(screenPos, intereactDoNotContinue, out anyInteract);
+			return PickWalkablePoint(screenPos, continuePastHit, out anyInteract);
 		}
 
 		public static Vector3? PickWalkablePoint(Vector2 screenPos, bool loopOnInteract = false)

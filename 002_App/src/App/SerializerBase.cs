@@ -28,9 +28,9 @@ namespace App
     protected abstract void WriteData();
     protected abstract void ReadData();
 
-    public void LoadFromBase64(string invailBase64String)
+    public void LoadFromBase64(string base64)
     {
-      LoadBytes(Convert.FromBase64String(invailBase64String));
+      LoadBytes(Convert.FromBase64String(base64));
     }
 
     /// <summary>
@@ -113,17 +113,17 @@ namespace App
     /// </summary>
     protected int ReadInt32()
     {
-      var rr = new byte[4];
-      GetStream().Read(rr, 0, rr.Length);
-      return rr[0] | (rr[1] << 8) | (rr[2] << 16) | (rr[3] << 24);
+      var bytes = new byte[4];
+      GetStream().Read(bytes, 0, bytes.Length);
+      return bytes[0] | (bytes[1] << 8) | (bytes[2] << 16) | (bytes[3] << 24);
     }
 
-    protected void WriteInt32(int dd)
+    protected void WriteInt32(int value)
     {
-      GetStream().WriteByte((byte) (dd & 0xFF));
-      GetStream().WriteByte((byte) ((dd >> 8) & 0xFF));
-      GetStream().WriteByte((byte) ((dd >> 16) & 0xFF));
-      GetStream().WriteByte((byte) ((dd >> 24) & 0xFF));
+      GetStream().WriteByte((byte) (value & 0xFF));
+      GetStream().WriteByte((byte) ((value >> 8) & 0xFF));
+      GetStream().WriteByte((byte) ((value >> 16) & 0xFF));
+      GetStream().WriteByte((byte) ((value >> 24) & 0xFF));
     }
 
     /// <summary>
