@@ -107,7 +107,7 @@ namespace App
 
         private static int GetTextureSize(Texture2D tex)
         {
-            int mult = tex.width * tex.height;
+            int texelCount = tex.width * tex.height;
             int w = tex.width;
             int h = tex.height;
             // This counts the whole halving chain whenever mipmapCount is above 1, and stops once
@@ -117,7 +117,7 @@ namespace App
             {
                 w /= 2;
                 h /= 2;
-                mult += w * h;
+                texelCount += w * h;
             }
             // The texel count is scaled by an estimated bytes per texel, with fractions for
             // compressed formats. Formats not listed count as 0.
@@ -125,27 +125,27 @@ namespace App
             {
                 case TextureFormat.ARGB4444:
                 case TextureFormat.RGBA4444:
-                    return mult * 2;
+                    return texelCount * 2;
                 case TextureFormat.RGB24:
                 case TextureFormat.RGB565:
-                    return mult * 3;
+                    return texelCount * 3;
                 case TextureFormat.RGBA32:
                 case TextureFormat.ARGB32:
                 case TextureFormat.BGRA32:
-                    return mult * 4;
+                    return texelCount * 4;
                 case TextureFormat.Alpha8:
                 case TextureFormat.DXT5:
                 case TextureFormat.ATC_RGBA8:
-                    return mult;
+                    return texelCount;
                 case TextureFormat.PVRTC_RGB2:
                 case TextureFormat.PVRTC_RGBA2:
-                    return mult / 4;
+                    return texelCount / 4;
                 case TextureFormat.DXT1:
                 case TextureFormat.PVRTC_RGB4:
                 case TextureFormat.PVRTC_RGBA4:
                 case TextureFormat.ETC_RGB4:
                 case TextureFormat.ATC_RGB4:
-                    return mult / 2;
+                    return texelCount / 2;
                 default:
                     return 0;
             }

@@ -109,10 +109,10 @@ namespace App
 			bool result = defaultValue;
 			if (text != null && !bool.TryParse(text, out result))
 			{
-				int num;
-				if (int.TryParse(text, out num))
+				int intValue;
+				if (int.TryParse(text, out intValue))
 				{
-					result = (num != 0);
+					result = (intValue != 0);
 				}
 				else
 				{

@@ -261,21 +261,21 @@ namespace App
 					startValue = endValue;
 					endValue = tempStartValue;
 				}
-				for (int lowerScanX = startX; lowerScanX <= endX; lowerScanX++)
+				for (int flatRowX = startX; flatRowX <= endX; flatRowX++)
 				{
-					float lowerScanValue = (endX - startX <= 0) ? Mathf.Max(startValue, endValue) : (startValue + (endValue - startValue) * (lowerScanX - startX) / (endX - startX));
-					yield return new WeightedPoint(swapped ? new GridPoint(midY, lowerScanX) : new GridPoint(lowerScanX, midY), lowerScanValue);
+					float flatRowValue = (endX - startX <= 0) ? Mathf.Max(startValue, endValue) : (startValue + (endValue - startValue) * (flatRowX - startX) / (endX - startX));
+					yield return new WeightedPoint(swapped ? new GridPoint(midY, flatRowX) : new GridPoint(flatRowX, midY), flatRowValue);
 				}
 			}
 			else
 			{
 				// Lower half includes B's row and C's row, between edges BC and AC.
-				for (int upperScanY = vertexB.Y; upperScanY <= vertexC.Y; upperScanY++)
+				for (int lowerHalfY = vertexB.Y; lowerHalfY <= vertexC.Y; lowerHalfY++)
 				{
-					int lowerEdgeX = vertexB.X + (vertexC.X - vertexB.X) * (upperScanY - vertexB.Y) / spanBC;
-					int upperEdgeX = vertexA.X + (vertexC.X - vertexA.X) * (upperScanY - vertexA.Y) / spanAC;
-					float lowerEdgeValue = vertexB.Weight + (vertexC.Weight - vertexB.Weight) * (upperScanY - vertexB.Y) / spanBC;
-					float upperEdgeValue = vertexA.Weight + (vertexC.Weight - vertexA.Weight) * (upperScanY - vertexA.Y) / spanAC;
+					int lowerEdgeX = vertexB.X + (vertexC.X - vertexB.X) * (lowerHalfY - vertexB.Y) / spanBC;
+					int upperEdgeX = vertexA.X + (vertexC.X - vertexA.X) * (lowerHalfY - vertexA.Y) / spanAC;
+					float lowerEdgeValue = vertexB.Weight + (vertexC.Weight - vertexB.Weight) * (lowerHalfY - vertexB.Y) / spanBC;
+					float upperEdgeValue = vertexA.Weight + (vertexC.Weight - vertexA.Weight) * (lowerHalfY - vertexA.Y) / spanAC;
 					if (lowerEdgeX > upperEdgeX)
 					{
 						int tempLowerEdgeX = lowerEdgeX;
@@ -285,10 +285,10 @@ namespace App
 						lowerEdgeValue = upperEdgeValue;
 						upperEdgeValue = tempLowerEdgeValue;
 					}
-					for (int secondScanX = lowerEdgeX; secondScanX <= upperEdgeX; secondScanX++)
+					for (int lowerHalfX = lowerEdgeX; lowerHalfX <= upperEdgeX; lowerHalfX++)
 					{
-						float secondScanValue = (upperEdgeX - lowerEdgeX <= 0) ? Mathf.Max(lowerEdgeValue, upperEdgeValue) : (lowerEdgeValue + (upperEdgeValue - lowerEdgeValue) * (secondScanX - lowerEdgeX) / (upperEdgeX - lowerEdgeX));
-						yield return new WeightedPoint(swapped ? new GridPoint(upperScanY, secondScanX) : new GridPoint(secondScanX, upperScanY), secondScanValue);
+						float lowerHalfValue = (upperEdgeX - lowerEdgeX <= 0) ? Mathf.Max(lowerEdgeValue, upperEdgeValue) : (lowerEdgeValue + (upperEdgeValue - lowerEdgeValue) * (lowerHalfX - lowerEdgeX) / (upperEdgeX - lowerEdgeX));
+						yield return new WeightedPoint(swapped ? new GridPoint(lowerHalfY, lowerHalfX) : new GridPoint(lowerHalfX, lowerHalfY), lowerHalfValue);
 					}
 				}
 			}

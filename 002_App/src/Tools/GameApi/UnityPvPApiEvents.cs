@@ -10,10 +10,10 @@ namespace Tools.GameApi
         private MatchManager model;
         private NetworkView networkView;
 
-        internal static UnityPvPApiEvents Create(MatchManager aModel)
+        internal static UnityPvPApiEvents Create(MatchManager model)
         {
             UnityPvPApiEvents result = GetInstance<UnityPvPApiEvents>();
-            result.model = aModel;
+            result.model = model;
             result.networkView = result.gameObject.GetComponent<NetworkView>();
             if (result.networkView == null)
                 result.networkView = result.gameObject.AddComponent<NetworkView>();
@@ -28,12 +28,12 @@ namespace Tools.GameApi
             if (bytes != null)
             {
                 GameState newInfo = new GameState(bytes);
-                TurnState ts = newInfo.TurnState;
-                if (ts == TurnState.My)
-                    ts = TurnState.Others;
-                else if (ts == TurnState.Others)
-                    ts = TurnState.My;
-                newInfo.ApplyTurnState(ts);
+                TurnState turnState = newInfo.TurnState;
+                if (turnState == TurnState.My)
+                    turnState = TurnState.Others;
+                else if (turnState == TurnState.Others)
+                    turnState = TurnState.My;
+                newInfo.ApplyTurnState(turnState);
                 newInfo.SwapLabels();
                 bytes = ((SerializerBase)newInfo).SerializeToBytes();
             }
