@@ -24,7 +24,7 @@ namespace Tools.GameApi
         internal void SendMatchInfo(GameState info)
         {
             model.Log("Try send match info...");
-            byte[] bytes = info == null ? null : ((SerializerBase)info).SerializeToBytes();
+            byte[] bytes = info == null ? null : info.SerializeToBytes();
             if (bytes != null)
             {
                 GameState newInfo = new GameState(bytes);
@@ -35,7 +35,7 @@ namespace Tools.GameApi
                     turnState = TurnState.My;
                 newInfo.ApplyTurnState(turnState);
                 newInfo.SwapLabels();
-                bytes = ((SerializerBase)newInfo).SerializeToBytes();
+                bytes = newInfo.SerializeToBytes();
             }
             networkView.RPC("TurnUpdateReport", RPCMode.Others, bytes);
         }
@@ -45,7 +45,7 @@ namespace Tools.GameApi
             model.Log("Try send client info...");
             string id = model.GetClientId();
             Player info = new Player("SecondPlayer", null, null);
-            networkView.RPC("ClientConnectedIdReport", RPCMode.Others, id, ((SerializerBase)info).SerializeToBytes());
+            networkView.RPC("ClientConnectedIdReport", RPCMode.Others, id, info.SerializeToBytes());
         }
 
         [RPC]
