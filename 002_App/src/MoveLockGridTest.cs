@@ -57,8 +57,7 @@ public class MoveLockGridTest : MonoBehaviour {
             return;
         }
 
-        Vector3? previous = this.lastPosition;
-        if (!previous.HasValue) {
+        if (!this.lastPosition.HasValue) {
             // The first frame only records the position. Moves are resolved from the last accepted
             // position from then on.
             this.lastPosition = this.Target.transform.position;

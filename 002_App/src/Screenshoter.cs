@@ -22,14 +22,13 @@ public class Screenshoter : MonoBehaviour
 		Camera[] array = UnityEngine.Object.FindObjectsOfType<Camera>();
 		if (array.Length > 0)
 		{
-			Camera[] array2 = array;
 			if (Screenshoter.depthComparison == null)
 			{
 				Screenshoter.depthComparison = new Comparison<Camera>(Screenshoter.CompareByDepthDescending);
 			}
 			// Sorted by descending depth, so the camera rendered last captures the full composited
 			// frame.
-			Array.Sort<Camera>(array2, Screenshoter.depthComparison);
+			Array.Sort<Camera>(array, Screenshoter.depthComparison);
 			array[0].gameObject.AddComponent<Screenshoter>().Init(onCaptured);
 		}
 		else

@@ -61,10 +61,9 @@ namespace App
             StringBuilder sb = new StringBuilder();
             sb.AppendLine("Dump textures:");
             Texture2D[] ars = (Texture2D[])(Resources.FindObjectsOfTypeAll(typeof(Texture2D)));
-            Texture2D[] at = ars;
-            // ars and at are the same array, so the in-place sort makes the loop below list
+            // The in-place sort makes the loop below list
             // textures from smallest to largest estimated size.
-            System.Array.Sort(at, (left, right) => GetTextureSize(left).CompareTo(GetTextureSize(right)));
+            System.Array.Sort(ars, (left, right) => GetTextureSize(left).CompareTo(GetTextureSize(right)));
             foreach (Texture2D tex in ars)
             {
                 int size = GetTextureSize(tex);
@@ -282,7 +281,7 @@ namespace App
                 form.AddField("from", ((!sentByUser ? "":"[Userlog] ") + deviceName + " / " + deviceId));
 
                 // Constructing WWW starts the request. Nothing waits for it or checks the result.
-                WWW www = new WWW(GameConfig.LogSendUrl(), form);
+                new WWW(GameConfig.LogSendUrl(), form);
             }
         }
 

@@ -21,10 +21,9 @@ namespace App
 			if (array != null && array.Length > 0)
 			{
 				Array.Sort(array, CompareByDistance);
-				RaycastHit[] array2 = array;
-				for (int i = 0; i < array2.Length; i++)
+				for (int i = 0; i < array.Length; i++)
 				{
-					RaycastHit raycastHit = array2[i];
+					RaycastHit raycastHit = array[i];
 					if (HasTagInParents(raycastHit.transform, "Walkable"))
 					{
 						return raycastHit.point;
@@ -55,10 +54,9 @@ namespace App
 				Array.Sort(array, CompareByDistance);
 				if (loopOnInteract)
 				{
-					RaycastHit[] array2 = array;
-					for (int i = 0; i < array2.Length; i++)
+					for (int i = 0; i < array.Length; i++)
 					{
-						RaycastHit raycastHit = array2[i];
+						RaycastHit raycastHit = array[i];
 						if (HasTagInParents(raycastHit.transform, "Walkable"))
 						{
 							return raycastHit.point;

@@ -141,9 +141,8 @@ namespace App
 			return begin + change * time / duration;
 		}
 
-		public static EaseFunction GetEase(EaseType t)
+		public static EaseFunction GetEase(EaseType easeType)
 		{
-			EaseType easeType = t;
 			if (easeType == EaseType.Out)
 			{
 				return EaseOutCubic;
