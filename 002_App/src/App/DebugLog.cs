@@ -60,11 +60,11 @@ namespace App
             int totalSize = 0;
             StringBuilder sb = new StringBuilder();
             sb.AppendLine("Dump textures:");
-            Texture2D[] ars = (Texture2D[])(Resources.FindObjectsOfTypeAll(typeof(Texture2D)));
+            Texture2D[] textures = (Texture2D[])(Resources.FindObjectsOfTypeAll(typeof(Texture2D)));
             // The in-place sort makes the loop below list
             // textures from smallest to largest estimated size.
-            System.Array.Sort(ars, (left, right) => GetTextureSize(left).CompareTo(GetTextureSize(right)));
-            foreach (Texture2D tex in ars)
+            System.Array.Sort(textures, (left, right) => GetTextureSize(left).CompareTo(GetTextureSize(right)));
+            foreach (Texture2D tex in textures)
             {
                 int size = GetTextureSize(tex);
                 sb.AppendFormat("\t{0}: {1}x{2} aniso={3}, filter={4}, texel={5}, wrap={6}, format={7}, mipmaps={8}, size={9}\n",
