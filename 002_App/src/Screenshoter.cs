@@ -51,7 +51,7 @@ public class Screenshoter : MonoBehaviour
 		{
 			try
 			{
-				this.texture.ReadPixels(new Rect(0f, 0f, (float)Screen.width, (float)Screen.height), 0, 0);
+				this.texture.ReadPixels(new Rect(0f, 0f, Screen.width, Screen.height), 0, 0);
 				this.texture.Apply();
 			}
 			catch (Exception)

@@ -57,7 +57,7 @@ namespace App
         private void AnimateToTarget()
         {
             // Duration is 0.8 s per page of distance, capped at 1 s. Example: 0.5 pages → 0.4 s.
-            Tween.Prepare(this, Mathf.Min(1f, Mathf.Abs(ScrollPosition - TargetPage) * 0.8f), ScrollPosition, (float)TargetPage)
+            Tween.Prepare(this, Mathf.Min(1f, Mathf.Abs(ScrollPosition - TargetPage) * 0.8f), ScrollPosition, TargetPage)
                 .OnUpdate(OnTweenUpdate)
                 .OnComplete(OnTweenComplete);
         }

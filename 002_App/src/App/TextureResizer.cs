@@ -118,7 +118,7 @@ namespace App
           Lerp(
             Lerp(originalPixelBuffer_[ayOffset0 + ax], originalPixelBuffer_[ayOffset0 + ax + 1], tx),
             Lerp(originalPixelBuffer_[ayOffset1 + ax], originalPixelBuffer_[ayOffset1 + ax + 1], tx),
-            y * factorY_ - (int)ay
+            y * factorY_ - ay
           );
 
         }

@@ -209,11 +209,11 @@ public struct GridPoint {
 	}
 
 	public float Magnitude() {
-		return Mathf.Sqrt((float)(X * X + Y * Y));
+		return Mathf.Sqrt(X * X + Y * Y);
 	}
 
 	public Vector2 ToVector2() {
-		return new Vector2((float)X, (float)Y);
+		return new Vector2(X, Y);
 	}
 
 	public GridPoint ToCardinal() {
@@ -261,7 +261,7 @@ public struct GridPoint {
 
 	public static float EuclideanDistance(GridPoint from, GridPoint to) {
 		GridPoint delta = to - from;
-		return Mathf.Sqrt((float)(delta.X * delta.X + delta.Y * delta.Y));
+		return Mathf.Sqrt(delta.X * delta.X + delta.Y * delta.Y);
 	}
 
 	public override bool Equals(object obj) {
@@ -388,7 +388,7 @@ public class ChunkedGrid<T> {
 
 	public ChunkedGrid(int chunkSize, Dictionary<GridPoint, T[, ]> chunks) {
 		this.chunkSize = chunkSize;
-		this.inverseChunkSize = 1f / (float)this.chunkSize;
+		this.inverseChunkSize = 1f / this.chunkSize;
 		this.chunks = chunks;
 	}
 
@@ -415,8 +415,8 @@ public class ChunkedGrid<T> {
 		// Floor, not truncation, so negative coordinates land in the chunk below zero. With
 		// chunkSize 16, x = -1 gives chunkX -1 and local index -1 - (-16) = 15, while x = 17 gives
 		// chunk 1, local 1.
-		int chunkX = Mathf.FloorToInt((float)x * this.inverseChunkSize);
-		int chunkY = Mathf.FloorToInt((float)y * this.inverseChunkSize);
+		int chunkX = Mathf.FloorToInt(x * this.inverseChunkSize);
+		int chunkY = Mathf.FloorToInt(y * this.inverseChunkSize);
 		T[, ] chunk;
 		this.chunks.TryGetValue(new GridPoint(chunkX, chunkY), out chunk);
 		// A missing chunk reads as default(T), the same as a cell that was never set.
@@ -427,8 +427,8 @@ public class ChunkedGrid<T> {
 	}
 
 	public void SetCell(int x, int y, T value) {
-		int chunkX = Mathf.FloorToInt((float)x * this.inverseChunkSize);
-		int chunkY = Mathf.FloorToInt((float)y * this.inverseChunkSize);
+		int chunkX = Mathf.FloorToInt(x * this.inverseChunkSize);
+		int chunkY = Mathf.FloorToInt(y * this.inverseChunkSize);
 		T[, ] chunk;
 		this.chunks.TryGetValue(new GridPoint(chunkX, chunkY), out chunk);
 		// Chunks are created only on write, and always at full size. Writing default(T) still
