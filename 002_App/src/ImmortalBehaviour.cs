@@ -8,7 +8,7 @@ public class ImmortalBehaviour : MonoBehaviour
     protected static T GetInstance<T>() where T : ImmortalBehaviour
     {
         System.Type type = typeof(T);
-        T component = _sInstances.ContainsKey(type) ? ((T)((object)_sInstances[type])) : ((T)((object)FindObjectOfType(typeof(T))));
+        T component = _sInstances.ContainsKey(type) ? ((T)_sInstances[type]) : ((T)FindObjectOfType(typeof(T)));
         if (component == null)
         {
             GameObject gameObject = new GameObject(typeof(T).ToString());

@@ -53,11 +53,11 @@ public class GameObjectUtils {
 	}
 
 	public static T FindAny<T>() where T : UnityEngine.Object {
-		return (T)((object)UnityEngine.Object.FindObjectOfType(typeof(T)));
+		return (T)UnityEngine.Object.FindObjectOfType(typeof(T));
 	}
 
 	public static T[] FindAll<T>() where T : UnityEngine.Object {
-		return (T[])((object)UnityEngine.Object.FindObjectsOfType(typeof(T)));
+		return (T[])UnityEngine.Object.FindObjectsOfType(typeof(T));
 	}
 
 	public static GameObject CloneObject(GameObject original) {
@@ -65,7 +65,7 @@ public class GameObjectUtils {
 	}
 
 	public static T CloneComponent<T>(T original) where T : MonoBehaviour {
-		return (T)((object)UnityEngine.Object.Instantiate(original));
+		return (T)UnityEngine.Object.Instantiate(original);
 	}
 
 	public static GameObject RaycastFromScreen(Camera camera, Vector3 screenPoint) {
