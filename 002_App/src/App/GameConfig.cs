@@ -39,7 +39,7 @@ namespace App
 						current.Key,
 						GetString(current.Key, null),
 						GetBool(current.Key, false),
-						GetFloat(current.Key, 0f/0f),
+						GetFloat(current.Key, float.NaN),
 						GetInt(current.Key, 0)
 					});
 				}
@@ -87,7 +87,7 @@ namespace App
 		/// The default is NaN, so callers that omit one can test float.IsNaN to tell "not
 		/// configured" apart from a real 0.
 		/// </summary>
-		private static float GetFloat(string key, float defaultValue = 0f/0f)
+		private static float GetFloat(string key, float defaultValue = float.NaN)
 		{
 			string text = GetRaw(key);
 			float result = defaultValue;
@@ -475,32 +475,32 @@ namespace App
 
 		public static float ResolutionMultiplier()
 		{
-			return GetFloat("ResolutionMultiplier", 0f/0f);
+			return GetFloat("ResolutionMultiplier", float.NaN);
 		}
 
 		public static float OverrideDpi()
 		{
-			return GetFloat("OverrideDpi", 0f/0f);
+			return GetFloat("OverrideDpi", float.NaN);
 		}
 
 		public static float OutlineHeight()
 		{
-			return GetFloat("OutlineHeight", 0f/0f);
+			return GetFloat("OutlineHeight", float.NaN);
 		}
 
 		public static float ShotQuakeAmplitude()
 		{
-			return GetFloat("ShotQuakeAmplitude", 0f/0f);
+			return GetFloat("ShotQuakeAmplitude", float.NaN);
 		}
 
 		public static float ShotOneQuakeDuration()
 		{
-			return GetFloat("ShotOneQuakeDuration", 0f/0f);
+			return GetFloat("ShotOneQuakeDuration", float.NaN);
 		}
 
 		public static float ShotQueueQuakeDuration()
 		{
-			return GetFloat("ShotQueueQuakeDuration", 0f/0f);
+			return GetFloat("ShotQueueQuakeDuration", float.NaN);
 		}
 
 		public static int LogSendTarget()
