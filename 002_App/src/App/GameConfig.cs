@@ -470,7 +470,7 @@ namespace App
 
 		public static float ZoomSpeed()
 		{
-			return GetFloat("ZoomSpeed", 1f);
+			return GetFloat("ZoomSpeed", DefaultZoomSpeed);
 		}
 
 		public static float ResolutionMultiplier()
