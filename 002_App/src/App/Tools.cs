@@ -596,7 +596,7 @@ public class ExpiringKeySet {
 			return;
 		// A stored value of 0 means the key never expires. Otherwise it holds an absolute UTC tick
 		// count, at 10,000 ticks per millisecond, so 1,000 ms adds 10,000,000 ticks.
-		this.entries[key] = (milliseconds <= 0L) ? 0L : (DateTime.UtcNow.Ticks + milliseconds * 10000L);
+		this.entries[key] = (milliseconds <= 0L) ? 0L : (DateTime.UtcNow.Ticks + milliseconds * TimeSpan.TicksPerMillisecond);
 	}
 
 	public void Remove(object key) {
