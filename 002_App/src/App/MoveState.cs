@@ -3,11 +3,11 @@ using UnityEngine;
 namespace App
 {
 /// <summary>
-/// Value type, so assigning or passing it copies Speed and Offset.
+/// Value type, so assigning or passing it copies Time and Position.
 /// </summary>
 public struct MoveState
 {
-public float Speed;
-public Vector2 Offset;
+public float Time;
+public Vector2 Position;
 }
 }

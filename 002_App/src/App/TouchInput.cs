@@ -399,8 +399,7 @@ namespace App
             {
                 samples = new List<MoveState>();
             }
-            // Speed holds the frame time, not a speed; Offset is the absolute position.
-            samples.Add(new MoveState { Offset = touch.Position, Speed = time });
+            samples.Add(new MoveState { Position = touch.Position, Time = time });
             Gesture.Pressed = touch.Phase != TouchPhase.Ended && touch.Phase != TouchPhase.Canceled;
             // A new press, or a different finger id in the single slot, closes the old drag and
             // re-anchors pressPosition.
