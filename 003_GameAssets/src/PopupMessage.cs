@@ -54,7 +54,7 @@ public class PopupMessage : MonoBehaviour
 		_panel.depth = int.MaxValue;
 		_label = WidgetFactory.CreateWrappedLabel(_panel.gameObject);
 		Fonts.ApplyTo(_label, Fonts.GetHugeFont);
-		_label.color = new Color32((byte)217, (byte)126, (byte)31, byte.MaxValue);
+		_label.color = Colors.Orange;
 		_label.effectStyle = UILabel.Effect.Outline;
 		_label.effectDistance = DpiScale.Scale(Vector2.one);
 		_label.effectColor = Color.black;

@@ -104,7 +104,7 @@ public class ShortMessage : MonoBehaviour {
 		// targetY once tween.CurrentValue reaches 0.2 and stays there.
 		this.transform.localPosition = new Vector3(
 			this.transform.localPosition.x,
-			Mathf.Lerp(this.startY, this.targetY, tween.CurrentValue * 5.0f),
+			Mathf.Lerp(this.startY, this.targetY, tween.CurrentValue * MoveUpSpeed),
 			this.transform.localPosition.z
 		);
 	}

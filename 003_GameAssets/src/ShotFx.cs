@@ -193,7 +193,7 @@ public partial class ShotFx : MonoBehaviour
 	private GameObject CreateSplash(int count)
 	{
 		// Random start angle so consecutive splashes do not line up.
-		float startAngle = Random.Range(0f, 3.14159274f * 2f);
+		float startAngle = Random.Range(0f, Mathf.PI * 2f);
 		Vector3[] vertices = new Vector3[count * 6 + 4];
 		Vector2[] uvs = new Vector2[count * 6 + 4];
 		int[] triangles = new int[count * 12 + 6];
@@ -202,9 +202,9 @@ public partial class ShotFx : MonoBehaviour
 			float length = Random.Range(0.4f, 0.8f);
 			// Petals split the full circle evenly; with count 4 each spans 90 degrees, its mid
 			// vertex at 45 and pushed out by 1.41.
-			float angleFrom = startAngle + (float)i * 3.14159274f * 2f / (float)count;
-			float angleTo = angleFrom + 3.14159274f * 2f / (float)count;
-			float angleMid = angleFrom + 3.14159274f / (float)count;
+			float angleFrom = startAngle + (float)i * Mathf.PI * 2f / (float)count;
+			float angleTo = angleFrom + Mathf.PI * 2f / (float)count;
+			float angleMid = angleFrom + Mathf.PI / (float)count;
 			float depth = length / 2f;
 			vertices[i * 6] = new Vector3(Mathf.Sin(angleFrom), Mathf.Cos(angleFrom), depth) * length;
 			vertices[i * 6 + 1] = new Vector3(Mathf.Sin(angleMid), Mathf.Cos(angleMid), depth) * 1.41f * length;

@@ -7,10 +7,6 @@ using Object = UnityEngine.Object;
 
 public class StunStarsFx : MonoBehaviour
 {
-	/// <summary>
-	/// Loops below use the literal 2 and 6; keep them in step with these constants and the stars
-	/// array size.
-	/// </summary>
 	private const int StarsPerRing = 6;
 
 	private const float RingRadius = 0.2f;
@@ -41,7 +37,7 @@ public class StunStarsFx : MonoBehaviour
 		// destroyed in OnDestroy.
 		material.hideFlags = HideFlags.HideAndDontSave;
 		this.starMaterial = material;
-		this.stars = new PrimarySprite[2, 6];
+		this.stars = new PrimarySprite[2, StarsPerRing];
 		Quaternion upperRotation = Quaternion.identity;
 		// Two rings tilted opposite ways (30 and -20 degrees) so the stars cross rather than
 		// overlap.
@@ -51,7 +47,7 @@ public class StunStarsFx : MonoBehaviour
 		this.ringRotations = new Quaternion[] { upperRotation, lowerRotation };
 		for (int i = 0; i < 2; i++)
 		{
-			for (int j = 0; j < 6; j++)
+			for (int j = 0; j < StarsPerRing; j++)
 			{
 				PrimarySprite primarySprite = GameObjectUtils.CreateChild<PrimarySprite>(base.gameObject, null).Initialize(material);
 				primarySprite.transform.localScale = Vector3.one * 0.13f;
@@ -79,7 +75,7 @@ public class StunStarsFx : MonoBehaviour
 	protected void FixedUpdate()
 	{
 		// One half-turn per second, tied to the fixed timestep.
-		this.angle += 3.14159274f * Time.fixedDeltaTime;
+		this.angle += Mathf.PI * Time.fixedDeltaTime;
 		this.UpdateStars();
 		// Stars update once more before self-destruction when the target is gone.
 		if (this._target == null)
@@ -97,11 +93,11 @@ public class StunStarsFx : MonoBehaviour
 		Transform cameraTransform = (Camera.main != null ? Camera.main.transform : null);
 		for (int i = 0; i < 2; i++)
 		{
-			for (int j = 0; j < 6; j++)
+			for (int j = 0; j < StarsPerRing; j++)
 			{
 				// Stars are 60 degrees apart; the second ring is shifted 0.5 rad and sits 0.1
 				// farther out (radius 0.3).
-				float starAngle = this.angle + (float)j * 2f * 3.14159274f / 6f + (float)i * 0.5f;
+				float starAngle = this.angle + (float)j * 2f * Mathf.PI / StarsPerRing + (float)i * 0.5f;
 				float radius = RingRadius + 0.1f * (float)i;
 				PrimarySprite primarySprite = this.stars[i, j];
 				if (cameraTransform != null)

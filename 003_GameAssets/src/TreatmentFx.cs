@@ -76,7 +76,7 @@ public class TreatmentFx : MonoBehaviour
 				{
 					// Four bubbles 90 degrees apart; each wave turns the set by 0.1*pi/4 so waves
 					// spiral.
-					this.CreateBubble().SetAngleOffset(((float)(i * 2) + (float)this.waveIndex * 0.1f) * 3.14159274f / 4f);
+					this.CreateBubble().SetAngleOffset(((float)(i * 2) + (float)this.waveIndex * 0.1f) * Mathf.PI / 4f);
 				}
 				this.waveIndex++;
 				// Six waves (0 to 5) in total; the object lingers 1 s so the last bubbles can

@@ -35,7 +35,7 @@ namespace MeshGeneration {
 			if (cells != null && cells.Count > 0) {
 				// Corners run clockwise from the back-left when seen from above; with CellHalfSize
 				// 0.4 each quad leaves a 0.2 gap to a neighbour one unit away.
-				Vector3[] corners = new[] { new Vector3(-0.4f, 0f, CellHalfSize), new Vector3(CellHalfSize, 0f, CellHalfSize), new Vector3(CellHalfSize, 0f, -0.4f), new Vector3(-0.4f, 0f, -0.4f) };
+				Vector3[] corners = new[] { new Vector3(-CellHalfSize, 0f, CellHalfSize), new Vector3(CellHalfSize, 0f, CellHalfSize), new Vector3(CellHalfSize, 0f, -CellHalfSize), new Vector3(-CellHalfSize, 0f, -CellHalfSize) };
 				// UV corners follow the same order as the vertex corners, inset by margin on each
 				// side so sampling stays inside the tile.
 				Vector2[] uvCorners = new[] { new Vector2(margin, margin), new Vector2(uvSize.x - margin, margin), new Vector2(uvSize.x - margin, uvSize.y - margin), new Vector2(margin, uvSize.y - margin) };

@@ -27,9 +27,9 @@ namespace MeshGeneration
 		/// A full-height drag turns 120 × 0.4 = 48 degrees of latitude; a full-width drag turns 360
 		/// × 0.4 = 144 degrees of longitude.
 		/// </summary>
-		private readonly float verticalDragFactor = 1f / (float)Screen.height * 120f * 0.4f;
+		private readonly float verticalDragFactor = 1f / (float)Screen.height * 120f * DragSensitivity;
 
-		private readonly float horizontalDragFactor = 1f / (float)Screen.width * 360f * 0.4f;
+		private readonly float horizontalDragFactor = 1f / (float)Screen.width * 360f * DragSensitivity;
 
 		private Vector2 rotation = Vector2.zero;
 
@@ -144,7 +144,7 @@ namespace MeshGeneration
 			Vector2 to = new Vector2(target.x, 90f - target.y);
 			// Each axis takes the angle between two unit vectors, which gives the wrapped
 			// difference rather than the raw difference of the angles.
-			Vector2 delta = new Vector2(GeometryUtils.SignedAngle2D(new Vector2(Mathf.Cos(from.x * 0.017453292f), Mathf.Sin(from.x * 0.017453292f)), new Vector2(Mathf.Cos(to.x * 0.017453292f), Mathf.Sin(to.x * 0.017453292f))) * 57.29578f, GeometryUtils.SignedAngle2D(new Vector2(Mathf.Cos(from.y * 0.017453292f), Mathf.Sin(from.y * 0.017453292f)), new Vector2(Mathf.Cos(to.y * 0.017453292f), Mathf.Sin(to.y * 0.017453292f))) * 57.29578f);
+			Vector2 delta = new Vector2(GeometryUtils.SignedAngle2D(new Vector2(Mathf.Cos(from.x * Mathf.Deg2Rad), Mathf.Sin(from.x * Mathf.Deg2Rad)), new Vector2(Mathf.Cos(to.x * Mathf.Deg2Rad), Mathf.Sin(to.x * Mathf.Deg2Rad))) * 57.29578f, GeometryUtils.SignedAngle2D(new Vector2(Mathf.Cos(from.y * Mathf.Deg2Rad), Mathf.Sin(from.y * Mathf.Deg2Rad)), new Vector2(Mathf.Cos(to.y * Mathf.Deg2Rad), Mathf.Sin(to.y * Mathf.Deg2Rad))) * 57.29578f);
 			this.rotationStart = from;
 			this.rotationTarget = from + delta;
 			// Clamping the target keeps the tween inside the same latitude band that Rotate

@@ -257,10 +257,10 @@ namespace MeshGeneration
 			// Screen.height units vertically, and Hilighting frames Screen.height / 1.2. For a
 			// height of 1080: Front gives 540 / tan(15°) ≈ 2015.5, and Hilighting gives 450 /
 			// 0.268 ≈ 1679.6.
-			var distance = Screen.height / ((mode != PerspectiveCameraMode.Front) ? 2.4f : 2f) / Mathf.Tan(((float)Math.PI) / 12f);
+			var distance = Screen.height / ((mode != PerspectiveCameraMode.Front) ? 2.4f : 2f) / Mathf.Tan(Mathf.PI / 12f);
 			// The option value is in degrees and is converted to radians. Front keeps the camera
 			// level.
-			var pitch = (mode != PerspectiveCameraMode.Front) ? (GameConfig.HighlightMinPitchAngle() * ((float)Math.PI / 180f)) : 0f;
+			var pitch = (mode != PerspectiveCameraMode.Front) ? (GameConfig.HighlightMinPitchAngle() * Mathf.Deg2Rad) : 0f;
 			var height = distance * Mathf.Sin(pitch);
 			var depth = distance * Mathf.Cos(pitch);
 			var cameraObject = new GameObject("PerspectiveUICamera");
@@ -321,8 +321,8 @@ namespace MeshGeneration
 			
 			// Same framing as CreatePerspectiveCamera. Only the layer, the object name and depth 4
 			// differ.
-			var distance = Screen.height / ((mode != PerspectiveCameraMode.Front) ? 2.4f : 2f) / Mathf.Tan(((float)Math.PI) / 12f);
-			var pitch = (mode != PerspectiveCameraMode.Front) ? (GameConfig.HighlightMinPitchAngle() * ((float)Math.PI / 180f)) : 0f;
+			var distance = Screen.height / ((mode != PerspectiveCameraMode.Front) ? 2.4f : 2f) / Mathf.Tan(Mathf.PI / 12f);
+			var pitch = (mode != PerspectiveCameraMode.Front) ? (GameConfig.HighlightMinPitchAngle() * Mathf.Deg2Rad) : 0f;
 			var height = distance * Mathf.Sin(pitch);
 			var depth = distance * Mathf.Cos(pitch);
 			var cameraObject = new GameObject("PostPostPerspectiveCamera");
