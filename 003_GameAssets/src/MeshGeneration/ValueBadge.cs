@@ -20,7 +20,7 @@ namespace MeshGeneration
 		/// Builds all children on each call, so calling it twice on one badge adds a second set of
 		/// widgets.
 		/// </summary>
-		public ValueBadge Setup(string icon, bool show_ap_small, bool is_enemy, int health, bool has_enough_ap)
+		public ValueBadge Setup(string icon, bool showState, bool wounded, int xp, bool weaponUsable)
 		{
 			background = NGUITools.AddSprite(base.gameObject, CommonSprites.CommonAtlas(), CommonSprites.WindowHeaderBackBlue());
 			background.width = GetWidth();
@@ -38,23 +38,23 @@ namespace MeshGeneration
 			divider.transform.localPosition = new Vector3(0f, (float)(-background.height / 2 + DpiScale.Scale(56)));
 			valueLabel = WidgetFactory.CreateLabel(base.gameObject);
 			valueLabel.overflowMethod = UILabel.Overflow.ResizeHeight;
-			// A positive value is shown only when enough AP is available; otherwise the AP message
+			// A positive value is shown only when the weapon is usable; otherwise the state message
 			// or the fallback text is used.
-			if (health > 0 && has_enough_ap != false)
+			if (xp > 0 && weaponUsable != false)
 			{
-				valueLabel.text = "" + health;
+				valueLabel.text = "" + xp;
 			}
-			else if (show_ap_small)
+			else if (showState)
 			{
-				if (has_enough_ap)
+				if (weaponUsable)
 				{
-					valueLabel.text = ((!is_enemy) ? LocalizedStrings.MissionCompletedUnitAliveText() : LocalizedStrings.MissionCompletedUnitWoundedText());
+					valueLabel.text = ((!wounded) ? LocalizedStrings.MissionCompletedUnitAliveText() : LocalizedStrings.MissionCompletedUnitWoundedText());
 				}
 				else
 				{
 					valueLabel.text = LocalizedStrings.MissionCompletedWeaponObsoleteText();
 				}
-				valueLabel.color = ((!has_enough_ap) ? Color.red : (Color)Colors.Maroon());
+				valueLabel.color = ((!weaponUsable) ? Color.red : (Color)Colors.Maroon());
 			}
 			else
 			{
@@ -64,7 +64,7 @@ namespace MeshGeneration
 			// Centres the label in the space under the 128-unit portrait and padding, then shifts
 			// it down by 13 scaled units.
 			int num3 = Mathf.RoundToInt((float)(-GetHeight() / 2 + num + (GetHeight() - num2 - num * 3) / 2)) + DpiScale.Scale(13);
-			if (health > 0 && has_enough_ap != false)
+			if (xp > 0 && weaponUsable != false)
 			{
 				xpIcon = NGUITools.AddSprite(base.gameObject, CommonSprites.CommonAtlas(), CommonSprites.XpIcon);
 				xpIcon.pivot = UIWidget.Pivot.Left;
