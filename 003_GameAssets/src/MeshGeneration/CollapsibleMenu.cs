@@ -18,11 +18,11 @@ namespace MeshGeneration {
 
         public int ContentOffset { get { return MenuItem.DefaultHeight + DpiScale.Scale(20);} }
 
-        public override int Width { get { return Col.GetWidth(); } set {} }
+        public override int Width { get { return _scrollPanel.GetWidth(); } set {} }
 
-        public override int Height { get { return Col.GetHeight(); } set {} }
+        public override int Height { get { return _scrollPanel.GetHeight(); } set {} }
 
-        ScrollPanel Col;
+        ScrollPanel _scrollPanel;
 
         GameObject _container;
         PaddedLabel _activeToggleButton, _bgClear;
@@ -42,7 +42,7 @@ namespace MeshGeneration {
             _container = GameObjectUtils.CreateChild(gameObject, "_menuContainer");
             _container.transform.localPosition = new Vector3(0, 0, 0);
 
-            Col = new ScrollPanel(_container, "_scrollPanel", OnItemClicked);
+            _scrollPanel = new ScrollPanel(_container, "_scrollPanel", OnItemClicked);
 
             _activeToggleButton = PaddedLabel.GetButtonInOwnPanel(gameObject, CommonSprites.CommonAtlas(), CommonSprites.DarkBackground, "");
             _activeToggleButton.SetWidth(Screen.width);
@@ -83,21 +83,21 @@ namespace MeshGeneration {
         /// used.
         /// </summary>
         public MenuItem AddItem(bool active, UIAtlas atlas, string spriteName, string label, Action handler, bool isNew, string mark = null) {
-            return Col.AddItem(atlas, spriteName, label, handler, active, mark);
+            return _scrollPanel.AddItem(atlas, spriteName, label, handler, active, mark);
 		}
 
 		public override void ApplyDepth()
         {
             base.ApplyDepth();
-            Col.BaseDepth = GetDepth() + 1;
+            _scrollPanel.BaseDepth = GetDepth() + 1;
         }
 
 		public void ClearItems() {
-			Col.ClearItems();
+			_scrollPanel.ClearItems();
         }
 
         void LayoutItems() {
-            Col.LayoutItems();
+            _scrollPanel.LayoutItems();
         }
 
         static void OnItemClicked(MenuItem item) {
@@ -157,7 +157,7 @@ namespace MeshGeneration {
             NGUITools.SetActive(_bgClear.gameObject, true);
             Tween.Kill(this, false);
             OnTweenUpdate(null);
-            Col.ResetScroll();
+            _scrollPanel.ResetScroll();
         }
 
 		/// <summary>
