@@ -346,7 +346,7 @@ namespace Game.Tests
             PageBar bar = ComponentBase<PageBar>.Create(root).Initialize(800, 600);
             Page sound = new Page("Sound"), controls = new Page("Controls");
             int back = 0;
-            bar.Changed += () => back++;
+            bar.BackClicked += () => back++;
             bar.AddItem(sound);
             bar.AddItem(controls);
             bar.AddItem(sound);

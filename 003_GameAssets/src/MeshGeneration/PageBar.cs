@@ -14,9 +14,9 @@ namespace MeshGeneration {
     public class PageBar : ComponentBase<PageBar> {
 
         List<PageItem> items;
-        UISprite scroller;
-        UISprite darkBackground;
-        UISprite scrollPanel;
+        UISprite background;
+        UISprite headerStrip;
+        UISprite tabStripBackground;
         BoxCollider boxCollider;
         UILabel label;
         SpriteFrame rightButton;
@@ -27,7 +27,7 @@ namespace MeshGeneration {
         /// Raised only by the back button. It starts with an empty delegate so it can be invoked
         /// without a null check.
         /// </summary>
-        public event Action Changed = delegate { };
+        public event Action BackClicked = delegate { };
 
         public int ContentWidth { get; private set; }
 
@@ -42,22 +42,22 @@ namespace MeshGeneration {
         public PageBar Initialize(int width, int height) {
             panelWidth = width;
             panelHeight = height;
-            scroller = NGUITools.AddSprite(gameObject, LoadScreenAssets.Atlas, LoadScreenAssets.BackgroundName);
-            scroller.type = UISprite.Type.Sliced;
-            scroller.pivot = UIWidget.Pivot.TopLeft;
-            scroller.width = panelWidth;
-            scroller.height = panelHeight;
-            scroller.transform.localPosition = new Vector3(0, 0);
+            background = NGUITools.AddSprite(gameObject, LoadScreenAssets.Atlas, LoadScreenAssets.BackgroundName);
+            background.type = UISprite.Type.Sliced;
+            background.pivot = UIWidget.Pivot.TopLeft;
+            background.width = panelWidth;
+            background.height = panelHeight;
+            background.transform.localPosition = new Vector3(0, 0);
 
-            darkBackground = NGUITools.AddWidget<UISprite>(gameObject);
-            darkBackground.pivot = UIWidget.Pivot.TopLeft;
-            darkBackground.type = UISprite.Type.Sliced;
-            darkBackground.atlas = CommonSprites.CommonAtlas();
-            darkBackground.spriteName = CommonSprites.WindowHeaderDark();
-            darkBackground.transform.localPosition = new Vector3(-DpiScale.Scale(10), DpiScale.Scale(5));
-            darkBackground.width = panelWidth + DpiScale.Scale(20);
-            darkBackground.depth = 1;
-            darkBackground.height = DpiScale.Scale(60);
+            headerStrip = NGUITools.AddWidget<UISprite>(gameObject);
+            headerStrip.pivot = UIWidget.Pivot.TopLeft;
+            headerStrip.type = UISprite.Type.Sliced;
+            headerStrip.atlas = CommonSprites.CommonAtlas();
+            headerStrip.spriteName = CommonSprites.WindowHeaderDark();
+            headerStrip.transform.localPosition = new Vector3(-DpiScale.Scale(10), DpiScale.Scale(5));
+            headerStrip.width = panelWidth + DpiScale.Scale(20);
+            headerStrip.depth = 1;
+            headerStrip.height = DpiScale.Scale(60);
 
             label = WidgetFactory.CreateWrappedLabel(gameObject);
             label.depth = 2;
@@ -70,18 +70,18 @@ namespace MeshGeneration {
             label.overflowMethod = UILabel.Overflow.ResizeFreely;
             // Centres the title on the header strip, e.g. with Scale(10)=10 and a 400 wide panel,
             // the header starts at x=-10, so the title sits at x=200.
-            label.transform.localPosition = darkBackground.transform.localPosition + new Vector3(darkBackground.width / 2f, -darkBackground.height / 2f);
+            label.transform.localPosition = headerStrip.transform.localPosition + new Vector3(headerStrip.width / 2f, -headerStrip.height / 2f);
 
             // bg for scroller
-            scrollPanel = NGUITools.AddWidget<UISprite>(gameObject);
-            scrollPanel.pivot = UIWidget.Pivot.TopLeft;
-            scrollPanel.type = UISprite.Type.Sliced;
-            scrollPanel.atlas = CommonSprites.CommonAtlas();
-            scrollPanel.spriteName = CommonSprites.WindowHeaderDark();
-            scrollPanel.transform.localPosition = new Vector3(-DpiScale.Scale(10), -panelHeight + DpiScale.Scale(90));
-            scrollPanel.width = panelWidth + DpiScale.Scale(20);
-            scrollPanel.depth = 1;
-            scrollPanel.height = DpiScale.Scale(100);
+            tabStripBackground = NGUITools.AddWidget<UISprite>(gameObject);
+            tabStripBackground.pivot = UIWidget.Pivot.TopLeft;
+            tabStripBackground.type = UISprite.Type.Sliced;
+            tabStripBackground.atlas = CommonSprites.CommonAtlas();
+            tabStripBackground.spriteName = CommonSprites.WindowHeaderDark();
+            tabStripBackground.transform.localPosition = new Vector3(-DpiScale.Scale(10), -panelHeight + DpiScale.Scale(90));
+            tabStripBackground.width = panelWidth + DpiScale.Scale(20);
+            tabStripBackground.depth = 1;
+            tabStripBackground.height = DpiScale.Scale(100);
             // rightButton
 
             rightButton = ComponentBase<SpriteFrame>.CreateInOwnPanel(gameObject).SetSprites(CommonSprites.CommonAtlas(), CommonSprites.MiniButtonBackIcon, null, null);
@@ -113,7 +113,7 @@ namespace MeshGeneration {
         {
             // Marks the touch as handled so the gesture handler does not act on it as well.
             GesturesHandler.Instance.IsUnhandledTouch = false;
-            Changed();
+            BackClicked();
         }
 
         /// <summary>
@@ -157,7 +157,7 @@ namespace MeshGeneration {
                 SelectedItem = item;
             }
 
-            LayoutHelpers();
+            LayoutTabs();
         }
 
         /// <summary>
@@ -193,14 +193,14 @@ namespace MeshGeneration {
                     items[i].tab.SetDepth(GetDepth() + 20 - (i - selectedIndex));
                 }
             }
-            LayoutHelpers();
+            LayoutTabs();
         }
 
         /// <summary>
         /// Lays the tabs out left to right, 140 apart, starting at x=100. The last tab stretches to
         /// fill the rest of the panel width.
         /// </summary>
-        void LayoutHelpers()
+        void LayoutTabs()
         {
             if (items.Count < 1)
             {
@@ -256,7 +256,7 @@ namespace MeshGeneration {
                 }
                 items.RemoveAt(index);
 
-                LayoutHelpers();
+                LayoutTabs();
                 Refresh();
                 item.Deactivate();
             }
@@ -303,10 +303,10 @@ namespace MeshGeneration {
         public override void ApplyDepth()
         {
             base.ApplyDepth();
-            scroller.depth = GetDepth() + 2;
-            scrollPanel.depth = GetDepth() + 3;
+            background.depth = GetDepth() + 2;
+            tabStripBackground.depth = GetDepth() + 3;
             label.depth = GetDepth() + 4;
-            darkBackground.depth = GetDepth() + 3;
+            headerStrip.depth = GetDepth() + 3;
             rightButton.SetDepth(GetDepth() + 4);
             foreach (var item in items)
             {
