@@ -7,25 +7,25 @@ using GameAssets;
 /// </summary>
 public class EdgingSprite : SpriteBase
 {
-    private int width2;
+    private int leftInset;
 
-    private int height2;
+    private int bottomInset;
 
-    private int right2;
+    private int rightInset;
 
-    private int bottom2;
+    private int topInset;
 
     /// <summary>
-    /// The insets are in widget pixels: left (width2), right (right2), top or bottom via height2
-    /// and bottom2. The left and right insets should add up to no more than the width, or the inner
+    /// The insets are in widget pixels: leftInset, rightInset, bottomInset
+    /// and topInset. The left and right insets should add up to no more than the width, or the inner
     /// edges cross.
     /// </summary>
-    public void SetInsets(int width2, int right2, int height2, int bottom2)
+    public void SetInsets(int leftInset, int rightInset, int bottomInset, int topInset)
     {
-        this.width2 = width2;
-        this.right2 = right2;
-        this.height2 = height2;
-        this.bottom2 = bottom2;
+        this.leftInset = leftInset;
+        this.rightInset = rightInset;
+        this.bottomInset = bottomInset;
+        this.topInset = topInset;
     }
 
     public override void OnFill(BetterList<Vector3> verts, BetterList<Vector2> uvs, BetterList<Color32> cols)
@@ -36,21 +36,21 @@ public class EdgingSprite : SpriteBase
         float uvHalfWidth = (this.mOuterUV.xMax - this.mOuterUV.xMin) * 0.5f;
         float uvHalfHeight = (this.mOuterUV.yMax - this.mOuterUV.yMin) * 0.5f;
         // The inner UV edge sits at the same fraction of the atlas rect as the inset does of the
-        // widget. For example, width 100 and width2 10 give -0.8 of uvHalfWidth.
-        float uvInnerMinX = uvHalfWidth * 2f * (float)this.width2 / ((float)base.width) - uvHalfWidth;
-        float uvInnerMinY = uvHalfHeight * 2f * (float)this.height2 / ((float)base.height) - uvHalfHeight;
-        float uvInnerMaxX = uvHalfWidth * 2f * (float)(base.width - this.right2) / ((float)base.width) - uvHalfWidth;
-        float uvInnerMaxY = uvHalfHeight * 2f * (float)(base.height - this.bottom2) / ((float)base.height) - uvHalfHeight;
+        // widget. For example, width 100 and leftInset 10 give -0.8 of uvHalfWidth.
+        float uvInnerMinX = uvHalfWidth * 2f * (float)this.leftInset / ((float)base.width) - uvHalfWidth;
+        float uvInnerMinY = uvHalfHeight * 2f * (float)this.bottomInset / ((float)base.height) - uvHalfHeight;
+        float uvInnerMaxX = uvHalfWidth * 2f * (float)(base.width - this.rightInset) / ((float)base.width) - uvHalfWidth;
+        float uvInnerMaxY = uvHalfHeight * 2f * (float)(base.height - this.topInset) / ((float)base.height) - uvHalfHeight;
         Vector4 dims = this.drawingDimensions;
         Vector3 relativeSize = new Vector3((dims.x + dims.z) * 0.5f, (dims.y + dims.w) * 0.5f, 0f);
         float halfWidth = (dims.z - dims.x) * 0.5f;
         float halfHeight = (dims.w - dims.y) * 0.5f;
         // Inner edges are measured from the widget's left or bottom edge in pixels, then shifted
         // so they are relative to the centre.
-        float innerMinX = (float)this.width2 - halfWidth;
-        float innerMinY = (float)this.height2 - halfHeight;
-        float innerMaxX = (float)(base.width - this.right2) - halfWidth;
-        float innerMaxY = (float)(base.height - this.bottom2) - halfHeight;
+        float innerMinX = (float)this.leftInset - halfWidth;
+        float innerMinY = (float)this.bottomInset - halfHeight;
+        float innerMaxX = (float)(base.width - this.rightInset) - halfWidth;
+        float innerMaxY = (float)(base.height - this.topInset) - halfHeight;
         // Each side is a quad of two outer corners followed by the two matching inner corners,
         // wound the same way for all four sides.
         verts.Add(relativeSize + new Vector3(-halfWidth, -halfHeight, 0f));
