@@ -20,7 +20,7 @@ public class HealingAuraFx:MonoBehaviour
 		base.gameObject.AddComponent<UIPanel>();
 		rays = NGUITools.AddChild<RadialRays>(base.gameObject);
 		// Eight rays fading from solid green to a transparent lighter green.
-		rays.A(0x8,0.2f,new Color(0.2f,1,0,1),new Color(0.5f,1,0.3f,0));
+		rays.SetRays(0x8,0.2f,new Color(0.2f,1,0,1),new Color(0.5f,1,0.3f,0));
 		rays.width = (int)size;
 		rays.height = (int)size;
 		Tween.Prepare(this,1,0,1).SetEase(Tween.EaseLinear).OnUpdate(new Action<Tween>(Animate)).OnComplete(new Action<Tween>(OnComplete)).Advance();

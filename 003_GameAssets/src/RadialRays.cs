@@ -15,7 +15,7 @@ public class RadialRays : UIWidget
     /// Sets the number of rays, the part (0..1) of each ray's share of the circle that the ray
     /// fills, and the colours at the centre and at the tips.
     /// </summary>
-    public void A(int count, float thickness, Color inner, Color outer)
+    public void SetRays(int count, float thickness, Color inner, Color outer)
     {
         this.count = count;
         this.thickness = thickness;

@@ -19,7 +19,7 @@ public class WidgetsManualTest : MonoBehaviour
 		
 		// 光辐射
 		RadialRays radial = NGUITools.AddChild<RadialRays>(gameObject);
-		radial.A(10, 0.1f, Color.green, new Color(1f, 0f, 0.5f, 0f));
+		radial.SetRays(10, 0.1f, Color.green, new Color(1f, 0f, 0.5f, 0f));
 		radial.transform.localPosition = new Vector3(-200f, 0f);
 		radial.transform.localScale = Vector3.one * 100f;
 		
