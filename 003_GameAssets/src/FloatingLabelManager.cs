@@ -394,7 +394,7 @@ public class FloatingLabelManager : MonoBehaviour {
 	/// <param name="color">表示色</param>
 	/// <param name="emphasize">拡大するかどうか</param>
 	/// <param name="curveMode">ベジェ曲線の定義</param>
-	public EmptyGeometryBase Create2(string text, Color color, bool emphasize, FloatingLabelCurveMode curveMode) {
+	public EmptyGeometryBase CreateLabel(string text, Color color, bool emphasize, FloatingLabelCurveMode curveMode) {
 		LabelRequest request = default(LabelRequest);
 		request.Handle = new EmptyGeometryBase();
 		request.Mode = TaskMode.Create;

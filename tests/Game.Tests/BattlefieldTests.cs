@@ -332,7 +332,7 @@ namespace Game.Tests
         public void FloatingLabelsComeOneEveryFifthOfASecondRiseAndGo()
         {
             Battle(out FloatingLabelManager manager);
-            manager.Create2("-12", Color.red, false, FloatingLabelCurveMode.Up);
+            manager.CreateLabel("-12", Color.red, false, FloatingLabelCurveMode.Up);
             manager.CreateWithRotation("-40", Color.red, true, FloatingLabelCurveMode.Left, 1);
             EmptyGeometryBase pulsing = manager.CreatePulsing("Aim", Color.white, false, FloatingLabelCurveMode.Right);
             PlayerLoop.Run(11);
