@@ -8,7 +8,7 @@ namespace MeshGeneration
 {
 	/// <summary>
 	/// Widget whose BoxCollider tracks its size so taps land on the whole area; the collider only
-	/// exists after b() runs, so resizing before that has nothing to update.
+	/// exists after Build() runs, so resizing before that has nothing to update.
 	/// </summary>
 	public class HitAreaWidget : ComponentBase<HitAreaWidget>
 	{

@@ -239,7 +239,7 @@ namespace MeshGeneration
 			_background.pivot = UIWidget.Pivot.BottomLeft;
 			_background.transform.localPosition = Vector3.zero;
 			_fill = NGUITools.AddSprite(_root, CommonSprites.CommonAtlas(), CommonSprites.PaginatorOn);
-			// Tile size comes from the fill sprite; height and snapping both use it, so b() must
+			// Tile size comes from the fill sprite; height and snapping both use it, so Build() must
 			// run before the other members.
 			_tile = _fill.GetAtlasSprite();
 			_fill.pivot = UIWidget.Pivot.BottomLeft;
