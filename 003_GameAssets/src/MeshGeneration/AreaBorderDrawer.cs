@@ -137,73 +137,73 @@ namespace MeshGeneration
 				GameObjectUtils.DestroyObject(borderObject);
 				return;
 			}
-			List<Vector3> list = new List<Vector3>();
-			List<Vector2> list2 = new List<Vector2>();
-			List<int> list3 = new List<int>();
-			bool flag = true;
-			int num = 0;
-			int num2 = 0;
-			int num3 = 0;
-			int num4 = 0;
+			List<Vector3> positions = new List<Vector3>();
+			List<Vector2> uvs = new List<Vector2>();
+			List<int> triangles = new List<int>();
+			bool isFirstCell = true;
+			int minX = 0;
+			int maxX = 0;
+			int minY = 0;
+			int maxY = 0;
 			borderHeight = 0f;
-			bool flag2 = false;
+			bool heightFound = false;
 			// The whole outline sits at the highest top position among the present cells. It stays
 			// at 0 if none are present.
 			foreach (GridCell cell in cells)
 			{
-				CoverCell v = GridPathfinder.GetCell(cell);
-				if (v.hasHeight && (!flag2 || v.height > borderHeight))
+				CoverCell coverCell = GridPathfinder.GetCell(cell);
+				if (coverCell.hasHeight && (!heightFound || coverCell.height > borderHeight))
 				{
-					borderHeight = v.height;
-					flag2 = true;
+					borderHeight = coverCell.height;
+					heightFound = true;
 				}
 			}
 			// The bounding box is tracked while in-set cells emit their corners. Outside cells
 			// inside the box are then visited to add concave corners.
-			foreach (GridCell cell2 in cells)
+			foreach (GridCell cell in cells)
 			{
-				if (flag)
+				if (isFirstCell)
 				{
-					flag = false;
-					num = cell2.X;
-					num2 = cell2.X;
-					num3 = cell2.Y;
-					num4 = cell2.Y;
+					isFirstCell = false;
+					minX = cell.X;
+					maxX = cell.X;
+					minY = cell.Y;
+					maxY = cell.Y;
 				}
 				// Both branches can be skipped for the first cell, because every bound starts
 				// equal to it.
-				if (num > cell2.X)
+				if (minX > cell.X)
 				{
-					num = cell2.X;
+					minX = cell.X;
 				}
-				else if (num2 < cell2.X)
+				else if (maxX < cell.X)
 				{
-					num2 = cell2.X;
+					maxX = cell.X;
 				}
-				if (num3 > cell2.Y)
+				if (minY > cell.Y)
 				{
-					num3 = cell2.Y;
+					minY = cell.Y;
 				}
-				else if (num4 < cell2.Y)
+				else if (maxY < cell.Y)
 				{
-					num4 = cell2.Y;
+					maxY = cell.Y;
 				}
-				AddCellQuads(cells, list, list2, list3, cell2, true);
+				AddCellQuads(cells, positions, uvs, triangles, cell, true);
 			}
 			// Only empty cells inside the bounding box are checked. Cells outside the box have no
 			// in-set neighbours on both adjacent sides, so they never produce an inner corner.
-			for (int i = num; i <= num2; i++)
+			for (int x = minX; x <= maxX; x++)
 			{
-				for (int num6 = num3; num6 <= num4; num6++)
+				for (int y = minY; y <= maxY; y++)
 				{
-					GridCell cell3 = new GridCell(i, num6);
-					if (!cells.Contains(cell3))
+					GridCell cell = new GridCell(x, y);
+					if (!cells.Contains(cell))
 					{
-						AddCellQuads(cells, list, list2, list3, cell3, false);
+						AddCellQuads(cells, positions, uvs, triangles, cell, false);
 					}
 				}
 			}
-			CreateMesh(list.ToArray(), list2.ToArray(), list3.ToArray());
+			CreateMesh(positions.ToArray(), uvs.ToArray(), triangles.ToArray());
 		}
 
 		private void AddCellQuads(HashSet<GridCell> cells, List<Vector3> positions, List<Vector2> uvs, List<int> triangles, GridCell position, bool inSet)
@@ -227,23 +227,23 @@ namespace MeshGeneration
 
 		private void AddCorner(List<Vector3> positions, List<Vector2> uvs, List<int> triangles, GridCell position, bool inSet, bool left, bool upLeft, bool up, bool upRight, bool right, bool downRight, bool down, bool downLeft, Matrix2x2 rotation)
 		{
-			Vector2 vector = new Vector2(UvPadding, UvPadding) + new Vector2(0f, 0.53125f);
-			Vector2 vector2 = new Vector2(UvPadding, UvPadding) + new Vector2(0.53125f, 0.53125f);
-			Vector2 vector3 = new Vector2(UvPadding, UvPadding) + new Vector2(0.53125f, 0f);
-			Vector2 vector4 = new Vector2(UvPadding, UvPadding) + new Vector2(0f, 0f);
-			Vector2 vector5 = new Vector2(0f - UvPadding, UvPadding) + new Vector2(15f / 16f, 1f / 2f);
-			Vector2 vector6 = new Vector2(0f - UvPadding, UvPadding) + new Vector2(1f, 1f / 2f);
-			Vector2 vector7 = new Vector2(0f - UvPadding, UvPadding) + new Vector2(1f, 0f);
-			Vector2 vector8 = new Vector2(0f - UvPadding, UvPadding) + new Vector2(15f / 16f, 0f);
-			float num;
-			float num2;
-			float num3;
-			float num4;
+			Vector2 cornerUvTopLeft = new Vector2(UvPadding, UvPadding) + new Vector2(0f, 0.53125f);
+			Vector2 cornerUvTopRight = new Vector2(UvPadding, UvPadding) + new Vector2(0.53125f, 0.53125f);
+			Vector2 cornerUvBottomRight = new Vector2(UvPadding, UvPadding) + new Vector2(0.53125f, 0f);
+			Vector2 cornerUvBottomLeft = new Vector2(UvPadding, UvPadding) + new Vector2(0f, 0f);
+			Vector2 edgeUvTopLeft = new Vector2(0f - UvPadding, UvPadding) + new Vector2(15f / 16f, 1f / 2f);
+			Vector2 edgeUvTopRight = new Vector2(0f - UvPadding, UvPadding) + new Vector2(1f, 1f / 2f);
+			Vector2 edgeUvBottomRight = new Vector2(0f - UvPadding, UvPadding) + new Vector2(1f, 0f);
+			Vector2 edgeUvBottomLeft = new Vector2(0f - UvPadding, UvPadding) + new Vector2(15f / 16f, 0f);
+			float x0;
+			float z0;
+			float x1;
+			float z1;
 			Vector2 uv;
 			Vector2 uv2;
 			Vector2 uv3;
 			Vector2 uv4;
-			bool flag;
+			bool emit;
 			// Four cases. An outer convex corner occurs when the cell is in the set and has none
 			// of right, down or diagonal. An inner concave corner occurs when the cell is outside
 			// the set but its two sides are in. The remaining two are straight edge pieces running
@@ -252,64 +252,64 @@ namespace MeshGeneration
 			{
 				// The coordinates are in half-cells. For example, -17/16 reaches one sixteenth
 				// past the cell's half-width edge, so adjacent pieces overlap slightly.
-				num = -17f / 16f;
-				num2 = -17f / 16f;
-				num3 = 0f;
-				num4 = 0f;
-				uv = vector2;
-				uv2 = vector3;
-				uv3 = vector4;
-				uv4 = vector;
-				flag = true;
+				x0 = -17f / 16f;
+				z0 = -17f / 16f;
+				x1 = 0f;
+				z1 = 0f;
+				uv = cornerUvTopRight;
+				uv2 = cornerUvBottomRight;
+				uv3 = cornerUvBottomLeft;
+				uv4 = cornerUvTopLeft;
+				emit = true;
 			}
 			else if (inSet && !right && down && !downRight)
 			{
-				num = -17f / 16f;
-				num2 = -1f;
-				num3 = -15f / 16f;
-				num4 = 0f;
-				uv = vector5;
-				uv2 = vector6;
-				uv3 = vector7;
-				uv4 = vector8;
-				flag = true;
+				x0 = -17f / 16f;
+				z0 = -1f;
+				x1 = -15f / 16f;
+				z1 = 0f;
+				uv = edgeUvTopLeft;
+				uv2 = edgeUvTopRight;
+				uv3 = edgeUvBottomRight;
+				uv4 = edgeUvBottomLeft;
+				emit = true;
 			}
 			else if (inSet && right && !down && !downRight)
 			{
-				num = -1f;
-				num2 = -17f / 16f;
-				num3 = 0f;
-				num4 = -15f / 16f;
-				uv = vector8;
-				uv2 = vector5;
-				uv3 = vector6;
-				uv4 = vector7;
-				flag = true;
+				x0 = -1f;
+				z0 = -17f / 16f;
+				x1 = 0f;
+				z1 = -15f / 16f;
+				uv = edgeUvBottomLeft;
+				uv2 = edgeUvTopLeft;
+				uv3 = edgeUvTopRight;
+				uv4 = edgeUvBottomRight;
+				emit = true;
 			}
 			else
 			{
-				flag = false;
-				num = 0f;
-				num2 = 0f;
-				num3 = 0f;
-				num4 = 0f;
+				emit = false;
+				x0 = 0f;
+				z0 = 0f;
+				x1 = 0f;
+				z1 = 0f;
 				uv = new Vector2(0f, 0f);
 				uv2 = new Vector2(0f, 0f);
 				uv3 = new Vector2(0f, 0f);
 				uv4 = new Vector2(0f, 0f);
 			}
-			if (flag)
+			if (emit)
 			{
-				float num5 = GridPathfinder.CellSize;
-				Vector3 vector9 = GridPathfinder.CellToWorld(position);
-				vector9.y = borderHeight;
+				float cellSize = GridPathfinder.CellSize;
+				Vector3 cellCenter = GridPathfinder.CellToWorld(position);
+				cellCenter.y = borderHeight;
 				int count = positions.Count;
 				// The pieces are raised 0.02 above borderHeight to avoid z-fighting with the
 				// ground.
-				positions.Add(vector9 + rotation.Transform(new Vector3(num5 * num * 0.5f, 0.02f, num5 * num2 * 0.5f)));
-				positions.Add(vector9 + rotation.Transform(new Vector3(num5 * num3 * 0.5f, 0.02f, num5 * num2 * 0.5f)));
-				positions.Add(vector9 + rotation.Transform(new Vector3(num5 * num3 * 0.5f, 0.02f, num5 * num4 * 0.5f)));
-				positions.Add(vector9 + rotation.Transform(new Vector3(num5 * num * 0.5f, 0.02f, num5 * num4 * 0.5f)));
+				positions.Add(cellCenter + rotation.Transform(new Vector3(cellSize * x0 * 0.5f, 0.02f, cellSize * z0 * 0.5f)));
+				positions.Add(cellCenter + rotation.Transform(new Vector3(cellSize * x1 * 0.5f, 0.02f, cellSize * z0 * 0.5f)));
+				positions.Add(cellCenter + rotation.Transform(new Vector3(cellSize * x1 * 0.5f, 0.02f, cellSize * z1 * 0.5f)));
+				positions.Add(cellCenter + rotation.Transform(new Vector3(cellSize * x0 * 0.5f, 0.02f, cellSize * z1 * 0.5f)));
 				uvs.Add(uv);
 				uvs.Add(uv2);
 				uvs.Add(uv3);
