@@ -186,12 +186,12 @@ namespace MeshGeneration
 		{
 			this.primaryFilter = primaryFilter;
 			this.secondaryFilter = secondaryFilter;
-			Dictionary<CityInfo, CityMarker> dictionary = new Dictionary<CityInfo, CityMarker>();
+			Dictionary<CityInfo, CityMarker> markerByCity = new Dictionary<CityInfo, CityMarker>();
 			this.sortedMarkers = new List<CityMarker>();
-			List<CityInfo> list = new List<CityInfo>();
+			List<CityInfo> cities = new List<CityInfo>();
 			if (showAll)
 			{
-				list = CityBook.Instance().Items;
+				cities = CityBook.Instance().Items;
 			}
 			else
 			{
@@ -199,27 +199,27 @@ namespace MeshGeneration
 				// entry is shown.
 				for (CityInfo cityInfo = CityBook.Instance().StartCity(); cityInfo != null; cityInfo = cityInfo.GetPrimaryLink())
 				{
-					list.Add(cityInfo);
+					cities.Add(cityInfo);
 				}
 			}
-			foreach (CityInfo current in list)
+			foreach (CityInfo city in cities)
 			{
 				CityMarker marker = ComponentBase<CityMarker>.CreateInOwnPanel(this.top);
-				marker.Place(current, this.earth);
-				marker.SetFilters(primaryFilter(current.Type), secondaryFilter(current.Type));
-				marker.TagObject = current;
+				marker.Place(city, this.earth);
+				marker.SetFilters(primaryFilter(city.Type), secondaryFilter(city.Type));
+				marker.TagObject = city;
 				marker.AddClickHandler(new Action<CityMarker>(this.OnMarkerClicked));
 				this.markers.Add(marker);
-				dictionary[current] = marker;
+				markerByCity[city] = marker;
 				this.sortedMarkers.Add(marker);
 			}
 			// The second pass links markers once every marker exists; links to cities not loaded
 			// are skipped.
-			foreach (CityInfo current2 in list)
+			foreach (CityInfo city in cities)
 			{
-				if (current2.GetSecondaryLink() != null && dictionary.ContainsKey(current2.GetSecondaryLink()))
+				if (city.GetSecondaryLink() != null && markerByCity.ContainsKey(city.GetSecondaryLink()))
 				{
-					dictionary[current2].Link(dictionary[current2.GetSecondaryLink()]);
+					markerByCity[city].Link(markerByCity[city.GetSecondaryLink()]);
 				}
 			}
 		}
@@ -243,11 +243,11 @@ namespace MeshGeneration
 		{
 			// A marker's surface point is put into world space so the comparer can order markers
 			// by z.
-			Vector3 vector = this.earth.transform.TransformPoint(Quaternion.Euler(-first.GetAngles().y, -first.GetAngles().x, 0f) * new Vector3(0f, 1f));
-			Vector3 vector2 = this.earth.transform.TransformPoint(Quaternion.Euler(-second.GetAngles().y, -second.GetAngles().x, 0f) * new Vector3(0f, 1f));
+			Vector3 firstPoint = this.earth.transform.TransformPoint(Quaternion.Euler(-first.GetAngles().y, -first.GetAngles().x, 0f) * new Vector3(0f, 1f));
+			Vector3 secondPoint = this.earth.transform.TransformPoint(Quaternion.Euler(-second.GetAngles().y, -second.GetAngles().x, 0f) * new Vector3(0f, 1f));
 			// Depth difference is scaled by 100 before truncating, so gaps under 0.01 count as
 			// equal.
-			return (int)((vector2.z - vector.z) * 100f);
+			return (int)((secondPoint.z - firstPoint.z) * 100f);
 		}
 
 		public void ApplyFilters()
