@@ -154,7 +154,7 @@ namespace MeshGeneration
 		{
 			NGUITools.SetActive(_root, true);
 			// Unshrunk length, used for the offset so overscroll does not move the fill's start.
-			float num = length;
+			float unshrunkLength = length;
 			if (position > 1f)
 			{
 				length = Mathf.Max(length - (position * ((float)_background.width - length) + length - (float)_background.width), (float)GetHeight());
@@ -166,7 +166,7 @@ namespace MeshGeneration
 			_fill.width = Mathf.RoundToInt(length);
 			// Clamped so the fill never starts left of zero or later than one bar height from the
 			// right end.
-			_fill.transform.localPosition = Vector3.right * Mathf.Clamp(position * ((float)_background.width - num), 0f, (float)(_background.width - GetHeight()));
+			_fill.transform.localPosition = Vector3.right * Mathf.Clamp(position * ((float)_background.width - unshrunkLength), 0f, (float)(_background.width - GetHeight()));
 		}
 
 		public void Hide()

@@ -17,25 +17,25 @@ namespace MeshGeneration
 		{
 			_target = start;
 			_onEnd = onEnd;
-			int num = DpiScale.Scale(30);
-			int num2 = DpiScale.Scale(30);
-			int num3 = DpiScale.Scale(114);
+			int topMargin = DpiScale.Scale(30);
+			int sideMargin = DpiScale.Scale(30);
+			int iconBox = DpiScale.Scale(114);
 			_background = NGUITools.AddSprite(base.gameObject, CommonSprites.CommonAtlas(), CommonSprites.WindowBegeBack());
 			// Height is the icon box plus one top margin and three side margins, which leaves room
 			// for the name above the icon.
-			_background.height = num3 + num + num2 * 3;
-			_background.transform.localPosition = Vector3.up * (float)(num2 / 2 + num / 2);
+			_background.height = iconBox + topMargin + sideMargin * 3;
+			_background.transform.localPosition = Vector3.up * (float)(sideMargin / 2 + topMargin / 2);
 			_icon = NGUITools.AddSprite(base.gameObject, ItemSprites.ItemAtlas(), item.Icon);
 			_icon.MakePixelPerfect();
 			_nameLabel = WidgetFactory.CreateLabel(base.gameObject);
 			Fonts.ApplyTo(_nameLabel, Fonts.GetLargeFont());
 			_nameLabel.pivot = UIWidget.Pivot.Center;
 			// Name sits above the icon, level with the extra top space of the background.
-			_nameLabel.transform.localPosition = new Vector3(0f, (float)(num2 + num3 / 2 + num / 2), 0f);
+			_nameLabel.transform.localPosition = new Vector3(0f, (float)(sideMargin + iconBox / 2 + topMargin / 2), 0f);
 			_nameLabel.text = LocalizationManager.Translate(item.GetNameKey());
 			_nameLabel.MakePixelPerfect();
 			// Width fits the wider of icon box and name text, plus a margin on each side.
-			_background.width = Mathf.RoundToInt(Mathf.Max((float)num3, WidgetFactory.GetPrintedWidth(_nameLabel)) + (float)num2 * 2f);
+			_background.width = Mathf.RoundToInt(Mathf.Max((float)iconBox, WidgetFactory.GetPrintedWidth(_nameLabel)) + (float)sideMargin * 2f);
 			_collider = base.gameObject.AddComponent<BoxCollider>();
 			_collider.size = new Vector3((float)_background.width, (float)_background.height, 1f);
 			// Collider follows the background's offset so the whole card takes taps, not just its
@@ -65,26 +65,26 @@ namespace MeshGeneration
 			{
 				return;
 			}
-			float num = ParametersBook.GetCurve("loot.tweenK").Evaluate(tween.CurrentValue);
+			float progress = ParametersBook.GetCurve("loot.tweenK").Evaluate(tween.CurrentValue);
 			// Target relative to screen centre, so the final move ends at the start point.
-			Vector3 vector = _target - new Vector3((float)Screen.width * 0.5f, (float)Screen.height * 0.5f, 0f);
-			if (num < 0.5f)
+			Vector3 targetOffset = _target - new Vector3((float)Screen.width * 0.5f, (float)Screen.height * 0.5f, 0f);
+			if (progress < 0.5f)
 			{
 				// First half comes in from the right half-screen to the centre, where it rests.
-				base.transform.localPosition = new Vector3(new QuadraticRamp(0f, (float)Screen.width * 0.5f, 0.25f, 0f, 0.5f, 0f).Evaluate(num), 0f, 0f);
+				base.transform.localPosition = new Vector3(new QuadraticRamp(0f, (float)Screen.width * 0.5f, 0.25f, 0f, 0.5f, 0f).Evaluate(progress), 0f, 0f);
 			}
 			else
 			{
 				// Second half holds at centre, then moves to the target.
-				base.transform.localPosition = new Vector3(new QuadraticRamp(0.5f, 0f, 0.75f, 0f, 1f, vector.x).Evaluate(num), new QuadraticRamp(0.5f, 0f, 0.75f, 0f, 1f, vector.y).Evaluate(num), 0f);
+				base.transform.localPosition = new Vector3(new QuadraticRamp(0.5f, 0f, 0.75f, 0f, 1f, targetOffset.x).Evaluate(progress), new QuadraticRamp(0.5f, 0f, 0.75f, 0f, 1f, targetOffset.y).Evaluate(progress), 0f);
 			}
-			float num2 = ParametersBook.GetCurve("loot.alpha").Evaluate(tween.CurrentValue);
-			_background.alpha = num2;
-			_icon.alpha = num2;
+			float alpha = ParametersBook.GetCurve("loot.alpha").Evaluate(tween.CurrentValue);
+			_background.alpha = alpha;
+			_icon.alpha = alpha;
 			// Count label may be missing, see Show; the name label keeps full alpha.
 			if (_countLabel != null)
 			{
-				_countLabel.alpha = num2;
+				_countLabel.alpha = alpha;
 			}
 		}
 
@@ -289,7 +289,7 @@ namespace MeshGeneration
 			// Same overscroll rule as ProgressBar, but the length and offset snap to tiles before
 			// and after the math.
 			length = Snap((int)length);
-			float num = length;
+			float unshrunkLength = length;
 			if (position > 1f)
 			{
 				length = Mathf.Max(length - (position * ((float)_background.width - length) + length - (float)_background.width), (float)GetHeight());
@@ -299,7 +299,7 @@ namespace MeshGeneration
 				length = Mathf.Max(length - -position * ((float)_background.width - length), (float)GetHeight());
 			}
 			_fill.width = Snap((int)length);
-			_fill.transform.localPosition = Vector3.right * (float)Snap((int)Mathf.Clamp(position * ((float)_background.width - num), 0f, (float)(_background.width - GetHeight())));
+			_fill.transform.localPosition = Vector3.right * (float)Snap((int)Mathf.Clamp(position * ((float)_background.width - unshrunkLength), 0f, (float)(_background.width - GetHeight())));
 		}
 
 		public int BottomIndent = DpiScale.Scale(0);
