@@ -348,67 +348,67 @@ namespace MeshGeneration
 		}
 
 		/// <summary>
-		/// num is the value column at half the width and num2 places the icon 20 scaled units right
-		/// of it; num3 walks down one rowHeight per row from 0.
+		/// valueX is the value column at half the width and iconX places the icon 20 scaled units right
+		/// of it; rowY walks down one rowHeight per row from 0.
 		/// </summary>
 		private void UpdateLayout()
 		{
-			int num = width / 2;
-			int num2 = num + DpiScale.Scale(20);
-			int num3 = 0;
-			int num4 = DpiScale.Scale(5);
-			baseTitle.transform.localPosition = new Vector3(DpiScale.Scale(0), num3);
-			baseValue.transform.localPosition = new Vector3(num, num3);
-			baseIcon.transform.localPosition = new Vector3(num2, num3 + num4);
-			num3 -= rowHeight;
+			int valueX = width / 2;
+			int iconX = valueX + DpiScale.Scale(20);
+			int rowY = 0;
+			int iconYOffset = DpiScale.Scale(5);
+			baseTitle.transform.localPosition = new Vector3(DpiScale.Scale(0), rowY);
+			baseValue.transform.localPosition = new Vector3(valueX, rowY);
+			baseIcon.transform.localPosition = new Vector3(iconX, rowY + iconYOffset);
+			rowY -= rowHeight;
 			if (showFacebook)
 			{
-				facebookTitle.transform.localPosition = new Vector3(DpiScale.Scale(0), num3);
-				facebookValue.transform.localPosition = new Vector3(num, num3);
-				facebookIcon.transform.localPosition = new Vector3(num2, num3 + num4);
+				facebookTitle.transform.localPosition = new Vector3(DpiScale.Scale(0), rowY);
+				facebookValue.transform.localPosition = new Vector3(valueX, rowY);
+				facebookIcon.transform.localPosition = new Vector3(iconX, rowY + iconYOffset);
 				if (facebookButton != null)
 				{
 					// The button sits 10 scaled units below its row and shares the status label's
 					// x, since only one of the two is active at a time.
-					facebookButton.transform.localPosition = new Vector3(width - DpiScale.Scale(110), num3 - DpiScale.Scale(10));
+					facebookButton.transform.localPosition = new Vector3(width - DpiScale.Scale(110), rowY - DpiScale.Scale(10));
 				}
-				facebookStatus.transform.localPosition = new Vector3(width - DpiScale.Scale(110), num3);
-				num3 -= rowHeight;
+				facebookStatus.transform.localPosition = new Vector3(width - DpiScale.Scale(110), rowY);
+				rowY -= rowHeight;
 			}
 			if (showGameCenter)
 			{
-				gameCenterTitle.transform.localPosition = new Vector3(DpiScale.Scale(0), num3);
-				gameCenterValue.transform.localPosition = new Vector3(num, num3);
-				gameCenterIcon.transform.localPosition = new Vector3(num2, num3 + num4);
+				gameCenterTitle.transform.localPosition = new Vector3(DpiScale.Scale(0), rowY);
+				gameCenterValue.transform.localPosition = new Vector3(valueX, rowY);
+				gameCenterIcon.transform.localPosition = new Vector3(iconX, rowY + iconYOffset);
 				if (gameCenterButton != null)
 				{
-					gameCenterButton.transform.localPosition = new Vector3(width - DpiScale.Scale(110), num3 - DpiScale.Scale(10));
+					gameCenterButton.transform.localPosition = new Vector3(width - DpiScale.Scale(110), rowY - DpiScale.Scale(10));
 				}
-				gameCenterStatus.transform.localPosition = new Vector3(width - DpiScale.Scale(110), num3);
-				num3 -= rowHeight;
+				gameCenterStatus.transform.localPosition = new Vector3(width - DpiScale.Scale(110), rowY);
+				rowY -= rowHeight;
 			}
 			if (showGooglePlus)
 			{
-				googlePlusTitle.transform.localPosition = new Vector3(DpiScale.Scale(0), num3);
-				googlePlusValue.transform.localPosition = new Vector3(num, num3);
-				googlePlusIcon.transform.localPosition = new Vector3(num2, num3 + num4);
+				googlePlusTitle.transform.localPosition = new Vector3(DpiScale.Scale(0), rowY);
+				googlePlusValue.transform.localPosition = new Vector3(valueX, rowY);
+				googlePlusIcon.transform.localPosition = new Vector3(iconX, rowY + iconYOffset);
 				if (googlePlusButton != null)
 				{
-					googlePlusButton.transform.localPosition = new Vector3(width - DpiScale.Scale(110), num3 - DpiScale.Scale(10));
+					googlePlusButton.transform.localPosition = new Vector3(width - DpiScale.Scale(110), rowY - DpiScale.Scale(10));
 				}
-				googlePlusStatus.transform.localPosition = new Vector3(width - DpiScale.Scale(110), num3);
-				num3 -= rowHeight;
+				googlePlusStatus.transform.localPosition = new Vector3(width - DpiScale.Scale(110), rowY);
+				rowY -= rowHeight;
 			}
 			if (showGameCenter || showGooglePlus || showFacebook)
 			{
 				// The divider is raised above the total row, by 10 or 20 scaled units depending on
 				// layout, so it sits between the last service row and the total.
-				divider.transform.localPosition = new Vector3(DpiScale.Scale(0), num3 + ((!large) ? DpiScale.Scale(10) : DpiScale.Scale(20)));
+				divider.transform.localPosition = new Vector3(DpiScale.Scale(0), rowY + ((!large) ? DpiScale.Scale(10) : DpiScale.Scale(20)));
 				divider.width = width;
-				totalIcon.transform.localPosition = new Vector3(num2, num3 + num4);
-				totalTitle.transform.localPosition = new Vector3(DpiScale.Scale(0), num3);
-				totalValue.transform.localPosition = new Vector3(num, num3);
-				num3 -= DpiScale.Scale(20);
+				totalIcon.transform.localPosition = new Vector3(iconX, rowY + iconYOffset);
+				totalTitle.transform.localPosition = new Vector3(DpiScale.Scale(0), rowY);
+				totalValue.transform.localPosition = new Vector3(valueX, rowY);
+				rowY -= DpiScale.Scale(20);
 			}
 		}
 
