@@ -25,12 +25,12 @@ namespace MeshGeneration
 			background = NGUITools.AddSprite(base.gameObject, CommonSprites.CommonAtlas(), CommonSprites.WindowHeaderBackBlue());
 			background.width = GetWidth();
 			background.height = GetHeight();
-			int num = DpiScale.Scale(10);
-			int num2 = DpiScale.Scale(128);
+			int padding = DpiScale.Scale(10);
+			int portraitSize = DpiScale.Scale(128);
 			portrait = NGUITools.AddChild<UISprite>(base.gameObject);
 			portrait.atlas = CharacterPortraits.Atlas();
 			portrait.spriteName = icon;
-			portrait.transform.localPosition = Vector3.up * (float)(GetHeight() / 2 - num2 / 2 + DpiScale.Scale(3));
+			portrait.transform.localPosition = Vector3.up * (float)(GetHeight() / 2 - portraitSize / 2 + DpiScale.Scale(3));
 			portrait.MakePixelPerfect();
 			divider = NGUITools.AddSprite(background.gameObject, CommonSprites.CommonAtlas(), CommonSprites.DividerBackground());
 			divider.width = background.width - DpiScale.Scale(10);
@@ -63,24 +63,24 @@ namespace MeshGeneration
 			valueLabel.MakePixelPerfect();
 			// Centres the label in the space under the 128-unit portrait and padding, then shifts
 			// it down by 13 scaled units.
-			int num3 = Mathf.RoundToInt((float)(-GetHeight() / 2 + num + (GetHeight() - num2 - num * 3) / 2)) + DpiScale.Scale(13);
+			int labelY = Mathf.RoundToInt((float)(-GetHeight() / 2 + padding + (GetHeight() - portraitSize - padding * 3) / 2)) + DpiScale.Scale(13);
 			if (xp > 0 && weaponUsable != false)
 			{
 				xpIcon = NGUITools.AddSprite(base.gameObject, CommonSprites.CommonAtlas(), CommonSprites.XpIcon);
 				xpIcon.pivot = UIWidget.Pivot.Left;
 				xpIcon.MakePixelPerfect();
-				float num4 = WidgetFactory.GetPrintedWidth(valueLabel);
+				float labelWidth = WidgetFactory.GetPrintedWidth(valueLabel);
 				valueLabel.pivot = UIWidget.Pivot.Left;
 				// Label and icon are centred together: the pair's total width is halved and the
 				// label starts left of centre by that amount.
-				valueLabel.transform.localPosition = new Vector3((float)(-(num4 + (float)num + (float)xpIcon.width) / 2f), (float)num3);
+				valueLabel.transform.localPosition = new Vector3((float)(-(labelWidth + (float)padding + (float)xpIcon.width) / 2f), (float)labelY);
 				valueLabel.MakePixelPerfect();
-				xpIcon.transform.localPosition = valueLabel.transform.localPosition + Vector3.right * (num4 + (float)num);
+				xpIcon.transform.localPosition = valueLabel.transform.localPosition + Vector3.right * (labelWidth + (float)padding);
 			}
 			else
 			{
 				valueLabel.pivot = UIWidget.Pivot.Center;
-				valueLabel.transform.localPosition = new Vector3(0f, (float)num3);
+				valueLabel.transform.localPosition = new Vector3(0f, (float)labelY);
 			}
 			valueLabel.width = DpiScale.Scale(150);
 			return this;
