@@ -214,7 +214,7 @@ namespace MeshGeneration
 				UpdateLayout();
 				return;
 			}
-			bool flag = true;
+			bool freeWorkLevel = true;
 			if (action != null)
 			{
 				if (action.ShowStats)
@@ -242,24 +242,24 @@ namespace MeshGeneration
 						{
 							// Later type checks override earlier choices, so a matching type's
 							// special value wins over the turn damage or turn count.
-							string value2 = "" + action.TurnMaxCount;
+							string effectValue = "" + action.TurnMaxCount;
 							if (action.EffectTurnDamage > 0)
 							{
-								value2 = "" + action.EffectTurnDamage;
+								effectValue = "" + action.EffectTurnDamage;
 							}
 							if (action.Type == ActionType.StunningGrenade)
 							{
-								value2 = "" + action.EffectAPPercents + "%";
+								effectValue = "" + action.EffectAPPercents + "%";
 							}
 							if (action.Type == ActionType.GasGrenade)
 							{
-								value2 = "" + action.SlowDownFactor;
+								effectValue = "" + action.SlowDownFactor;
 							}
 							if (action.Type == ActionType.OilDrum)
 							{
-								value2 = "" + action.Damage;
+								effectValue = "" + action.Damage;
 							}
-							stats.AddCell(action.EffectIcon, value2, true);
+							stats.AddCell(action.EffectIcon, effectValue, true);
 						}
 					}
 					descriptionLabel.text = "";
@@ -269,16 +269,16 @@ namespace MeshGeneration
 				{
 					descriptionLabel.text = LocalizationManager.Translate(action.GetDescriptionKey());
 				}
-				flag = action.FreeWorkLevel;
+				freeWorkLevel = action.FreeWorkLevel;
 			}
 			else if (perk != null)
 			{
-				flag = perk.FreeWorkLevel;
+				freeWorkLevel = perk.FreeWorkLevel;
 			}
 			costLabel.color = ((!ignore_action_points) ? (Color)Colors.Maroon() : Color.red);
 			// A cost appears only for a non-zero value on records not marked FreeWorkLevel; with
-			// no record found earlier, flag stays true and the cost is cleared.
-			if (current_hitpoints != 0 && !flag)
+			// no record found earlier, freeWorkLevel stays true and the cost is cleared.
+			if (current_hitpoints != 0 && !freeWorkLevel)
 			{
 				costLabel.text = LocalizedStrings.SkillsIncreaseSkillLevelShortText("" + current_hitpoints);
 			}
@@ -296,7 +296,7 @@ namespace MeshGeneration
 
 		private void UpdateLayout()
 		{
-			int num = DpiScale.Scale(50);
+			int iconHalfColumn = DpiScale.Scale(50);
 			divider.transform.localPosition = new Vector3(0f, 0f);
 			lockedBackground.transform.localPosition = new Vector3((float)(GetWidth() / 2), (float)(-DpiScale.Scale(15)));
 			divider.width = GetWidth();
@@ -304,20 +304,20 @@ namespace MeshGeneration
 			{
 				// The centred layout puts the icon in the middle of the area below a 30-unit title
 				// strip, e.g. height 140 gives y = -30 - 55 = -85 scaled units.
-				icon.transform.localPosition = new Vector3((float)(DpiScale.Scale(5) + num), (float)(-DpiScale.Scale(30) - (height - DpiScale.Scale(30)) / 2));
+				icon.transform.localPosition = new Vector3((float)(DpiScale.Scale(5) + iconHalfColumn), (float)(-DpiScale.Scale(30) - (height - DpiScale.Scale(30)) / 2));
 				titleLabel.transform.localPosition = new Vector3((float)DpiScale.Scale(15), (float)(-DpiScale.Scale(15)));
-				stats.transform.localPosition = new Vector3((float)(num * 2 + DpiScale.Scale(15)), (float)(-DpiScale.Scale(30) - (height - DpiScale.Scale(30)) / 2 + DpiScale.Scale(50)));
+				stats.transform.localPosition = new Vector3((float)(iconHalfColumn * 2 + DpiScale.Scale(15)), (float)(-DpiScale.Scale(30) - (height - DpiScale.Scale(30)) / 2 + DpiScale.Scale(50)));
 			}
 			else
 			{
-				icon.transform.localPosition = new Vector3((float)(DpiScale.Scale(5) + num), (float)(-height / 2));
-				titleLabel.transform.localPosition = new Vector3((float)(num * 2 + DpiScale.Scale(15)), (float)(-DpiScale.Scale(15)));
+				icon.transform.localPosition = new Vector3((float)(DpiScale.Scale(5) + iconHalfColumn), (float)(-height / 2));
+				titleLabel.transform.localPosition = new Vector3((float)(iconHalfColumn * 2 + DpiScale.Scale(15)), (float)(-DpiScale.Scale(15)));
 				// Stats are centred between the icon column and the right edge using the table's
 				// own width.
-				stats.transform.localPosition = new Vector3((float)((num * 2 + GetWidth()) / 2 - stats.GetWidth() / 2), (float)(-DpiScale.Scale(30) - (height - DpiScale.Scale(30)) / 2 + DpiScale.Scale(50)));
+				stats.transform.localPosition = new Vector3((float)((iconHalfColumn * 2 + GetWidth()) / 2 - stats.GetWidth() / 2), (float)(-DpiScale.Scale(30) - (height - DpiScale.Scale(30)) / 2 + DpiScale.Scale(50)));
 			}
-			descriptionLabel.transform.localPosition = new Vector3((float)(num * 2 + DpiScale.Scale(15)), (float)(-DpiScale.Scale(30) - (height - DpiScale.Scale(30)) / 2));
-			descriptionLabel.width = GetWidth() - num * 2 - DpiScale.Scale(30);
+			descriptionLabel.transform.localPosition = new Vector3((float)(iconHalfColumn * 2 + DpiScale.Scale(15)), (float)(-DpiScale.Scale(30) - (height - DpiScale.Scale(30)) / 2));
+			descriptionLabel.width = GetWidth() - iconHalfColumn * 2 - DpiScale.Scale(30);
 			costLabel.transform.localPosition = new Vector3((float)(GetWidth() - DpiScale.Scale(15)), (float)(-DpiScale.Scale(15)));
 		}
 	}
