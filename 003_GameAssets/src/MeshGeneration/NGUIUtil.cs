@@ -100,9 +100,9 @@ public class WidgetFactory
         child.transform.localPosition = Vector3.zero;
         child.transform.localScale = Vector3.one;
         child.transform.localRotation = Quaternion.identity;
-        var tmp = child.AddComponent<UIPanel>();
+        var panel = child.AddComponent<UIPanel>();
         // Hides the generated panel from the NGUI panel tool.
-        tmp.showInPanelTool = false;
+        panel.showInPanelTool = false;
         return child;
     }
 
@@ -363,23 +363,23 @@ public class WidgetFactory
             if (colliders.Length > 0) {
                 // The starting values are the extreme opposites, so the first collider always
                 // replaces them.
-                Vector3 vector = new Vector3 (float.MaxValue, float.MaxValue, float.MaxValue);
-                Vector3 vector2 = new Vector3 (float.MinValue, float.MinValue, float.MinValue);
+                Vector3 min = new Vector3 (float.MaxValue, float.MaxValue, float.MaxValue);
+                Vector3 max = new Vector3 (float.MinValue, float.MinValue, float.MinValue);
                 Matrix4x4 worldToLocalMatrix = relativeParent.worldToLocalMatrix;
-                bool flag = false;
+                bool found = false;
                 int i = 0;
-                int num2 = colliders.Length;
-                while (i < num2) {
+                int count = colliders.Length;
+                while (i < count) {
                     Collider collider = colliders[i];
                     Bounds bounds = collider.bounds;
-                    vector2 = Vector3.Max (worldToLocalMatrix.MultiplyPoint3x4 (bounds.max), vector2);
-                    vector = Vector3.Min (worldToLocalMatrix.MultiplyPoint3x4 (bounds.min), vector);
-                    flag = true;
+                    max = Vector3.Max (worldToLocalMatrix.MultiplyPoint3x4 (bounds.max), max);
+                    min = Vector3.Min (worldToLocalMatrix.MultiplyPoint3x4 (bounds.min), min);
+                    found = true;
                     i++;
                 }
-                if (flag) {
-                    Bounds result = new Bounds( vector, Vector3.zero );
-                    result.Encapsulate (vector2);
+                if (found) {
+                    Bounds result = new Bounds( min, Vector3.zero );
+                    result.Encapsulate (max);
                     return result;
                 }
             }
