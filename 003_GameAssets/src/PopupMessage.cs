@@ -35,8 +35,8 @@ public class PopupMessage : MonoBehaviour
 			// built with.
 			if (layer != -1)
 			{
-				IEnumerable<GameObject> array = GameObjectUtils.EnumerateChildObjects(popupMessage.gameObject);
-				foreach (GameObject obj in array)
+				IEnumerable<GameObject> children = GameObjectUtils.EnumerateChildObjects(popupMessage.gameObject);
+				foreach (GameObject obj in children)
 				{
 					obj.layer = layer;
 				}
@@ -84,9 +84,9 @@ public class PopupMessage : MonoBehaviour
 		{
 			// Cubic ease-in-out over progress p from 0 to 1. At p = 0.5 the offset is 100, and at
 			// p = 1 it is 200.
-			float num = (tween.CurrentValue - 0.5f) * 2f;
-			float num2 = (num * num * num + 1f) / 2f;
-			_panel.transform.localPosition = _startPosition + Vector3.up * 200f * num2;
+			float x = (tween.CurrentValue - 0.5f) * 2f;
+			float eased = (x * x * x + 1f) / 2f;
+			_panel.transform.localPosition = _startPosition + Vector3.up * 200f * eased;
 			// Fully opaque for the first half, then fades linearly to 0.
 			if (tween.CurrentValue > 0.5f)
 			{

@@ -67,16 +67,16 @@ public class SimpleSprite : MonoBehaviour
             return this;
         }
         // Atlas y is counted from the top, so it is flipped to UV space, where v grows upward.
-        float num = 1f / (float)this.atlas.texture.width;
-        float num2 = 1f / (float)this.atlas.texture.height;
+        float texelU = 1f / (float)this.atlas.texture.width;
+        float texelV = 1f / (float)this.atlas.texture.height;
         this.width = (float)sprite.width;
         this.height = (float)sprite.height;
         this.mesh.uv = new Vector2[]
         {
-            new Vector2((float)sprite.x * num, 1f - (float)sprite.y * num2),
-            new Vector2((float)(sprite.x + sprite.width) * num, 1f - (float)sprite.y * num2),
-            new Vector2((float)sprite.x * num, 1f - (float)(sprite.y + sprite.height) * num2),
-            new Vector2((float)(sprite.x + sprite.width) * num, 1f - (float)(sprite.y + sprite.height) * num2)
+            new Vector2((float)sprite.x * texelU, 1f - (float)sprite.y * texelV),
+            new Vector2((float)(sprite.x + sprite.width) * texelU, 1f - (float)sprite.y * texelV),
+            new Vector2((float)sprite.x * texelU, 1f - (float)(sprite.y + sprite.height) * texelV),
+            new Vector2((float)(sprite.x + sprite.width) * texelU, 1f - (float)(sprite.y + sprite.height) * texelV)
         };
         return this;
     }

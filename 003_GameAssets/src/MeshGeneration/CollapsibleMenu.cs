@@ -201,13 +201,13 @@ namespace MeshGeneration {
                 _container.transform.localScale = Vector3.one;
                 _container.name = panelName;
 
-                GameObject clone = NGUITools.AddChild(_container);
+                GameObject dragArea = NGUITools.AddChild(_container);
                 // Background widget with a collider, so a drag anywhere along the row, even
                 // between items, scrolls the view.
-                var bgWidget = clone.AddComponent<UIWidget>();
+                var bgWidget = dragArea.AddComponent<UIWidget>();
                 bgWidget.width = 1;
-                clone.AddComponent<UIDragScrollView>();
-                _boxCollider = clone.AddComponent<BoxCollider>();
+                dragArea.AddComponent<UIDragScrollView>();
+                _boxCollider = dragArea.AddComponent<BoxCollider>();
             }
 
             public int GetWidth() {
