@@ -23,7 +23,7 @@ public class SlicedLine : SpriteBase
             drawingDimensions.x = centerX - halfSide;
             drawingDimensions.z = centerX + halfSide;
         }
-        Vector3 relativeSize = new Vector3((drawingDimensions.x + drawingDimensions.z) * 0.5f, (drawingDimensions.y + drawingDimensions.w) * 0.5f, 0f);
+        Vector3 center = new Vector3((drawingDimensions.x + drawingDimensions.z) * 0.5f, (drawingDimensions.y + drawingDimensions.w) * 0.5f, 0f);
         Vector3 localScale = base.transform.localScale;
         float aspect = localScale.y / localScale.x;
         float halfWidth = (drawingDimensions.z - drawingDimensions.x) * 0.5f;
@@ -45,28 +45,28 @@ public class SlicedLine : SpriteBase
         float u1 = -uvInset;
         float u2 = uvInset;
         float u3 = uvHalfWidth;
-        verts.Add(relativeSize + new Vector3(x0, halfHeight, 0f));
-        verts.Add(relativeSize + new Vector3(x1, halfHeight, 0f));
-        verts.Add(relativeSize + new Vector3(x1, -halfHeight, 0f));
-        verts.Add(relativeSize + new Vector3(x0, -halfHeight, 0f));
+        verts.Add(center + new Vector3(x0, halfHeight, 0f));
+        verts.Add(center + new Vector3(x1, halfHeight, 0f));
+        verts.Add(center + new Vector3(x1, -halfHeight, 0f));
+        verts.Add(center + new Vector3(x0, -halfHeight, 0f));
         uvs.Add(uvCenter + new Vector2(u0, uvHalfHeight));
         uvs.Add(uvCenter + new Vector2(u1, uvHalfHeight));
         uvs.Add(uvCenter + new Vector2(u1, -uvHalfHeight));
         uvs.Add(uvCenter + new Vector2(u0, -uvHalfHeight));
-        verts.Add(relativeSize + new Vector3(x1, halfHeight, 0f));
-        verts.Add(relativeSize + new Vector3(x2, halfHeight, 0f));
-        verts.Add(relativeSize + new Vector3(x2, -halfHeight, 0f));
-        verts.Add(relativeSize + new Vector3(x1, -halfHeight, 0f));
+        verts.Add(center + new Vector3(x1, halfHeight, 0f));
+        verts.Add(center + new Vector3(x2, halfHeight, 0f));
+        verts.Add(center + new Vector3(x2, -halfHeight, 0f));
+        verts.Add(center + new Vector3(x1, -halfHeight, 0f));
         uvs.Add(uvCenter + new Vector2(u1, uvHalfHeight));
         uvs.Add(uvCenter + new Vector2(u2, uvHalfHeight));
         uvs.Add(uvCenter + new Vector2(u2, -uvHalfHeight));
         uvs.Add(uvCenter + new Vector2(u1, -uvHalfHeight));
         // This quad's vertices start at the bottom, but the winding is the same as the quads
         // before it.
-        verts.Add(relativeSize + new Vector3(x2, -halfHeight, 0f));
-        verts.Add(relativeSize + new Vector3(x3, -halfHeight, 0f));
-        verts.Add(relativeSize + new Vector3(x3, halfHeight, 0f));
-        verts.Add(relativeSize + new Vector3(x2, halfHeight, 0f));
+        verts.Add(center + new Vector3(x2, -halfHeight, 0f));
+        verts.Add(center + new Vector3(x3, -halfHeight, 0f));
+        verts.Add(center + new Vector3(x3, halfHeight, 0f));
+        verts.Add(center + new Vector3(x2, halfHeight, 0f));
         uvs.Add(uvCenter + new Vector2(u2, -uvHalfHeight));
         uvs.Add(uvCenter + new Vector2(u3, -uvHalfHeight));
         uvs.Add(uvCenter + new Vector2(u3, uvHalfHeight));
