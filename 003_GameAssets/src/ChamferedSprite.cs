@@ -81,12 +81,12 @@ public class ChamferedSprite : SpriteBase
         // Alpha is multiplied by the panel-driven finalAlpha, so the sprite fades along with its
         // parents.
         color.a = color.a * base.finalAlpha;
-        Color32 item = this.atlas.premultipliedAlpha ? NGUITools.ApplyPMA(color) : color;
+        Color32 vertexColor = this.atlas.premultipliedAlpha ? NGUITools.ApplyPMA(color) : color;
         // This count must match the verts and uvs added above, or the widget's buffers fall out of
         // step.
         for (int i = 0; i < 16; i++)
         {
-            cols.Add(item);
+            cols.Add(vertexColor);
         }
     }
 }

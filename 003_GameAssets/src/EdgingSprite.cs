@@ -87,11 +87,11 @@ public class EdgingSprite : SpriteBase
         uvs.Add(uvCenter + new Vector2(uvInnerMinX, uvInnerMaxY));
         Color color = this.color;
         color.a = color.a * base.finalAlpha;
-        Color32 item = this.atlas.premultipliedAlpha ? NGUITools.ApplyPMA(color) : color;
+        Color32 vertexColor = this.atlas.premultipliedAlpha ? NGUITools.ApplyPMA(color) : color;
         // Four quads of four vertices each make 16 colours.
         for (int i = 0; i < 16; i++)
         {
-            cols.Add(item);
+            cols.Add(vertexColor);
         }
     }
 }

@@ -84,7 +84,7 @@ public class FilledLine : SpriteBase
         // Unlike the other sprites, this replaces the colour's alpha with finalAlpha instead of
         // multiplying by it.
         color.a = this.finalAlpha;
-        Color32 item = this.atlas.premultipliedAlpha ? NGUITools.ApplyPMA(color) : color;
+        Color32 vertexColor = this.atlas.premultipliedAlpha ? NGUITools.ApplyPMA(color) : color;
         // Cut pixels are converted from widget pixels into drawing units, so the fill maps to the
         // range between the cuts. For example, width 200, drawn width 200, left 10, right 10 and
         // fill 0.5 end the fill at x0 + 100.
@@ -136,10 +136,10 @@ public class FilledLine : SpriteBase
                     uvs.Add(new Vector2(uvMinX, FilledLine.printpos[nextRow].y));
                     uvs.Add(new Vector2(uvMaxX, FilledLine.printpos[nextRow].y));
                     uvs.Add(new Vector2(uvMaxX, FilledLine.printpos[j].y));
-                    cols.Add(item);
-                    cols.Add(item);
-                    cols.Add(item);
-                    cols.Add(item);
+                    cols.Add(vertexColor);
+                    cols.Add(vertexColor);
+                    cols.Add(vertexColor);
+                    cols.Add(vertexColor);
                 }
             }
         }

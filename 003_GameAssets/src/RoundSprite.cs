@@ -61,11 +61,11 @@ public class RoundSprite : SpriteBase
         uvs.Add(uvCenter + new Vector2(-uvHalfWidth, 0f));
         Color color = this.color;
         color.a = color.a * base.finalAlpha;
-        Color32 item = this.atlas.premultipliedAlpha ? NGUITools.ApplyPMA(color) : color;
+        Color32 vertexColor = this.atlas.premultipliedAlpha ? NGUITools.ApplyPMA(color) : color;
         // Four quads of four vertices each make 16 colours.
         for (int i = 0; i < 16; i++)
         {
-            cols.Add(item);
+            cols.Add(vertexColor);
         }
     }
 }

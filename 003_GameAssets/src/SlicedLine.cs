@@ -73,11 +73,11 @@ public class SlicedLine : SpriteBase
         uvs.Add(uvCenter + new Vector2(u2, uvHalfHeight));
         Color color = this.color;
         color.a = color.a * base.finalAlpha;
-        Color32 item = this.atlas.premultipliedAlpha ? NGUITools.ApplyPMA(color) : color;
+        Color32 vertexColor = this.atlas.premultipliedAlpha ? NGUITools.ApplyPMA(color) : color;
         // Three quads of four vertices each make 12 colours.
         for (int i = 0; i < 12; i++)
         {
-            cols.Add(item);
+            cols.Add(vertexColor);
         }
     }
 }
