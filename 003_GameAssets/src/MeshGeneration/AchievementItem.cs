@@ -245,9 +245,9 @@ namespace MeshGeneration
             mRewardButton.GetLabel().effectDistance = DpiScale.Scale(new Vector2(0f, 3f));
             mRewardButton.GetLabel().OutlineOffset = DpiScale.Scale(Vector2.one);
             mRewardButton.SetPadding(DpiScale.Scale(new Vector4(0f, 15f, 0f, 10f)));
-            ((IDepthable)mRewardButton).OffsetDepth(4);
+            mRewardButton.OffsetDepth(4);
             ((ComponentBase<PaddedLabel>)mRewardButton).AddClickHandler(new Action<PaddedLabel>(OnRewardButtonClick));
-            ((IDepthable)mRewardButton).SetLocalPosition(mDescriptionLabel.transform.localPosition + new Vector3(mRewardButton.GetWidth() / 2f, -mRewardButton.GetHeight() / 2f + DpiScale.Scale(10), 0));
+            mRewardButton.SetLocalPosition(mDescriptionLabel.transform.localPosition + new Vector3(mRewardButton.GetWidth() / 2f, -mRewardButton.GetHeight() / 2f + DpiScale.Scale(10), 0));
             mRewardButton.GetBackgroundSprite().MakePixelPerfect();
         }
         

@@ -228,9 +228,9 @@ namespace MeshGeneration
 				this.servicesButton.GetLabel().effectDistance = DpiScale.Scale(new Vector2(0f, 3f));
 				this.servicesButton.GetLabel().OutlineOffset = DpiScale.Scale(Vector2.one);
 				this.servicesButton.SetPadding(DpiScale.Scale(new Vector4(0f, 15f, 0f, 10f)));
-				((IDepthable)this.servicesButton).OffsetDepth(4);
+				this.servicesButton.OffsetDepth(4);
 				((ComponentBase<PaddedLabel>)this.servicesButton).AddClickHandler(new Action<PaddedLabel>(this.OnButtonActivated));
-				((IDepthable)this.servicesButton).SetLocalPosition(new Vector3(0f, (float)(-ScreenSize.GetScreenHeight()) + WidgetFactory.topRightOffset.y, 0f));
+				this.servicesButton.SetLocalPosition(new Vector3(0f, (float)(-ScreenSize.GetScreenHeight()) + WidgetFactory.topRightOffset.y, 0f));
 				// Width is label width plus the icon width plus scaled margins, so it depends on
 				// printedSize from the text set above.
 				this.servicesButton.SetWidth((int)(DpiScale.Scale(40) + this.servicesButton.GetLabel().printedSize.x) + this.servicesButton.GetBackgroundSprite().width + DpiScale.Scale(10));

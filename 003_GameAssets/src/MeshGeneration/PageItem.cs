@@ -33,7 +33,7 @@ namespace MeshGeneration
             owner = pageBar;
             // The owner depth is captured at attach time. Later depth changes on the bar are not
             // seen until the page is attached again.
-            ownerDepth = ((IDepthable)pageBar).GetDepth();
+            ownerDepth = pageBar.GetDepth();
             contentWidth = pageBar.ContentWidth;
             contentHeight = pageBar.ContentHeight;
             container = pageBar.Container;

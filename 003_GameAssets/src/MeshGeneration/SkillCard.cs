@@ -122,7 +122,7 @@ namespace MeshGeneration
 			icon.depth = GetDepth() + 2;
 			titleLabel.depth = GetDepth() + 2;
 			descriptionLabel.depth = GetDepth() + 2;
-			((IDepthable)stats).SetDepth(GetDepth() + 1);
+			stats.SetDepth(GetDepth() + 1);
 			costLabel.depth = GetDepth() + 1;
 		}
 
