@@ -24,7 +24,7 @@ public class BubbleParticle:MonoBehaviour
 	/// </summary>
 	protected void FixedUpdate()
 	{
-		if(Camera.main != (UnityEngine.Object)null)
+		if(Camera.main != null)
 		{
 			base.transform.rotation = Camera.main.transform.rotation;
 		}

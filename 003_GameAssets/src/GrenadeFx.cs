@@ -55,7 +55,7 @@ public class GrenadeFx:MonoBehaviour
 
 	public static GameObject Explosion5Prefab()
 	{
-		if(explosion5Prefab == (UnityEngine.Object)null)
+		if(explosion5Prefab == null)
 		{
 			explosion5Prefab = BundleLoader.Load<GameObject>("FxPrefabs/Explosion5");
 		}
@@ -64,7 +64,7 @@ public class GrenadeFx:MonoBehaviour
 
 	public static GameObject ExplosionPartPrefab()
 	{
-		if(explosionPartPrefab == (UnityEngine.Object)null)
+		if(explosionPartPrefab == null)
 		{
 			explosionPartPrefab = BundleLoader.Load<GameObject>("FxPrefabs/ExplosionPart");
 		}
@@ -73,7 +73,7 @@ public class GrenadeFx:MonoBehaviour
 
 	public static GameObject Explosion5LeapfrogPrefab()
 	{
-		if(explosion5LeapfrogPrefab == (UnityEngine.Object)null)
+		if(explosion5LeapfrogPrefab == null)
 		{
 			explosion5LeapfrogPrefab = BundleLoader.Load<GameObject>("FxPrefabs/Explosion5Leapfrog");
 		}
@@ -82,7 +82,7 @@ public class GrenadeFx:MonoBehaviour
 
 	public static GameObject NapalmPrefab()
 	{
-		if(napalmPrefab == (UnityEngine.Object)null)
+		if(napalmPrefab == null)
 		{
 			napalmPrefab = BundleLoader.Load<GameObject>("FxPrefabs/CFX_Napalm");
 		}
@@ -91,7 +91,7 @@ public class GrenadeFx:MonoBehaviour
 
 	public static GameObject GasExplosionPrefab()
 	{
-		if(gasExplosionPrefab == (UnityEngine.Object)null)
+		if(gasExplosionPrefab == null)
 		{
 			gasExplosionPrefab = BundleLoader.Load<GameObject>("FxPrefabs/GasExplosion");
 		}
@@ -100,7 +100,7 @@ public class GrenadeFx:MonoBehaviour
 
 	public static GameObject TornadoPrefab()
 	{
-		if(tornadoPrefab == (UnityEngine.Object)null)
+		if(tornadoPrefab == null)
 		{
 			tornadoPrefab = BundleLoader.Load<GameObject>("FxPrefabs/CFXM_Tornado");
 		}
@@ -109,7 +109,7 @@ public class GrenadeFx:MonoBehaviour
 
 	public static GameObject LocalExplosionAltPrefab()
 	{
-		if(localExplosionAltPrefab == (UnityEngine.Object)null)
+		if(localExplosionAltPrefab == null)
 		{
 			localExplosionAltPrefab = BundleLoader.Load<GameObject>("FxPrefabs/LocalExplosionAlt");
 		}
@@ -118,7 +118,7 @@ public class GrenadeFx:MonoBehaviour
 
 	public static GameObject LandMinePrefab()
 	{
-		if(landMinePrefab == (UnityEngine.Object)null)
+		if(landMinePrefab == null)
 		{
 			landMinePrefab = BundleLoader.Load<GameObject>("FxPrefabs/LandMineExplosion");
 		}
@@ -198,7 +198,7 @@ public class GrenadeFx:MonoBehaviour
 		{
 			direction = targetPosition - startPosition;
 			GameObject prefab;
-			if(projectile == (UnityEngine.Object)null)
+			if(projectile == null)
 			{
 				// Used only when WithEffect gave no projectile; Napalm throws a bottle and every
 				// other mode a grenade.

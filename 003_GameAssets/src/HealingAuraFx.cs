@@ -29,7 +29,7 @@ public class HealingAuraFx:MonoBehaviour
 
 	protected void FixedUpdate()
 	{
-		if(followTarget != (UnityEngine.Object)null)
+		if(followTarget != null)
 		{
 			base.transform.localPosition = followTarget.position + Vector3.up * 0.1f;
 		}
@@ -48,7 +48,7 @@ public class HealingAuraFx:MonoBehaviour
 	void OnComplete(Tween tween)
 	{
 		// Unity null check, in case the object was destroyed before the tween finished.
-		if(this != (UnityEngine.Object)null)
+		if(this != null)
 		{
 			UnityEngine.Object.Destroy(base.gameObject);
 		}

@@ -24,7 +24,7 @@ public class IconFx:MonoBehaviour
 
 	protected void FixedUpdate()
 	{
-		if(followTarget != (UnityEngine.Object)null)
+		if(followTarget != null)
 		{
 			// The icon hovers 2.7 units above the target and is turned to face the camera on every
 			// physics step.

@@ -35,7 +35,7 @@ public class PointingEnabledFx:MonoBehaviour
 
 	protected void Update()
 	{
-		if(this.Target() != (UnityEngine.Object)null)
+		if(this.Target() != null)
 		{
 			// With no target set, it stays where it is but keeps spinning.
 			base.transform.position = this.Target().position + Vector3.up * 0.1f;

@@ -46,7 +46,7 @@ namespace MeshGeneration
 		{
 			// A Unity null check, so a tween tick arriving after the object was destroyed does
 			// nothing.
-			if(this == (UnityEngine.Object)null)
+			if(this == null)
 			{
 				return;
 			}
@@ -59,7 +59,7 @@ namespace MeshGeneration
 			base.transform.localPosition = new Vector3(Mathf.Lerp(from.x,to.x,new QuadraticRamp(0,0,0.5f,0.1f,1,1).Evaluate(tween.CurrentValue)),Mathf.Lerp(from.y,to.y,tween.CurrentValue),0);
 			float alpha = 1 - tween.CurrentValue;
 			iconSprite.alpha = alpha;
-			if(countLabel != (UnityEngine.Object)null)
+			if(countLabel != null)
 			{
 				countLabel.alpha = alpha;
 			}
