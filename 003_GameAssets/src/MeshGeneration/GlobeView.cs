@@ -96,7 +96,7 @@ namespace MeshGeneration
 			this.BackButton = WidgetFactory.CreateIconButton(base.gameObject);
 			this.BackButton.GetFrameSprite().spriteName = CommonSprites.WindowHeaderDark();
 			this.BackButton.GetFrameSprite().height = DpiScale.Scale(80);
-			this.BackButton.transform.localPosition = new Vector3((float)(-(float)Screen.width) / 2f, (float)(-(float)Screen.height)) + WidgetFactory.topRightOffset;
+			this.BackButton.transform.localPosition = new Vector3(-(float)Screen.width / 2f, -(float)Screen.height) + WidgetFactory.topRightOffset;
 			((IDepthable)this.BackButton).SetDepth(50);
 			NGUITools.SetLayer(this.BackButton.gameObject, GameLayers.GetPostPerspectiveUILayer());
 			this.CreatePlanet();

@@ -174,18 +174,18 @@ namespace MeshGeneration
 			this.scrollPanel = WidgetFactory.CreatePanel("_scrollPanel", base.transform).GetComponent<UIPanel>();
 			this.scrollPanel.transform.localScale = Vector3.one;
 			this.scrollPanel.transform.localRotation = Quaternion.identity;
-			this.scrollPanel.transform.localPosition = new Vector3(0f, (float)(-(float)DpiScale.Scale(58)), 0f);
+			this.scrollPanel.transform.localPosition = new Vector3(0f, -(float)DpiScale.Scale(58), 0f);
 			this.scrollPanel.depth = 1;
 			this.scrollPanel.clipping = UIDrawCall.Clipping.SoftClip;
 			this.scrollPanel.clipSoftness = Vector2.zero;
 			// The clip region's centre sits at -viewHeight/2, so its top edge lines up with the
 			// panel origin where the first item starts.
-			this.scrollPanel.baseClipRegion = new Vector4(0f, (float)(-(float)this.viewHeight / 2), (float)this.itemWidth, (float)this.viewHeight);
+			this.scrollPanel.baseClipRegion = new Vector4(0f, -(float)this.viewHeight / 2, (float)this.itemWidth, (float)this.viewHeight);
 			this.scrollBar = ComponentBase<ProgressBar>.CreateInOwnPanel(base.gameObject);
 			this.scrollBar.SetWidth(DpiScale.Scale(200));
 			// The bar sits just right of the item column and is rotated -90 degrees, so its length
 			// runs down the screen.
-			this.scrollBar.transform.localPosition = new Vector3((float)this.itemWidth / 2f + DpiScale.Scale(10), (float)(-(float)DpiScale.Scale(58)) + this.scrollBar.LeftIndent, 0f);
+			this.scrollBar.transform.localPosition = new Vector3((float)this.itemWidth / 2f + DpiScale.Scale(10), -(float)DpiScale.Scale(58) + this.scrollBar.LeftIndent, 0f);
 			this.scrollBar.transform.localRotation = Quaternion.Euler(0f, 0f, -90f);
 			// Bar length covers the view height plus both indents, so the fill track itself
 			// matches the visible area.

@@ -62,7 +62,7 @@ namespace MeshGeneration
 			_background.pivot = UIWidget.Pivot.Left;
 			// Shifted left and down so the strip starts a little past the left edge; the extra 20
 			// in width covers that offset.
-			_background.transform.localPosition = new Vector3((float)(-(float)DpiScale.Scale(10)), (float)(-(float)DpiScale.Scale(25)));
+			_background.transform.localPosition = new Vector3(-(float)DpiScale.Scale(10), -(float)DpiScale.Scale(25));
 			_background.height = BackgroundHeight;
 			_background.width = ScreenSize.GetScreenWidth() + DpiScale.Scale(20);
 			_label = WidgetFactory.CreateWrappedLabel(_background.gameObject);

@@ -47,7 +47,7 @@ namespace MeshGeneration
 				_countLabel = WidgetFactory.CreateLabel(base.gameObject);
 				Fonts.ApplyTo(_countLabel, Fonts.GetLargeFont());
 				_countLabel.pivot = UIWidget.Pivot.BottomRight;
-				_countLabel.transform.localPosition = new Vector3((float)DpiScale.Scale(55), (float)(-(float)DpiScale.Scale(55)), 0f);
+				_countLabel.transform.localPosition = new Vector3((float)DpiScale.Scale(55), -(float)DpiScale.Scale(55), 0f);
 				_countLabel.text = count.ToString();
 			}
 			// Total run is two moves plus the pause; callbacks get normalized progress 0..1
@@ -149,7 +149,7 @@ namespace MeshGeneration
 			{
 				_countLabel = WidgetFactory.CreateLabel(base.gameObject);
 				_countLabel.pivot = UIWidget.Pivot.BottomRight;
-				_countLabel.transform.localPosition = new Vector3((float)DpiScale.Scale(55), (float)(-(float)DpiScale.Scale(55)), 0f);
+				_countLabel.transform.localPosition = new Vector3((float)DpiScale.Scale(55), -(float)DpiScale.Scale(55), 0f);
 				_countLabel.text = itemWithCount.Count.ToString();
 			}
 			if (withName)
@@ -164,7 +164,7 @@ namespace MeshGeneration
 				if (itemInfo2 != null)
 				{
 					_nameLabel.text = LocalizationManager.Translate(itemInfo2.GetNameKey());
-					_nameLabel.transform.localPosition = new Vector3(0f, (float)(-(float)DpiScale.Scale(94)), 0f);
+					_nameLabel.transform.localPosition = new Vector3(0f, -(float)DpiScale.Scale(94), 0f);
 				}
 			}
 			BoxCollider boxCollider = base.gameObject.AddComponent<BoxCollider>();
@@ -172,7 +172,7 @@ namespace MeshGeneration
 			{
 				// With a name the hit box is taller and shifted down to take in the label below
 				// the icon.
-				boxCollider.center = new Vector3(0f, (float)(-(float)DpiScale.Scale(30)));
+				boxCollider.center = new Vector3(0f, -(float)DpiScale.Scale(30));
 				boxCollider.size = new Vector3((float)SlotWidth(), (float)DpiScale.Scale(190));
 			}
 			else
@@ -338,7 +338,7 @@ namespace MeshGeneration
 		public override void Build()
 		{
 			// Every child is placed from this centre, half a panel across and 70 down.
-			this._center = new Vector3((float)(LootRuleRow.PanelWidth() / 2), (float)(-(float)DpiScale.Scale(70)));
+			this._center = new Vector3((float)(LootRuleRow.PanelWidth() / 2), -(float)DpiScale.Scale(70));
 			_frame = NGUITools.AddSprite(base.gameObject, CommonSprites.CommonAtlas(), CommonSprites.WindowHeaderBackBlue());
 			_frame.type = UISprite.Type.Simple;
 			_frame.transform.localPosition = this._center;
