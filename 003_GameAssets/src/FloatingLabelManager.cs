@@ -314,8 +314,7 @@ public class FloatingLabelManager : MonoBehaviour {
 			// 150 before dropping to -100, Up stays straight.
 			Vector3 control = Vector3.Lerp(start, end, 0.5f) + new Vector3(0.0f, lift);
 			floating.Path = new BezierCurve(start, control, end);
-			Vector3 localScale = floating.label.transform.localScale;
-			floating.baseScale = localScale;
+			floating.baseScale = floating.label.transform.localScale;
 			// The label starts enlarged, 2x when emphasized and 1.1x otherwise, then shrinks
 			// toward its end scale.
 			Vector3 emphasized = floating.baseScale * (!request.Emphasize ? 1.1f : 2.0f);

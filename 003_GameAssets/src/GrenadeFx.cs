@@ -146,8 +146,7 @@ public class GrenadeFx:MonoBehaviour
 	/// </summary>
 	public static void PrewarmMode(Mode fxMode)
 	{
-		Mode selected = fxMode;
-		switch(selected)
+		switch(fxMode)
 		{
 			case Mode.Grenade:
 			case Mode.Mine:

@@ -164,9 +164,7 @@ public partial class ShotFx : MonoBehaviour
 	/// </summary>
 	private GameObject CreateRay(int index)
 	{
-		float offset;
-		offset = 0f;
-		Vector3[] vertices = new Vector3[] { new Vector3(offset + -0.125f, 0f, 0f), new Vector3(offset + -0.125f, 0f, 1f), new Vector3(offset + 0.125f, 0f, 0f), new Vector3(offset + 0.125f, 0f, 1f) };
+		Vector3[] vertices = new Vector3[] { new Vector3(-0.125f, 0f, 0f), new Vector3(-0.125f, 0f, 1f), new Vector3(0.125f, 0f, 0f), new Vector3(0.125f, 0f, 1f) };
 		Vector2 uvSize = new Vector2(1f, 0.25f);
 		// index % 4 picks the frame, so index 5 gives a V offset of 0.25 (frame 1).
 		Vector2 uvOffset = new Vector2(0f, 0.25f) * (float)(index % 4);

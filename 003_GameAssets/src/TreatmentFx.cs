@@ -94,7 +94,6 @@ public class TreatmentFx : MonoBehaviour
 	private BubbleParticle CreateBubble()
 	{
 		SimpleSprite simpleSprite = GameObjectUtils.CreateChild<SimpleSprite>(base.gameObject, null).Initialize(this.material, this.atlas).SetSpriteName(FightUiSprites.HealthIconSmall());
-		BubbleParticle bubbleParticle = simpleSprite.gameObject.AddComponent<BubbleParticle>();
-		return bubbleParticle;
+		return simpleSprite.gameObject.AddComponent<BubbleParticle>();
 	}
 }

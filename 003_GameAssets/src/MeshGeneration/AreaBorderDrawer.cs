@@ -327,14 +327,13 @@ namespace MeshGeneration
 
 		private void CreateMesh(Vector3[] positions, Vector2[] uvs, int[] triangles)
 		{
-			Mesh meshFilter = new Mesh
+			Mesh mesh = new Mesh
 			{
 				vertices = positions,
 				uv = uvs,
 				triangles = triangles,
 				name = "CellsMesh"
 			};
-			Mesh mesh = meshFilter;
 			mesh.Optimize();
 			mesh.RecalculateNormals();
 			mesh.RecalculateBounds();

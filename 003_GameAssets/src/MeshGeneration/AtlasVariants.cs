@@ -67,13 +67,12 @@ namespace MeshGeneration
                 // saved scenes; these objects are not unloaded automatically with the scene.
                 variant.hideFlags = HideFlags.HideAndDontSave;
                 variant.name = atlas.name + " (" + suffix + ")";
-                var target = variant;
                 Material material = new Material(atlas.spriteMaterial);
                 material.name = atlas.spriteMaterial.name + " (" + suffix + ")";
                 // Shader.Find returns null if the named shader is not included in the build.
                 material.shader = Shader.Find(shaderName);
                 material.hideFlags = HideFlags.HideAndDontSave;
-                target.spriteMaterial = material;
+                variant.spriteMaterial = material;
                 variantCache[suffix][atlas] = variant;
             }
             return variant;

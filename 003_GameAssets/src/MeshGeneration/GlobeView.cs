@@ -329,8 +329,7 @@ namespace MeshGeneration
 			}
 			else
 			{
-				float? pinch;
-				if ((pinch = GesturesHandler.Instance.Pinch.Scale) != null)
+				if (GesturesHandler.Instance.Pinch.Scale != null)
 				{
 					this.scale = Mathf.Clamp(this.pinchStartScale * GesturesHandler.Instance.Pinch.Scale.Value, ParametersBook.GetFloat("globe.minScale", 0f), ParametersBook.GetFloat("globe.maxScale", 0f));
 					CityMarker.Scale = this.scale;

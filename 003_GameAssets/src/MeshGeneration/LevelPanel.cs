@@ -230,8 +230,7 @@ namespace MeshGeneration
 
 		private UILabel CreateRowLabel()
 		{
-			UILabel uILabel = WidgetFactory.CreateStyledLabelAt(base.gameObject, Vector3.zero, (!large) ? Fonts.GetMediumFont() : Fonts.GetLargeFont());
-			return uILabel;
+			return WidgetFactory.CreateStyledLabelAt(base.gameObject, Vector3.zero, (!large) ? Fonts.GetMediumFont() : Fonts.GetLargeFont());
 		}
 
 		private void OnThirdToggled(PaddedLabel item)

@@ -342,10 +342,9 @@ namespace MeshGeneration
 			_frame = NGUITools.AddSprite(base.gameObject, CommonSprites.CommonAtlas(), CommonSprites.WindowHeaderBackBlue());
 			_frame.type = UISprite.Type.Simple;
 			_frame.transform.localPosition = this._center;
-			UISprite uisprite = _frame;
 			int height = DpiScale.Scale(120);
 			_frame.height = height;
-			uisprite.width = height;
+			_frame.width = height;
 			_icon = NGUITools.AddChild<UISprite>(base.gameObject);
 			_icon.type = UISprite.Type.Simple;
 			_icon.atlas = ItemSprites.ItemAtlas();

@@ -660,7 +660,6 @@ public class ELabel : UILabel
         color.a = base.finalAlpha;
 
         string processedText = this.processedText;
-        float extraA = 1f;
         int baseSize = verts.size;
 
         base.UpdateNGUIText(this.defaultFontSize, this.mWidth, this.mHeight);
@@ -684,7 +683,7 @@ public class ELabel : UILabel
         if (offsetShadow != Vector2.zero)
         {
             int count = verts.size;
-            float ab = extraA;
+            float ab = 1f;
             pivotOffset.x = ab * offsetShadow.x;
             pivotOffset.y = ab * offsetShadow.y;
             // A negative y moves the shadow down on screen.

@@ -458,11 +458,10 @@ namespace MeshGeneration
 			var ray = camera.ScreenPointToRay(screenPoint);
 			// This ray is limited to 100 units, unlike the unlimited rays above.
 			var hits = Physics.RaycastAll(ray, 100f, 1 << GameLayers.GetUILayer());
-			var candidates = hits;
 			
-			for (var i = 0; i < candidates.Length; i++)
+			for (var i = 0; i < hits.Length; i++)
 			{
-				var hit = candidates[i];
+				var hit = hits[i];
 				var current = hit.collider.transform;
 				
 				// Walks up through the parents, so a hit on any child of target counts as a hit on

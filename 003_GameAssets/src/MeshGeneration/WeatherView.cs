@@ -144,7 +144,7 @@ namespace MeshGeneration
 			_weatherLabel.transform.localPosition = DpiScale.Scale(new Vector3(0f, -35f));
 			_textLabel.transform.localPosition = DpiScale.Scale(new Vector3(0f, 0f));
 			_notifyIcon.transform.localPosition = DpiScale.Scale(new Vector3(-49f, 86f));
-			_weatherIcon.transform.transform.localPosition = DpiScale.Scale(new Vector3(-2f, 66f));
+			_weatherIcon.transform.localPosition = DpiScale.Scale(new Vector3(-2f, 66f));
 			_weatherIcon.width = DpiScale.Scale(70);
 			_weatherIcon.height = DpiScale.Scale(70);
 			_disabledBack.transform.localPosition = DpiScale.Scale(new Vector3(0f, -60f));
