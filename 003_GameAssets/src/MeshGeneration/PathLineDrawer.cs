@@ -165,28 +165,23 @@ namespace MeshGeneration
 				Vector3 cellCenter = GridPathfinder.CellToWorld(cell);
 				// Quad corners go top-left, top-right, bottom-right, bottom-left in world XZ and
 				// span one full cell.
-				Vector3[] array5 = vertices;
-				int num2 = j * 4;
-				array5[num2] = cellCenter + new Vector3(-0.5f, 0f, 0.5f) * GridPathfinder.CellSize;
-				array5[num2 + 1] = cellCenter + new Vector3(0.5f, 0f, 0.5f) * GridPathfinder.CellSize;
-				array5[num2 + 2] = cellCenter + new Vector3(0.5f, 0f, -0.5f) * GridPathfinder.CellSize;
-				array5[num2 + 3] = cellCenter + new Vector3(-0.5f, 0f, -0.5f) * GridPathfinder.CellSize;
-				Color[] array6 = colors;
-				int num3 = j * 4;
+				int firstVertex = j * 4;
+				vertices[firstVertex] = cellCenter + new Vector3(-0.5f, 0f, 0.5f) * GridPathfinder.CellSize;
+				vertices[firstVertex + 1] = cellCenter + new Vector3(0.5f, 0f, 0.5f) * GridPathfinder.CellSize;
+				vertices[firstVertex + 2] = cellCenter + new Vector3(0.5f, 0f, -0.5f) * GridPathfinder.CellSize;
+				vertices[firstVertex + 3] = cellCenter + new Vector3(-0.5f, 0f, -0.5f) * GridPathfinder.CellSize;
 				// Cells listed in supports get the deeper colour, and all other cells get the base
 				// colour.
-				array6[num3] = (supportCells.Contains(cell) ? supportColor : pathColor);
-				array6[num3 + 1] = (supportCells.Contains(cell) ? supportColor : pathColor);
-				array6[num3 + 2] = (supportCells.Contains(cell) ? supportColor : pathColor);
-				array6[num3 + 3] = (supportCells.Contains(cell) ? supportColor : pathColor);
-				Vector2[] array7 = uvs;
-				int num4 = j * 4;
+				colors[firstVertex] = (supportCells.Contains(cell) ? supportColor : pathColor);
+				colors[firstVertex + 1] = (supportCells.Contains(cell) ? supportColor : pathColor);
+				colors[firstVertex + 2] = (supportCells.Contains(cell) ? supportColor : pathColor);
+				colors[firstVertex + 3] = (supportCells.Contains(cell) ? supportColor : pathColor);
 				// The UV quarter is 0.25 wide. Adding uvRotation shifts which vertex receives each UV
 				// corner, which rotates the tile without moving any geometry.
-				array7[num4 + (0 + uvRotation) % 4] = tileUv + new Vector2(0f, 0.25f);
-				array7[num4 + (1 + uvRotation) % 4] = tileUv + new Vector2(0.25f, 0.25f);
-				array7[num4 + (2 + uvRotation) % 4] = tileUv + new Vector2(0.25f, 0f);
-				array7[num4 + (3 + uvRotation) % 4] = tileUv + new Vector2(0f, 0f);
+				uvs[firstVertex + (0 + uvRotation) % 4] = tileUv + new Vector2(0f, 0.25f);
+				uvs[firstVertex + (1 + uvRotation) % 4] = tileUv + new Vector2(0.25f, 0.25f);
+				uvs[firstVertex + (2 + uvRotation) % 4] = tileUv + new Vector2(0.25f, 0f);
+				uvs[firstVertex + (3 + uvRotation) % 4] = tileUv + new Vector2(0f, 0f);
 				// Two triangles per quad: (0,1,2) and (2,3,0).
 				triangles[j * 6] = j * 4;
 				triangles[j * 6 + 1] = j * 4 + 1;
