@@ -1,16 +1,16 @@
 using UnityEngine;
 
 /// <summary>
-/// Rotates to face the current camera at all times.
+/// Rotates to face the main camera at all times.
 /// </summary>
 public class Billboard : MonoBehaviour
 {
     protected void Update()
     {
-        // When no camera is current, the rotation is left unchanged.
-        if (Camera.current != null)
+        // When there is no main camera, the rotation is left unchanged.
+        if (Camera.main != null)
         {
-            transform.LookAt(Camera.current.transform);
+            transform.LookAt(Camera.main.transform);
         }
     }
 }

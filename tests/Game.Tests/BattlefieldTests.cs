@@ -44,7 +44,7 @@ namespace Game.Tests
             Assert.Equal(12, cells.vertices.Length);
             Assert.Equal(18, cells.triangles.Length);
             Assert.Equal(new Vector3(1.4f, 0f, 0.4f), cells.vertices[5]);
-            Assert.Equal(new Vector2(1f, 0.5f), cells.uv[5]);
+            Assert.Equal(new Vector2(1f, 0f), cells.uv[5]);
             Assert.Equal(0.05f, GameObject.Find("Cells").transform.position.y);
             drawer.Clear();
             PlayerLoop.RunFrame();
@@ -296,7 +296,10 @@ namespace Game.Tests
             IconFx icon = new GameObject("Icon").AddComponent<IconFx>().Setup(unit.transform, FightUiSprites.FightUiAtlas(), "health_icon_small");
             PointingEnabledFx pointing = new GameObject("Pointing").AddComponent<PointingEnabledFx>();
             pointing.Target(unit.transform);
+            Billboard board = new GameObject("Board").AddComponent<Billboard>();
+            board.transform.position = new Vector3(0f, 0f, 5f);
             PlayerLoop.Run(15);
+            Assert.Equal(-1f, board.transform.forward.z, 3);
             Assert.Equal(new Vector3(2f, 2.7f, 3f), icon.transform.position);
             Assert.Equal(camera.transform.rotation, icon.transform.rotation);
             Assert.Equal(new Vector3(2f, 0.1f, 3f), pointing.transform.position);

@@ -38,7 +38,7 @@ namespace MeshGeneration {
 				Vector3[] corners = new[] { new Vector3(-CellHalfSize, 0f, CellHalfSize), new Vector3(CellHalfSize, 0f, CellHalfSize), new Vector3(CellHalfSize, 0f, -CellHalfSize), new Vector3(-CellHalfSize, 0f, -CellHalfSize) };
 				// UV corners follow the same order as the vertex corners, inset by margin on each
 				// side so sampling stays inside the tile.
-				Vector2[] uvCorners = new[] { new Vector2(margin, margin), new Vector2(uvSize.x - margin, margin), new Vector2(uvSize.x - margin, uvSize.y - margin), new Vector2(margin, uvSize.y - margin) };
+				Vector2[] uvCorners = new[] { new Vector2(margin, uvSize.y - margin), new Vector2(uvSize.x - margin, uvSize.y - margin), new Vector2(uvSize.x - margin, margin), new Vector2(margin, margin) };
 				Vector3[] vertices = new Vector3[cells.Count * 4];
 				Vector2[] uvs = new Vector2[cells.Count * 4];
 				int[] triangles = new int[cells.Count * 6];
