@@ -40,7 +40,7 @@ namespace Game.Tests
             Assert.Equal(new[] { 1f, 2f, 3f, 4f }, cameras.Select(c => c.depth));
             int[] layers = { GameLayers.GetUILayer(), GameLayers.GetPerspectiveUILayer(), GameLayers.GetPostPerspectiveUILayer(), GameLayers.GetPostPostPerspectiveLayer() };
             Assert.Equal(layers.Select(l => 1 << l), cameras.Select(c => c.cullingMask));
-            Assert.All(layers.Take(3), l => Assert.Equal(0, Camera.main.cullingMask & (1 << l)));
+            Assert.All(layers, l => Assert.Equal(0, Camera.main.cullingMask & (1 << l)));
             // The highlighting camera looks down at the configured pitch (45 degrees by default).
             Vector3 look = ui.PostPerspectiveCamera().transform.forward;
             Assert.Equal(-45f, Mathf.Atan2(look.y, look.z) * Mathf.Rad2Deg, 1);
@@ -91,6 +91,8 @@ namespace Game.Tests
             Assert.True(dialog.Height > empty);
             Assert.Equal(1280 * 2 / 3 + DpiScale.Scale(10), dialog.Width);
             PaddedLabel button = dialog.GetComponentInChildren<PaddedLabel>();
+            UISprite window = dialog.GetComponentsInChildren<UISprite>().First(s => s.spriteName == CommonSprites.WindowBegeBack());
+            Assert.Equal(window.transform.localPosition.y - window.height + DpiScale.Scale(20), button.transform.localPosition.y - button.GetHeight() / 2f, 1.0);
             Camera camera = UICamera.mainCamera;
             dialog.transform.localPosition = new Vector3(-620f, 350f);
             Assert.Same(button.gameObject, UICamera.Click(camera.WorldToScreenPoint(button.transform.position)));

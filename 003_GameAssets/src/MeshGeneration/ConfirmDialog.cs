@@ -91,6 +91,7 @@ namespace MeshGeneration
 			_headerBack.width = (int)((float)DpiScale.Scale(80) + _titleLabel.printedSize.x);
 			_headerBack.height = (int)((float)DpiScale.Scale(20) + _titleLabel.printedSize.y);
 			_windowBack.transform.localPosition = new Vector3(DpiScale.Scale(10), (float)(-_headerBack.height) / 2f, 0f);
+			_contentOrigin = _windowBack.transform.localPosition + new Vector3(DpiScale.Scale(20), (float)(-_headerBack.height) / 2f - (float)DpiScale.Scale(20), 0f);
 			Vector2 printedSize = _bodyLabel.printedSize;
 			float num = printedSize.y + (float)DpiScale.Scale(20) + _button.GetHeight();
 			_windowBack.height = (int)(num + (float)_headerBack.height / 2f + (float)DpiScale.Scale(40));

@@ -48,6 +48,7 @@ namespace MeshGeneration
 				GameLayers.GetUILayer(), 
 				GameLayers.GetPerspectiveUILayer(), 
 				GameLayers.GetPostPerspectiveUILayer(), 
+				GameLayers.GetPostPostPerspectiveLayer(), 
 				GameLayers.GetEditorOnlyLayer(), 
 				GameLayers.GetMenuGameViewLayer(), 
 				GameLayers.GetInvisibleLayer()
