@@ -47,6 +47,9 @@ namespace Game.Tests
             Assert.Equal("5", donate.GetText());
             UICamera.Notify(donate.gameObject, "OnClick", null);
             Assert.Equal("on off buy ", events);
+
+            slot.Assign(new MissionBonusInfo { Type = "mission_bonus_none", ItemType = "no_such_item" }, 1).Refresh();
+            Assert.Equal(new[] { LocalizedStrings.MissionBonusSelectActivateButtonText() }, slot.GetComponentsInChildren<PaddedLabel>().Select(b => b.GetText()));
         }
     }
 }

@@ -146,6 +146,12 @@ namespace Game.Tests
             Assert.Equal("Medkit", iconLabel.GetText());
             Assert.Equal(iconLabel.GetWidth(), iconLabel.GetComponent<BoxCollider>().size.x);
 
+            HitAreaWidget area = new GameObject("area").AddComponent<HitAreaWidget>();
+            area.Width = 50;   // before Build: nothing to resize yet
+            area.Build();
+            area.Height = 20;
+            Assert.Equal(new Vector3(50f, 20f, 1f), area.HitBox().size);
+
             CaptionLabel price = ComponentBase<CaptionLabel>.Create(root).SetIcon(CommonSprites.HpIcon).SetText("[00ff00]5[-] left");
             UILabel caption = price.GetComponentInChildren<UILabel>();
             Assert.Equal("[360D0D][00ff00]5[-] left[-]", caption.text);

@@ -33,7 +33,10 @@ namespace MeshGeneration
 			base.SetWidth(value);
 			// Width and height both go into the collider on each resize; depth stays 1 so the box
 			// has volume for ray hits.
-			_collider.size = new Vector3((float)GetWidth(), (float)base.GetHeight(), 1f);
+			if (_collider != null)
+			{
+				_collider.size = new Vector3((float)GetWidth(), (float)base.GetHeight(), 1f);
+			}
 		}
 
 		public override int GetHeight()
@@ -44,7 +47,10 @@ namespace MeshGeneration
 		public override void SetHeight(int value)
 		{
 			base.SetHeight(value);
-			_collider.size = new Vector3((float)GetWidth(), (float)base.GetHeight(), 1f);
+			if (_collider != null)
+			{
+				_collider.size = new Vector3((float)GetWidth(), (float)base.GetHeight(), 1f);
+			}
 		}
 
 		public BoxCollider _collider;

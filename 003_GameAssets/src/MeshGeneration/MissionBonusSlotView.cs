@@ -185,8 +185,8 @@ namespace MeshGeneration
 			{
 				ItemInfo itemInfo = ItemsBook.GetByType(_info.ItemType);
 				_icon.spriteName = itemInfo?.Icon;
-				_title.text = LocalizationManager.Translate(itemInfo.GetNameKey());
-				_description.text = LocalizationManager.Translate(itemInfo.GetDescriptionKey());
+				_title.text = LocalizationManager.Translate(itemInfo?.GetNameKey());
+				_description.text = LocalizationManager.Translate(itemInfo?.GetDescriptionKey());
 			}
 			else
 			{
