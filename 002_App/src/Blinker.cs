@@ -42,9 +42,10 @@ public class Blinker : MonoBehaviour
     }
 
     /// <summary>
-    /// Calling Start while already blinking is ignored, so the wave does not restart mid-cycle.
+    /// Calling StartBlinking while already blinking is ignored, so the wave does not restart
+    /// mid-cycle.
     /// </summary>
-    public void Start()
+    public void StartBlinking()
     {
         if (m_Phase != PHASE_BLINKING)
         {

@@ -380,7 +380,9 @@ namespace Game.Tests
             List<string> events = new List<string>();
             Blinker blinker = new GameObject("blink").AddComponent<Blinker>()
                 .Configure(b => { }, 0.5f, b => events.Add("started"), b => events.Add("stopped"));
-            blinker.Start();
+            PlayerLoop.Run(2);
+            Assert.Empty(events);   // blinks only when asked
+            blinker.StartBlinking();
 
             PlayerLoop.Run(20);
             Assert.Equal(0.75f, blinker.CurrentValue, 3);
