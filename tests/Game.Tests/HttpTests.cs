@@ -72,10 +72,11 @@ namespace Game.Tests
         [InlineData("HTTP/1.1 200 OK\r\nContent-Length: 10\r\n\r\nabc", "Can't download file")]
         [InlineData("HTTP/1.1 200 OK\r\nConten", "Can't read file size: -1")]
         [InlineData(null, "Can't connect to 127.0.0.1:")]
-        public void AFailedDownloadEndsWithAMessage(string answer, string message)
+        [InlineData(null, "Can't connect to no-such-host.invalid:", "no-such-host.invalid")]
+        public void AFailedDownloadEndsWithAMessage(string answer, string message, string host = "127.0.0.1")
         {
             int port = answer == null ? Serve(null) : Serve(answer);
-            HttpDownloader downloader = new HttpDownloader("http://127.0.0.1:" + port + "/f", Path.Combine(Path.GetTempPath(), "http-tests.bin"));
+            HttpDownloader downloader = new HttpDownloader("http://" + host + ":" + port + "/f", Path.Combine(Path.GetTempPath(), "http-tests.bin"));
             Assert.True(Task.Run(() => downloader.Download()).Wait(3000), "hangs");
             Assert.True(downloader.Completed && downloader.Failed);
             Assert.StartsWith(message, downloader.ErrorMessage);

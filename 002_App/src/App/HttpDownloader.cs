@@ -116,15 +116,28 @@ namespace App
     }
 
     /// <summary>
-    /// Tries each resolved address in turn, waiting up to 5 seconds for each, and stops at the
-    /// first success. ok is written from the completion callback.
+    /// Tries each resolved address of the socket's family in turn, waiting up to 5 seconds for
+    /// each, and stops at the first success. ok is written from the completion callback. A host
+    /// that does not resolve fails the connection.
     /// </summary>
     private bool Connect(Socket socket, string host, int port)
     {
       var ok = false;
-      var addresses = Dns.GetHostAddresses(host);
+      IPAddress[] addresses;
+      try
+      {
+        addresses = Dns.GetHostAddresses(host);
+      }
+      catch (SocketException)
+      {
+        return false;
+      }
       foreach (var address in addresses)
       {
+        if (address.AddressFamily != socket.AddressFamily)
+        {
+          continue;
+        }
         var reset = new ManualResetEvent(false);
         var endpoint = new IPEndPoint(address, port);
         var connectArgs = new SocketAsyncEventArgs() {RemoteEndPoint = endpoint};
