@@ -56,9 +56,6 @@ namespace MeshGeneration
 			// Initial height assumes an empty body: button height, plus half the header, plus 40.
 			_windowBack.height = (int)((float)DpiScale.Scale(114) + (float)_headerBack.height / 2f + (float)DpiScale.Scale(40));
 			_windowBack.transform.localPosition = new Vector3(DpiScale.Scale(10), (float)(-_headerBack.height) / 2f, 0f);
-			// Content starts 20 in from the window's left edge and 20 below the half of the header
-			// that overlaps the window.
-			_contentOrigin = _windowBack.transform.localPosition + new Vector3(DpiScale.Scale(20), (float)(-_headerBack.height) / 2f - (float)DpiScale.Scale(20), 0f);
 			_contentWidth = (int)((float)_windowBack.width - (float)DpiScale.Scale(40));
 			_bodyLabel = WidgetFactory.CreateLabelStyled(base.gameObject, Fonts.GetLargeFont());
 			_bodyLabel.pivot = UIWidget.Pivot.Center;
@@ -91,6 +88,8 @@ namespace MeshGeneration
 			_headerBack.width = (int)((float)DpiScale.Scale(80) + _titleLabel.printedSize.x);
 			_headerBack.height = (int)((float)DpiScale.Scale(20) + _titleLabel.printedSize.y);
 			_windowBack.transform.localPosition = new Vector3(DpiScale.Scale(10), (float)(-_headerBack.height) / 2f, 0f);
+			// Content starts 20 in from the window's left edge and 20 below the half of the header
+			// that overlaps the window.
 			_contentOrigin = _windowBack.transform.localPosition + new Vector3(DpiScale.Scale(20), (float)(-_headerBack.height) / 2f - (float)DpiScale.Scale(20), 0f);
 			Vector2 printedSize = _bodyLabel.printedSize;
 			float num = printedSize.y + (float)DpiScale.Scale(20) + _button.GetHeight();
